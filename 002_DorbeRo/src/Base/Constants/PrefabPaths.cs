@@ -1,0 +1,6 @@
+namespace Base.Constants
+{
+    public class PrefabPaths
+    {
+    }
+}

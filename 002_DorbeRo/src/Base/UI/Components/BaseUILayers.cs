@@ -1,0 +1,8 @@
+using MVC.Unity;
+
+namespace Base.UI.Components
+{
+	public class BaseUILayers : UILayers, IUILayers
+	{
+	}
+}

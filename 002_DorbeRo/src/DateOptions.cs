@@ -1,0 +1,23 @@
+using System;
+
+public static class DateOptions
+{
+    private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+    public static DateTime UnixTimeStampToDateTimeSeconds(this long unixTimeStamp)
+    {
+        return Epoch.AddSeconds(unixTimeStamp);
+    }
+
+    public static DateTime UnixTimeStampToDateTimeMilliseconds(this long unixTimeStamp)
+    {
+        return Epoch.AddMilliseconds(unixTimeStamp);
+    }
+
+    public static long ConvertToTimestamp(this DateTime value)
+    {
+        // Subtraction ignores Kind, so pass a UTC value. The cast truncates: 1.9 seconds after the
+        // epoch gives 1.
+        return (long) (value - Epoch).TotalSeconds;
+    }
+}

@@ -1,0 +1,9 @@
+namespace DorbeRo.DTO
+{
+    /// <summary>
+    /// Carries only the shared status and message.
+    /// </summary>
+    public class OpenStarChestResponse : ResponseDTOBase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace DorbeRo.DTO
+{
+    /// <summary>
+    /// Carries only the shared status and message.
+    /// </summary>
+    public class TopScoresInsertProgressResponse : ResponseDTOBase { }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace DorbeRo.DTO
+{
+    /// <summary>
+    /// Carries only the shared status and message.
+    /// </summary>
+    public class TreasureChestLevelResponse : ResponseDTOBase
+    {
+    }
+}

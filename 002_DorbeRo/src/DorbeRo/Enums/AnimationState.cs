@@ -1,0 +1,8 @@
+namespace DorbeRo.Enums
+{
+    public enum AnimationState
+    {
+        Started,
+        Ended
+    }
+}

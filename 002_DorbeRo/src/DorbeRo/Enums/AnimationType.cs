@@ -1,0 +1,9 @@
+namespace DorbeRo.Enums
+{
+    public enum AnimationType
+    {
+        Show,
+        Dispatch,
+        Hide
+    }
+}

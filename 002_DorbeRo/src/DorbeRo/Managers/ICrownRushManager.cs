@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using DorbeRo.VO;
+
+namespace DorbeRo.Managers
+{
+    /// <summary>
+    /// Timed event that also shows a HUD icon.
+    /// </summary>
+    public interface ICrownRushManager : IEventManager, IHUDIconPresentedManager
+    {
+        event Action OnChange;
+        /// <summary>
+        /// Expiry is kept as a timestamp.
+        /// </summary>
+        long ExpireTimeStamp { get; }
+        bool IsExpired { get; }
+        bool IsPresented { get; }
+        int CurrentLevel { get; }
+        int PreviousLevel { get; }
+        /// <summary>
+        /// Reward items to spawn as boosters.
+        /// </summary>
+        IEnumerable<RewardItem> BoostersToSpawn { get; }
+        void ReportVisualizeProgress();
+    }
+}

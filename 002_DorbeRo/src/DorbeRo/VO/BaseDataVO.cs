@@ -1,0 +1,10 @@
+namespace DorbeRo.VO
+{
+    /// <summary>
+    /// Common base so mediators can constrain their data type.
+    /// </summary>
+    public class BaseDataVO
+    {
+        
+    }
+}

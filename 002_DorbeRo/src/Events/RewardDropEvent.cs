@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using EventBus;
+
+namespace Events
+{
+    public class RewardDropEvent : Event
+    {
+        public List<RewardItem> DropItems {get; private set;}
+
+        public RewardDropEvent(List<RewardItem> dropItems)
+        {
+            // Keeps the caller's list reference as given; null is not rejected.
+            DropItems = dropItems;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// CrownRushBooster = 0 is the default value.
+/// </summary>
+public enum PowerUpTypes
+    {
+        CrownRushBooster,
+        PreLevelBooster
+    }

@@ -1,0 +1,14 @@
+using JetBrains.Annotations;
+using DorbeRo.Network;
+
+namespace Traveling.Managers.Map
+{
+    /// <summary>
+    /// Shared load and unload contract for the map managers.
+    /// </summary>
+    public interface IMapLoadableManager
+    {
+        void Load();
+        void UnLoad();
+    }
+}
