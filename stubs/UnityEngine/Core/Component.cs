@@ -1,0 +1,136 @@
+// Stand-in for UnityEngine.Component and Behaviour (Unity engine): a component's object, lookups on it, enabled state, and the blank placeholders that fill its empty serialized fields.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        private GameObject _gameObject;
+
+        public GameObject gameObject => _gameObject;
+        public Transform transform => _gameObject?.transform;
+        public override string name { get => _gameObject?.name ?? base.name; set { if (_gameObject != null) _gameObject.name = value; else base.name = value; } }
+        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public bool CompareTag(string t) => gameObject.tag == t;
+
+        internal void Attach(GameObject go) => _gameObject = go;
+        internal override void DestroyNow() => FrameLoop.ComponentDestroyed(this);
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => gameObject.GetComponent(type);
+        public Component GetComponent(string type) => gameObject.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+        public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
+        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentInChildren(type, includeInactive);
+        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => gameObject.GetComponentsInChildren(includeInactive, result);
+        public void GetComponentsInChildren<T>(List<T> result) => gameObject.GetComponentsInChildren(result);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentsInChildren(type, includeInactive);
+        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        public T GetComponentInParent<T>(bool includeInactive) => gameObject.GetComponentInParent<T>(includeInactive);
+        public Component GetComponentInParent(Type type) => gameObject.GetComponentInParent(type);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(methodName, value, options);
+
+        internal virtual Component CloneComponent() => (Component)MemberwiseClone();
+
+        /// <summary>After a deep copy, points the copied fields at the copies of the objects they named.</summary>
+        internal void RemapReferences(Dictionary<Object, Object> map)
+        {
+            foreach (var f in SerializedFields(GetType()))
+            {
+                var v = f.GetValue(this);
+                if (v is Object o && !(o is null) && map.TryGetValue(o, out var m)) f.SetValue(this, m);
+                else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
+                {
+                    var copy = (Array)arr.Clone();
+                    for (int i = 0; i < copy.Length; i++)
+                        if (copy.GetValue(i) is Object e && map.TryGetValue(e, out var me)) copy.SetValue(me, i);
+                    f.SetValue(this, copy);
+                }
+                else if (v is IList list && f.FieldType.IsGenericType && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
+                {
+                    var copy = (IList)Activator.CreateInstance(f.FieldType);
+                    foreach (var e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out var me) ? me : e);
+                    f.SetValue(this, copy);
+                }
+            }
+        }
+
+        private static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
+
+        internal static FieldInfo[] SerializedFields(Type type)
+        {
+            lock (_fields)
+            {
+                if (_fields.TryGetValue(type, out var fs)) return fs;
+                var list = new List<FieldInfo>();
+                for (var t = type; t != null && t != typeof(Component); t = t.BaseType)
+                    list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(f => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
+                return _fields[type] = list.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// A behaviour of the game made without a scene: its empty serialized fields of engine or UI types
+        /// get blank placeholder objects, children named after the fields.
+        /// </summary>
+        internal void FillPlaceholders()
+        {
+            if (GetType().Assembly == typeof(Component).Assembly) return;
+            foreach (var f in SerializedFields(GetType()))
+            {
+                var ft = f.FieldType;
+                if (ft.Assembly != typeof(Component).Assembly || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
+                if (f.GetValue(this) is Object existing && existing) continue;
+                string childName = f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name.TrimStart('_');
+                Object value;
+                if (ft == typeof(GameObject)) value = GameObject.Placeholder(childName, transform);
+                else if (ft == typeof(Transform) || ft == typeof(RectTransform))
+                {
+                    var go = GameObject.Placeholder(childName, transform);
+                    value = ft == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.transform;
+                }
+                else if (typeof(Component).IsAssignableFrom(ft)) value = GameObject.Placeholder(childName, transform).AddComponent(ft);
+                else if (typeof(ScriptableObject).IsAssignableFrom(ft)) value = ScriptableObject.CreateInstance(ft);
+                else
+                {
+                    var ctor = ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    if (ctor == null) continue;
+                    value = (Object)ctor.Invoke(null);
+                    value.name = childName;
+                }
+                f.SetValue(this, value);
+            }
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        private bool _enabled = true;
+
+        public bool enabled
+        {
+            get => _enabled;
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                FrameLoop.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled => _enabled && gameObject != null && gameObject.activeInHierarchy && !destroyed;
+    }
+}

@@ -1,0 +1,94 @@
+// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class ResourceRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    public static class Resources
+    {
+        private static readonly Dictionary<(string, Type), Object> _placeholders = new Dictionary<(string, Type), Object>();
+
+        public static string Root
+        {
+            get
+            {
+                var env = Environment.GetEnvironmentVariable("RESOURCES_DIR");
+                return string.IsNullOrEmpty(env) ? Path.Combine(AppContext.BaseDirectory, "Resources") : env;
+            }
+        }
+
+        private static string FindFile(string path)
+        {
+            var full = Path.Combine(Root, path.Replace('\\', '/'));
+            var dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            var name = Path.GetFileName(full);
+            return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name || Path.GetFileName(f) == name);
+        }
+
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type type)
+        {
+            var file = FindFile(path);
+            if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
+                return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && file != null)
+            {
+                var so = ScriptableObject.CreateInstance(type);
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
+                so.name = Path.GetFileNameWithoutExtension(file);
+                return so;
+            }
+            if (type == typeof(Object)) type = typeof(GameObject);
+            var key = (path, type);
+            if (_placeholders.TryGetValue(key, out var existing) && existing) return existing;
+            var name = Path.GetFileName(path);
+            Object placeholder;
+            if (type == typeof(GameObject))
+            {
+                var go = GameObject.Placeholder(name);
+                GameObject.Roots.Remove(go);
+                go.suspendMessages = true;
+                placeholder = go;
+            }
+            else if (typeof(Component).IsAssignableFrom(type))
+            {
+                var go = (GameObject)Load(path, typeof(GameObject));
+                return go.GetComponent(type);
+            }
+            else if (typeof(ScriptableObject).IsAssignableFrom(type)) placeholder = ScriptableObject.CreateInstance(type);
+            else
+            {
+                try { placeholder = (Object)Activator.CreateInstance(type, true); }
+                catch (MissingMethodException) { return null; }
+            }
+            placeholder.name = name;
+            return _placeholders[key] = placeholder;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
+        public static Object[] LoadAll(string path, Type type)
+        {
+            var dir = Path.Combine(Root, path);
+            if (!Directory.Exists(dir)) return new Object[0];
+            return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), type)).Where(o => o != null).ToArray();
+        }
+
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type) };
+
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+    }
+}
