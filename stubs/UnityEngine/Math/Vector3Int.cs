@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine.Vector3Int (Unity engine): integer 3D vector.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector3Int : IEquatable<Vector3Int>
+    {
+        public int x;
+        public int y;
+        public int z;
+
+        public Vector3Int(int x, int y, int z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public static Vector3Int zero { get { return new Vector3Int(0, 0, 0); } }
+        public static Vector3Int one { get { return new Vector3Int(1, 1, 1); } }
+
+        public int sqrMagnitude { get { return x * x + y * y + z * z; } }
+        public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
+
+        public static float Distance(Vector3Int a, Vector3Int b) { return (a - b).magnitude; }
+
+        public static Vector3Int operator +(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x + b.x, a.y + b.y, a.z + b.z); }
+        public static Vector3Int operator -(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public static Vector3Int operator *(Vector3Int a, int b) { return new Vector3Int(a.x * b, a.y * b, a.z * b); }
+
+        public static bool operator ==(Vector3Int lhs, Vector3Int rhs) { return lhs.x == rhs.x && lhs.y == rhs.y && lhs.z == rhs.z; }
+        public static bool operator !=(Vector3Int lhs, Vector3Int rhs) { return !(lhs == rhs); }
+
+        public static implicit operator Vector3(Vector3Int v) { return new Vector3(v.x, v.y, v.z); }
+        public static explicit operator Vector2Int(Vector3Int v) { return new Vector2Int(v.x, v.y); }
+
+        public override bool Equals(object other) { return other is Vector3Int && Equals((Vector3Int)other); }
+        public bool Equals(Vector3Int other) { return this == other; }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 4) ^ (z.GetHashCode() >> 28); }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", x, y, z);
+        }
+    }
+}
