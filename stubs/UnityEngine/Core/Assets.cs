@@ -62,9 +62,13 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        internal RenderTexture() : this(1, 1, 0) { }
         public static RenderTexture active { get; set; }
-        public bool Create() => true;
-        public void Release() { }
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, int antiAliasing = 1) => new RenderTexture(width, height, depthBuffer);
+        private bool _created;
+        public bool Create() => _created = true;
+        public bool IsCreated() => _created;
+        public void Release() => _created = false;
     }
 
     public class Sprite : Object
@@ -121,6 +125,8 @@ namespace UnityEngine
         public int samples => 44100;
         public int frequency => 44100;
         public int channels => 2;
+        public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
+        public bool LoadAudioData() => true;
     }
 
     public class Font : Object
