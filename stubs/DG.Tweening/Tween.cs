@@ -100,6 +100,12 @@ namespace DG.Tweening
                 newLoops = d > 0f ? (int)(p / d) : 0;
                 pos = p - newLoops * d;
             }
+            // Crossing into a new loop first finishes the one left behind, so its end values and callbacks are not skipped.
+            if (!done && newLoops > completedLoops && d > 0f)
+            {
+                ApplyAt(d, newLoops - 1);
+                if (!active) return;
+            }
             ApplyAt(pos, done ? loops - 1 : newLoops);
             if (!active) return;
             if (newLoops < completedLoops) completedLoops = newLoops;
