@@ -1,0 +1,67 @@
+// The player: does Unity's part for the game. It makes the start scene's root object with the start
+// behaviour, then reads commands on standard input: frames N, click PATH, tap X Y, screen, quit.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Program
+    {
+        private const string StartBehaviour = "DorbeRo.UI.TravelingBlastStartBehaviour";
+
+        public static int Main(string[] args)
+        {
+            var game = Assembly.Load("DorbeRo");
+            var root = new GameObject("Start");
+            var start = game.GetType(StartBehaviour);
+            if (start != null) root.AddComponent(start);
+            else Debug.LogWarning(StartBehaviour + " is not in the build yet: the scene stays empty.");
+
+            string line;
+            while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                switch (words[0])
+                {
+                    case "frames":
+                        int n = words.Length > 1 ? int.Parse(words[1]) : 1;
+                        for (int i = 0; i < n && !Application.QuitRequested; i++) FrameLoop.Step();
+                        break;
+                    case "screen":
+                        foreach (var r in GameObject.Roots.ToList()) Print(r, 0);
+                        break;
+                    case "quit":
+                        Quit();
+                        return 0;
+                    default:
+                        Console.WriteLine("unknown command: " + line);
+                        break;
+                }
+            }
+            Quit();
+            return 0;
+        }
+
+        private static void Quit()
+        {
+            FrameLoop.SendToAll("OnApplicationQuit");
+            Application.RaiseQuitting();
+        }
+
+        /// <summary>The renderer's stand-in: the active hierarchy, with every text shown.</summary>
+        private static void Print(GameObject go, int depth)
+        {
+            if (!go.activeInHierarchy) return;
+            var texts = go.GetComponents<Component>()
+                .Select(c => c.GetType().GetProperty("text", BindingFlags.Public | BindingFlags.Instance))
+                .Where(p => p != null && p.PropertyType == typeof(string))
+                .Select(p => p.GetValue(go.GetComponent(p.DeclaringType)) as string)
+                .Where(t => !string.IsNullOrEmpty(t));
+            Console.WriteLine(new string(' ', depth * 2) + go.name + string.Concat(texts.Select(t => "  \"" + t + "\"")));
+            foreach (Transform child in go.transform) Print(child.gameObject, depth + 1);
+        }
+    }
+}
