@@ -60,22 +60,27 @@ namespace UnityEngine
         {
             var type = c.GetType();
             MethodInfo m;
+            int arity = arg == null ? 0 : 1;
             lock (_methods)
-                if (!_methods.TryGetValue((type, message), out m))
+                if (!_methods.TryGetValue((type, message + arity), out m))
                 {
                     for (var t = type; t != null && m == null; t = t.BaseType)
                         m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                            .FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= 1);
-                    _methods[(type, message)] = m;
+                            .Where(x => x.Name == message && x.GetParameters().Length <= 1)
+                            .OrderBy(x => x.GetParameters().Length == arity ? 0 : 1).FirstOrDefault();
+                    if (m != null && m.GetParameters().Length > arity && arg == null && (message == "Update" || message == "LateUpdate" || message == "Start" || message == "Awake")) m = null;
+                    _methods[(type, message + arity)] = m;
                 }
             if (m == null) return;
             try
             {
-                var result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+                var result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg ?? DefaultOf(m.GetParameters()[0].ParameterType) });
                 if (result is System.Collections.IEnumerator e && c is MonoBehaviour mb && (message == "Start" || message == "Awake")) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
+
+        private static object DefaultOf(Type t) => t.IsValueType ? Activator.CreateInstance(t) : null;
 
         internal static void ComponentAdded(Component c)
         {

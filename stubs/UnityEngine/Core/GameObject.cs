@@ -71,6 +71,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
+            c.FillPlaceholders();
             FrameLoop.ComponentAdded(c);
             return c;
         }
@@ -189,7 +190,8 @@ namespace UnityEngine
         {
             if (destroyed) return;
             foreach (var child in transform.children.ToList()) child.gameObject.DestroyNow();
-            foreach (var c in components.ToList()) FrameLoop.ComponentDestroyed(c);
+            foreach (var c in components.Skip(1).ToList()) FrameLoop.ComponentDestroyed(c);
+            transform.destroyed = true;
             transform.DetachFromParent();
             Roots.Remove(this);
             base.DestroyNow();

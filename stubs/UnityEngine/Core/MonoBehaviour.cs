@@ -58,6 +58,7 @@ namespace UnityEngine
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         private object _waitingFor;
         private float _waitUntil;
+        private int _yieldFrame;
         internal readonly MonoBehaviour owner;
         internal string methodName;
         internal bool done;
@@ -71,6 +72,7 @@ namespace UnityEngine
 
         internal bool Ready()
         {
+            if (Time.frameCount <= _yieldFrame) return false;
             switch (_waitingFor)
             {
                 case null: return true;
@@ -100,6 +102,7 @@ namespace UnityEngine
                     case WaitForSeconds w: _waitUntil = Time.time + w.seconds; break;
                 }
                 _waitingFor = y;
+                _yieldFrame = Time.frameCount;
                 return;
             }
             if (!done) { done = true; owner.coroutines.Remove(this); }
