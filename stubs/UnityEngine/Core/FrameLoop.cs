@@ -9,6 +9,7 @@ namespace UnityEngine
     public static class FrameLoop
     {
         public const float FrameTime = 1f / 60f;
+        private static float _fixedTime;
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<(Object obj, float at)> _toDestroy = new List<(Object, float)>();
         private static readonly List<InvokeTimer> _invokes = new List<InvokeTimer>();
@@ -27,6 +28,8 @@ namespace UnityEngine
             Time.Advance(FrameTime);
             foreach (var b in Live().Where(b => !b.started).ToList())
                 if (b.isActiveAndEnabled && !b.started) { b.started = true; Send(b, "Start"); }
+            for (_fixedTime += Time.deltaTime; _fixedTime >= Time.fixedDeltaTime; _fixedTime -= Time.fixedDeltaTime)
+                foreach (var b in Live().ToList()) if (b.isActiveAndEnabled) Send(b, "FixedUpdate");
             foreach (var b in Live().ToList()) if (b.isActiveAndEnabled) Send(b, "Update");
             RunInvokes();
             foreach (var c in Live().SelectMany(b => b.coroutines).ToList())
@@ -68,7 +71,7 @@ namespace UnityEngine
                         m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                             .Where(x => x.Name == message && x.GetParameters().Length <= 1)
                             .OrderBy(x => x.GetParameters().Length == arity ? 0 : 1).FirstOrDefault();
-                    if (m != null && m.GetParameters().Length > arity && arg == null && (message == "Update" || message == "LateUpdate" || message == "Start" || message == "Awake")) m = null;
+                    if (m != null && m.GetParameters().Length > arity && arg == null && (message == "Update" || message == "FixedUpdate" || message == "LateUpdate" || message == "Start" || message == "Awake")) m = null;
                     _methods[(type, message + arity)] = m;
                 }
             if (m == null) return;
