@@ -1,6 +1,7 @@
 // The player: does Unity's part for the game. It makes the start scene's root object with the start
 // behaviour, then reads commands on standard input: frames N, click PATH, tap X Y, screen, quit.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -29,6 +30,11 @@ namespace Player
                     case "frames":
                         int n = words.Length > 1 ? int.Parse(words[1]) : 1;
                         for (int i = 0; i < n && !Application.QuitRequested; i++) FrameLoop.Step();
+                        break;
+                    case "tap":
+                        // The press shows on the next frame, the release on the one after.
+                        Input.Tap(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
+                        for (int i = 0; i < 2 && !Application.QuitRequested; i++) FrameLoop.Step();
                         break;
                     case "screen":
                         foreach (var r in GameObject.Roots.ToList()) Print(r, 0);
