@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine.TextGenerator, TextGenerationSettings and the text enums (Unity engine): measures text with a fixed-advance metric (half the font size a character) instead of font glyphs.
+// Stand-in for UnityEngine.TextGenerator, TextGenerationSettings and the text wrap and style enums (Unity engine): measures text with a fixed-advance metric (half the font size a character) instead of font glyphs.
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum HorizontalWrapMode { Wrap, Overflow }
     public enum VerticalWrapMode { Truncate, Overflow }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
