@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Canvas and RenderMode (Unity UI): sorting, scale and render-mode values; a root overlay canvas covers the screen so its children's world corners are screen pixels. Nothing is drawn.
+// Stand-in for UnityEngine.Canvas and RenderMode (Unity UI): sorting, scale and render-mode values; a root screen-space canvas covers the screen (overlay: one world unit a pixel; camera: in front of its camera). Nothing is drawn.
 using System.Linq;
 
 namespace UnityEngine
@@ -38,9 +38,12 @@ namespace UnityEngine
         {
             if (!isRootCanvas || renderMode == RenderMode.WorldSpace) return;
             var rt = gameObject.AddComponent<RectTransform>();
-            rt.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
             rt.sizeDelta = new Vector2(Screen.width / scaleFactor, Screen.height / scaleFactor);
             rt.pivot = new Vector2(0.5f, 0.5f);
+            var cam = eventCamera;
+            if (cam != null) { FitCamera(cam, rt); return; }
+            rt.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
+            rt.localRotation = Quaternion.identity;
             rt.localPosition = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
         }
 

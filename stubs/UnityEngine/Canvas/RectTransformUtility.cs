@@ -1,14 +1,16 @@
-// Stand-in for UnityEngine.RectTransformUtility (Unity UI): screen points to rect-local points and back. With no camera (screen-space overlay) world units are screen pixels.
+// Stand-in for UnityEngine.RectTransformUtility (Unity UI): screen points to rect-local points and back. With no camera (screen-space overlay) world units are screen pixels; the camera forms are in CanvasCamera.cs.
 namespace UnityEngine
 {
     public static partial class RectTransformUtility
     {
-        /// <summary>The local point in the rect's plane under a screen point, for an overlay canvas.</summary>
-        internal static Vector2 ScreenPointToLocal(RectTransform rect, Vector2 screenPoint) =>
-            rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+        /// <summary>The local point in the rect's plane under a screen point.</summary>
+        internal static Vector2 ScreenPointToLocal(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local);
+            return local;
+        }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) =>
-            rect != null && rect.rect.Contains(ScreenPointToLocal(rect, screenPoint));
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
 
         public static Vector2 PixelAdjustPoint(Vector2 point, Transform elementTransform, Canvas canvas) => point;
         public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas) => rectTransform.rect;

@@ -8,6 +8,7 @@ namespace UnityEngine.EventSystems
         internal static readonly List<BaseRaycaster> All = new List<BaseRaycaster>();
 
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
+        public abstract Camera eventCamera { get; }
         public virtual int sortOrderPriority => int.MinValue;
         public virtual int renderOrderPriority => int.MinValue;
         public virtual BaseRaycaster rootRaycaster => this;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem (Unity UI): the current event system, the selected object, raycasts through every live raycaster, and pointer clicks sent to what lies under a screen point.
+// Stand-in for UnityEngine.EventSystems.EventSystem and its input module (Unity UI): the current event system, the selected object, raycasts through every live raycaster, and the mouse or touch pointer's events sent to the UI object under it.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -24,7 +24,6 @@ namespace UnityEngine.EventSystems
 
         private GameObject m_CurrentSelected;
         private bool m_SelectionGuard;
-        private Vector2? m_PointerPosition;
 
         public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
         public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
@@ -91,52 +90,101 @@ namespace UnityEngine.EventSystems
             return lhs.index.CompareTo(rhs.index);
         }
 
-        /// <summary>True when the last pointer the event system handled lies over a UI object.</summary>
+        /// <summary>True when the pointer (mouse or first touch) lies over a UI object.</summary>
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
         public bool IsPointerOverGameObject(int pointerId)
         {
-            if (m_PointerPosition == null) return false;
             var results = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { pointerId = pointerId, position = m_PointerPosition.Value }, results);
+            RaycastAll(new PointerEventData(this) { pointerId = pointerId, position = Input.mousePosition }, results);
             return results.Count > 0;
         }
 
+        private PointerEventData m_Pointer;
+
         /// <summary>
-        /// A pointer pressed and released at a screen point, as the input module sends it: enter, down,
-        /// up and click go to the handlers over the topmost object hit. Returns the object clicked, or null.
+        /// The input module's part: a press over a UI object sends it enter and down (and selects it),
+        /// moving sends drag events, and the release sends up, click (when released over the same
+        /// handler) and end of drag.
         /// </summary>
-        public GameObject Click(Vector2 screenPosition)
+        protected virtual void Update()
         {
-            m_PointerPosition = screenPosition;
-            var data = new PointerEventData(this) { pointerId = -1, position = screenPosition, pressPosition = screenPosition, clickCount = 1, clickTime = Time.unscaledTime };
-            var results = new List<RaycastResult>();
-            RaycastAll(data, results);
-            if (results.Count == 0) { SetSelectedGameObject(null, data); return null; }
-            var hit = results[0].gameObject;
-            data.pointerCurrentRaycast = results[0];
-            data.pointerPressRaycast = results[0];
-            data.pointerEnter = hit;
-            ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerEnterHandler);
-            return Press(hit, data);
+            if (current != this) return;
+            Vector2 position = Input.mousePosition;
+            if (Input.GetMouseButtonDown(0)) PointerPress(position);
+            else if (m_Pointer != null && Input.GetMouseButton(0)) PointerMove(position);
+            if (m_Pointer != null && Input.GetMouseButtonUp(0)) PointerRelease(position);
         }
 
-        /// <summary>Down, up and click on an object (and the handlers above it), as a tap on it sends them.</summary>
-        public GameObject Press(GameObject hit, PointerEventData data)
+        private RaycastResult RaycastAt(PointerEventData data)
         {
+            var results = new List<RaycastResult>();
+            RaycastAll(data, results);
+            return results.Count > 0 ? results[0] : default;
+        }
+
+        private void PointerPress(Vector2 position)
+        {
+            var data = m_Pointer = new PointerEventData(this) { pointerId = -1, position = position, pressPosition = position, button = PointerEventData.InputButton.Left };
+            var hit = RaycastAt(data);
+            var go = hit.gameObject;
+            data.pointerCurrentRaycast = data.pointerPressRaycast = hit;
+            data.pointerEnter = go;
+            if (go == null) { SetSelectedGameObject(null, data); return; }
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerEnterHandler);
             data.eligibleForClick = true;
-            data.rawPointerPress = hit;
-            var pressed = ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
-            data.pointerPress = pressed;
-            var selectHandler = ExecuteEvents.GetEventHandler<ISelectHandler>(hit);
+            data.rawPointerPress = go;
+            data.clickCount = 1;
+            data.clickTime = Time.unscaledTime;
+            var selectHandler = ExecuteEvents.GetEventHandler<ISelectHandler>(go);
             if (selectHandler != m_CurrentSelected) SetSelectedGameObject(selectHandler, data);
+            data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
+            data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(go);
+            if (data.pointerDrag != null) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
+        }
+
+        private void PointerMove(Vector2 position)
+        {
+            var data = m_Pointer;
+            data.delta = position - data.position;
+            data.position = position;
+            data.pointerCurrentRaycast = RaycastAt(data);
+            if (data.pointerDrag == null) return;
+            if (!data.dragging && (!data.useDragThreshold || (position - data.pressPosition).sqrMagnitude >= pixelDragThreshold * pixelDragThreshold))
+            {
+                ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
+                data.dragging = true;
+                if (data.pointerPress != data.pointerDrag)
+                {
+                    ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+                    data.eligibleForClick = false;
+                    data.pointerPress = null;
+                    data.rawPointerPress = null;
+                }
+            }
+            if (data.dragging) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+        }
+
+        private void PointerRelease(Vector2 position)
+        {
+            var data = m_Pointer;
+            m_Pointer = null;
+            data.delta = position - data.position;
+            data.position = position;
+            data.pointerCurrentRaycast = RaycastAt(data);
+            var current = data.pointerCurrentRaycast.gameObject;
             ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
-            var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
+            var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(current);
             if (data.pointerPress != null && data.pointerPress == clickHandler && data.eligibleForClick)
                 ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
+            if (data.pointerDrag != null && data.dragging)
+                ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
             data.eligibleForClick = false;
             data.pointerPress = null;
             data.rawPointerPress = null;
-            return clickHandler;
+            data.dragging = false;
+            data.pointerDrag = null;
+            if (data.pointerEnter != null) ExecuteEvents.ExecuteHierarchy(data.pointerEnter, data, ExecuteEvents.pointerExitHandler);
+            data.pointerEnter = null;
         }
 
         public override string ToString() => "<b>Selected:</b>" + currentSelectedGameObject;

@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
     [RequireComponent(typeof(CanvasRenderer))]
-    public abstract partial class Graphic : UIBehaviour, ICanvasElement
+    public abstract class Graphic : UIBehaviour, ICanvasElement
     {
         protected static Material s_DefaultUI;
         protected static Texture2D s_WhiteTexture;
@@ -144,20 +144,30 @@ namespace UnityEngine.UI
             CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
 
         /// <summary>
-        /// Whether a screen point on this graphic's rect hits it: no parent group stops raycasts,
-        /// no mask cuts the point away, and every raycast filter on the way up lets it through.
+        /// Whether a screen point on this graphic reaches it: every raycast filter on the way up (canvas
+        /// groups, masks, the game's own filters) lets it through; an override-sorting canvas ends the walk,
+        /// and parent groups stop counting above a group that ignores them.
         /// </summary>
-        internal virtual bool RaycastHit(Vector2 screenPoint)
+        public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
-            if (!CanvasGroup.Allows(gameObject, g => g.blocksRaycasts)) return false;
-            for (var t = transform; t != null; t = t.parent)
+            if (!isActiveAndEnabled) return false;
+            bool ignoreParentGroups = false;
+            for (var t = transform; t != null;)
             {
-                foreach (var mask in t.GetComponents<Mask>())
-                    if (mask.isActiveAndEnabled && !RectTransformUtility.RectangleContainsScreenPoint(mask.rectTransform, screenPoint)) return false;
-                foreach (var mask in t.GetComponents<RectMask2D>())
-                    if (mask.isActiveAndEnabled && !RectTransformUtility.RectangleContainsScreenPoint(mask.rectTransform, screenPoint)) return false;
-                if (!PassesFilters(t.gameObject, screenPoint)) return false;
-                if (t.GetComponent<Canvas>() is Canvas c && c.overrideSorting) break;
+                bool continueTraversal = true;
+                foreach (var comp in t.GetComponents<Component>())
+                {
+                    if (comp is Canvas c && c.overrideSorting) continueTraversal = false;
+                    if (!(comp is ICanvasRaycastFilter filter)) continue;
+                    if (comp is Behaviour b && !b.enabled) continue;
+                    if (comp is CanvasGroup group)
+                    {
+                        if (ignoreParentGroups) continue;
+                        if (group.ignoreParentGroups) ignoreParentGroups = true;
+                    }
+                    if (!filter.IsRaycastLocationValid(sp, eventCamera)) return false;
+                }
+                t = continueTraversal ? t.parent : null;
             }
             return true;
         }

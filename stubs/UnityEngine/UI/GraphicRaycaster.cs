@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(Canvas))]
-    public partial class GraphicRaycaster : BaseRaycaster
+    public class GraphicRaycaster : BaseRaycaster
     {
         public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
 
@@ -20,19 +20,22 @@ namespace UnityEngine.UI
         public override int sortOrderPriority => canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.sortingOrder : base.sortOrderPriority;
         public override int renderOrderPriority => canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.rootCanvas.renderOrder : base.renderOrderPriority;
 
+        public override Camera eventCamera => canvas != null ? canvas.eventCamera : null;
+
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             var c = canvas;
             if (c == null) return;
             c.rootCanvas.FitScreen();
+            var cam = eventCamera;
             var graphics = c.GetComponentsInChildren<Graphic>();
             for (int i = 0; i < graphics.Length; i++)
             {
                 var g = graphics[i];
                 if (!g.raycastTarget || !g.isActiveAndEnabled || g.canvasRenderer.cull || g.canvas != c) continue;
-                if (!ContainsScreenPoint(g.rectTransform, eventData.position)) continue;
+                if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam)) continue;
                 if (m_IgnoreReversedGraphics && Vector3.Dot(g.transform.rotation * Vector3.forward, Vector3.forward) <= 0) continue;
-                if (!g.RaycastHit(eventData.position)) continue;
+                if (!g.Raycast(eventData.position, cam)) continue;
                 resultAppendList.Add(new RaycastResult
                 {
                     gameObject = g.gameObject,
@@ -48,7 +51,5 @@ namespace UnityEngine.UI
                 });
             }
         }
-
-        private static bool ContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectTransformUtility.RectangleContainsScreenPoint(rect, screenPoint);
     }
 }

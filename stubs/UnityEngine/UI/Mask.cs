@@ -5,7 +5,7 @@ namespace UnityEngine.UI
 {
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
-    public class Mask : UIBehaviour
+    public class Mask : UIBehaviour, ICanvasRaycastFilter
     {
         [SerializeField] private bool m_ShowMaskGraphic = true;
 
@@ -15,11 +15,13 @@ namespace UnityEngine.UI
 
         public virtual bool MaskEnabled() => IsActive() && graphic != null;
         public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
+        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) =>
+            !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
     }
 
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
-    public class RectMask2D : UIBehaviour
+    public class RectMask2D : UIBehaviour, ICanvasRaycastFilter
     {
         [SerializeField] private Vector4 m_Padding;
         [SerializeField] private Vector2Int m_Softness;
@@ -42,5 +44,7 @@ namespace UnityEngine.UI
         }
 
         public virtual void PerformClipping() { }
+        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) =>
+            !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
     }
 }

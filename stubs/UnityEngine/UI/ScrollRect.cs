@@ -138,7 +138,7 @@ namespace UnityEngine.UI
         {
             if (eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
             UpdateBounds();
-            m_PointerStartLocalCursor = RectTransformUtility.ScreenPointToLocal(viewRect, eventData.position);
+            m_PointerStartLocalCursor = RectTransformUtility.ScreenPointToLocal(viewRect, eventData.position, eventData.pressEventCamera);
             m_ContentStartPosition = m_Content.anchoredPosition;
             m_Dragging = true;
         }
@@ -152,7 +152,7 @@ namespace UnityEngine.UI
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
-            Vector2 localCursor = RectTransformUtility.ScreenPointToLocal(viewRect, eventData.position);
+            Vector2 localCursor = RectTransformUtility.ScreenPointToLocal(viewRect, eventData.position, eventData.pressEventCamera);
             UpdateBounds();
             var pointerDelta = localCursor - m_PointerStartLocalCursor;
             Vector2 position = m_ContentStartPosition + pointerDelta;

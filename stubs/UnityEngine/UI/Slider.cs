@@ -93,7 +93,7 @@ namespace UnityEngine.UI
             var clickRect = (m_HandleRect != null ? m_HandleRect.parent : m_FillRect != null ? m_FillRect.parent : null) as RectTransform ?? EnsureRectTransform();
             var r = clickRect.rect;
             if (r.size[axis] <= 0) return;
-            Vector2 local = RectTransformUtility.ScreenPointToLocal(clickRect, eventData.position);
+            Vector2 local = RectTransformUtility.ScreenPointToLocal(clickRect, eventData.position, eventData.pressEventCamera);
             float val = Mathf.Clamp01((local[axis] - r.position[axis]) / r.size[axis]);
             normalizedValue = reverseValue ? 1f - val : val;
         }
@@ -195,14 +195,14 @@ namespace UnityEngine.UI
         {
             if (!MayDrag(eventData) || m_HandleRect == null) return;
             m_Offset = Vector2.zero;
-            if (RectTransformUtility.RectangleContainsScreenPoint(m_HandleRect, eventData.position))
-                m_Offset = RectTransformUtility.ScreenPointToLocal(m_HandleRect, eventData.position) - m_HandleRect.rect.center;
+            if (RectTransformUtility.RectangleContainsScreenPoint(m_HandleRect, eventData.position, eventData.enterEventCamera))
+                m_Offset = RectTransformUtility.ScreenPointToLocal(m_HandleRect, eventData.position, eventData.pressEventCamera) - m_HandleRect.rect.center;
         }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!MayDrag(eventData) || m_HandleRect == null || !(m_HandleRect.parent is RectTransform container)) return;
-            Vector2 local = RectTransformUtility.ScreenPointToLocal(container, eventData.position);
+            Vector2 local = RectTransformUtility.ScreenPointToLocal(container, eventData.position, eventData.pressEventCamera);
             Vector2 handleCorner = local - m_Offset - container.rect.position - (m_HandleRect.rect.size - m_HandleRect.sizeDelta) * 0.5f;
             float parentSize = axis == 0 ? container.rect.width : container.rect.height;
             float remainingSize = parentSize * (1 - size);
