@@ -45,7 +45,16 @@ namespace TMPro
         private int m_CaretPosition;
 
         public RectTransform textViewport { get => m_TextViewport; set => m_TextViewport = value; }
-        public TMP_Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
+        public TMP_Text textComponent
+        {
+            get
+            {
+                if (m_TextComponent == null && gameObject != null && gameObject.isPlaceholder)
+                    m_TextComponent = GameObject.Placeholder("Text", transform).AddComponent<TextMeshProUGUI>();
+                return m_TextComponent;
+            }
+            set { m_TextComponent = value; UpdateLabel(); }
+        }
         public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
         public ContentType contentType { get => m_ContentType; set { m_ContentType = value; EnforceContentType(); } }
         public InputType inputType { get => m_InputType; set { m_InputType = value; m_ContentType = ContentType.Custom; UpdateLabel(); } }

@@ -28,6 +28,17 @@ namespace UnityEngine.EventSystems
         /// <summary>UI objects live on rect transforms; an object made with a plain transform gets one.</summary>
         internal RectTransform EnsureRectTransform() => gameObject.AddComponent<RectTransform>();
 
+        /// <summary>
+        /// A part a scene would always have wired (a scroll view's content, a field's text): on a blank
+        /// placeholder control left without one, a blank child of that type is made for it.
+        /// </summary>
+        internal T PlaceholderPart<T>(ref T field, string partName) where T : Component
+        {
+            if (field == null && gameObject != null && gameObject.isPlaceholder)
+                field = (T)(object)GameObject.Placeholder(partName, transform).AddComponent(typeof(T));
+            return field;
+        }
+
         /// <summary>A copy keeps no runtime listeners of the original and owns its own lists.</summary>
         internal override Component CloneComponent()
         {

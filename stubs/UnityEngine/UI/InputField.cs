@@ -43,7 +43,7 @@ namespace UnityEngine.UI
         private bool m_AllowInput;
         private int m_CaretPosition, m_SelectAnchor;
 
-        public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
+        public Text textComponent { get => PlaceholderPart(ref m_TextComponent, "Text"); set { m_TextComponent = value; UpdateLabel(); } }
         public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
         public ContentType contentType { get => m_ContentType; set { m_ContentType = value; EnforceContentType(); } }
         public InputType inputType { get => m_InputType; set { m_InputType = value; m_ContentType = ContentType.Custom; UpdateLabel(); } }

@@ -43,7 +43,7 @@ namespace UnityEngine.UI
         private Bounds m_PrevContentBounds;
         private Bounds m_PrevViewBounds;
 
-        public RectTransform content { get => m_Content; set => m_Content = value; }
+        public RectTransform content { get => PlaceholderPart(ref m_Content, "Content"); set => m_Content = value; }
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
         public MovementType movementType { get => m_MovementType; set => m_MovementType = value; }
@@ -51,7 +51,7 @@ namespace UnityEngine.UI
         public bool inertia { get => m_Inertia; set => m_Inertia = value; }
         public float decelerationRate { get => m_DecelerationRate; set => m_DecelerationRate = value; }
         public float scrollSensitivity { get => m_ScrollSensitivity; set => m_ScrollSensitivity = value; }
-        public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
+        public RectTransform viewport { get => PlaceholderPart(ref m_Viewport, "Viewport"); set => m_Viewport = value; }
         public ScrollbarVisibility horizontalScrollbarVisibility { get => m_HorizontalScrollbarVisibility; set => m_HorizontalScrollbarVisibility = value; }
         public ScrollbarVisibility verticalScrollbarVisibility { get => m_VerticalScrollbarVisibility; set => m_VerticalScrollbarVisibility = value; }
         public float horizontalScrollbarSpacing { get => m_HorizontalScrollbarSpacing; set => m_HorizontalScrollbarSpacing = value; }
@@ -110,7 +110,7 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        public override bool IsActive() => base.IsActive() && m_Content != null;
+        public override bool IsActive() => base.IsActive() && content != null;
 
         public virtual void StopMovement() => m_Velocity = Vector2.zero;
 

@@ -137,7 +137,7 @@ namespace UnityEngine.UI
 
         private Vector2 m_Offset;
 
-        public RectTransform handleRect { get => m_HandleRect; set { m_HandleRect = value; UpdateVisuals(); } }
+        public RectTransform handleRect { get => PlaceholderPart(ref m_HandleRect, "Handle"); set { m_HandleRect = value; UpdateVisuals(); } }
         public Direction direction { get => m_Direction; set { if (m_Direction == value) return; m_Direction = value; UpdateVisuals(); } }
         public float value
         {
