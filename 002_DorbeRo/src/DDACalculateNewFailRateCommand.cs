@@ -24,8 +24,8 @@ public class DDACalculateNewFailRateCommand : DDACommand
         // Keeps the rate between zero and newFailRateMax before it is stored.
         newFailRate = Mathf.Clamp(newFailRate, 0, DDAProperties.newFailRateMax);
         levelProgress.failRate = newFailRate;
-        DebugLogger.D("[DDACalculateNewFailRateCommand] New FailRate was changed to : " + newFailRate, LogColor.NONE,
-            LogTags.DDA);
+        DebugLogger.D("[DDACalculateNewFailRateCommand] New FailRate was changed to : " + newFailRate, LogColor.Black,
+            LogTags.Default);
         return new DDAStateArgs(typeof(DDACalculateKCoefficientCommand));
     }
 }

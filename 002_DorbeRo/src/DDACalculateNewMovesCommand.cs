@@ -22,12 +22,12 @@ public class DDACalculateNewMovesCommand : DDACommand
         if (!levelProgress.isWin)
         {
             levelProgress.steps = newMoves;
-            DebugLogger.D("[DDACalculateNewMovesCommand] New Moves was changed to : " + newMoves, LogColor.NONE,
-                LogTags.DDA);
+            DebugLogger.D("[DDACalculateNewMovesCommand] New Moves was changed to : " + newMoves, LogColor.Black,
+                LogTags.Default);
         }
         else
-            DebugLogger.D("[DDACalculateNewMovesCommand] New Moves skipped because it is already win!", LogColor.NONE,
-                LogTags.DDA);
+            DebugLogger.D("[DDACalculateNewMovesCommand] New Moves skipped because it is already win!", LogColor.Black,
+                LogTags.Default);
         
         return new DDAStateArgs();
     }

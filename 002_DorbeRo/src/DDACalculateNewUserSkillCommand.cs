@@ -28,8 +28,8 @@ public class DDACalculateNewUserSkillCommand : DDACommand
         if (newUserSkill < userSkillMin)
             newUserSkill = userSkillMin;
         DDAProgress.userSkill = newUserSkill;
-        DebugLogger.D("[DDACalculateNewUserSkill] New UserSkill was changed to : " + newUserSkill, LogColor.NONE,
-            LogTags.DDA);
+        DebugLogger.D("[DDACalculateNewUserSkill] New UserSkill was changed to : " + newUserSkill, LogColor.Black,
+            LogTags.Default);
         return new DDAStateArgs(typeof(DDACalculateNewFailRateCommand));
     }
 }

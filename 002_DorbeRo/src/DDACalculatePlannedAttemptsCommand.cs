@@ -19,7 +19,7 @@ public class DDACalculatePlannedAttemptsCommand : DDACommand
         plannedAttempts = (int) (100 / (100 - levelFailRate));
         levelProgress.plannedAttempts = plannedAttempts;
         DebugLogger.D("[DDACalculatePlannedAttemptsCommand] Planned attempts was changed to : " + plannedAttempts,
-            LogColor.NONE, LogTags.DDA);
+            LogColor.Black, LogTags.Default);
         return new DDAStateArgs(typeof(DDAWriteRealAttemptsCommand));
     }
 }

@@ -16,7 +16,7 @@ public class DDACalculateSkillCoefficientCommand : DDACommand
         skillCoefficient = (int) ((float) sumRealAttempts / sumPlannedAttempts * 100);
         DDAProgress.skillCoefficient = skillCoefficient;
         DebugLogger.D("[DDACalculateSkillCoefficientCommand] Skill coefficient was changed to : " + skillCoefficient,
-            LogColor.NONE, LogTags.DDA);
+            LogColor.Black, LogTags.Default);
         return new DDAStateArgs(typeof(DDACalculateNewUserSkillCommand));
     }
 }

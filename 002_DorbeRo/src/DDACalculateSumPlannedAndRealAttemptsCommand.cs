@@ -30,9 +30,9 @@ public class DDACalculateSumPlannedAndRealAttemptsCommand : DDACommand
         DDAProgress.sumRealAttempts = sumRealAttempts;
         DebugLogger.D("[DDACalculateSumPlannedAndRealAttemptsCommand] Sum Planned Attempts changed to : " +
                       sumPlannedAttempts,
-            LogColor.NONE, LogTags.DDA);
+            LogColor.Black, LogTags.Default);
         DebugLogger.D("[DDACalculateSumPlannedAndRealAttemptsCommand] Sum Real Attempts changed to : " + sumRealAttempts,
-            LogColor.NONE, LogTags.DDA);
+            LogColor.Black, LogTags.Default);
         return new DDAStateArgs(typeof(DDACalculateSkillCoefficientCommand));
     }
 }

@@ -21,15 +21,15 @@ public class DDACheckAttemptsAndSetColorConfigCommand : DDACommand
             levelProgress.activeConfigColorIndex = 0;
             levelProgress.activeConditionsColorIndex = 0;
             DebugLogger.D("[DDACheckAttemptsAndSetColorConfigCommand] Color Config changed to : ALTERNATIVE",
-                LogColor.NONE, LogTags.DDA);
+                LogColor.Black, LogTags.Default);
         }
         else
         {
             levelProgress.activeColorOptionIndex = -1;
             levelProgress.activeConfigColorIndex = -1;
             levelProgress.activeConditionsColorIndex = -1;
-            DebugLogger.D("[DDACheckAttemptsAndSetColorConfigCommand] Color Config changed to : MAIN", LogColor.NONE,
-                LogTags.DDA);
+            DebugLogger.D("[DDACheckAttemptsAndSetColorConfigCommand] Color Config changed to : MAIN", LogColor.Black,
+                LogTags.Default);
         }
 
         return new DDAStateArgs();

@@ -1,4 +1,5 @@
 using DorbeRo.Match2;
+using DorbeRo.VO;
 
 public abstract class DDACommand
 {

@@ -13,8 +13,8 @@ public class DDASetDefaultMovesCommand : DDACommand
         // Writes the next level's default steps into the calculated level's entry, not the next
         // one.
         DDAProgress.levels[DDAProgress.calculatedLevel].steps = defaultMoves;
-        DebugLogger.D("[DDASetDefaultMovesCommand] Moves was chengad to default : " + defaultMoves, LogColor.NONE,
-            LogTags.DDA);
+        DebugLogger.D("[DDASetDefaultMovesCommand] Moves was chengad to default : " + defaultMoves, LogColor.Black,
+            LogTags.Default);
         return new DDAStateArgs();
     }
 }

@@ -16,8 +16,8 @@ public class DDAWriteRealAttemptsCommand : DDACommand
         // dominate the sums; 7 attempts with 2 planned become 4.
         realAttempts = Mathf.Clamp(realAttempts, 0, 2 * plannedAttempts);
         levelProgress.realAttempts = realAttempts;
-        DebugLogger.D("[DDAWriteRealAttemptsCommand] Real Attempts was changed to : " + realAttempts, LogColor.NONE,
-            LogTags.DDA);
+        DebugLogger.D("[DDAWriteRealAttemptsCommand] Real Attempts was changed to : " + realAttempts, LogColor.Black,
+            LogTags.Default);
         return new DDAStateArgs();
     }
 }

@@ -1,5 +1,6 @@
 using CustomDebugLogger;
 using Match2;
+using DorbeRo.Match2;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

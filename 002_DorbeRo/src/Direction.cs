@@ -1,0 +1,10 @@
+/// <summary>
+/// Flight direction of a rocket.
+/// </summary>
+public enum Direction
+{
+    Horizontal,
+    Vertical,
+    LeftToRight,
+    RightToLeft
+}
