@@ -2,7 +2,7 @@ using MVC.Unity;
 using Stores;
 using Context;
 using MVC;
-using MVC.Environments;
+using Environments;
 using MVC.Extensions;
 using UnityEngine;
 using MVC.MVCContext;

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 
-namespace Match2
-{
     /// <summary>
     /// Handler list where removal leaves a null slot instead of shifting items. The list can
     /// therefore change while Invoke walks it by index. _count is the number of live entries.
@@ -258,4 +256,3 @@ namespace Match2
             }
         }
     }
-}

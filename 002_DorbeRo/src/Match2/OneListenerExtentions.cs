@@ -1,5 +1,3 @@
-namespace Match2
-{
     /// <summary>
     /// Invokes a OneListener only when it is non-null and skips a null one silently. Unlike the
     /// Action overloads with exceptionAction, these catch no exceptions from Invoke.
@@ -37,4 +35,3 @@ namespace Match2
             invocationTarget.Invoke(arg1, arg2, arg3, arg4);
         }
     }
-}
