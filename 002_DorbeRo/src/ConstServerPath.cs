@@ -5,23 +5,25 @@ using UnityEngine;
 /// </summary>
 public class ConstServerPath
 {
+    // Set by the player to its local server stand-in; when set, every host below points there.
+    private static readonly string _hostOverride = System.Environment.GetEnvironmentVariable("DORBERO_SERVER_HOST");
     public const string PlatformName = "Android";
     private static string _severCacheVersion;
     private static string _appVersion;
 
 #if DEBUG || UNITY_EDITOR || DEBUG_API
-    static string _abServerHost = "http://203.0.113.1/dm/";
+    static string _abServerHost = (_hostOverride ?? "http://203.0.113.1/") + "dm/";
     static string _nameGame = "travelingblast/";
     static string _serverVersion = "v1/";
 #else
 
-    static string _abServerHost = "http://ab-server.example/dm/";
+    static string _abServerHost = (_hostOverride ?? "http://ab-server.example/") + "dm/";
     static string _nameGame = "travelingblast/";
     static string _serverVersion = "v1/";
 #endif
     #region newMap
     private static readonly string _nameGameNewMap = "travelingblast";
-    static string _serverHost = "https://game-server.example/";
+    static string _serverHost = _hostOverride ?? "https://game-server.example/";
 
     public static readonly string SERVER_ROOT_NEWMAP = $"{_serverHost}{_nameGameNewMap}";
 
@@ -90,7 +92,7 @@ public class ConstServerPath
 
     // register
     public static readonly string REGISTER_DEVICE_1 = $"{HOST_SERVER}user/create";
-    public static readonly string REGISTER_DEVICE_2 = $"http://203.0.113.2/travelingblast/v1.0.1/user/create";
+    public static readonly string REGISTER_DEVICE_2 = $"{_hostOverride ?? "http://203.0.113.2/"}travelingblast/v1.0.1/user/create";
     // connect social accounts to current active user
     public static readonly string CONNECT_SOCIAL = $"{HOST_SERVER}user/social/add";
     public static readonly string CONFLICT_DECISION = $"{HOST_SERVER}user/conflict/solve";

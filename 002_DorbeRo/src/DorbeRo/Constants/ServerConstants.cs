@@ -9,7 +9,11 @@ namespace DorbeRo.Constants
     /// </summary>
     public class ServerConstants
     {
-        private static readonly string _abServerHost = "http://tb-prod.partner.example/dm/";
+        /// <summary>
+        /// Set by the player to its local server stand-in; when set, every host below points there.
+        /// </summary>
+        private static readonly string _hostOverride = Environment.GetEnvironmentVariable("DORBERO_SERVER_HOST");
+        private static readonly string _abServerHost = (_hostOverride ?? "http://tb-prod.partner.example/") + "dm/";
         private static readonly string _serverVersion = "v1/";
         private static readonly string _serverVersion101 = "v1.0.1/";
         private static readonly string _nameGameNewMap = "travelingblast";
@@ -32,7 +36,7 @@ namespace DorbeRo.Constants
             }
         }
 
-        private static string _serverHost = "https://tb.game.example/";
+        private static string _serverHost = _hostOverride ?? "https://tb.game.example/";
 
         /// <summary>
         /// Root for game assets on the server; it is built at static initialization.
@@ -47,7 +51,7 @@ namespace DorbeRo.Constants
         public static readonly int POSTCARDS_VERSION = 5; //change it if you need to restore postcards from server
         public static readonly string POSTCARDS_PATH = SERVER_ROOT_NEWMAP + "assets/Postcards/" + POSTCARDS_VERSION + "/";
 
-        public static readonly string PING_SERVER = "https://google.com";
+        public static readonly string PING_SERVER = _hostOverride ?? "https://google.com";
         
         /// <summary>
         /// The manifest path contains the app version, so each build reads its own manifest.
