@@ -13,6 +13,10 @@ namespace Player
 
         public static int Main(string[] args)
         {
+            // The game's servers: a local stand-in, whose host the game reads from DORBERO_SERVER_HOST.
+            var server = new GameServer.LocalGameServer(System.IO.Path.Combine(Application.persistentDataPath, "server"));
+            server.Start();
+
             var game = Assembly.Load("DorbeRo");
             var root = new GameObject("Start");
             var start = game.GetType(StartBehaviour);
