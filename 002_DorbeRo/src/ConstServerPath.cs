@@ -77,7 +77,7 @@ public class ConstServerPath
         {
             if (string.IsNullOrEmpty(_severCacheVersion))
             {
-                _severCacheVersion = $"?jj={Utilities.TotalSeconds(System.DateTime.Now)}";
+                _severCacheVersion = $"?jj={Facebook.Unity.Utilities.TotalSeconds(System.DateTime.Now)}";
             }
             return _severCacheVersion;
         }

@@ -30,7 +30,7 @@ namespace DorbeRo.Constants
             {
                 if (string.IsNullOrEmpty(_severCacheVersion))
                 {
-                    _severCacheVersion = "?jj=" + Utilities.TotalSeconds(DateTime.Now).ToString();
+                    _severCacheVersion = "?jj=" + Facebook.Unity.Utilities.TotalSeconds(DateTime.Now).ToString();
                 }
                 return _severCacheVersion;
             }
