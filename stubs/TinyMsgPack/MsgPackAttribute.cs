@@ -1,10 +1,10 @@
-// Stand-in for TinyMsgPack: the namespace and its MsgPackAttribute, which the game's DTOs name.
+// Stand-in for TinyMsgPack (MessagePack serializer): the attribute the game's DTOs name.
 using System;
 
 namespace TinyMsgPack
 {
-    [AttributeUsage(AttributeTargets.All)]
-    public class MsgPackAttribute : Attribute
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class MsgPackAttribute : Attribute
     {
     }
 }
