@@ -1,7 +1,13 @@
 using System;
 
+namespace DorbeRo.Utils.Time;
+
 public static class DateOptions
 {
+    public static readonly TimeSpan Minute = TimeSpan.FromMinutes(1);
+
+    public static DateTime ToDateTime(long unixTimeStamp) => Epoch.AddSeconds(unixTimeStamp);
+
     private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
     public static DateTime UnixTimeStampToDateTimeSeconds(this long unixTimeStamp)

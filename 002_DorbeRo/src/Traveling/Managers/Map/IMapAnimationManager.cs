@@ -1,7 +1,6 @@
 using System;
 using Traveling.Managers.Tutorials;
 using UnityEngine;
-using DorbeRo.Network;
 
 namespace Traveling.Managers.Map
 {

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using DorbeRo.Network;
 
 namespace Traveling.Managers.Map
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DorbeRo.Managers;
-using DorbeRo.Network;
 
 namespace Traveling.Managers.Map
 {

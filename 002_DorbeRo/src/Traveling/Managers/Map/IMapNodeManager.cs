@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DorbeRo.Network;
 
 namespace Traveling.Managers.Map
 {

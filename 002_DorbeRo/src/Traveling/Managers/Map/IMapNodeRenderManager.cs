@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Traveling.UI.Map.Core;
 using UnityEngine;
 using DorbeRo.Managers;
-using DorbeRo.Network;
 
 namespace Traveling.Managers.Map
 {

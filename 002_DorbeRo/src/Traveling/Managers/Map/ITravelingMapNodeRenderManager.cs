@@ -1,7 +1,6 @@
 using System;
 using Traveling.UI.Map;
 using DorbeRo.Managers;
-using DorbeRo.Network;
 
 namespace Traveling.Managers.Map
 {

@@ -4,11 +4,9 @@ using System.Linq;
 using System.Text;
 using CustomDebugLogger;
 using Newtonsoft.Json;
-using Traveling.Map.Data;
 using UnityEngine;
 using DorbeRo.DTO;
 using DorbeRo.Managers;
-using DorbeRo.PlayerData;
 using DorbeRo.VO;
 
 namespace Traveling.Managers.Map

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DorbeRo.Network;
 
 namespace Traveling.UI.Map.Core
 {
