@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EventBus;
+using static EventBus;
 
 namespace Events
 {

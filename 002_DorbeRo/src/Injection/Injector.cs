@@ -13,6 +13,7 @@ namespace Injection
     public class Injector : IInjector
     {
         private readonly Dictionary<Type, IProvider> _providers = new Dictionary<Type, IProvider>();
+        private readonly Dictionary<Type, object> _shared = new Dictionary<Type, object>();
         private DescriptionProvider _descriptionProvider;
 
         public Injector()
@@ -80,6 +81,18 @@ namespace Injection
         internal void SetProvider(Type type, IProvider provider)
         {
             _providers[type] = provider;
+        }
+
+        internal object GetShared(Type type)
+        {
+            object instance;
+            _shared.TryGetValue(type, out instance);
+            return instance;
+        }
+
+        internal void SetShared(Type type, object instance)
+        {
+            _shared[type] = instance;
         }
 
         public bool IsMapped(Type type)
@@ -166,6 +179,7 @@ namespace Injection
         {
             var providers = _providers.Values.Distinct().ToArray();
             _providers.Clear();
+            _shared.Clear();
             foreach (var provider in providers)
             {
                 var disposable = provider as IDisposable;

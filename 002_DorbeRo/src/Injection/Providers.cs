@@ -18,8 +18,9 @@ namespace Injection
     }
 
     /// <summary>
-    /// Builds the type once and gives that instance afterwards. With oneInstance, a type mapped
-    /// under another type (an interface) shares the instance mapped under the type itself.
+    /// Builds the type once and gives that instance afterwards. With oneInstance, the maps of one
+    /// type under several types (its interfaces) share one instance: the one mapped under the type
+    /// itself, else the first one built.
     /// </summary>
     public class SingletonProvider : IProvider
     {
@@ -39,9 +40,17 @@ namespace Injection
         {
             if (_instance == null)
             {
-                if (_oneInstance && _type != _mapType && injector is Injector && ((Injector) injector).IsMapped(_type))
+                var concrete = (Injector) injector;
+                if (_oneInstance && _type != _mapType && concrete.IsMapped(_type))
                     return injector.Get(_type);
-                _instance = ((Injector) injector).Create(_type, instance => _instance = instance);
+                _instance = _oneInstance ? concrete.GetShared(_type) : null;
+                if (_instance == null)
+                    _instance = concrete.Create(_type, instance =>
+                    {
+                        _instance = instance;
+                        if (_oneInstance)
+                            concrete.SetShared(_type, instance);
+                    });
             }
             return _instance;
         }

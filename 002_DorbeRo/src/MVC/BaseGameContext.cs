@@ -10,7 +10,7 @@ using Tasks;
 
 namespace MVC
 {
-    public class BaseGameContext : MVCContext.MVCContext
+    public class BaseGameContext : MVCContext.MVC.MVCContext
     {
         public BaseGameContext() : base(null)
         {

@@ -1,6 +1,5 @@
 using MVC.Mediator;
 using MVC.Unity;
-using Base.Events;
 
 
 namespace Base.Managers

@@ -1,6 +1,4 @@
 using System;
-using Base.Events;
-using MVC.Commands;
 
 
 namespace Base.Managers

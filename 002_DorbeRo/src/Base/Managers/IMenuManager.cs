@@ -1,6 +1,3 @@
-using Base.Commands;
-using Base.Events;
-using MVC.Commands;
 using MVC.Unity;
 
 

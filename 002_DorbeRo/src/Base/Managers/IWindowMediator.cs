@@ -1,4 +1,3 @@
-using Base.Events;
 using Base.UI;
 
 

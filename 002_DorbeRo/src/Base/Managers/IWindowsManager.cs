@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Base.Commands;
-using Base.Events;
-using MVC.Commands;
 using MVC.Unity;
 
 

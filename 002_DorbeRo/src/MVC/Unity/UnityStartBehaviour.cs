@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using Context;
 using MVC.Applications;
 using MVC.MVCContext.Game;
@@ -49,10 +50,85 @@ namespace MVC.Unity
 
 		virtual protected IEnumerable InitializeContext()
 		{
-			using (IEnumerator enumerator = Context.InitializeAsync().GetEnumerator() as IDisposableEnumeratorMarker ?? null)
+			// The context's steps run until this frame's share of time is spent; the rest go on
+			// in the next frames.
+			var stopwatch = Stopwatch.StartNew();
+			foreach (var step in Context.InitializeAsync())
 			{
+				if (stopwatch.ElapsedMilliseconds >= _initializationTimePerFrame)
+				{
+					yield return null;
+					stopwatch.Restart();
+				}
 			}
-			yield break;
 		}
+
+		/// <summary>
+		/// Builds the context, lets subclasses add to it, then starts its initialization.
+		/// </summary>
+		protected virtual void Awake()
+		{
+			Context = ContextFactory();
+			AddBehaviours();
+			PreinitializeContext();
+			StartCoroutine(Initialize());
+		}
+
+		/// <summary>
+		/// By default the object gets the behaviours that tick the context and tell it of the
+		/// application's life.
+		/// </summary>
+		protected virtual void AddBehaviours()
+		{
+			gameObject.AddComponent<UnityTickBehaviour>();
+			gameObject.AddComponent<UnityApplicationBehaviour>();
+		}
+
+		/// <summary>
+		/// By default the object's tick and application behaviours are installed.
+		/// </summary>
+		protected virtual void PreinitializeContext()
+		{
+			Context.Install(GetComponent<UnityTickBehaviour>(), GetComponent<UnityApplicationBehaviour>());
+		}
+
+		protected virtual void PostInitializeContext()
+		{
+		}
+
+		private IEnumerator Initialize()
+		{
+			switch (_initializeDelayType)
+			{
+				case DelayType.Time:
+					yield return new WaitForSeconds(_initializeDelayTime);
+					break;
+				case DelayType.Frame:
+					for (var i = 0; i < _initializeDelayFrame; i++)
+						yield return null;
+					break;
+			}
+
+			// IApplication is what the context's objects ask for; the object's application
+			// behaviour answers it.
+			var application = GetComponent<UnityApplicationBehaviour>();
+			if (application != null)
+				Context.Install(new Link(application, typeof(IApplication)));
+
+			foreach (var step in InitializeContext())
+				yield return step;
+
+			PostInitializeContext();
+		}
+	}
+
+	/// <summary>
+	/// What the context's initialization waits for first: nothing, a time or a number of frames.
+	/// </summary>
+	public enum DelayType
+	{
+		None,
+		Time,
+		Frame
 	}
 }

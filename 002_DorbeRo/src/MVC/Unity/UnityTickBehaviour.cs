@@ -4,7 +4,7 @@ namespace MVC.Unity
 {
 	public class UnityTickBehaviour : MonoBehaviour
 	{
-		public ITick Tick;
+		[Injection.Inject] public ITick Tick;
 
 		/// <summary>
 		/// Tick and PostTick are skipped while Tick is null.

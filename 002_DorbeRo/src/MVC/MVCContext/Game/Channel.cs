@@ -1,0 +1,11 @@
+namespace MVC.MVCContext.Game
+{
+	/// <summary>
+	/// Log channels of the framework's game modules.
+	/// </summary>
+	public enum Channel
+	{
+		Audio,
+		Error
+	}
+}
