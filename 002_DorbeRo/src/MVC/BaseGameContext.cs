@@ -1,5 +1,4 @@
 using MVC.Unity;
-using Stores;
 using Context;
 using MVC;
 using Environments;

@@ -28,6 +28,14 @@ namespace MVC
 			return false;
 		}
 
+		/// <summary>
+		/// True when this state or one of its parents is the state.
+		/// </summary>
+		public bool Any(State other)
+		{
+			return other != null && Any(new[] {other});
+		}
+
 		public override string ToString()
 		{
 			return Name;

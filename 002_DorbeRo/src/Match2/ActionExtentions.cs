@@ -1,7 +1,5 @@
 using System;
 
-namespace Match2
-{
     /// <summary>
     /// Invokes a delegate only when it is non-null. A null target is a silent no-op, so callers
     /// need no null check.
@@ -114,4 +112,3 @@ namespace Match2
             }
         }
     }
-}

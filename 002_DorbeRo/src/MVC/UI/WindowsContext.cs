@@ -71,9 +71,8 @@ namespace MVC.UI
 		{
 			if (!_context.Initialized)
 			{
-				using (IEnumerator enumerator = _context.InitializeAsync().GetEnumerator() as IEnumerator<object> ?? _context.InitializeAsync().GetEnumerator())
-				{
-				}
+				foreach (var step in _context.InitializeAsync())
+					yield return step;
 			}
 			yield break;
 		}

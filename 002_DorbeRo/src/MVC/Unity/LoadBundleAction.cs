@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using Injection;
-using Logger;
 using Tasks;
 using UnityEngine;
 using UnityEngine.Networking;
