@@ -17,6 +17,18 @@ namespace Player
             var game = Assembly.Load("DorbeRo");
             var root = new GameObject("Start");
             var start = game.GetType(StartBehaviour);
+            // What the start behaviour reads from its own object: the UI layers (a canvas a
+            // layer, as the scene sets them), the tick and the application behaviours.
+            foreach (var name in new[] { "DorbeRo.Components.TravelingBlastUILayers", "MVC.Unity.UnityTickBehaviour", "MVC.Unity.UnityApplicationBehaviour" })
+            {
+                var type = game.GetType(name);
+                if (start == null || type == null) continue;
+                var component = root.AddComponent(type);
+                var canvases = type.BaseType?.BaseType?.GetField("_canvases", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (canvases != null)
+                    canvases.SetValue(component, Enum.GetNames(game.GetType("MVC.Unity.UILayer"))
+                        .Select(layer => { var canvas = new GameObject(layer); canvas.transform.SetParent(root.transform, false); return canvas; }).ToArray());
+            }
             if (start != null) root.AddComponent(start);
             else Debug.LogWarning(StartBehaviour + " is not in the build yet: the scene stays empty.");
 

@@ -115,8 +115,11 @@ namespace MVC.Unity
 			if (application != null)
 				Context.Install(new Link(application, typeof(IApplication)));
 
+			Log.Info(Channel.Initialization, "Initializing " + Context.GetType().Name);
+			var frame = Time.frameCount;
 			foreach (var step in InitializeContext())
 				yield return step;
+			Log.Info(Channel.Initialization, Context.GetType().Name + " initialized in " + (Time.frameCount - frame + 1) + " frames");
 
 			PostInitializeContext();
 		}

@@ -6,6 +6,7 @@ namespace MVC.MVCContext.Game
 	public enum Channel
 	{
 		Audio,
-		Error
+		Error,
+		Initialization
 	}
 }
