@@ -1,5 +1,4 @@
 using MVC.Unity;
-using Stores;
 using Context;
 using MVC;
 using Environments;
@@ -10,7 +9,7 @@ using Tasks;
 
 namespace MVC
 {
-    public class BaseGameContext : MVCContext.MVCContext
+    public class BaseGameContext : MVCContext.MVC.MVCContext
     {
         public BaseGameContext() : base(null)
         {
