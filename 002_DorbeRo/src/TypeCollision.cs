@@ -7,5 +7,6 @@ public enum TypeCollision
     LinePowerUp,
     RadialPowerUp,
     ColorPowerUp,
-    Ability
+    Ability,
+    Destroy
 }

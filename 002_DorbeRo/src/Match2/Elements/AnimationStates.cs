@@ -4,7 +4,7 @@ namespace Match2.Elements
     /// Serializable so Unity can show and save it in the inspector; it pairs each animation state
     /// with the Animator that plays it.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public struct MultiCellViewData
     {
         public AnimationStates State;

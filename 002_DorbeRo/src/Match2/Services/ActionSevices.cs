@@ -1,6 +1,6 @@
 namespace Match2.Services
 {
-   using System.Collections.Generic;
+   using global::System.Collections.Generic;
 
     public class ActionSevices : BaseService
     {

@@ -1,6 +1,6 @@
 namespace Match2.Services
 {
-    using System;
+    using global::System;
     /// <summary>
     /// Relays app lifecycle calls to subscribers. Each event is kept in its own OneListener, so
     /// adding, removing and invoking follow that type's rules.

@@ -1,6 +1,6 @@
 namespace Match2.Services
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// Base for services. Dependencies arrive only through InitializeObject, so _contexts and

@@ -1,6 +1,6 @@
 namespace Match2.Services
 {
-   using System.Collections.Generic;
+   using global::System.Collections.Generic;
     
     /// <summary>
     /// Actions hands out the service's own list, so changes made through it affect the queued

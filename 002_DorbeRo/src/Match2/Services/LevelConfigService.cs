@@ -181,12 +181,12 @@ namespace Match2.Services
         /// These getters, and the ability and power-up getters below, skip the IsLoaded check.
         /// Before a load they fail with NullReferenceException, not ServiceNotInitializedException.
         /// </summary>
-        public System.Collections.Generic.List<Matrix> GetDropDownPoints()
+        public global::System.Collections.Generic.List<Matrix> GetDropDownPoints()
         {
             return _config.LevelOptions.EndGoals;
         }
 
-        public System.Collections.Generic.List<DropMultiCell> GetBigDropDownPoint()
+        public global::System.Collections.Generic.List<DropMultiCell> GetBigDropDownPoint()
         {
             return _config.LevelOptions.EndDropMultiCell;
         }
@@ -210,19 +210,19 @@ namespace Match2.Services
         }
 
 
-        public System.Collections.Generic.List<LevelGoal> GetGoals()
+        public global::System.Collections.Generic.List<LevelGoal> GetGoals()
         {
             if (!IsLoaded) throw new ServiceNotInitializedException();
             return _config.Goals;
         }
 
-        public System.Collections.Generic.List<int> GetStarsScores()
+        public global::System.Collections.Generic.List<int> GetStarsScores()
         {
             if (!IsLoaded) throw new ServiceNotInitializedException();
             return _config.StarsScores;
         }
 
-        public System.Collections.Generic.List<string> GetRequiredSystems()
+        public global::System.Collections.Generic.List<string> GetRequiredSystems()
         {
             if (!IsLoaded) throw new ServiceNotInitializedException();
             return _config.RequiredSystems;
@@ -251,12 +251,12 @@ namespace Match2.Services
             return _config.LevelOptions.Ability;
         }
 
-        public System.Collections.Generic.List<PercentColor> GetLevelAbilityPercentColor()
+        public global::System.Collections.Generic.List<PercentColor> GetLevelAbilityPercentColor()
         {
             return _config.LevelOptions.LevelAbilityColors;
         }
 
-        public System.Collections.Generic.List<PowerUpPercent> GetLevelPowerUpPercent()
+        public global::System.Collections.Generic.List<PowerUpPercent> GetLevelPowerUpPercent()
         {
             return _config.LevelOptions.PowerUp;
         }

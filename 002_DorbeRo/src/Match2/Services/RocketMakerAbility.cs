@@ -4,9 +4,9 @@ namespace Match2.Services
     using DG.Tweening;
     using Tasks;
     using UnityEngine;
-    using System.Collections;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System.Collections;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using Views;
 
     /// <summary>

@@ -6,7 +6,7 @@ using Match2.Services;
 using Match2.Tasks;
 using Match2.Views;
 using UnityEngine;
-using Channel = MVC.Channel;
+using Channel = Match2.Channel;
 using Log = MVC.Log;
 
 namespace Match2.System

@@ -7,8 +7,8 @@ using Match2.Tasks;
 using Match2.Views;
 using MVC;
 using UnityEngine;
-using TypeCell = Match2.Data.TypeCell;
-using TypeCollision = Match2.Data.TypeCollision;
+using TypeCell = global::TypeCell;
+using TypeCollision = global::TypeCollision;
 
 namespace Match2.System
 {

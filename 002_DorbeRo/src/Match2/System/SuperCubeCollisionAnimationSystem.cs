@@ -7,7 +7,7 @@ using Match2.Tasks;
 using Match2.Views;
 using UnityEngine;
 using ElementTypes = Match2.Data.ElementTypes;
-using TypeCollision = Match2.Data.TypeCollision;
+using TypeCollision = global::TypeCollision;
 
 namespace Match2.System
 {

@@ -8,8 +8,7 @@ using Match2.Tasks;
 using Match2.Views;
 using UnityEngine;
 using MVC;
-using MVC.Utilities;
-using Channel = MVC.Utilities.Channel;
+using Channel = Match2.Channel;
 
 namespace Match2.System
 {

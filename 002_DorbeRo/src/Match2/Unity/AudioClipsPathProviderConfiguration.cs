@@ -3,8 +3,8 @@ namespace Match2.Unity
     using Services;
     using Services.Sound;
     using UnityEngine;
-    using System;
-    using System.IO;
+    using global::System;
+    using global::System.IO;
 
     /// <summary>
     /// Builds resource paths of the form folder/channel/sound from enum names.

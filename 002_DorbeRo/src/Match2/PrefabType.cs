@@ -1,0 +1,13 @@
+namespace Match2
+{
+    /// <summary>
+    /// The board's pooled prefabs; the name is the prefab's name.
+    /// </summary>
+    public enum PrefabType
+    {
+        BigGoal,
+        ClayAim,
+        FireworksRocket,
+        GeneratorAim
+    }
+}

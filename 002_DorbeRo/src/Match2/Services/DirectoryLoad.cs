@@ -1,0 +1,11 @@
+namespace Match2.Services
+{
+    /// <summary>
+    /// Where a file is read from.
+    /// </summary>
+    public enum DirectoryLoad
+    {
+        Resources,
+        StreamingAssets
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Match2.Utilities
+{
+    /// <summary>
+    /// The board's frame tick: Tick fires TICK, PostTick POST_TICK, FixedTick Fixed_TICK.
+    /// </summary>
+    public interface ITick
+    {
+        event Action TICK;
+        event Action POST_TICK;
+        event Action Fixed_TICK;
+        void Tick();
+        void PostTick();
+        void FixedTick();
+    }
+}
