@@ -5,7 +5,6 @@ using BackOfficeAnalytics;
 using BackOfficeManager;
 using DependencyInjection;
 using DevToDev;
-using DevToDev.Analytics;
 using TelreVex.MagicBakery;
 using Helpers;
 using Promo_;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json;
 using UnityEngine;
+using CustomDebugLogger;
 
 /// <summary>
 /// Tag-filtered logging. Only tags in the allow-list reach the outputs, and the list persists in

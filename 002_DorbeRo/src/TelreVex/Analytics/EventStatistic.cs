@@ -1,4 +1,3 @@
-using DevToDev.Analytics;
 using UnityEngine;
 using Helpers;
 

@@ -14,14 +14,14 @@ namespace DorbeRo.Managers.GuruTraff
         public void Init()
         {
             // The Android app id is used on every platform.
-            GuruTraff.Initialize(_appIDAndroid);
+            GuruTraffSDK.GuruTraff.Initialize(_appIDAndroid);
             // The user id is assigned after Initialize, from the injected identity manager.
-            GuruTraff.AppUserId = _identityManager.PlayerId;
+            GuruTraffSDK.GuruTraff.AppUserId = _identityManager.PlayerId;
         }
 
         public void Purchase(PurchaseEventArgs eventArgs)
         {
-            GuruTraff.PurchaseEvent(eventArgs);
+            GuruTraffSDK.GuruTraff.PurchaseEvent(eventArgs);
         }
     }
 }
