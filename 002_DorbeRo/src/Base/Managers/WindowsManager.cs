@@ -173,7 +173,7 @@ namespace Base.Managers
 		public void Open(WindowId id, WindowData data = null)
 		{
 			// NONE is ignored, so callers can pass an unset id without a check.
-			if (id == WindowId.NONE)
+			if (id == WindowId.UNDEFINED)
 			{
 				return;
 			}
@@ -184,7 +184,7 @@ namespace Base.Managers
 
 		public void ForceOpen(WindowId id, WindowData data, bool destroyChain = false)
 		{
-			if (id == WindowId.NONE)
+			if (id == WindowId.UNDEFINED)
 			{
 				return;
 			}
@@ -286,7 +286,7 @@ namespace Base.Managers
 			// it. The window view is hidden only when the result is DEFAULT. With both DEFAULT,
 			// the window view is hidden; with a non-default type on either, it stays visible.
 			WindowBackgroundType backgroundType = WindowBackgroundType.DEFAULT;
-			if (layerControlletByType.CurrentWindowId != WindowId.NONE)
+			if (layerControlletByType.CurrentWindowId != WindowId.UNDEFINED)
 			{
 				backgroundType = GetBackType(layerControlletByType.CurrentWindowId);
 			}

@@ -1,4 +1,4 @@
-using Base.Core;
+using Core;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -339,7 +339,7 @@ namespace DorbeRo.UI.HUD
 
             // In a hill climb game, back opens the buy-moves window instead of pause.
             _windowsManager.Open(
-                _hillClimbManager.IsHillClimbGame ? WindowId.BUY_MOVES_HILL_CLIMB : WindowId.PAUSE_MENU);
+                _hillClimbManager.IsHillClimbGame ? WindowId.HILL_CLIMB_LEVEL_QUIT : WindowId.LEVEL_SETTINGS);
         }
 
         private void OnBuyMoves()

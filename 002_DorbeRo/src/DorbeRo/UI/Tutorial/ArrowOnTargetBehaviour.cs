@@ -2,7 +2,7 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using DorbeRo.UI.Tutorial.Core;
+using Core;
 
 namespace DorbeRo.UI.Tutorial
 {

@@ -1,6 +1,6 @@
 using Base.UI.Components;
 using Base.Utilities;
-using DorbeRo.UI.Tutorial.Core;
+using Core;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -76,7 +76,7 @@ namespace DorbeRo.UI.Windows
       {
         _inventoryManager.TrySelectItem(windowData.item, 1);
 
-        if (windowData.windowToOpenOnClose != WindowId.NONE)
+        if (windowData.windowToOpenOnClose != WindowId.UNDEFINED)
         {
           windows.Open(windowData.windowToOpenOnClose, windowData.onCloseData);
         }
@@ -134,7 +134,7 @@ namespace DorbeRo.UI.Windows
     /// </summary>
     private void OpenPreviousWindow(BuyBoosterWindowData windowData)
     {
-      if (windowData != null && windowData.windowToOpenOnClose != WindowId.NONE)
+      if (windowData != null && windowData.windowToOpenOnClose != WindowId.UNDEFINED)
       {
         WindowData previousWindowData = null;
         if (windowData.windowToOpenOnClose == WindowId.LEVEL_START)

@@ -73,7 +73,7 @@ namespace Traveling.UI.Windows.LevelSettings
             // Closing first lets the next window open on its own rather than over this panel.
             Close();
             _soundManager.Play(AudioNames.TapButtonSound);
-            _windowsManager.Open(_hillClimbManager.IsHillClimbGame ? WindowId.HILLCLIMB_START : WindowId.PROFILE, null);
+            _windowsManager.Open(_hillClimbManager.IsHillClimbGame ? WindowId.HILL_CLIMB_LEVEL_QUIT : WindowId.LEVEL_QUIT, null);
         }
 
         public override void UnMediate()
