@@ -91,7 +91,7 @@ namespace DorbeRo.Managers
         /// Stops the previous screen's track before starting the current one; Main and HillClimb
         /// share the lobby track, so moving between them restarts it.
         /// </summary>
-        private void PlayMusic(GameState state)
+        private void PlayMusic(Base.Managers.GameState state)
         {
             if (_gameStateManager.IsPreviousState(GameState.Main) || _gameStateManager.IsPreviousState(GameState.HillClimb)) {
                 Stop(AudioNames.LobbyMusic);
@@ -109,7 +109,7 @@ namespace DorbeRo.Managers
         /// The entry sound plays only when returning from a level to Main or HillClimb, at reduced
         /// volume.
         /// </summary>
-        private void PlayOnMapEnter(GameState state)
+        private void PlayOnMapEnter(Base.Managers.GameState state)
         {
             if (_gameStateManager.IsPreviousState(GameState.Game)) {
                 if (_gameStateManager.Current.Equals(GameState.Main) || _gameStateManager.Current.Equals(GameState.HillClimb)) {

@@ -1,7 +1,6 @@
 using Injection;
 using Localization;
 using System;
-using DorbeRo.Environment;
 using DorbeRo.Traveling.Services;
 using DorbeRo.Utils;
 
