@@ -1,4 +1,3 @@
-using Base.Unity;
 using Injection;
 using MVC;
 using MVC.Configurations;

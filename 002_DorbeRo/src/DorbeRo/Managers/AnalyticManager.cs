@@ -7,7 +7,6 @@ using Traveling.UI.Windows;
 using Traveling.UI.Windows.Postcards.Common;
 using UnityEngine.Purchasing;
 using DorbeRo.Constants;
-using DorbeRo.Main.Managers;
 using DorbeRo.Managers.GuruTraff;
 using DorbeRo.Traveling.Managers.ClanManager;
 using DorbeRo.Traveling.Managers.Ads;

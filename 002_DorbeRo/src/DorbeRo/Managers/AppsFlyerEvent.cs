@@ -6,7 +6,6 @@ using CustomDebugLogger;
 using DorbeRo.Managers.Analytics;
 using UnityEngine.Purchasing;
 using UnityEngine;
-using DorbeRo.Events;
 
 namespace DorbeRo.Managers
 {

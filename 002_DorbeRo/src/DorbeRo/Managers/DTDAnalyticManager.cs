@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Traveling.HillClimb;
 using UnityEngine;
 using Traveling.Managers.Purchasing.Common;
-using DorbeRo.Applications.Base.Extensions;
 using DorbeRo.Managers.Analytics;
 
 namespace DorbeRo.Managers

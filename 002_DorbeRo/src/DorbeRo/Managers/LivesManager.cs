@@ -8,8 +8,6 @@ using Traveling.Tasks.ServerRequests.Progress;
 using Traveling.Tasks.Utils;
 using UnityEngine;
 using DorbeRo.Managers;
-using DorbeRo.Tasks.Basic;
-using DorbeRo.Tasks.Common;
 using DorbeRo.Utils;
 
 namespace DorbeRo.Managers

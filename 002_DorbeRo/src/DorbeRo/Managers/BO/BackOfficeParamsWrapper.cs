@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using UnityEngine;
 using DorbeRo.Analytics;
 using DorbeRo.Enums;
-using DorbeRo.Events;
 using DorbeRo.Managers.BO;
 using DorbeRo.Traveling.WheelOfFortune;
 using DorbeRo.VO;
