@@ -69,6 +69,14 @@ namespace Tasks
 			}
 		}
 
+		/// <summary>
+		/// Subclasses set here the thread their next step runs on.
+		/// </summary>
+		protected TaskThreadExecute _nextThreadExecute
+		{
+			set { SetData(Markers.NextThreadExecuterMarker, value); }
+		}
+
 		public object LastInstruction { get { return GetData(Markers.LastStateMarker); } }
 
 		public void SetData(object marker, object value)

@@ -19,6 +19,9 @@ namespace DorbeRo.Processors
 
 		public void Initialize()
 		{
+			// Initialize runs on every processing pass: subscribe once.
+			_application.QUIT -= OnQuit;
+			_application.QUIT += OnQuit;
 		}
 
 		private void OnQuit()
@@ -50,6 +53,7 @@ namespace DorbeRo.Processors
 
 		public void Dispose()
 		{
+			_application.QUIT -= OnQuit;
 			SerializableManagers.Clear();
 		}
 

@@ -56,7 +56,7 @@ namespace Traveling.Enumerators.Initial
                 return;
             }
 
-            var task = new CreateUserRequestTask(_injector, DeviceUtilities.GetDeviceId());
+            var task = new CreateUserRequestTask(_injector, DeviceUtilities.GetDeviceId(), _identityManager.DeviceId);
             task.Complete += OnSuccessCallback;
             task.Aborted += OnRequestAbortedCallback;
             _scheduler.RunTask(task);
