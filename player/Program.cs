@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Player
 {
@@ -47,6 +48,9 @@ namespace Player
                         int n = words.Length > 1 ? int.Parse(words[1]) : 1;
                         for (int i = 0; i < n && !Application.QuitRequested; i++) FrameLoop.Step();
                         break;
+                    case "click":
+                        Click(line.Substring(line.IndexOf("click") + 5).Trim());
+                        break;
                     case "tap":
                         // The press shows on the next frame, the release on the one after.
                         Input.Tap(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
@@ -71,6 +75,24 @@ namespace Player
         {
             FrameLoop.SendToAll("OnApplicationQuit");
             Application.RaiseQuitting();
+        }
+
+        /// <summary>A pointer press, release and click on the active object whose hierarchy path ends with the given path.</summary>
+        private static void Click(string path)
+        {
+            var target = GameObject.Roots.ToList().SelectMany(r => r.SelfAndDescendants())
+                .LastOrDefault(g => g.activeInHierarchy && ("/" + g.transform.Path()).EndsWith("/" + path.TrimStart('/')));
+            if (target == null)
+            {
+                Console.WriteLine("click: no active object at " + path);
+                return;
+            }
+            var data = new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = target } };
+            var pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? target;
+            data.pointerPress = pressed;
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+            FrameLoop.Step();
         }
 
         /// <summary>The renderer's stand-in: the active hierarchy, with every text shown.</summary>
