@@ -1,5 +1,4 @@
 using Base.Managers;
-using Base.UI.MessageSystem;
 using Injection;
 using DorbeRo.Enums;
 using DorbeRo.Managers;

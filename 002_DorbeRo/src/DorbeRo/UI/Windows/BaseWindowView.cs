@@ -1,5 +1,4 @@
 using Base.UI;
-using Base.UI.MessageSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

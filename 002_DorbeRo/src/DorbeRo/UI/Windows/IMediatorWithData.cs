@@ -1,4 +1,4 @@
-using DorbeRo.MVC.Mediator;
+using MVC.Mediator;
 
 namespace DorbeRo.UI.Windows
 {

@@ -1,11 +1,11 @@
 using Base.Managers;
+using Injection;
 using Impl.Utils.Time;
 using Managers;
 using Traveling;
 using Traveling.Managers.Purchasing.Common;
 using Traveling.UI.Windows;
 using UnityEngine;
-using DorbeRo.ContainerScripts.Helpers;
 using DorbeRo.Enums;
 using DorbeRo.Managers;
 using DorbeRo.Managers.Purchasing;

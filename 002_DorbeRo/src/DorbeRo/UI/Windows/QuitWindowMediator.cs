@@ -1,9 +1,8 @@
 using Base.Managers;
+using Injection;
 using Traveling;
 using Traveling.UI.Windows;
 using UnityEngine;
-using DorbeRo.Common;
-using DorbeRo.ContainerScripts.Helpers;
 using DorbeRo.Managers;
 using DorbeRo.Utils;
 

@@ -7,7 +7,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DorbeRo.Common;
 using DorbeRo.Core;
 using DorbeRo.UI.Components;
 

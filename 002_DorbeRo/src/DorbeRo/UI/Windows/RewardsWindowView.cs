@@ -6,7 +6,6 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-using DorbeRo.Common;
 using DorbeRo.UI.Components;
 
 namespace DorbeRo.UI.Windows
