@@ -1,17 +1,26 @@
 namespace MVC.Managers
 {
     /// <summary>
-    /// The channel a clip plays on; a clip's name ends with its channel's name (TapButtonSound
-    /// plays on Sound).
+    /// The audio manager's channels: music on its own source, the rest on the sound pool.
     /// </summary>
     public enum AudioClipChannel
     {
         Music,
         Sound,
-        FX,
         Effect,
-        Effects,
-        EffectsOverrideByTime,
-        Sounds
+        FX
+    }
+
+    /// <summary>
+    /// Where the audio manager loads its clips from.
+    /// </summary>
+    public enum AudioSourceType
+    {
+        ResourcesMobile
+    }
+
+    public enum AudioFormatType
+    {
+        wav
     }
 }
