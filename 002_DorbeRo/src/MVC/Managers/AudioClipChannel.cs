@@ -1,14 +1,18 @@
 namespace MVC.Managers
 {
     /// <summary>
-    /// The audio manager's channels: music on its own source, the rest on the sound pool.
+    /// The audio manager's channels: music on its own source, the rest on the sound pool; a clip's
+    /// name ends with its channel's name (TapButtonSound plays on Sound).
     /// </summary>
     public enum AudioClipChannel
     {
         Music,
         Sound,
         Effect,
-        FX
+        FX,
+        Effects,
+        EffectsOverrideByTime,
+        Sounds
     }
 
     /// <summary>
