@@ -14,7 +14,7 @@ namespace MVC.Notification
 		private NotificationMediatorManager _mediatorManager;
 
 		public void Map<INotificationMediator, TTarget>(string prefabPath, bool immediately = false)
-			where INotificationMediator : class, INotificationMediator<TTarget> where TTarget : MonoBehaviour
+			where INotificationMediator : class, MVC.Notification.INotificationMediator<TTarget> where TTarget : MonoBehaviour
 		{
 			_mediatorManager.Map<INotificationMediator, TTarget>(prefabPath);
 
@@ -27,7 +27,7 @@ namespace MVC.Notification
 		}
 
 		public void Map<INotificationMediator, TTarget>(IMediatorProvider<TTarget> provider, bool immediately = false)
-			where INotificationMediator : class, INotificationMediator<TTarget> where TTarget : MonoBehaviour
+			where INotificationMediator : class, MVC.Notification.INotificationMediator<TTarget> where TTarget : MonoBehaviour
 		{
 			_mediatorManager.Map<INotificationMediator, TTarget>(provider);
 

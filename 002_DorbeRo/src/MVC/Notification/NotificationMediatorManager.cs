@@ -23,7 +23,7 @@ namespace MVC.Notification
 		/// Each mapping gets its own NotificationPrefabProvider, which loads from prefabPath.
 		/// </summary>
 		public void Map<INotificationMediator, TTarget>(string prefabPath)
-			where INotificationMediator : class, INotificationMediator<TTarget> where TTarget : MonoBehaviour
+			where INotificationMediator : class, MVC.Notification.INotificationMediator<TTarget> where TTarget : MonoBehaviour
 		{
 			_context.Map<INotificationMediator>().
 			         AsSingleton().
@@ -31,7 +31,7 @@ namespace MVC.Notification
 		}
 
 		public void Map<INotificationMediator, TTarget>(IMediatorProvider<TTarget> provider)
-			where INotificationMediator : class, INotificationMediator<TTarget> where TTarget : MonoBehaviour
+			where INotificationMediator : class, MVC.Notification.INotificationMediator<TTarget> where TTarget : MonoBehaviour
 		{
 			_context.Map<INotificationMediator>().
 			         AsSingleton().
