@@ -11,8 +11,10 @@ namespace BaseProject.Assets.Scripts.Base.UI.Components.PanelButtons { }
 namespace ClanSystem { }
 namespace DorbeRo.Actions.States.Main.Animations { }
 namespace DorbeRo.Analytics { }
+namespace Dorbero.Commands.Initialization.Stages { }
 namespace DorbeRo.Constants.Attributes { }
 namespace DorbeRo.Constants.Paths { }
+namespace DorbeRo.Data.LevelAbilities { }
 namespace DorbeRo.Enumerators { }
 namespace DorbeRo.Enumerators.Map { }
 namespace DorbeRo.FlowChart { }
@@ -21,9 +23,12 @@ namespace DorbeRo.Managers.Analytics.TutorialAnalytics { }
 namespace DorbeRo.Managers.CloudKit { }
 namespace DorbeRo.Managers.Configs { }
 namespace DorbeRo.Managers.Consent { }
+namespace DorbeRo.Managers.UI { }
 namespace DorbeRo.Popups.Scripts { }
+namespace DorbeRo.QuickTips { }
 namespace DorbeRo.Services { }
 namespace DorbeRo.Settings { }
+namespace DorbeRo.Traveling.Extentions { }
 namespace DorbeRo.Traveling.Managers.Analytic { }
 namespace DorbeRo.Traveling.Managers.ClanManager { }
 namespace DorbeRo.Traveling.Managers.Player { }
