@@ -83,7 +83,28 @@ namespace UnityEngine
             var c = Find(type);
             if (c == null && isPlaceholder && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type))
                 c = AddComponent(type);
+            if (c == null && isPlaceholder && (type.IsAbstract || type.IsInterface))
+            {
+                var concrete = ConcreteComponentFor(type, name);
+                if (concrete != null) c = AddComponent(concrete);
+            }
             return c;
+        }
+
+        // A placeholder asked for an interface or abstract type grows the one concrete component
+        // assignable to it whose name is the prefab's name (case aside), else the only assignable one.
+        private static readonly Dictionary<Type, List<Type>> concreteTypes = new Dictionary<Type, List<Type>>();
+        private static Type ConcreteComponentFor(Type type, string prefabName)
+        {
+            if (!concreteTypes.TryGetValue(type, out var all))
+                concreteTypes[type] = all = AppDomain.CurrentDomain.GetAssemblies()
+                    .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
+                    .Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && typeof(Component).IsAssignableFrom(t) && type.IsAssignableFrom(t))
+                    .ToList();
+            var prefab = (prefabName ?? "").Replace("(Clone)", "").Trim();
+            var byName = all.Where(t => string.Equals(t.Name, prefab, StringComparison.OrdinalIgnoreCase)).ToList();
+            if (byName.Count == 1) return byName[0];
+            return all.Count == 1 ? all[0] : null;
         }
 
         public T GetComponent<T>() => (T)(object)FindOrGrow(typeof(T));
