@@ -23,7 +23,6 @@ namespace DorbeRo.Managers.Analytics.TutorialAnalytics { }
 namespace DorbeRo.Managers.CloudKit { }
 namespace DorbeRo.Managers.Configs { }
 namespace DorbeRo.Managers.Consent { }
-namespace DorbeRo.Managers.UI { }
 namespace DorbeRo.Popups.Scripts { }
 namespace DorbeRo.QuickTips { }
 namespace DorbeRo.Services { }

@@ -19,7 +19,6 @@ using DorbeRo.Managers.LocalNotifications;
 using DorbeRo.Managers.Purchasing;
 using DorbeRo.Managers.SocialServiceConnection;
 using DorbeRo.Managers.SocialServiceConnection.Facebook;
-using DorbeRo.Managers.UI;
 using DorbeRo.Processors;
 using DorbeRo.Traveling.Managers.Ads;
 using DorbeRo.Traveling.TreasureChest;

@@ -7,7 +7,6 @@ using Base.UI;
 using MVC.Managers;
 using Traveling;
 using TravelingBlast;
-using DorbeRo.Managers.UI;
 using DorbeRo.QuickTips;
 using Dorbero.Managers;
 
