@@ -58,7 +58,8 @@ namespace UnityEngine
                 return;
             }
 
-            Sprite = result.IsError ? null : result.Asset as Sprite;
+            // Art the loader does not hold as a sprite is a blank sprite of that name.
+            Sprite = result.IsError ? null : result.Asset as Sprite ?? Resources.Load<Sprite>(result.PrefabPath ?? result.Name);
             _loaded.Invoke(this);
         }
 

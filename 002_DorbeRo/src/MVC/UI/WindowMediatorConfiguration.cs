@@ -1,14 +1,40 @@
+using Base.Managers;
 using Context;
+using Injection;
+using MVC.Configurations;
 
 namespace MVC.UI
 {
 	/// <summary>
-	/// Installed by WindowsContextExtensions. Config does nothing here.
+	/// Installed by WindowsContextExtensions. Config binds each window id to its mediator, the
+	/// mediator to its view's prefab, and gives the window its layer, size and background.
 	/// </summary>
-	public class WindowMediatorConfiguration
+	public class WindowMediatorConfiguration : IConfigurable
 	{
+		private const int BigPopup = 1;
+		private const int MiniPopup = 2;
+
+		[Inject]
+		private WindowMediatorManager _mediatorManager;
+
+		[Inject]
+		private WindowIdMap _idMap;
+
 		public void Config(IContext context)
 		{
+			Map<DorbeRo.UI.Windows.EpisodeCompletedMediator, DorbeRo.UI.Windows.EpisodeCompletedView>(WindowId.EPISODE_COMPLETED, "WINDOW - EPISODECOMPLETED", BigPopup);
+		}
+
+		/// <summary>
+		/// Each mediator type may be mapped only once, because the manager's dictionary throws on a
+		/// repeat.
+		/// </summary>
+		private void Map<TMediator, TView>(WindowId id, string prefabPath, int size,
+			WindowBackgroundType backType = WindowBackgroundType.DEFAULT, WindowType windowType = WindowType.POPUP)
+			where TMediator : class, IWindowMediator<TView>, IBaseWindowMediator where TView : class
+		{
+			_idMap.Map<TMediator>(id, windowType, size, backType);
+			_mediatorManager.Map<TMediator, TView>(prefabPath);
 		}
 	}
 }
