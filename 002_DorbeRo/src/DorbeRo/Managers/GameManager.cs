@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DorbeRo.Managers.Analytics;
 using Injection;
 using UnityEngine;
-using Debug = CustomDebugLogger.Debug;
 
 namespace DorbeRo.Managers
 {
