@@ -1,5 +1,6 @@
 // Namespaces that the game's files name in using directives and that hold nothing the build uses: declared here so those
 // directives resolve. A type the files need from one of them is written in its own file, in the folder of its namespace.
+namespace Assets.Script.Services { }
 namespace B.CloudKit { }
 namespace Base.Db { }
 namespace Base.Extentions { }
@@ -35,10 +36,24 @@ namespace DorbeRo.Tutorials { }
 namespace DorbeRo.UI.Components.Buttons.Abstractions { }
 namespace DorbeRo.UI.PopUp { }
 namespace DorbeRo.VO.Bank { }
+namespace Match2.Bridge { }
+namespace Match2.Data.LevelAbilities { }
+namespace Match2.Event { }
+namespace Match2.Infrastructure { }
+namespace Match2.Infrastructure.Audio { }
+namespace Match2.Models { }
+namespace Match2.Options { }
+namespace Match2.Services.Threads { }
+namespace Match2.Services.TimerEvents { }
+namespace Match2.Tasks.Core { }
+namespace Match2.Tasks.Extentions { }
+namespace Match2.Unity.Utils { }
+namespace Match2.ViewControllers { }
+namespace Match2.Views.Transition { }
 namespace MPP_API_GameAnalytics { }
 namespace MVC.Common { }
 namespace MVC.UI.Components { }
-namespace Match2.Bridge { }
+namespace RSG { }
 namespace Singletons { }
 namespace Stores { }
 namespace Traveling.Behaviors { }
@@ -59,11 +74,11 @@ namespace Traveling.Tools.Exceptions { }
 namespace Traveling.Tools.Helpers { }
 namespace Traveling.UI.VO { }
 namespace Traveling.UI.Windows.Postcards.Common { }
+namespace Traveling.Visual.View { }
+namespace Traveling.Visual.View.Windows { }
 namespace Traveling.VO.CDN { }
 namespace Traveling.VO.Config { }
 namespace Traveling.VO.UIConfiguration { }
-namespace Traveling.Visual.View { }
-namespace Traveling.Visual.View.Windows { }
 namespace Tweeners { }
 namespace UIComponents { }
 namespace Utils { }

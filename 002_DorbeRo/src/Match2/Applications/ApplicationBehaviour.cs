@@ -1,5 +1,6 @@
 using Match2.Services;
 using System;
+using MVC.Applications;
 
 namespace Match2.Applications
 {

@@ -2,6 +2,7 @@ using System;
 
 namespace Match2.Async
 {
+    using global::Async;
     /// <summary>
     /// A result that is already complete when built. COMPLETE keeps no handlers, so callers must
     /// check IsCompleted instead of waiting for the event.

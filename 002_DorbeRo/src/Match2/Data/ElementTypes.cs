@@ -75,15 +75,4 @@ namespace Match2.Data
         TeleportIn = Enter,
         TeleportOut = Exit
     }
-
-    /// <summary>
-    /// Power-up that a super cell may turn into.
-    /// </summary>
-    public enum PossiblePowerUpTypes
-    {
-        None,
-        Line,
-        Range,
-        Color
-    }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Traveling.UI.Components;
 
 
 namespace Match2.Utilities

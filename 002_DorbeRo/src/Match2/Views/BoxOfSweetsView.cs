@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Match2.Data;
-using Match2.UI.Pool;
+using Base.UI.Pool;
 using System;
 using Match2.Utilities;
 using UnityEngine;

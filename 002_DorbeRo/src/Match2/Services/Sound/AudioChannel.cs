@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Match2;
 using UnityEngine;
-using ListPool = Match2.ListPool<Match2.Services.Sound.AudioSourceController>;
+using ListPool = global::ListPool<Match2.Services.Sound.AudioSourceController>;
 
 namespace Match2.Services.Sound
 {

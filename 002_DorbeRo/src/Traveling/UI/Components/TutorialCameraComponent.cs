@@ -37,6 +37,12 @@ namespace Traveling.UI.Components
 			}
 		}
 		public Material GrayMaterial { get { return _grayMaterial; } }
+		public static TutorialCameraComponent Instance { get; private set; }
 		#endregion -------------------------------------------------------------
+
+		private void Awake()
+		{
+			Instance = this;
+		}
 	}
 }

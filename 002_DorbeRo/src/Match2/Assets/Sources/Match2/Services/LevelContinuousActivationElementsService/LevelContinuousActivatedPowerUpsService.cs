@@ -1,6 +1,6 @@
 namespace Match2.Assets.Sources.Match2.Services.LevelContinuousActivationElementsService
 {
-    using Match2Events = global::Match2.Services.Match2Events;
+    using Match2Events = global::Match2.Match2Events;
     using BaseService = global::Match2.Services.BaseService;
 
     /// <summary>
