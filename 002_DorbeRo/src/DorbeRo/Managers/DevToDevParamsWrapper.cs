@@ -4,7 +4,7 @@ using UnityEngine;
 using Base.Managers;
 using DefaultNamespace;
 using DorbeRo.Traveling.WheelOfFortune;
-using Locations = DorbeRo.Managers.Analytics.Locations;
+using Locations = DorbeRo.Managers.Locations;
 
 namespace DorbeRo.Managers
 {

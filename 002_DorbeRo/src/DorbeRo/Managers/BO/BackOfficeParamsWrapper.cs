@@ -20,7 +20,7 @@ using Base.Extentions;
 using Base.Utils.Pools.Reusable;
 using CustomDebugLogger;
 using DorbeRo.Items;
-using Locations = DorbeRo.Managers.Analytics.Locations;
+using Locations = DorbeRo.Managers.Locations;
 
 namespace DorbeRo.Managers.BO
 {
