@@ -12,7 +12,7 @@ using Traveling.Managers.Environment.Onboarding.State;
 using Traveling.Tasks.Map.Animations;
 using UnityEngine;
 using DorbeRo;
-using ITaskScheduler = Traveling.Tools.Schedulers.ITaskScheduler;
+using ITaskScheduler = Tasks.ITaskScheduler;
 
 namespace DorbeRo.Managers
 {

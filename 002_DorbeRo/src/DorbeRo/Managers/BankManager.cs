@@ -30,7 +30,7 @@ using DorbeRo.Managers.Purchasing;
 using DorbeRo.Traveling.Services;
 using DorbeRo.UI.WindowsBase;
 using DorbeRo.VO;
-using ITaskScheduler = Traveling.Tools.Schedulers.ITaskScheduler;
+using ITaskScheduler = Tasks.ITaskScheduler;
 
 namespace DorbeRo.Managers
 {

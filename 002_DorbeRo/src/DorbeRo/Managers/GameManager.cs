@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using DorbeRo.Managers.Analytics;
 using Injection;
 using UnityEngine;
-using Debug = CustomDebugLogger.Debug;
+using Debug = CustomDebugLogger.DebugLogger;
 
 namespace DorbeRo.Managers
 {
