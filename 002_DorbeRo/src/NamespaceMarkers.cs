@@ -14,6 +14,7 @@ namespace DorbeRo.Analytics { }
 namespace Dorbero.Commands.Initialization.Stages { }
 namespace DorbeRo.Constants.Attributes { }
 namespace DorbeRo.Constants.Paths { }
+namespace DorbeRo.Constants.ServerData { }
 namespace DorbeRo.Data.LevelAbilities { }
 namespace DorbeRo.Enumerators { }
 namespace DorbeRo.Enumerators.Map { }
@@ -35,8 +36,10 @@ namespace DorbeRo.Traveling.Managers.Purchasing.Common { }
 namespace DorbeRo.Traveling.Managers.Starter { }
 namespace DorbeRo.Traveling.StepChest { }
 namespace DorbeRo.Traveling.UI.Windows.Chests.Star { }
+namespace DorbeRo.Traveling.Utils.Maths { }
 namespace DorbeRo.Tutorials { }
 namespace DorbeRo.UI.Components.Buttons.Abstractions { }
+namespace DorbeRo.UI.Localization { }
 namespace DorbeRo.UI.PopUp { }
 namespace DorbeRo.VO.Bank { }
 namespace MPP_API_GameAnalytics { }
@@ -50,6 +53,7 @@ namespace Traveling.Behaviors.Interfaces { }
 namespace Traveling.Configs { }
 namespace Traveling.Gameplay.Match.Animations { }
 namespace Traveling.Managers.Analytics { }
+namespace Traveling.Managers.Analytics.FireBase { }
 namespace Traveling.Managers.Environment { }
 namespace Traveling.Managers.Environment.Onboarding.State { }
 namespace Traveling.Managers.InventoryManager { }
@@ -63,7 +67,6 @@ namespace Traveling.Tools.Exceptions { }
 namespace Traveling.Tools.Helpers { }
 namespace Traveling.UI.VO { }
 namespace Traveling.UI.Windows.Postcards.Common { }
-namespace Traveling.VO.CDN { }
 namespace Traveling.VO.Config { }
 namespace Traveling.VO.UIConfiguration { }
 namespace Traveling.Visual.View { }
@@ -72,3 +75,4 @@ namespace Tweeners { }
 namespace UIComponents { }
 namespace Utils { }
 namespace UtilsLib { }
+namespace ZenriViaDevelopment.Engine.UI { }

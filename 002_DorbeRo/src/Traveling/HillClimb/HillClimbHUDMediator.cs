@@ -209,7 +209,7 @@ namespace Traveling.HillClimb
             _manageableTaskScheduler.ExecuteImmediately(task);
         }
 
-        private void OnShowLoadingComplete(Tasks.ITask loadingTask)
+        private void OnShowLoadingComplete(global::Tasks.ITask loadingTask)
         {
             // The handler unsubscribes itself, so a task that completes more than once does not
             // switch the state again.

@@ -133,7 +133,7 @@ namespace Traveling.HillClimb
         /// <summary>
         /// Unsubscribes before advancing so the handler fires once per task.
         /// </summary>
-        private void OnHideLoadingDoneCallback(Tasks.ITask task)
+        private void OnHideLoadingDoneCallback(global::Tasks.ITask task)
         {
             task.Complete -= OnHideLoadingDoneCallback;
             State++;
