@@ -4,6 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using DorbeRo.UI.Windows;
+using BaseWindowView = DorbeRo.UI.Windows.BaseWindowView;
 
 namespace Traveling.HillClimb
 {

@@ -5,6 +5,7 @@ using MVC.Unity;
 using UnityEngine.UI;
 using UnityEngine;
 using DorbeRo.UI.Windows;
+using BaseWindowView = DorbeRo.UI.Windows.BaseWindowView;
 using DorbeRo.Utils;
 using DorbeRo.Utils.UI;
 

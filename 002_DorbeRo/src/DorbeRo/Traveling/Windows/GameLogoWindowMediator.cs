@@ -9,6 +9,7 @@ using DorbeRo.Hint;
 using DorbeRo.Managers;
 using DorbeRo.UI.Tutorial;
 using DorbeRo.UI.Windows;
+using BaseWindowView = DorbeRo.UI.Windows.BaseWindowView;
 
 namespace DorbeRo.Traveling.Windows
 {

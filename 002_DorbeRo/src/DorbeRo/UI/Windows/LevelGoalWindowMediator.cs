@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using ITimer = Managers.ITimer;
 using Base.Managers;
 using Injection;
 using Managers;

@@ -9,7 +9,6 @@ using DorbeRo.Constants;
 using DorbeRo.Managers;
 using DorbeRo.VO;
 using MVC.Unity;
-using Globals;
 
 namespace DorbeRo.UI.Windows
 {

@@ -9,7 +9,6 @@ using DorbeRo.Enums;
 using DorbeRo.Managers;
 using DorbeRo.Traveling.HillClimb.Windows;
 using DorbeRo.VO;
-using WindowManager = Base.Managers.WindowManager;
 
 namespace DorbeRo.UI.Windows
 {
@@ -153,7 +152,7 @@ namespace DorbeRo.UI.Windows
             // return.
             if (!_coinsShopManager.TryBuyItem(GeneralItemId.Steps5))
             {
-                WindowManager.Open(Base.Managers.WindowId.BANK,
+                agg.Open(Base.Managers.WindowId.BANK,
                     new BankWindowData(GeneralItemId.Steps5, Base.Managers.WindowId.UNDEFINED, Base.Managers.WindowId.NO_MORE_MOVES,
                         null, Data, Locations.NoMoreMoves));
             }

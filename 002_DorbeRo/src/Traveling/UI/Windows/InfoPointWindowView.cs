@@ -3,6 +3,7 @@ using Base.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using DorbeRo.UI.Windows;
+using BaseWindowView = DorbeRo.UI.Windows.BaseWindowView;
 
 namespace Traveling.UI.Windows
 {

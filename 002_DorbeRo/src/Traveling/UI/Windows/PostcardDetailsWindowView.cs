@@ -5,6 +5,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using DorbeRo.Constants;
 using DorbeRo.UI.Windows;
+using BaseWindowView = DorbeRo.UI.Windows.BaseWindowView;
 
 namespace Traveling.UI.Windows
 {

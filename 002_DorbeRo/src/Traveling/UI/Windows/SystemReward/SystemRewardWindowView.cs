@@ -2,6 +2,7 @@ using Base.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using DorbeRo.UI.Windows;
+using BaseWindowView = DorbeRo.UI.Windows.BaseWindowView;
 
 // ReSharper disable once CheckNamespace
 namespace Traveling.UI.Windows.SystemReward
