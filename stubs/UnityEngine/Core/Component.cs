@@ -84,15 +84,25 @@ namespace UnityEngine
 
         /// <summary>
         /// A behaviour of the game made without a scene: its empty serialized fields of engine or UI types
-        /// get blank placeholder objects, children named after the fields.
+        /// get blank placeholder objects, children named after the fields; so do its own UI components, a few levels deep.
         /// </summary>
+        private int PlaceholderDepth()
+        {
+            int depth = 0;
+            for (var t = transform; t != null; t = t.parent) if (t.gameObject.isPlaceholder) depth++;
+            return depth;
+        }
+
         internal void FillPlaceholders()
         {
             if (GetType().Assembly == typeof(Component).Assembly) return;
             foreach (var f in SerializedFields(GetType()))
             {
                 var ft = f.FieldType;
-                if (ft.Assembly != typeof(Component).Assembly || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
+                if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
+                // The game's own UI components (its texts, buttons, images and sub-views) are placeholders
+                // too, a few levels deep, so a view's children stay reachable.
+                if (ft.Assembly != typeof(Component).Assembly && (!typeof(Component).IsAssignableFrom(ft) || PlaceholderDepth() > 3)) continue;
                 if (f.GetValue(this) is Object existing && existing) continue;
                 string childName = f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name.TrimStart('_');
                 Object value;

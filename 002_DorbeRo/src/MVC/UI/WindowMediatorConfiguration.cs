@@ -22,6 +22,7 @@ namespace MVC.UI
 
 		public void Config(IContext context)
 		{
+			Map<DorbeRo.UI.Windows.LoadingMediator, DorbeRo.UI.Windows.LoadingView>(WindowId.LOADING, "WINDOW - LOADING", BigPopup, WindowBackgroundType.WITHOUT_BACKGROUND_AND_HUD);
 			Map<DorbeRo.UI.Windows.EpisodeCompletedMediator, DorbeRo.UI.Windows.EpisodeCompletedView>(WindowId.EPISODE_COMPLETED, "WINDOW - EPISODECOMPLETED", BigPopup);
 		}
 

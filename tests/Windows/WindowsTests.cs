@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Base.Managers;
+using Base.UI.Components;
+using Context;
+using DorbeRo.Components;
+using DorbeRo.Extensions;
+using DorbeRo.Managers;
+using MVC.Managers;
+using MVC.Unity;
+using NUnit.Framework;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Object = UnityEngine.Object;
+
+namespace Tests.Windows
+{
+    public class WindowsTests
+    {
+        private UnityStartBehaviour _start;
+        private GameObject _popups;
+
+        [SetUp]
+        public void Start()
+        {
+            var root = new GameObject("Start");
+            // As the scene holds them: the UI layers, a canvas a layer, and the blurred background.
+            var layers = root.AddComponent<TravelingBlastUILayers>();
+            var canvases = Enum.GetNames(typeof(UILayer)).Select(name => new GameObject(name)).ToArray();
+            foreach (var canvas in canvases) canvas.transform.SetParent(root.transform, false);
+            typeof(UILayers).GetField("_canvases", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(layers, canvases);
+            _popups = canvases[(int)UILayer.POPUP];
+            var blur = root.AddComponent<BlurComponent>();
+
+            _start = root.AddComponent<UnityStartBehaviour>();
+            FrameLoop.Run(10);
+            // As the start behaviour and the game's extensions install them.
+            _start.Context.Install(new Link(layers, typeof(IUILayers), "uiLayers"), blur, new PrefabPathExtenstion(),
+                new Link<WindowsManager, IWindowsManager>(), new UILinkStorageManager(), new BasePopUpBlurManager(), new ExitManager(),
+                new Link<Base.Managers.GameStateManager, IGameStateManager>(), new Link<AudioManager, IAudioManager>(), new Link<SoundManager, ISoundManager>(),
+                new Link<TBLocalizationManager, ITBLocalizationManager>(), new Link<GameManager, IGameManager>(),
+                new CharacterExtention(), new Link<LoadPrefabHelpManager, ILoadPrefabHelpManager>());
+        }
+
+        [TearDown]
+        public void Stop()
+        {
+            Object.Destroy(_start.gameObject);
+            _start.Context.Dispose();
+            FrameLoop.Run(1);
+        }
+
+        private IWindowsManager Windows => _start.Context.Get<IWindowsManager>();
+
+        private GameObject Shown(string prefab) =>
+            _popups.transform.Cast<Transform>().Select(t => t.gameObject).LastOrDefault(go => go.activeInHierarchy && go.name.StartsWith(prefab));
+
+        private static void Click(GameObject target) =>
+            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+        [Test]
+        public void AWindowOpensOnThePopupLayerShowsItsTextAndItsCloseButtonClosesIt()
+        {
+            Windows.Open(WindowId.EPISODE_COMPLETED);
+            FrameLoop.Run(120);
+
+            var window = Shown("WINDOW - EPISODECOMPLETED");
+            Assert.IsNotNull(window);
+            Assert.AreEqual(WindowId.EPISODE_COMPLETED, Windows.CurrentPopupId);
+            var message = window.transform.Find("messageText").GetComponent<TMPro.TMP_Text>().text;
+            Assert.IsNotEmpty(message);
+            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("INFO_MESSAGE_OPEN_NEW_EPISODE"), message);
+
+            Click(window.transform.Find("closeButton").gameObject);
+            FrameLoop.Run(120);
+
+            Assert.IsNull(Shown("WINDOW - EPISODECOMPLETED"));
+            Assert.AreEqual(WindowId.UNDEFINED, Windows.CurrentPopupId);
+        }
+
+        [Test]
+        public void AWindowOpenedWhileAnotherIsOpenShowsAfterItCloses()
+        {
+            Windows.Open(WindowId.EPISODE_COMPLETED);
+            FrameLoop.Run(120);
+            Windows.Open(WindowId.LOADING);
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.EPISODE_COMPLETED, Windows.CurrentPopupId);
+            Assert.IsNull(Shown("WINDOW - LOADING"));
+
+            Windows.Close(WindowId.EPISODE_COMPLETED);
+            FrameLoop.Run(120);
+
+            Assert.AreEqual(WindowId.LOADING, Windows.CurrentPopupId);
+            Assert.IsNotNull(Shown("WINDOW - LOADING"));
+        }
+    }
+}
