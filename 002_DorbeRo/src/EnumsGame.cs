@@ -72,6 +72,7 @@ public class EnumsGame
         none,
         multiCells,
         endDropMultiCell,
+        colorGroup,
     }
 
     /// <summary>
@@ -119,5 +120,6 @@ public class EnumsGame
         groupColor,
         multiCells,
         endDropMultiCell,
+        colorGroup,
     }
 }

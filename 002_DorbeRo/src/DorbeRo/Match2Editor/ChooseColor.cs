@@ -5,7 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using DorbeRo.Match2Editor.Common;
-using DorbeRo.Match2Editor.Common.ModelJsonField;
+using static ModelJsonField;
 
 namespace DorbeRo.Match2Editor
 {
@@ -164,14 +164,14 @@ namespace DorbeRo.Match2Editor
       return optionColor;
     }
 
-    public List<Common.ModelJsonField.OptionColor> GetColorsEnum()
+    public List<ModelJsonField.OptionColor> GetColorsEnum()
     {
-      var optionColor = new List<Common.ModelJsonField.OptionColor>();
+      var optionColor = new List<ModelJsonField.OptionColor>();
       var options = _optionsToogleInput.FindAll(
         x => x.toggle.isOn == true);
       foreach (var opt in options)
       {
-        var colorOption = new Common.ModelJsonField.OptionColor();
+        var colorOption = new ModelJsonField.OptionColor();
         colorOption.color = opt.toggle.gameObject.GetComponent<ColorEnum>().GetColorEnum();
         colorOption.percent = int.Parse(opt.input.text);
         optionColor.Add(colorOption);
@@ -204,7 +204,7 @@ namespace DorbeRo.Match2Editor
       }
     }
 
-    public void SetColorEnum(List<Common.ModelJsonField.OptionColor> optionColor)
+    public void SetColorEnum(List<ModelJsonField.OptionColor> optionColor)
     {
       foreach (var opt in _optionsToogleInput)
       {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DorbeRo.Match2Editor.Common;
-using DorbeRo.Match2Editor.Common.EnumsGame;
-using DorbeRo.Match2Editor.Common.ModelJsonField;
+using static EnumsGame;
+using static ModelJsonField;
 
 namespace DorbeRo.Match2Editor
 {

@@ -56,7 +56,7 @@ namespace DorbeRo.Match2Editor
     /// <summary>
     /// Without saved data the fields show 50/50; the counters keep their current values.
     /// </summary>
-    public void SetSettings(List<DorbeRo.Match2Editor.Common.PowerUp> powerUp)
+    public void SetSettings(List<global::PowerUp> powerUp)
     {
       if (powerUp == null)
       {
@@ -82,11 +82,11 @@ namespace DorbeRo.Match2Editor
 
     public List<PowerUp> GetSettings()
     {
-      var res = new List<DorbeRo.Match2Editor.Common.PowerUp>();
-      var pUpHor = new DorbeRo.Match2Editor.Common.PowerUp();
+      var res = new List<global::PowerUp>();
+      var pUpHor = new global::PowerUp();
       pUpHor.type = "lineHor";
       pUpHor.percent = countHor;
-      var pUpVert = new DorbeRo.Match2Editor.Common.PowerUp();
+      var pUpVert = new global::PowerUp();
       pUpVert.type = "lineVert";
       pUpVert.percent = countVert;
       res.Add(pUpHor);

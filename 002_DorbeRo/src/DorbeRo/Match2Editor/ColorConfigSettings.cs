@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using DorbeRo.Match2Editor.Common;
-using DorbeRo.Match2Editor.Common.ModelJsonField;
+using static ModelJsonField;
 
 namespace DorbeRo.Match2Editor
 {

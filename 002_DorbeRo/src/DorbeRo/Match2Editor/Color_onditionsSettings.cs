@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DorbeRo.Match2Editor.Common.ModelJsonField;
+using static ModelJsonField;
 
 namespace DorbeRo.Match2Editor
 {

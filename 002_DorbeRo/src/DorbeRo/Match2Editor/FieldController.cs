@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using DorbeRo.Match2Editor.Common;
-using static DorbeRo.Match2Editor.Common.EnumsGame;
+using static EnumsGame;
 
 namespace DorbeRo.Match2Editor
 {
@@ -188,10 +188,78 @@ namespace DorbeRo.Match2Editor
             }
         }
 
+        /// <summary>
+        /// The reverse of GetFieldConfig: each saved entry becomes a copy of the palette item of
+        /// its type and sub type, with the saved colour, layer and numbers.
+        /// </summary>
         private List<PreferencesTakeItemBase> GetPreferences(List<TypeName> fieldCell)
         {
             List<PreferencesTakeItemBase> pref = new List<PreferencesTakeItemBase>() {};
+            PreferencesTakeItem[] palette = FindObjectsOfType<PreferencesTakeItem>();
+
+            foreach (TypeName type in fieldCell)
+            {
+                TypeItem typeItem;
+                if (!System.Enum.TryParse(type.type, out typeItem))
+                {
+                    continue;
+                }
+
+                string[] sub = (type.sub ?? string.Empty).Split('_');
+                PreferencesTakeItem item = palette.FirstOrDefault(p => p.preferences.type == typeItem && IsSub(p.preferences, sub[0]));
+                if (item == null)
+                {
+                    continue;
+                }
+
+                PreferencesTakeItemBase cell = item.preferences.GetClone(item.preferences);
+                EnumsGame.TypeColors color;
+                if (type.color != null && System.Enum.TryParse(type.color, out color))
+                {
+                    cell.color = color;
+                }
+
+                int number;
+                if (cell.isManyLayers && int.TryParse(sub[sub.Length - 1], out number))
+                {
+                    cell.numberLayer = number;
+                }
+
+                switch (typeItem)
+                {
+                    case TypeItem.multiCells:
+                        cell.multiCellsPreferences.subType = int.Parse(sub[1]);
+                        break;
+                    case TypeItem.endDropMultiCell:
+                        cell.numberBigDrop = int.Parse(sub[0]);
+                        break;
+                    case TypeItem.teleportIn:
+                    case TypeItem.teleportOut:
+                        cell.teleportNumber = int.Parse(sub[0]);
+                        break;
+                }
+
+                pref.Add(cell);
+            }
+
             return pref;
+        }
+
+        private bool IsSub(PreferencesTakeItemBase pref, string sub)
+        {
+            switch (pref.type)
+            {
+                case TypeItem.obstacle:
+                    return pref.typeObstacle.ToString() == sub;
+                case TypeItem.booster:
+                    return pref.typePowerUp.ToString() == sub;
+                case TypeItem.goals:
+                    return pref.typeGoal == sub;
+                case TypeItem.multiCells:
+                    return pref.multiCellsPreferences.typeMultiCells.ToString() == sub;
+                default:
+                    return true;
+            }
         }
 
         public List<List<TypeName>> GetFieldConfig()

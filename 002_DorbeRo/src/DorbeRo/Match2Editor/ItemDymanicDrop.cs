@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using DorbeRo.Resources;
 using DorbeRo.Match2Editor.Common;
 
 namespace DorbeRo.Match2Editor

@@ -4,7 +4,7 @@ namespace DorbeRo.Match2Editor
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using DorbeRo.Map;
+    using Common;
     using static Common.LastEpisodeJson;
 
     /// <summary>
@@ -224,7 +224,7 @@ namespace DorbeRo.Match2Editor
 
         private void Deserialize()
         {
-            string load = LocalDataManager.LoadData("LastEpisode", false, false);
+            string load = EditorDataConvert.LoadData("LastEpisode");
             if (string.IsNullOrEmpty(load))
             {
                 Debug.Log("Can't find last episode json");

@@ -1,5 +1,4 @@
 using System;
-using TelreVex.MagicBakery.Json_utility;
 using UnityEngine;
 using UnityEngine.UI;
 

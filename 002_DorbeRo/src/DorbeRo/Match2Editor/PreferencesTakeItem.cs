@@ -76,7 +76,7 @@ namespace DorbeRo.Match2Editor
         [Serializable]
         public struct ColorSprite
         {
-            public Common.EnumsGame.TypeColors color;
+            public EnumsGame.TypeColors color;
             public Sprite sprite;
         }
 
