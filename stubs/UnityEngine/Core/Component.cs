@@ -64,6 +64,13 @@ namespace UnityEngine
                     foreach (var e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out var me) ? me : e);
                     f.SetValue(this, copy);
                 }
+                else if (v is IList data && f.FieldType.IsGenericType && !(v is Array))
+                {
+                    // A list of plain data is the clone's own, as Unity's copy of a serialized list is.
+                    var copy = (IList)Activator.CreateInstance(f.FieldType);
+                    foreach (var e in data) copy.Add(e);
+                    f.SetValue(this, copy);
+                }
             }
         }
 

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace DorbeRo.Match2Editor.Common
 {
     /// <summary>
     /// The editor's shared data: the episode list and the timed episodes, read from the editor's
-    /// files the first time they are asked for after being cleared.
+    /// files the first time they are asked for after being cleared. Until the editor has saved its
+    /// own episode list, the list shipped under Resources/Fallback is used.
     /// </summary>
     public class GameDataManager
     {
@@ -21,9 +23,6 @@ namespace DorbeRo.Match2Editor.Common
             get { return _instance ?? (_instance = new GameDataManager()); }
         }
 
-        /// <summary>
-        /// Null when no episode was saved yet.
-        /// </summary>
         public List<JsonEpisode> episodesJson
         {
             get
@@ -31,6 +30,11 @@ namespace DorbeRo.Match2Editor.Common
                 if (_episodesJson == null)
                 {
                     string data = EditorDataConvert.LoadData(EPISODES_FILE);
+                    if (string.IsNullOrEmpty(data))
+                    {
+                        var fallback = Resources.Load<TextAsset>(EPISODES_FILE);
+                        data = fallback != null ? fallback.text : null;
+                    }
                     _episodesJson = string.IsNullOrEmpty(data) ? null : EditorDataConvert.Deserialize<List<JsonEpisode>>(data);
                 }
                 return _episodesJson;
