@@ -116,6 +116,7 @@ namespace UnityEngine
         public static string operatingSystem => Environment.OSVersion.ToString();
         public static OperatingSystemFamily operatingSystemFamily => OperatingSystemFamily.Linux;
         public static string graphicsDeviceName => "none";
+        public static string graphicsDeviceVendor => "none";
         public static bool supportsVibration => false;
         public static string deviceUniqueIdentifier
         {

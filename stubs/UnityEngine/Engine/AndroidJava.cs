@@ -9,10 +9,14 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) => Log(methodName);
         public T Call<T>(string methodName, params object[] args) { Log(methodName); return default(T); }
-        public void CallStatic(string methodName, params object[] args) => Log(methodName);
+        public void CallStatic(string methodName, params object[] args) => Log(methodName + "(" + string.Join(", ", System.Linq.Enumerable.Select(args ?? new object[] { null }, Format)) + ")");
         public T CallStatic<T>(string methodName, params object[] args) { Log(methodName); return default(T); }
         public T GetStatic<T>(string fieldName) { Log(fieldName); return default(T); }
         public void Dispose() { }
+
+        private static string Format(object arg) => arg is System.Collections.IDictionary map
+            ? "{" + string.Join(", ", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Collections.DictionaryEntry>(map), e => e.Key + "=" + e.Value)) + "}"
+            : arg?.ToString() ?? "null";
 
         private void Log(string member) => Debug.Log($"AndroidJava: {className}.{member} (no Java VM here)");
     }
