@@ -19,5 +19,6 @@ public enum TypeMatch
 {
     Regular,
     PowerUp,
-    MergePowerUp
+    MergePowerUp,
+    Drag
 }

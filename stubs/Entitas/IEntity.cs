@@ -14,5 +14,6 @@ namespace Entitas {
         bool HasAnyComponent(int[] indices);
         void Retain(object owner);
         void Release(object owner);
+        void RemoveAllComponents();
     }
 }

@@ -7,6 +7,7 @@ using DorbeRo.Utils.Time;
 
 namespace DorbeRo
 {
+    using Enums;
     /// <summary>
     /// Booster count plus the end of an unlimited-use window, kept in UTC.
     /// </summary>

@@ -16,6 +16,7 @@ namespace Match2
         PowerUpSystem,
         Prefab,
         Sound,
-        Sprite
+        Sprite,
+        Match2Services
     }
 }

@@ -6,6 +6,7 @@ namespace Match2
     public enum PrefabType
     {
         BigGoal,
+        BigGoalСroissantDestroy,
         ClayAim,
         FireworksRocket,
         GeneratorAim

@@ -79,7 +79,7 @@ namespace DorbeRo.VO
             get
             {
                 int res = 0;
-                DebugLogger.E("This should be in the model", LogColor.red);
+                DebugLogger.E("This should be in the model", LogColor.Red);
                 // completed must be set before this is read; foreach over a null dictionary throws
                 // NullReferenceException.
                 foreach (KeyValuePair<int, EpisodeSaveData> item in this.completed)

@@ -474,11 +474,11 @@ namespace Match2.Converter
         {
             // The count must be digits at the very end of the type. Without them this throws
             // NotSupportedException instead of returning null.
-            if (!System.Text.RegularExpressions.Regex.IsMatch(oldElement.type, @"\d+$"))
+            if (!global::System.Text.RegularExpressions.Regex.IsMatch(oldElement.type, @"\d+$"))
             {
                 throw new NotSupportedException(string.Format("Type {0} don't contains count of moves in the end of type!", oldElement.type));
             }
-            int countValue = int.Parse(System.Text.RegularExpressions.Regex.Match(oldElement.type, @"\d+$").ToString());
+            int countValue = int.Parse(global::System.Text.RegularExpressions.Regex.Match(oldElement.type, @"\d+$").ToString());
             return new Data.Element(ElementTypes.AdditionalMoves) { CountValue = countValue };
         }
 
@@ -500,7 +500,7 @@ namespace Match2.Converter
                     // the same index.
                     if (divederCounter == searchSeparatorIndex)
                     {
-                        var value2 = new System.Collections.Generic.List<char>();
+                        var value2 = new global::System.Collections.Generic.List<char>();
                         for (var j = i + 1; j < chars.Length; j++)
                         {
                             if (Char.IsDigit(chars[j]))

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 
 namespace Match2.Converter
 {
+    using Data;
     public class LevelConfigConverter : ILevelConfigConverter
     {
         private const int OLD_LEVEL_WIDTH = 9;

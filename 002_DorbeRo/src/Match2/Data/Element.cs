@@ -9,14 +9,16 @@ namespace Match2.Data
     public class Element
     {
         public Element(ElementTypes type, ElementColors color = ElementColors.None, int generations = 1,
-            Element childElement = null, int width = 1, int height = 1)
+            Element childElement = null, int width = 1, int height = 1, int countValue = 0, int secondColumn = 0,
+            int secondRow = 0)
         {
             Type = type;
             Color = color;
             Generations = generations;
             ChildElement = childElement;
-            Width = width;
-            Height = height;
+            Width = secondColumn > 0 ? secondColumn : width;
+            Height = secondRow > 0 ? secondRow : height;
+            CountValue = countValue;
         }
 
         public ElementTypes Type { get; set; }

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 
 namespace Match2.Legacy
 {
+    using Data;
     /// <summary>
     /// Root of an older-format level file. Fields without JsonProperty bind by their own names. The
     /// last four use short keys ("fcd", "laC", "edMC", "cCond").

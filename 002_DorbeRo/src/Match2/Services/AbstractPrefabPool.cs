@@ -56,12 +56,13 @@ namespace Match2.Services
 		/// The prefab id is the lower-cased enum name, so a mismatch with the path keys yields a
 		/// null prefab.
 		/// </summary>
-		public virtual void Create(PrefabType typeParticle, int count)
+		public virtual PrefabItemView Create(PrefabType typeParticle, int count)
 		{
+			PrefabItemView itemView = null;
 			for (var i = 0; i < count; ++i)
 			{
 				GameObject gameObject = Object.Instantiate(_prefabService.GetPrefab(typeParticle.ToString().ToLower()));
-				var itemView = gameObject.GetComponent<PrefabItemView>();
+				itemView = gameObject.GetComponent<PrefabItemView>();
 				itemView.gameObject.transform.SetParent(GetParentForViews());
 				itemView.transform.position = new Vector3(-100, -100);
 				itemView.Layer = "PowerUpEfect";
@@ -74,6 +75,7 @@ namespace Match2.Services
 
 				_prefabItemViews[typeParticle].Enqueue(itemView);
 			}
+			return itemView;
 		}
 
 		/// <summary>

@@ -53,7 +53,7 @@ namespace Match2.Services
         {
             if (!_initState)
             {
-                throw new System.InvalidOperationException("can't invoke method directly");
+                throw new global::System.InvalidOperationException("can't invoke method directly");
             }
         }
 

@@ -87,7 +87,7 @@ namespace Match2.Services
                     // A cube whose colour is an open default goal flies to its goal target on the
                     // HUD. Any other cube is counted and pooled on the spot.
                     var level = Match2Events.LevelGoal.FirstOrDefault(x => x.Color == destroyEntity.color.Value);
-                    if (level != null && level.CountGoal > 0 && level.Type == LevelType.Default)
+                    if (level != null && level.CountGoal > 0 && level.Type == ElementTypes.Cube)
                     {
                         var goalInfo = _services.Match2Finalization.ViewHud.ListTarget.Find((x) =>
                         {

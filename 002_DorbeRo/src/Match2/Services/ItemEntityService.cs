@@ -912,6 +912,14 @@ namespace Match2.Services
             return entity;
         }
 
+        /// <summary>
+        /// A movable cell of a colour the level's colour options pick.
+        /// </summary>
+        public GameEntity CreateColorItem(int x, int y)
+        {
+            return CreateColorItem(x, y, new Element(ElementTypes.Cell, _services.RandomService.GerColor().color), true);
+        }
+
         public GameEntity CreateColorItem(int x, int y, Element element, bool isMovable = false, Vector2 localPos = default(Vector2))
         {
             if (element == null)

@@ -225,7 +225,7 @@ namespace Match2.Services
            {
                // Plain tiles with no pending power-up come first. Tiles that would become a
                // power-up are a fallback. The same state filters apply to both lists.
-               if (item.color.PossiblePowerUpType == PowerUp.None)
+               if (item.color.PossiblePowerUpType == PossiblePowerUpTypes.None)
                {
                    if (item.hasColor && item.hasItemPosition && !item.isDestroy && !item.isForceDestroy &&
                        !item.hasCollisionAnimation && item.isInteractive)

@@ -8,6 +8,7 @@ using UnityEngine;
 
 namespace Match2.Services
 {
+    using Data;
     public class ServiceNotInitializedException : Exception
     {
         public ServiceNotInitializedException()

@@ -11,6 +11,7 @@ using MVC;
 
 namespace Match2.Services
 {
+    using Data;
     /// <summary>
     /// Runs after all goals are met: turns leftover moves into power-ups that fly in, sets them
     /// off, then finishes the level; also raises the no-moves report.
@@ -294,7 +295,7 @@ namespace Match2.Services
                     if (colorEntities[randomList[i]].hasItemPosition)
                     {
                         List<GameObject> temp = new List<GameObject>();
-                        var obj = Instantiate(_viewHud.StepBonusEffect, _viewHud.transform.parent, false);
+                        var obj = UnityEngine.Object.Instantiate(_viewHud.StepBonusEffect, _viewHud.transform.parent, false);
                         temp.Add(obj);
 
                         obj.transform.position = _viewHud.TransformTargetCreateEffect.transform.position;
@@ -356,7 +357,7 @@ namespace Match2.Services
                                 // bonuses arrive.
                                 _services.LevelController.MinusMove();
                                 _services.Task.TaskScheduler.Execute(PushParticle(particle));
-                                Destroy(obj);
+                                UnityEngine.Object.Destroy(obj);
 
                                 // The last bonus to land starts the sequence that sets off all
                                 // power-ups.

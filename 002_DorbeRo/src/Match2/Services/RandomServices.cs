@@ -7,6 +7,7 @@ using UnityEngine;
 
 namespace Match2.Services
 {
+    using Data;
 	/// <summary>
 	/// Picks colours, line directions and obstacles from weighted lists built from the level
 	/// config.

@@ -236,8 +236,8 @@ namespace Match2.Services
         /// </summary>
         public int GetAngle(Vector2 A, Vector2 B, Direction direction)
         {
-            double unsignedAngle = System.Math.Atan2(B.y, B.x) - System.Math.Atan2(A.y, A.x);
-            unsignedAngle = unsignedAngle * 180 / System.Math.PI;
+            double unsignedAngle = global::System.Math.Atan2(B.y, B.x) - global::System.Math.Atan2(A.y, A.x);
+            unsignedAngle = unsignedAngle * 180 / global::System.Math.PI;
             unsignedAngle = ConvertAngleToRocketAngle((int)unsignedAngle, direction);
             return (int)unsignedAngle;
         }

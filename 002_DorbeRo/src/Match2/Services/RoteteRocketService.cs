@@ -33,7 +33,7 @@ namespace Match2.Services
                 || _services.AbilityService.IsActive) return;
 
             var entities = _contexts.game.GetGroup(GameMatcher.Rocket);
-            var buffer = new System.Collections.Generic.List<GameEntity>();
+            var buffer = new global::System.Collections.Generic.List<GameEntity>();
             var roket = entities.GetEntities(buffer);
             foreach (var r in roket)
             {

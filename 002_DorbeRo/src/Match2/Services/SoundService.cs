@@ -254,7 +254,7 @@ namespace Match2.Services
             _channels = null;
             if (_audioService)
             {
-                Destroy(_audioService);
+                UnityEngine.Object.Destroy(_audioService);
             }
         }
     }

@@ -130,7 +130,7 @@ namespace Match2.Services
 
 			foreach (GameEntity entity in entities)
 			{
-				if (entity.hasItemPosition && entity.color.PossiblePowerUpType != TypePowerUp.None)
+				if (entity.hasItemPosition && entity.color.PossiblePowerUpType != PossiblePowerUpTypes.None)
 					possibleCubes.Add(entity);
 				else if (entity.hasItemPosition)
 					cubes.Add(entity);

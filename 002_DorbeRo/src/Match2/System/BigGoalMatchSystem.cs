@@ -34,7 +34,7 @@ namespace Match2.System
         {
             // Nothing is taken while a power-up plays or an input match is pending.
             if (_services.GameBoardEvents.IsPlayPowerUp || _gameContext.gameBoardEntity.hasInputMatch &&
-                _gameContext.gameBoardEntity.inputMatch.NameMatch != TypeInputMatch.None)
+                _gameContext.gameBoardEntity.inputMatch.NameMatch != NameMatch.None)
             {
                 return;
             }

@@ -31,7 +31,7 @@ namespace Match2.System
         protected override void Execute(List<GameEntity> entities)
         {
             if (_services.GameBoardEvents.IsPlayPowerUp || _gameContext.gameBoardEntity.hasInputMatch &&
-                _gameContext.gameBoardEntity.inputMatch.NameMatch != TypeInputMatch.None)
+                _gameContext.gameBoardEntity.inputMatch.NameMatch != NameMatch.None)
             {
                 return;
             }

@@ -126,11 +126,11 @@ namespace Match2.System
                 else
                 {
                     _services.LevelController.MatchGoal(entity.child.Value.Type);
-                    _services.LevelController.AddCountStars(element.Type.GetStarPoints(), element.Type);
+                    _services.LevelController.AddCountStars(TypeStarHelper.GetStarPoints(element.Type), element.Type);
 					// ColoredBall2 also counts as a Ball for both goals and stars.
 					if (element.Type == Data.ElementTypes.ColoredBall2)
                     {
-                        _services.LevelController.AddCountStars(Data.ElementTypes.Ball.GetStarPoints(), Data.ElementTypes.Ball);
+                        _services.LevelController.AddCountStars(TypeStarHelper.GetStarPoints(Data.ElementTypes.Ball), Data.ElementTypes.Ball);
                         _services.LevelController.MatchGoal(Data.ElementTypes.Ball);
                     }
                 }

@@ -10,6 +10,7 @@ using Match2.System.Fireworks;
 
 namespace Match2.System
 {
+    using Data;
     /// <summary>
     /// Builds the per-level system pipeline: core match and animation systems, then only the
     /// obstacle systems that the level layout or options use, then destroy, fall, fill and input

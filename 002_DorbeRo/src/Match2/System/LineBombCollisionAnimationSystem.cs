@@ -29,6 +29,19 @@ namespace Match2.System
         /// </summary>
         List<GameEntity> _destroyEntety;
         OneListener _tick;
+
+        public LineBombCollisionAnimationSystem(Contexts contexts, ServicesContext services) : base(contexts.game, services)
+        {
+            _moveRosketViews = new List<MoveRocket>();
+            _destroyEntety = new List<GameEntity>();
+            _tick = new OneListener();
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            _services.Timer.TickManager.TICK += _tick.Invoke;
+        }
         
         protected override Entitas.ICollector<GameEntity> GetTrigger(Entitas.IContext<GameEntity> context)
         {

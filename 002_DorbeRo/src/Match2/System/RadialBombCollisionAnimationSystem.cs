@@ -7,8 +7,6 @@ using Match2.Tasks;
 using Match2.Views;
 using MVC;
 using UnityEngine;
-using TypeCell = global::TypeCell;
-using TypeCollision = global::TypeCollision;
 
 namespace Match2.System
 {

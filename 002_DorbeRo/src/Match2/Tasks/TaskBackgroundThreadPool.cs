@@ -85,7 +85,7 @@ namespace Match2.Tasks
             {
                 return moveNext.Current;
             }
-            catch (System.Exception exception)
+            catch (global::System.Exception exception)
             {
                 MVC.Log.Exception(exception);
                 // The exception becomes the current value and is stored under LastStateMarker,
@@ -100,7 +100,7 @@ namespace Match2.Tasks
             {
                 return moveNext.MoveNext();
             }
-            catch (System.Exception exception)
+            catch (global::System.Exception exception)
             {
                 MVC.Log.Exception(exception);
                 return false;

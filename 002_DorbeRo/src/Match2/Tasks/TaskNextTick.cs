@@ -22,7 +22,7 @@ namespace Match2.Tasks
         public TaskNextTick(int ticks)
         {
             // Values below 1 are raised to 1, so this always waits at least one tick.
-            _ticks = System.Math.Max(1, ticks);
+            _ticks = global::System.Math.Max(1, ticks);
         }
 
         public override bool MoveNext()

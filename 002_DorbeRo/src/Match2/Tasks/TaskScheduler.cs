@@ -1,3 +1,4 @@
+using Tasks.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

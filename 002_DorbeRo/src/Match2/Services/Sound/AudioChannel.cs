@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Match2;
 using UnityEngine;
-using ListPool = global::ListPool<Match2.Services.Sound.AudioSourceController>;
 
 namespace Match2.Services.Sound
 {
+    using ListPool = global::ListPool<AudioSourceController>;
     /// <summary>
     /// A group of audio sources sharing one channel; Play picks a source according to the channel's
     /// reuse rule.

@@ -30,7 +30,7 @@ namespace Match2.System.Fireworks
             // When the input match is one of the firework-enabled match kinds, the fireworks are
             // not weakened here.
             if (_gameContext.gameBoardEntity.hasInputMatch &&
-                _gameContext.gameBoardEntity.inputMatch.NameMatch != FireworksEnabledMatches.none)
+                _gameContext.gameBoardEntity.inputMatch.NameMatch != NameMatch.none)
                 return;
             
             GameEntity[] fireworksArray = _gameContext.GetGroup(GameMatcher.ElementType)
