@@ -150,7 +150,8 @@ namespace CustomDebugLogger
         Yellow,
         LightYellow,
         Ivory,
-        White
+        White,
+        none
     }
 
     /// <summary>

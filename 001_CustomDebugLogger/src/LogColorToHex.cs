@@ -303,6 +303,8 @@ namespace CustomDebugLogger
                     return "#FFFFF0";
                 case LogColor.White:
                     return "#FFFFFF";
+                case LogColor.none:
+                    return "#000000";
                 // This branch is reached for a LogColor member with no case above, or for an
                 // integer cast to LogColor outside the defined range. The exception passes up to
                 // whoever made the log call.
