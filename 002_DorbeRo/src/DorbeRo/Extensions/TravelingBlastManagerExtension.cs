@@ -1,3 +1,4 @@
+using System;
 using Base.Managers;
 using Context;
 using DefaultNamespace;

@@ -22,7 +22,7 @@ namespace DorbeRo.Managers
     using ZenriViaDevelopment.Engine.UI;
     using Traveling.UI.Windows;
     using Traveling.Utils;
-    using Traveling.VO.CDN;
+    using global::Traveling.VO.CDN;
 
     public class CDNManager : ICDNManager
     {

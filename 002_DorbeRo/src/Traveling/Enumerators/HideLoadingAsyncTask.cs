@@ -1,3 +1,4 @@
+using System;
 using Base.Managers;
 using Injection;
 using UnityEngine;

@@ -24,7 +24,7 @@ namespace Traveling.Enumerators
     /// </summary>
     public class InitialHierarchyPopUpsOpenTask : AbstractHierarchyPopUpsOpenTask
     {
-        protected override GameState WorkingGameState { get { return GameState.SimpleInitialization; } }
+        protected override Base.Managers.GameState WorkingGameState { get { return DorbeRo.Managers.GameState.SimpleInitialization; } }
 
         private readonly IWindowsManager _windowsManager;
         private readonly ICrownRushManager _crownRushManager;

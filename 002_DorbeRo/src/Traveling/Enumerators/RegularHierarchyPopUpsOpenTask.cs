@@ -21,7 +21,7 @@ namespace Traveling.Enumerators
     /// </summary>
     public class RegularHierarchyPopUpsOpenTask : AbstractHierarchyPopUpsOpenTask
     {
-        protected override GameState WorkingGameState { get { return GameState.Game; } }
+        protected override Base.Managers.GameState WorkingGameState { get { return DorbeRo.Managers.GameState.Game; } }
 
         private readonly IWindowsManager _windowsManager;
         private readonly ICrownRushManager _crownRushManager;

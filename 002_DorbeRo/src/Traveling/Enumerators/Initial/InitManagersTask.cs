@@ -1,3 +1,4 @@
+using System;
 using Injection;
 using Traveling.Managers;
 using DorbeRo.Managers;
