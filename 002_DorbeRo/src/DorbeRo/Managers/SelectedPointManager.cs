@@ -58,7 +58,7 @@ namespace DorbeRo.Managers
                 return;
             }
 
-            if (obj.Progress.State == MapPointState.LOCKED || _mainStateFlowManager.State != MainFlowStates.Idle)
+            if (obj.Progress.State == MapPointStates.Closed || _mainStateFlowManager.State != MainFlowStates.Idle)
             {
                 return;
             }

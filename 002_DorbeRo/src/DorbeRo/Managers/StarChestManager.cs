@@ -20,7 +20,7 @@ namespace DorbeRo.Managers
 		
 		private int _totalStars;
 		private readonly OneListener _changeListener = new OneListener();
-		private StarChestsJson _json;
+		private VO.StarChestsJson _json;
 		#region IStarChest implementation
 		
 		public event Action OnChange
@@ -96,7 +96,7 @@ namespace DorbeRo.Managers
 			}
 		}
 		
-		private StarChestsJson Json
+		private VO.StarChestsJson Json
 		{
 			get { return _json; }
 		}
@@ -157,7 +157,7 @@ namespace DorbeRo.Managers
 		public void EarlyInit()
 		{
 			byte[] json = _localDataManager.LoadBinaryData("StarChests");
-			_json = _localDataManager.Deserialize<StarChestsJson>(json);
+			_json = _localDataManager.Deserialize<VO.StarChestsJson>(json);
 			OnEarlyInitEvent.Invoke(this);
 		}
 
