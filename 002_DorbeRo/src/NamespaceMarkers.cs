@@ -9,7 +9,6 @@ namespace Base.Requests { }
 namespace Base.UI.MessageSystem { }
 namespace Base.Utils.Pools.Reusable { }
 namespace BaseProject.Assets.Scripts.Base.UI.Components.PanelButtons { }
-namespace ClanSystem { }
 namespace DorbeRo.Actions.States.Main.Animations { }
 namespace DorbeRo.Analytics { }
 namespace Dorbero.Commands.Initialization.Stages { }
