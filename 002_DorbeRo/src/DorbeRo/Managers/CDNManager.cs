@@ -20,7 +20,7 @@ namespace DorbeRo.Managers
     using System.Linq;
     using System.Text.RegularExpressions;
     using ZenriViaDevelopment.Engine.UI;
-    using Traveling.UI.Windows;
+    using global::Traveling.UI.Windows;
     using Traveling.Utils;
     using global::Traveling.VO.CDN;
 
