@@ -1,6 +1,7 @@
 using NUnit.Framework;
 using System;
 using DorbeRo.Match2;
+using DorbeRo.VO;
 
 namespace DynamicDifficultyAdjusmentTests
 {
@@ -32,6 +33,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDACalculateKCoefficientCommand command = new DDACalculateKCoefficientCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             Assert.AreEqual(command.Execute().Type, returnType, "Type missmatch!");
         }
 
@@ -48,6 +51,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDACalculateKCoefficientCommand command = new DDACalculateKCoefficientCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             command.Execute();
 
             Assert.AreEqual(expectedKCoefficient, Progress.ddaProgress.kCoefficient, "KCoefficient is not equal then needed by formula");

@@ -1,6 +1,7 @@
 using NUnit.Framework;
 using System;
 using DorbeRo.Match2;
+using DorbeRo.VO;
 
 namespace DynamicDifficultyAdjusmentTests
 {
@@ -32,6 +33,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDACalculateNewFailRateCommand command = new DDACalculateNewFailRateCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             Assert.AreEqual(command.Execute().Type, returnType, "Type missmatch!");
         }
 
@@ -50,6 +53,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDACalculateNewFailRateCommand command = new DDACalculateNewFailRateCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             command.Execute();
 
             Assert.AreEqual(expectedNewFailRate, nextLevelProgress.failRate, "NewFailRate is not equal then needed by formula");

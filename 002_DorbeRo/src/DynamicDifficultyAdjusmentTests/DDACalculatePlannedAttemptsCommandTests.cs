@@ -31,6 +31,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDACalculatePlannedAttemptsCommand command = new DDACalculatePlannedAttemptsCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             Assert.AreEqual(command.Execute().Type, returnType, "Type missmatch!");
         }
 
@@ -49,6 +51,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDACalculatePlannedAttemptsCommand command = new DDACalculatePlannedAttemptsCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             command.Execute();
 
             Assert.AreEqual(expectedPlannedAttempts, calculatedLevelProgress.plannedAttempts, "Planned Attempts not equal then needed by formula");

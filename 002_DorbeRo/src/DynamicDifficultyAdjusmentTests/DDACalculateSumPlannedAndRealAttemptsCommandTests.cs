@@ -1,6 +1,7 @@
 using NUnit.Framework;
 using System;
 using DorbeRo.Match2;
+using DorbeRo.VO;
 
 namespace DynamicDifficultyAdjusmentTests
 {
@@ -32,6 +33,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDACalculateSumPlannedAndRealAttemptsCommand command = new DDACalculateSumPlannedAndRealAttemptsCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             Assert.AreEqual(command.Execute().Type, returnType, "Type missmatch!");
         }
 
@@ -49,6 +52,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDACalculateSumPlannedAndRealAttemptsCommand command = new DDACalculateSumPlannedAndRealAttemptsCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             command.Execute();
 
             Assert.AreEqual(expectedSumPlannedAttempts, Progress.ddaProgress.sumPlannedAttempts, "Sum Planned Attempts not equal then needed by formula");

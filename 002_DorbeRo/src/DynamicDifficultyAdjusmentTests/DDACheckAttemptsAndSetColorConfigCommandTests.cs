@@ -1,6 +1,7 @@
 using NUnit.Framework;
 using System;
 using DorbeRo.Match2;
+using DorbeRo.VO;
 
 namespace DynamicDifficultyAdjusmentTests
 {
@@ -33,24 +34,28 @@ namespace DynamicDifficultyAdjusmentTests
             DDACheckAttemptsAndSetColorConfigCommand command = new DDACheckAttemptsAndSetColorConfigCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             Assert.AreEqual(command.Execute().Type, returnType, "Type missmatch!");
         }
 
         /// <summary>
-        /// Testing calculation of the ColorConfigIndex for Next level
+        /// Testing calculation of the ColorConfigIndex for the lost level, which is played again next
         /// </summary>
-        /// <param name="expectedColorConfigIndex">Expected ColorConfigIndex for the next level</param>
+        /// <param name="expectedColorConfigIndex">Expected ColorConfigIndex for the lost level</param>
         [Test]
         [TestCase(0)]
         public void ExecuteCheckAttemptsAndSetColorConfig(int expectedColorConfigIndex)
         {
             // The assertion reads activeColorOptionIndex, which starts at -1. Expecting 0
             // therefore shows the command wrote the index in place on this entry.
-            DDALevelProgress nextLevelProgress = Progress.ddaProgress.levels[Progress.ddaProgress.calculatedLevel + 1];
+            DDALevelProgress nextLevelProgress = Progress.ddaProgress.levels[Progress.ddaProgress.calculatedLevel];
 
             DDACheckAttemptsAndSetColorConfigCommand command = new DDACheckAttemptsAndSetColorConfigCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             command.Execute();
 
             Assert.AreEqual(expectedColorConfigIndex, nextLevelProgress.activeColorOptionIndex, "ColorConfigIndex is not equal then needed by formula");

@@ -2,6 +2,7 @@ using NUnit.Framework;
 using Newtonsoft.Json;
 using UnityEngine;
 using DorbeRo.Match2;
+using DorbeRo.VO;
 
 namespace DynamicDifficultyAdjusmentTests
 {

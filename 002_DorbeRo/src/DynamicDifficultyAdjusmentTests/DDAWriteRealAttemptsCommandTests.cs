@@ -1,6 +1,7 @@
 using NUnit.Framework;
 using System;
 using DorbeRo.Match2;
+using DorbeRo.VO;
 
 namespace DynamicDifficultyAdjusmentTests
 {
@@ -28,6 +29,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDAWriteRealAttemptsCommand command = new DDAWriteRealAttemptsCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             Assert.AreEqual(command.Execute().Type, returnType, "Type missmatch!");
         }
 
@@ -42,6 +45,8 @@ namespace DynamicDifficultyAdjusmentTests
             DDAWriteRealAttemptsCommand command = new DDAWriteRealAttemptsCommand(Properties);
 
             command.SetLevelConfigs(CalculatedLevelConfig, NextLevelConfig);
+
+            command.SetPlayerProgress(Progress);
             command.Execute();
             
             Assert.LessOrEqual(calculatedLevelProgress.realAttempts, 2 * calculatedLevelProgress.plannedAttempts, "Real Attempts greather then needed by formula");
