@@ -15,6 +15,7 @@ namespace DorbeRo.Analytics { }
 namespace Dorbero.Commands.Initialization.Stages { }
 namespace DorbeRo.Constants.Attributes { }
 namespace DorbeRo.Constants.Paths { }
+namespace DorbeRo.Constants.ServerData { }
 namespace DorbeRo.Data.LevelAbilities { }
 namespace DorbeRo.Enumerators { }
 namespace DorbeRo.Enumerators.Map { }
@@ -36,8 +37,10 @@ namespace DorbeRo.Traveling.Managers.Purchasing.Common { }
 namespace DorbeRo.Traveling.Managers.Starter { }
 namespace DorbeRo.Traveling.StepChest { }
 namespace DorbeRo.Traveling.UI.Windows.Chests.Star { }
+namespace DorbeRo.Traveling.Utils.Maths { }
 namespace DorbeRo.Tutorials { }
 namespace DorbeRo.UI.Components.Buttons.Abstractions { }
+namespace DorbeRo.UI.Localization { }
 namespace DorbeRo.UI.PopUp { }
 namespace DorbeRo.VO.Bank { }
 namespace Match2.Bridge { }
@@ -65,6 +68,7 @@ namespace Traveling.Behaviors.Interfaces { }
 namespace Traveling.Configs { }
 namespace Traveling.Gameplay.Match.Animations { }
 namespace Traveling.Managers.Analytics { }
+namespace Traveling.Managers.Analytics.FireBase { }
 namespace Traveling.Managers.Environment { }
 namespace Traveling.Managers.Environment.Onboarding.State { }
 namespace Traveling.Managers.InventoryManager { }
@@ -87,3 +91,4 @@ namespace Tweeners { }
 namespace UIComponents { }
 namespace Utils { }
 namespace UtilsLib { }
+namespace ZenriViaDevelopment.Engine.UI { }
