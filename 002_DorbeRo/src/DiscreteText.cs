@@ -28,10 +28,24 @@ public sealed class DiscreteText
         Text = _message.Substring(0, count);
     }
 
+    /// <summary>
+    /// Shows the whole page at once.
+    /// </summary>
+    public void Finish()
+    {
+        _time = _message.Length * CharacterTime;
+        Text = _message;
+    }
+
     public void Clear()
     {
         _time = 0f;
         Text = string.Empty;
+    }
+
+    public static Queue<string> MessageSplit(string message)
+    {
+        return MessageSplit(message, DefaultCharactersInPage);
     }
 
     /// <summary>

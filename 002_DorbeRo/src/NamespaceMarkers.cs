@@ -13,8 +13,11 @@ namespace ClanSystem { }
 namespace DorbeRo.Actions.States.Main.Animations { }
 namespace DorbeRo.Analytics { }
 namespace Dorbero.Commands.Initialization.Stages { }
+namespace DorbeRo.Common { }
 namespace DorbeRo.Constants.Attributes { }
 namespace DorbeRo.Constants.Paths { }
+namespace DorbeRo.Consts.Unity { }
+namespace DorbeRo.ContainerScripts.Helpers { }
 namespace DorbeRo.Data.LevelAbilities { }
 namespace DorbeRo.Enumerators { }
 namespace DorbeRo.Enumerators.Map { }

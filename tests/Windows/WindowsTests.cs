@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Base.Managers;
@@ -12,6 +13,7 @@ using MVC.Unity;
 using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Traveling.UI.Windows;
 using Object = UnityEngine.Object;
 
 namespace Tests.Windows
@@ -84,16 +86,49 @@ namespace Tests.Windows
         {
             Windows.Open(WindowId.EPISODE_COMPLETED);
             FrameLoop.Run(120);
-            Windows.Open(WindowId.LOADING);
+            Windows.Open(WindowId.CHANGE_EPISODE, new ChangeEpisodeData { NextEpisodesIds = new List<string>() });
             FrameLoop.Run(120);
             Assert.AreEqual(WindowId.EPISODE_COMPLETED, Windows.CurrentPopupId);
-            Assert.IsNull(Shown("WINDOW - LOADING"));
+            Assert.IsNull(Shown("WINDOW - CHANGEEPISODE"));
 
             Windows.Close(WindowId.EPISODE_COMPLETED);
             FrameLoop.Run(120);
 
-            Assert.AreEqual(WindowId.LOADING, Windows.CurrentPopupId);
-            Assert.IsNotNull(Shown("WINDOW - LOADING"));
+            Assert.AreEqual(WindowId.CHANGE_EPISODE, Windows.CurrentPopupId);
+            Assert.IsNotNull(Shown("WINDOW - CHANGEEPISODE"));
         }
-    }
+    
+        [Test]
+        public void AWindowOpenedOverAnotherGoesBackToItWhenItsButtonClosesItAsBack()
+        {
+            Windows.Open(WindowId.EPISODE_COMPLETED);
+            FrameLoop.Run(120);
+            Windows.ForceOpen(WindowId.CHANGE_EPISODE, new ChangeEpisodeData { NextEpisodesIds = new List<string>(), CloseAsBack = true });
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.CHANGE_EPISODE, Windows.CurrentPopupId);
+            Assert.IsNull(Shown("WINDOW - EPISODECOMPLETED"));
+
+            Click(Shown("WINDOW - CHANGEEPISODE").transform.Find("oneButton").gameObject);
+            FrameLoop.Run(240);
+
+            Assert.AreEqual(WindowId.EPISODE_COMPLETED, Windows.CurrentPopupId);
+            Assert.IsNotNull(Shown("WINDOW - EPISODECOMPLETED"));
+            Assert.IsNull(Shown("WINDOW - CHANGEEPISODE"));
+        }
+
+        [Test]
+        public void TheHudHidesBehindAnOpenPopupAndComesBackWhenTheLastCloses()
+        {
+            bool? hudVisible = null;
+            _start.Context.Get<BasePopUpBlurManager>().HUD_VISIBLE += visible => hudVisible = visible;
+
+            Windows.Open(WindowId.EPISODE_COMPLETED);
+            FrameLoop.Run(120);
+            Assert.AreEqual(false, hudVisible);
+
+            Windows.CloseAll();
+            FrameLoop.Run(120);
+            Assert.AreEqual(true, hudVisible);
+        }
+}
 }

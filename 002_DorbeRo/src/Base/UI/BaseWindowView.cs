@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace Base.UI
 {
 	/// <summary>
-	/// Window view base: close and back buttons, Show and Hide, and the show and hide animations of
+	/// Window view base: close, back and background buttons, Show and Hide, and the show and hide animations of
 	/// _showHideAnimator, whose end is raised once the played state has run its length.
 	/// </summary>
 	public class BaseWindowView : MonoBehaviour
@@ -21,6 +21,9 @@ namespace Base.UI
 		protected ButtonBehaviour _backButton;
 
 		[SerializeField]
+		protected ButtonBehaviour _backgroundButton;
+
+		[SerializeField]
 		protected Animator _showHideAnimator;
 
 		protected bool _hasShowAnimation;
@@ -28,6 +31,7 @@ namespace Base.UI
 
 		private readonly OneListener _closeButtonClick = new OneListener();
 		private readonly OneListener _backButtonClick = new OneListener();
+		private readonly OneListener _backgroundClick = new OneListener();
 		private readonly OneListener _showAnimationEnd = new OneListener();
 		private readonly OneListener _hideAnimationEnd = new OneListener();
 
@@ -41,6 +45,12 @@ namespace Base.UI
 		{
 			add { _backButtonClick.Add(value); }
 			remove { _backButtonClick.Remove(value); }
+		}
+
+		public event Action BACKGROUND_CLICK
+		{
+			add { _backgroundClick.Add(value); }
+			remove { _backgroundClick.Remove(value); }
 		}
 
 		public event Action SHOW_ANIMATION_END
@@ -68,11 +78,13 @@ namespace Base.UI
 		public bool HasShowAnimation
 		{
 			get { return _hasShowAnimation; }
+			set { _hasShowAnimation = value; }
 		}
 
 		public bool HasHideAnimation
 		{
 			get { return _hasHideAnimation; }
+			set { _hasHideAnimation = value; }
 		}
 
 		public ButtonBehaviour CloseButton
@@ -99,12 +111,14 @@ namespace Base.UI
 		{
 			UIUtils.AddClickListener(_closeButton, _closeButtonClick);
 			UIUtils.AddClickListener(_backButton, _backButtonClick);
+			UIUtils.AddClickListener(_backgroundButton, _backgroundClick);
 		}
 
 		protected virtual void OnDisable()
 		{
 			UIUtils.RemoveClickListener(_closeButton, _closeButtonClick);
 			UIUtils.RemoveClickListener(_backButton, _backButtonClick);
+			UIUtils.RemoveClickListener(_backgroundButton, _backgroundClick);
 		}
 
 		public virtual void Show()

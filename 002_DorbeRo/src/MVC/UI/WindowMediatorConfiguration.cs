@@ -22,8 +22,10 @@ namespace MVC.UI
 
 		public void Config(IContext context)
 		{
-			Map<DorbeRo.UI.Windows.LoadingMediator, DorbeRo.UI.Windows.LoadingView>(WindowId.LOADING, "WINDOW - LOADING", BigPopup, WindowBackgroundType.WITHOUT_BACKGROUND_AND_HUD);
+			Map<Traveling.UI.Windows.ChangeEpisodeWindowMediator, Traveling.UI.Windows.ChangeEpisodeWindowView>(WindowId.CHANGE_EPISODE, "WINDOW - CHANGEEPISODE", BigPopup);
 			Map<DorbeRo.UI.Windows.EpisodeCompletedMediator, DorbeRo.UI.Windows.EpisodeCompletedView>(WindowId.EPISODE_COMPLETED, "WINDOW - EPISODECOMPLETED", BigPopup);
+			Map<Traveling.UI.Windows.InfoPointWindowLeftSideMediator, Traveling.UI.Windows.InfoPointWindowLeftSideView>(WindowId.INFO_POINT_LEFT, "WINDOW - INFOPOINTLEFT", MiniPopup);
+			Map<Traveling.UI.Windows.InfoPointWindowRightSideMediator, Traveling.UI.Windows.InfoPointWindowRightSideView>(WindowId.INFO_POINT_RIGHT, "WINDOW - INFOPOINTRIGHT", MiniPopup);
 		}
 
 		/// <summary>

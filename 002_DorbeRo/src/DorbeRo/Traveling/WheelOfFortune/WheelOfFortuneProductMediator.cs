@@ -1,4 +1,5 @@
 using Base.Managers;
+using Base.UI.MessageSystem;
 using Injection;
 using DorbeRo.Enums;
 using DorbeRo.Managers;

@@ -1,4 +1,5 @@
 using Base.UI;
+using Base.UI.MessageSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

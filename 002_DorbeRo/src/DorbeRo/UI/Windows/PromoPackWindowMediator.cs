@@ -6,6 +6,7 @@ using Traveling;
 using Traveling.Managers.Purchasing.Common;
 using Traveling.UI.Windows;
 using UnityEngine;
+using DorbeRo.ContainerScripts.Helpers;
 using DorbeRo.Enums;
 using DorbeRo.Managers;
 using DorbeRo.Managers.Purchasing;

@@ -3,6 +3,8 @@ using Injection;
 using Traveling;
 using Traveling.UI.Windows;
 using UnityEngine;
+using DorbeRo.Common;
+using DorbeRo.ContainerScripts.Helpers;
 using DorbeRo.Managers;
 using DorbeRo.Utils;
 

@@ -7,6 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
+using DorbeRo.Common;
 using DorbeRo.Core;
 using DorbeRo.UI.Components;
 

@@ -6,6 +6,7 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
+using DorbeRo.Common;
 using DorbeRo.UI.Components;
 
 namespace DorbeRo.UI.Windows

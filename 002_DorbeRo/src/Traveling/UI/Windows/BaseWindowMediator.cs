@@ -1,6 +1,7 @@
 using Base;
 using Base.Managers;
 using Base.UI;
+using Base.UI.MessageSystem;
 using Injection;
 using UnityEngine;
 using DorbeRo.Enums;

@@ -125,7 +125,7 @@ namespace Traveling.UI.Windows
         {
             // A locked point shows the unlock hint, with "{levelNumber}" replaced by its visible
             // open level number. An open point shows its next fact.
-            if (Data.InfoPoint.Progress.State == InfoPointState.Locked)
+            if (Data.InfoPoint.Progress.State == MapInfoPointStates.Closed)
             {
                 return _localizationManager
                     .Localize("INFO_POINT_LOCKED", LocalesCategory.InfoPoints)
