@@ -12,9 +12,12 @@ namespace BaseProject.Assets.Scripts.Base.UI.Components.PanelButtons { }
 namespace DorbeRo.Actions.States.Main.Animations { }
 namespace DorbeRo.Analytics { }
 namespace Dorbero.Commands.Initialization.Stages { }
+namespace DorbeRo.Common { }
 namespace DorbeRo.Constants.Attributes { }
 namespace DorbeRo.Constants.Paths { }
 namespace DorbeRo.Constants.ServerData { }
+namespace DorbeRo.Consts.Unity { }
+namespace DorbeRo.ContainerScripts.Helpers { }
 namespace DorbeRo.Data.LevelAbilities { }
 namespace DorbeRo.Enumerators { }
 namespace DorbeRo.Enumerators.Map { }
