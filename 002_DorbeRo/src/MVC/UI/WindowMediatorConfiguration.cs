@@ -22,6 +22,7 @@ namespace MVC.UI
 
 		public void Config(IContext context)
 		{
+			Map<Traveling.UI.Windows.LevelSettings.LevelSettingsWindowMediator, Traveling.UI.Windows.LevelSettings.LevelSettingsWindowView>(WindowId.LEVEL_SETTINGS, "WINDOW - LEVELSETTINGS", MiniPopup);
 			Map<Traveling.UI.Windows.ChangeEpisodeWindowMediator, Traveling.UI.Windows.ChangeEpisodeWindowView>(WindowId.CHANGE_EPISODE, "WINDOW - CHANGEEPISODE", BigPopup);
 			Map<DorbeRo.UI.Windows.EpisodeCompletedMediator, DorbeRo.UI.Windows.EpisodeCompletedView>(WindowId.EPISODE_COMPLETED, "WINDOW - EPISODECOMPLETED", BigPopup);
 			Map<Traveling.UI.Windows.InfoPointWindowLeftSideMediator, Traveling.UI.Windows.InfoPointWindowLeftSideView>(WindowId.INFO_POINT_LEFT, "WINDOW - INFOPOINTLEFT", MiniPopup);
