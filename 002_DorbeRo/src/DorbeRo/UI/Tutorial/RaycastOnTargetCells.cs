@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Linq;
-using DorbeRo.Utilities;
+using Utilities;
 
 namespace DorbeRo.UI.Tutorial
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DorbeRo.Utilities;
+using Utilities;
 
 namespace DorbeRo.UI.Tutorial
 {

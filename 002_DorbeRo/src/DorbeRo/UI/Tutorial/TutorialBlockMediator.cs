@@ -3,7 +3,7 @@ using Base.Managers;
 using Base.Utilities;
 using UnityEngine;
 using DorbeRo.Managers;
-using DorbeRo.Utilities;
+using Utilities;
 
 namespace DorbeRo.UI.Tutorial
 {

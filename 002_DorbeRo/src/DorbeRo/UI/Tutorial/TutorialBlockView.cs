@@ -2,7 +2,7 @@ using System;
 using Base.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
-using DorbeRo.Utilities;
+using Utilities;
 
 namespace DorbeRo.UI.Tutorial
 {

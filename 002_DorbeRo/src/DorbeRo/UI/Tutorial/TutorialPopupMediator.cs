@@ -4,7 +4,7 @@ using Base.Managers;
 using UnityEngine;
 using DorbeRo.Managers;
 using DorbeRo.UI.Tutorial;
-using DorbeRo.Utilities;
+using Utilities;
 
 namespace DorbeRo.UI.Tutorial
 {

@@ -4,7 +4,7 @@ using DG.Tweening;
 using MVC.Managers;
 using UnityEngine;
 using DorbeRo.Managers;
-using DorbeRo.Utilities;
+using Utilities;
 
 namespace DorbeRo.UI.Tutorial
 {
