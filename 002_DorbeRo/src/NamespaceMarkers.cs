@@ -9,13 +9,15 @@ namespace Base.Requests { }
 namespace Base.UI.MessageSystem { }
 namespace Base.Utils.Pools.Reusable { }
 namespace BaseProject.Assets.Scripts.Base.UI.Components.PanelButtons { }
-namespace ClanSystem { }
 namespace DorbeRo.Actions.States.Main.Animations { }
 namespace DorbeRo.Analytics { }
 namespace Dorbero.Commands.Initialization.Stages { }
+namespace DorbeRo.Common { }
 namespace DorbeRo.Constants.Attributes { }
 namespace DorbeRo.Constants.Paths { }
 namespace DorbeRo.Constants.ServerData { }
+namespace DorbeRo.Consts.Unity { }
+namespace DorbeRo.ContainerScripts.Helpers { }
 namespace DorbeRo.Data.LevelAbilities { }
 namespace DorbeRo.Enumerators { }
 namespace DorbeRo.Enumerators.Map { }
@@ -63,6 +65,7 @@ namespace MVC.UI.Components { }
 namespace RSG { }
 namespace Singletons { }
 namespace Stores { }
+namespace Tasks.Impl { }
 namespace Traveling.Behaviors { }
 namespace Traveling.Behaviors.Interfaces { }
 namespace Traveling.Configs { }
