@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Context;
 
 namespace MVC.Managers
@@ -11,6 +12,8 @@ namespace MVC.Managers
 	{
 		private readonly OneListener<bool> _completeListener = new OneListener<bool>();
 		private ActionManager _manager;
+		private readonly Queue<ActionBase> _children = new Queue<ActionBase>();
+		private bool _selfCompleted;
 
 		public event Action<bool> COMPLETE
 		{
@@ -19,6 +22,11 @@ namespace MVC.Managers
 		}
 
 		public bool IsCompleted { get; private set; }
+
+		public bool IsComplete
+		{
+			get { return IsCompleted; }
+		}
 
 		protected IContext Context { get; private set; }
 
@@ -37,8 +45,16 @@ namespace MVC.Managers
 
 		public void Complete(bool success = true)
 		{
-			if (IsCompleted)
+			if (IsCompleted || _selfCompleted)
 				return;
+			// Children added with AddAction run one after another once the action's own part is
+			// done; the action completes when the last of them has.
+			if (success && _children.Count > 0)
+			{
+				_selfCompleted = true;
+				RunNextChild();
+				return;
+			}
 			IsCompleted = true;
 			if (success)
 				SuccessCompleteHandler();
@@ -48,6 +64,51 @@ namespace MVC.Managers
 				_manager.RemoveAction(this);
 			_completeListener.Invoke(success);
 			_completeListener.RemoveAll();
+		}
+
+		/// <summary>
+		/// Queues a child that runs after this action's own part and the children queued before it.
+		/// </summary>
+		public void AddAction(ActionBase child)
+		{
+			_children.Enqueue(child);
+		}
+
+		/// <summary>
+		/// Runs an action at once, beside this one; this action does not wait for it.
+		/// </summary>
+		public void AddNewQueue(ActionBase action)
+		{
+			Context.Injector.Inject(action);
+			action.Run(null, Context);
+		}
+
+		private void RunNextChild()
+		{
+			if (_children.Count == 0)
+			{
+				_selfCompleted = false;
+				Complete(true);
+				return;
+			}
+			var child = _children.Dequeue();
+			child.COMPLETE += OnChildComplete;
+			Context.Injector.Inject(child);
+			child.Run(null, Context);
+		}
+
+		private void OnChildComplete(bool success)
+		{
+			if (success)
+			{
+				RunNextChild();
+			}
+			else
+			{
+				_children.Clear();
+				_selfCompleted = false;
+				Complete(false);
+			}
 		}
 
 		protected virtual void SuccessCompleteHandler()
