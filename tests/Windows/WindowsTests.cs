@@ -130,5 +130,41 @@ namespace Tests.Windows
             FrameLoop.Run(120);
             Assert.AreEqual(true, hudVisible);
         }
+
+        /// <summary>A tutorial as the game's level tutorials are built: steps queued in Do, run one after another.</summary>
+        private sealed class WindowTutorial : DorbeRo.Tutorial.TutorialAction
+        {
+            public override bool Do()
+            {
+                AddAction(new DorbeRo.Tutorial.TutorialDIsableBack(true));
+                AddAction(new DorbeRo.Tutorial.TutorialOpenWindowAction(WindowId.CHANGE_EPISODE,
+                    new ChangeEpisodeData { NextEpisodesIds = new List<string>() }, true));
+                AddAction(new DorbeRo.Tutorial.TutorialWaitForWindowClose(WindowId.CHANGE_EPISODE));
+                AddAction(new DorbeRo.Tutorial.TutorialDIsableBack(false));
+                Complete(true);
+                return false;
+            }
+        }
+
+        [Test]
+        public void ATutorialLocksBackWhileItsWindowIsUpAndReleasesItStepByStep()
+        {
+            _start.Context.Install(new ActionManager());
+            var tutorial = new WindowTutorial();
+            bool? completed = null;
+            tutorial.COMPLETE += success => completed = success;
+
+            _start.Context.Get<ActionManager>().AddAction(tutorial);
+            FrameLoop.Run(120);
+            Assert.IsTrue(Windows.BackDisabled);
+            Assert.IsNotNull(Shown("WINDOW - CHANGEEPISODE"));
+            Assert.IsNull(completed);
+
+            Click(Shown("WINDOW - CHANGEEPISODE").transform.Find("oneButton").gameObject);
+            FrameLoop.Run(120);
+
+            Assert.IsFalse(Windows.BackDisabled);
+            Assert.AreEqual(true, completed);
+        }
 }
 }
