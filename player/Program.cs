@@ -23,8 +23,11 @@ namespace Player
             var root = new GameObject("Start");
             var start = game.GetType(StartBehaviour);
             // What the start behaviour reads from its own object: the UI layers (a canvas a
-            // layer, as the scene sets them), the tick and the application behaviours.
-            foreach (var name in new[] { "DorbeRo.Components.TravelingBlastUILayers", "MVC.Unity.UnityTickBehaviour", "MVC.Unity.UnityApplicationBehaviour" })
+            // layer, as the scene sets them), the tick and the application behaviours, and the
+            // scene's components the managers use: the popups' blurred background, the tutorial
+            // camera and the loading screen.
+            foreach (var name in new[] { "DorbeRo.Components.TravelingBlastUILayers", "MVC.Unity.UnityTickBehaviour", "MVC.Unity.UnityApplicationBehaviour",
+                "Base.UI.Components.BlurComponent", "Traveling.UI.Components.TutorialCameraComponent", "Traveling.UI.Components.LoadingComponent" })
             {
                 var type = game.GetType(name);
                 if (start == null || type == null) continue;
