@@ -1,3 +1,4 @@
+using TelreVex.Wonderland;
 using System.Collections.Generic;
 using System.IO;
 using TMPro;

@@ -17,26 +17,26 @@ public class PostcardChestEditor : MonoBehaviour
                 {
                     // Indexes run 1 to 10, with no bundle at index 0.
                     index = 1,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             // Every bundle starts with coins; only this quantity varies between
                             // bundles, while all other items are given one at a time.
                             id = GeneralItemId.coin,
                             quantity = 100
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.LineBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.Eraser,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.RollingPin,
                             quantity = 1
@@ -46,24 +46,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 2,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 120
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.ColorBombBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.BoxOfSoda,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.LineBooster,
                             quantity = 1
@@ -73,24 +73,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 3,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 90
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.BombBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.RollingPin,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.ColorBombBooster,
                             quantity = 1
@@ -100,24 +100,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 4,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 100
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.LineBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.ColorMagnet,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.Eraser,
                             quantity = 1
@@ -127,24 +127,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 5,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 90
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.ColorBombBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.Eraser,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.BombBooster,
                             quantity = 1
@@ -154,24 +154,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 6,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 100
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.LineBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.RollingPin,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.ColorBombBooster,
                             quantity = 1
@@ -181,24 +181,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 7,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 120
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.BombBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.ColorMagnet,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.BoxOfSoda,
                             quantity = 1
@@ -208,24 +208,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 8,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 90
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.LineBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.RollingPin,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.BombBooster,
                             quantity = 1
@@ -235,24 +235,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 9,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 80
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.ColorBombBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.Eraser,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.LineBooster,
                             quantity = 1
@@ -262,24 +262,24 @@ public class PostcardChestEditor : MonoBehaviour
                 new PostcardCollectionReward
                 {
                     index = 10,
-                    rewards = new System.Collections.Generic.List<DorbeRo.Match2.RewardItem>
+                    rewards = new System.Collections.Generic.List<RewardItem>
                     {
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.coin,
                             quantity = 90
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.BombBooster,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.BoxOfSoda,
                             quantity = 1
                         },
-                        new DorbeRo.Match2.RewardItem
+                        new RewardItem
                         {
                             id = GeneralItemId.ColorBombBooster,
                             quantity = 1
