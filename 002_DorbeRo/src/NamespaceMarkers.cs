@@ -8,6 +8,7 @@ namespace Base.Gameplay { }
 namespace Base.Requests { }
 namespace Base.UI.MessageSystem { }
 namespace Base.Utils.Pools.Reusable { }
+namespace BaseProject.Assets.Scripts.Base.Managers { }
 namespace BaseProject.Assets.Scripts.Base.UI.Components.PanelButtons { }
 namespace DorbeRo.Actions.States.Main.Animations { }
 namespace DorbeRo.Analytics { }
