@@ -20,9 +20,9 @@ namespace DorbeRo.Managers
     using System.Linq;
     using System.Text.RegularExpressions;
     using ZenriViaDevelopment.Engine.UI;
-    using Traveling.UI.Windows;
+    using global::Traveling.UI.Windows;
     using Traveling.Utils;
-    using Traveling.VO.CDN;
+    using global::Traveling.VO.CDN;
 
     public class CDNManager : ICDNManager
     {
