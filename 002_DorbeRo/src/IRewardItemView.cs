@@ -1,3 +1,4 @@
+using DorbeRo.Enums;
 using UnityEngine;
 
 public interface IRewardItemView

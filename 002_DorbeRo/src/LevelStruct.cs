@@ -1,3 +1,4 @@
+using DorbeRo.Enums;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using DorbeRo.Enums;
 using DG.Tweening;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using DorbeRo.Enums;
 using System;
 using I2.Loc;
 using UnityEngine;

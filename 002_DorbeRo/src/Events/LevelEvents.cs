@@ -1,3 +1,4 @@
+using DorbeRo.Enums;
 using System.Collections.Generic;
 using TelreVex.MagicBakery;
 using DorbeRo.Match2;
