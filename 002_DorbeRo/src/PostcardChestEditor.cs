@@ -1,3 +1,4 @@
+using DorbeRo.Enums;
 using UnityEngine;
 
 public class PostcardChestEditor : MonoBehaviour
@@ -23,7 +24,7 @@ public class PostcardChestEditor : MonoBehaviour
                         {
                             // Every bundle starts with coins; only this quantity varies between
                             // bundles, while all other items are given one at a time.
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 100
                         },
                         new RewardItem
@@ -50,7 +51,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 120
                         },
                         new RewardItem
@@ -77,7 +78,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 90
                         },
                         new RewardItem
@@ -104,7 +105,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 100
                         },
                         new RewardItem
@@ -131,7 +132,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 90
                         },
                         new RewardItem
@@ -158,7 +159,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 100
                         },
                         new RewardItem
@@ -185,7 +186,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 120
                         },
                         new RewardItem
@@ -212,7 +213,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 90
                         },
                         new RewardItem
@@ -239,7 +240,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 80
                         },
                         new RewardItem
@@ -266,7 +267,7 @@ public class PostcardChestEditor : MonoBehaviour
                     {
                         new RewardItem
                         {
-                            id = GeneralItemId.coin,
+                            id = GeneralItemId.Coin,
                             quantity = 90
                         },
                         new RewardItem

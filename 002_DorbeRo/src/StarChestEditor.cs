@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using DorbeRo.Enums;
 using DorbeRo.Match2;
 
 /// <summary>
@@ -52,13 +53,13 @@ public class StarChestEditor :MonoBehaviour
         // and the long one is 3600.
         RewardItem infinityShort = new RewardItem
         {
-            id = GeneralItemId.infinityLives,
+            id = GeneralItemId.InfinityLives,
             quantity = 1800
         };
 
         RewardItem infinityLong = new RewardItem
         {
-            id = GeneralItemId.infinityLives,
+            id = GeneralItemId.InfinityLives,
             quantity = 3600
         };
 
@@ -70,14 +71,14 @@ public class StarChestEditor :MonoBehaviour
 
         RewardItem rewardCoinOne = new RewardItem
         {
-            id = GeneralItemId.coin,
+            id = GeneralItemId.Coin,
             quantity = 25
         };
 
         // Two coin tiers are used: 25 for most chests and 40 for chests 1, 5, 7, 13 and 15.
         RewardItem rewardCoinCouple = new RewardItem
         {
-            id = GeneralItemId.coin,
+            id = GeneralItemId.Coin,
             quantity = 40
         };
 
