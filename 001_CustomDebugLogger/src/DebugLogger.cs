@@ -151,7 +151,12 @@ namespace CustomDebugLogger
         LightYellow,
         Ivory,
         White,
-        none
+        none,
+        Default,
+        orange,
+        red,
+        PURPLE,
+        YELLOW
     }
 
     /// <summary>
@@ -174,7 +179,12 @@ namespace CustomDebugLogger
         HiddenObject,
         Colliders,
         Camera,
-        Acts
+        Acts,
+        AF,
+        InAppBilling,
+        NOTIFICATIONS_MANAGER,
+        NoLog,
+        UI
     }
 
     public enum LogTypes

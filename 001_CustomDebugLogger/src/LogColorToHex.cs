@@ -304,7 +304,16 @@ namespace CustomDebugLogger
                 case LogColor.White:
                     return "#FFFFFF";
                 case LogColor.none:
+                case LogColor.Default:
                     return "#000000";
+                case LogColor.orange:
+                    return "#FFA500";
+                case LogColor.red:
+                    return "#FF0000";
+                case LogColor.PURPLE:
+                    return "#800080";
+                case LogColor.YELLOW:
+                    return "#FFFF00";
                 // This branch is reached for a LogColor member with no case above, or for an
                 // integer cast to LogColor outside the defined range. The exception passes up to
                 // whoever made the log call.
