@@ -8,6 +8,8 @@ public static class DateOptions
 
     public static DateTime ToDateTime(long unixTimeStamp) => Epoch.AddSeconds(unixTimeStamp);
 
+    public static DateTime ToDateTime(this int unixTimeStamp) => Epoch.AddSeconds(unixTimeStamp);
+
     private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
     public static DateTime UnixTimeStampToDateTimeSeconds(this long unixTimeStamp)

@@ -38,6 +38,7 @@ namespace DorbeRo.Traveling.Managers.ClanManager { }
 namespace DorbeRo.Traveling.Managers.Player { }
 namespace DorbeRo.Traveling.Managers.Purchasing.Common { }
 namespace DorbeRo.Traveling.Managers.Starter { }
+namespace DorbeRo.Traveling.RequestTasks { }
 namespace DorbeRo.Traveling.StepChest { }
 namespace DorbeRo.Traveling.UI.Windows.Chests.Star { }
 namespace DorbeRo.Traveling.Utils.Maths { }
@@ -70,6 +71,7 @@ namespace Tasks.Impl { }
 namespace Traveling.Behaviors { }
 namespace Traveling.Behaviors.Interfaces { }
 namespace Traveling.Configs { }
+namespace Traveling.Enumerators.Initial { }
 namespace Traveling.Gameplay.Match.Animations { }
 namespace Traveling.Managers.Analytics { }
 namespace Traveling.Managers.Analytics.FireBase { }

@@ -11,6 +11,9 @@ using DorbeRo.Managers;
 using DorbeRo.VO;
 
 namespace System {
+    using PowerUp = global::Match2.PowerUp;
+    using RewardItem = global::DorbeRo.VO.RewardItem;
+
     /// <summary>
     /// Turns selected boosters, active event rewards and unlimited items into power-ups for the
     /// next match, then saves and clears the selection.

@@ -79,6 +79,11 @@ namespace Tasks
 
 		public object LastInstruction { get { return GetData(Markers.LastStateMarker); } }
 
+		/// <summary>
+		/// The scheduler this task runs under; a task hands its inner tasks to it.
+		/// </summary>
+		protected TaskScheduler _scheduler { get { return Scheduler; } }
+
 		public void SetData(object marker, object value)
 		{
 			lock (_data)

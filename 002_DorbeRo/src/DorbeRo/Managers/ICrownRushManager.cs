@@ -4,6 +4,9 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Managers
 {
+    // The reward of this version (Id, Quantity), not the older global RewardItem.
+    using RewardItem = DorbeRo.VO.RewardItem;
+
     /// <summary>
     /// Timed event that also shows a HUD icon.
     /// </summary>

@@ -7,6 +7,9 @@ using Traveling.Managers.Map;
 
 namespace DorbeRo.Managers
 {
+    // The board's power-up, not the old level data's PowerUp class of the global namespace.
+    using PowerUp = global::Match2.PowerUp;
+
     /// <summary>
     /// Contract between the game code and the Match2 board.
     /// </summary>

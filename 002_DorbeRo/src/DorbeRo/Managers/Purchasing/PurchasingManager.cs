@@ -396,7 +396,7 @@ namespace DorbeRo.Managers.Purchasing
                     if (_coinsShopManager.TryBuyItem(bankWindowData.ItemToAutoBuy))
                     {
                         _inventoryManager.TrySelectItem(bankWindowData.ItemToAutoBuy);
-                        if (bankWindowData.OnSuccessItemAutoBuy != WindowName.None)
+                        if (bankWindowData.OnSuccessItemAutoBuy != WindowId.UNDEFINED)
                         {
                             _windowsManager.Open(bankWindowData.OnSuccessItemAutoBuy, bankWindowData.OnSuccessItemData);
                         }
@@ -404,7 +404,7 @@ namespace DorbeRo.Managers.Purchasing
                 }
                 else
                 {
-                    if (bankWindowData.OnFailedAutoBuy != WindowName.None)
+                    if (bankWindowData.OnFailedAutoBuy != WindowId.UNDEFINED)
                     {
                         _windowsManager.Open(bankWindowData.OnFailedAutoBuy, bankWindowData.OnFailedItemData);
                     }
