@@ -66,7 +66,7 @@ namespace Tests.Editor
             var brick = Child(root, "Brick");
             Add<PreferencesTakeItem>(brick).preferences = new PreferencesTakeItemBase
             {
-                type = EnumsGame.TypeItem.obstacle, typeObstacle = EnumsGame.TypeObstacle.Brick
+                type = EnumsGame.TypeItem.obstacle, typeObstacle = EnumsGame.TypeObstacle.Brick, isManyLayers = true, numberLayer = 2
             };
             Add<TakeItem>(brick);
 
@@ -106,6 +106,13 @@ namespace Tests.Editor
             var placed = field.transform.Find("[3_4]").GetComponent<ItemCell>().preferences.Single();
             Assert.AreEqual(EnumsGame.TypeObstacle.Brick, placed.typeObstacle);
             Assert.AreEqual(25, data.GetConfig().steps);
+
+            // The game reads it too: Json/level_2 (episode 1, second level) in the board's format.
+            var game = Newtonsoft.Json.JsonConvert.DeserializeObject<Match2.Data.LevelConfig>(System.IO.File.ReadAllText(
+                System.IO.Path.Combine(Application.persistentDataPath, "Json", "level_2.json")));
+            Assert.AreEqual(25, game.Moves.Basic);
+            Assert.AreEqual(Match2.Data.ElementTypes.StaticBlocker, game.FillElements[4, 5].Type);
+            Assert.AreEqual(2, game.FillElements[4, 5].CountValue);
             Object.Destroy(root);
             Object.Destroy(prefabs);
             FrameLoop.Run(1);

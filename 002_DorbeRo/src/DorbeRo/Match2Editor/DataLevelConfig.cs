@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -254,6 +255,21 @@ namespace DorbeRo.Match2Editor
             {
                 _episodes.SetLevelComplexity(_complexity.GetLevelСomplexity());
             }
+            if (EpisodeControll.activeEpisode != null && EpisodeControll.activeEpisode.num == _levelName.episode)
+            {
+                SaveGameLevel(data, _levelName.level + 1 + EpisodeControll.activeEpisode.countLevel * (_levelName.episode - 1));
+            }
+        }
+
+        /// <summary>
+        /// Writes the level where the game reads it, Json/level_{n}.json in the player's data
+        /// folder, in the board's format.
+        /// </summary>
+        private static void SaveGameLevel(string data, int levelInGame)
+        {
+            string path = Path.Combine(Application.persistentDataPath, global::Match2.Services.LevelConfigService.LEVEL_CONVERT_PATH, "level_" + levelInGame + ".json");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, new global::Match2.Converter.LevelConfigConverter().Convert(data));
         }
 
         private static int ParseInt(string text)
