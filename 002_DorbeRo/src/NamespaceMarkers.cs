@@ -9,13 +9,13 @@ namespace Base.Requests { }
 namespace Base.UI.MessageSystem { }
 namespace Base.Utils.Pools.Reusable { }
 namespace BaseProject.Assets.Scripts.Base.UI.Components.PanelButtons { }
-namespace ClanSystem { }
 namespace DorbeRo.Actions.States.Main.Animations { }
 namespace DorbeRo.Analytics { }
 namespace Dorbero.Commands.Initialization.Stages { }
 namespace DorbeRo.Common { }
 namespace DorbeRo.Constants.Attributes { }
 namespace DorbeRo.Constants.Paths { }
+namespace DorbeRo.Constants.ServerData { }
 namespace DorbeRo.Consts.Unity { }
 namespace DorbeRo.ContainerScripts.Helpers { }
 namespace DorbeRo.Data.LevelAbilities { }
@@ -39,8 +39,10 @@ namespace DorbeRo.Traveling.Managers.Purchasing.Common { }
 namespace DorbeRo.Traveling.Managers.Starter { }
 namespace DorbeRo.Traveling.StepChest { }
 namespace DorbeRo.Traveling.UI.Windows.Chests.Star { }
+namespace DorbeRo.Traveling.Utils.Maths { }
 namespace DorbeRo.Tutorials { }
 namespace DorbeRo.UI.Components.Buttons.Abstractions { }
+namespace DorbeRo.UI.Localization { }
 namespace DorbeRo.UI.PopUp { }
 namespace DorbeRo.VO.Bank { }
 namespace Match2.Bridge { }
@@ -69,6 +71,7 @@ namespace Traveling.Behaviors.Interfaces { }
 namespace Traveling.Configs { }
 namespace Traveling.Gameplay.Match.Animations { }
 namespace Traveling.Managers.Analytics { }
+namespace Traveling.Managers.Analytics.FireBase { }
 namespace Traveling.Managers.Environment { }
 namespace Traveling.Managers.Environment.Onboarding.State { }
 namespace Traveling.Managers.InventoryManager { }
@@ -91,3 +94,4 @@ namespace Tweeners { }
 namespace UIComponents { }
 namespace Utils { }
 namespace UtilsLib { }
+namespace ZenriViaDevelopment.Engine.UI { }
