@@ -26,6 +26,8 @@ namespace MVC.UI
 			Map<Traveling.UI.Windows.ChangeEpisodeWindowMediator, Traveling.UI.Windows.ChangeEpisodeWindowView>(WindowId.CHANGE_EPISODE, "WINDOW - CHANGEEPISODE", BigPopup);
 			Map<DorbeRo.UI.Windows.EpisodeCompletedMediator, DorbeRo.UI.Windows.EpisodeCompletedView>(WindowId.EPISODE_COMPLETED, "WINDOW - EPISODECOMPLETED", BigPopup);
 			Map<Traveling.UI.Windows.InfoPointWindowLeftSideMediator, Traveling.UI.Windows.InfoPointWindowLeftSideView>(WindowId.INFO_POINT_LEFT, "WINDOW - INFOPOINTLEFT", MiniPopup);
+			Map<Traveling.UI.Windows.NewPostcardWindowMediator, Traveling.UI.Windows.NewPostcardWindowView>(WindowId.NEW_POSTCARD, "WINDOW - NEWPOSTCARD", MiniPopup);
+			Map<DorbeRo.UI.Windows.TopScoresRulesWindowMediator, DorbeRo.UI.Windows.TopScoresRulesWindowView>(WindowId.TOPSCORES_RULES, "WINDOW - TOPSCORESRULES", BigPopup);
 			Map<Traveling.UI.Windows.InfoPointWindowRightSideMediator, Traveling.UI.Windows.InfoPointWindowRightSideView>(WindowId.INFO_POINT_RIGHT, "WINDOW - INFOPOINTRIGHT", MiniPopup);
 		}
 
