@@ -197,7 +197,7 @@ namespace TelreVex.MagicBakery
     [System.Serializable]
     public class Score
     {
-        public DorbeRo.Match2.EnumsGame.TypeItem type;
+        public EnumsGame.TypeItem type;
         public GameObject prefab;
     }
 

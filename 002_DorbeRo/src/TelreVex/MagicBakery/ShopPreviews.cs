@@ -8,6 +8,6 @@ namespace TelreVex.MagicBakery{
 	[CreateAssetMenu]
 	public class ShopPreviews : ScriptableObject {
 
-		public List<DorbeRo.Match2.ShopPreview> shopPreviews;
+		public List<ShopPreview> shopPreviews;
 	}
 }

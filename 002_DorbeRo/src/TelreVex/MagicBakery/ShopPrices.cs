@@ -9,6 +9,6 @@ namespace TelreVex.MagicBakery
     [CreateAssetMenu]
     public class ShopPrices : ScriptableObject
     {
-        public List<DorbeRo.Match2.ShopItem> shopItems;
+        public List<ShopItem> shopItems;
     }
 }
