@@ -18,11 +18,11 @@ namespace UnityEngine
         [Injection.Inject]
         private IMatch2Bridge _match2Bridge;
 
-        private PowerUp _powerUp;
+        private Match2.PowerUp _powerUp;
 
         private float _startTime;
 
-        public TutorialEnablePowerUpsOfTypeAction(PowerUp powerUp)
+        public TutorialEnablePowerUpsOfTypeAction(Match2.PowerUp powerUp)
         {
             _powerUp = powerUp;
         }

@@ -17,10 +17,10 @@ namespace UnityEngine
         [Injection.Inject] 
         private IMatch2Bridge _match2Bridge;
         
-        private PowerUp _powerUp;
+        private Match2.PowerUp _powerUp;
         private float _startTime;
         
-        public TutorialHighlightPowerUpAction(PowerUp powerUp)
+        public TutorialHighlightPowerUpAction(Match2.PowerUp powerUp)
         {
             _powerUp = powerUp;
         }

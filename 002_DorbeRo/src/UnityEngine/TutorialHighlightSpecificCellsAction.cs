@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Match2;
 using Traveling.UI.Components;
 using DorbeRo.Managers;
 using DorbeRo.Tutorial;

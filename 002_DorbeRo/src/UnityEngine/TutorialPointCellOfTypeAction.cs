@@ -20,7 +20,7 @@ namespace UnityEngine
         [Injection.Inject]
         private ITick _tick;
 
-        private PowerUp _powerUp;
+        private Match2.PowerUp _powerUp;
 
         private float _startTime;
         
@@ -28,7 +28,7 @@ namespace UnityEngine
 
         private float _delay = 0.1f;
 
-        public TutorialPointCellOfTypeAction(PowerUp powerUp, Vector2 offset, Vector3 rotation) : base(offset, rotation, Vector2.zero)
+        public TutorialPointCellOfTypeAction(Match2.PowerUp powerUp, Vector2 offset, Vector3 rotation) : base(offset, rotation, Vector2.zero)
         {
             // The base position is unused; the target comes from the power-up lookup instead.
             _pointPosition = Vector2.zero;
