@@ -1,5 +1,4 @@
 using System;
-using DorbeRo.Core.Meta;
 using DorbeRo.Managers;
 
 namespace UnityEngine

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 
-using Match2;
 using DorbeRo.Enums;
 using Traveling.Managers.Map;
 
 namespace DorbeRo.Managers
 {
+    using global::Match2;
+
     /// <summary>
     /// Contract between the game code and the Match2 board.
     /// </summary>

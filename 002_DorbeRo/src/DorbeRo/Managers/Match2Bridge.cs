@@ -9,6 +9,9 @@ using Traveling.Managers.Map;
 
 namespace DorbeRo.Managers
 {
+	// Match2 here is the board's namespace, not DorbeRo.Match2.
+	using Match2 = global::Match2;
+
 	public class Match2Bridge : global::Managers.Manager, IMatch2Bridge
 	{
 		[Inject] private IMapManager           _mapManager;
