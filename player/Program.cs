@@ -34,6 +34,18 @@ namespace Player
                     canvases.SetValue(component, Enum.GetNames(game.GetType("MVC.Unity.UILayer"))
                         .Select(layer => { var canvas = new GameObject(layer); canvas.transform.SetParent(root.transform, false); return canvas; }).ToArray());
             }
+            // The scene's children whose components the game asks the context for: the loading
+            // and fade screens, the tutorial camera, the blur, the UI pool and the welcome screen.
+            foreach (var name in new[] { "Traveling.UI.Components.LoadingComponent", "Traveling.UI.Components.FadeComponent",
+                "Traveling.UI.Components.TutorialCameraComponent", "Base.UI.Components.BlurComponent",
+                "Traveling.UI.Components.UIPoolComponent", "DorbeRo.UI.Components.WelcomeScreenComponent" })
+            {
+                var type = game.GetType(name);
+                if (start == null || type == null) continue;
+                var child = new GameObject(type.Name);
+                child.transform.SetParent(root.transform, false);
+                child.AddComponent(type);
+            }
             if (start != null) root.AddComponent(start);
             else Debug.LogWarning(StartBehaviour + " is not in the build yet: the scene stays empty.");
 

@@ -44,7 +44,6 @@ namespace DorbeRo.Tutorials { }
 namespace DorbeRo.UI.Components.Buttons.Abstractions { }
 namespace DorbeRo.UI.Localization { }
 namespace DorbeRo.UI.PopUp { }
-namespace DorbeRo.VO.Bank { }
 namespace Match2.Bridge { }
 namespace Match2.Data.LevelAbilities { }
 namespace Match2.Event { }
@@ -90,6 +89,7 @@ namespace Traveling.VO.CDN { }
 namespace Traveling.VO.Config { }
 namespace Traveling.VO.UIConfiguration { }
 namespace Tweeners { }
+namespace UI { }
 namespace UIComponents { }
 namespace Utils { }
 namespace UtilsLib { }
