@@ -64,6 +64,7 @@ namespace MVC.UI.Components { }
 namespace RSG { }
 namespace Singletons { }
 namespace Stores { }
+namespace Tasks.Impl { }
 namespace Traveling.Behaviors { }
 namespace Traveling.Behaviors.Interfaces { }
 namespace Traveling.Configs { }

@@ -4,7 +4,6 @@ using DefaultNamespace;
 using Injection;
 using DorbeRo.DTO.Analytics;
 using DorbeRo.Enums;
-using Match2.Data;
 using Match2;
 using BackOfficeSDK;
 using Traveling.HillClimb;
@@ -13,6 +12,8 @@ using UnityEngine;
 
 namespace DorbeRo.Managers
 {
+    using global::Match2.Data;
+
     /// <summary>
     /// Collects per-attempt level statistics and saves them through ISavableManager. AbilitiesUsed
     /// stays null until Reset or ApplySaveDTO has run.
