@@ -1,0 +1,35 @@
+using Context;
+using DorbeRo.Enums;
+using DorbeRo.Managers;
+using MVC.Unity;
+using NUnit.Framework;
+using UnityEngine;
+
+namespace Tests.Managers
+{
+    public class InventoryTests
+    {
+        [Test]
+        public void CoinsAndBoostersAreSpentOnlyWhileThePlayerHasThem()
+        {
+            var root = new GameObject("Start");
+            var start = root.AddComponent<UnityStartBehaviour>();
+            FrameLoop.Run(10);
+            start.Context.Install(new Link<InventoryManager, IInventoryManager>());
+            var inventory = start.Context.Get<IInventoryManager>();
+
+            inventory.Add(GeneralItemId.Coin, 100);
+            Assert.IsFalse(inventory.TrySpendCoins(150));
+            Assert.AreEqual(100, inventory.Coins);
+            Assert.IsTrue(inventory.TrySpendCoins(40));
+            Assert.AreEqual(60, inventory.Coins);
+
+            inventory.Add(GeneralItemId.BombBooster, 1);
+            Assert.IsTrue(inventory.TrySpendItem(GeneralItemId.BombBooster));
+            Assert.IsFalse(inventory.TrySpendItem(GeneralItemId.BombBooster));
+
+            Object.Destroy(root);
+            start.Context.Dispose();
+        }
+    }
+}
