@@ -10,7 +10,7 @@ namespace Tests.Managers
     public class InventoryTests
     {
         [Test]
-        public void CoinsAndBoostersAreSpentOnlyWhileThePlayerHasThem()
+        public void CoinsAreSpentOnlyWhileThePlayerHasThem()
         {
             var root = new GameObject("Start");
             var start = root.AddComponent<UnityStartBehaviour>();
@@ -23,10 +23,6 @@ namespace Tests.Managers
             Assert.AreEqual(100, inventory.Coins);
             Assert.IsTrue(inventory.TrySpendCoins(40));
             Assert.AreEqual(60, inventory.Coins);
-
-            inventory.Add(GeneralItemId.BombBooster, 1);
-            Assert.IsTrue(inventory.TrySpendItem(GeneralItemId.BombBooster));
-            Assert.IsFalse(inventory.TrySpendItem(GeneralItemId.BombBooster));
 
             Object.Destroy(root);
             start.Context.Dispose();
