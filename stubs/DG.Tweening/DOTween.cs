@@ -26,6 +26,13 @@ namespace DG.Tweening
         public static TweenerCore<Color> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
             new TweenerCore<Color>(getter, setter, endValue, duration, Color.LerpUnclamped);
 
+        /// <summary>Tweens a virtual float from startValue to endValue, handing each value to setter.</summary>
+        public static TweenerCore<float> To(DOSetter<float> setter, float startValue, float endValue, float duration)
+        {
+            float value = startValue;
+            return new TweenerCore<float>(() => value, x => { value = x; setter(x); }, endValue, duration, Mathf.LerpUnclamped);
+        }
+
         /// <summary>Kills every running tween whose id or target is targetOrId; returns how many.</summary>
         public static int Kill(object targetOrId, bool complete = false)
         {

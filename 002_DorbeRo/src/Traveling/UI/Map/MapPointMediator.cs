@@ -16,8 +16,8 @@ namespace Traveling.UI.Map
 
             mapPoint.SetText(mapPointModel.Progress.LevelVisibleNumber.ToString());
 
-            // Any state other than Locked or Opened falls through to the Passed sprite.
-            var sprite = mapPointModel.Progress.State == MapPointStates.Locked
+            // Any state other than Closed or Opened falls through to the Passed sprite.
+            var sprite = mapPointModel.Progress.State == MapPointStates.Closed
                 ? mapPoint.Sprites.Locked
                 : (mapPointModel.Progress.State == MapPointStates.Opened ? mapPoint.Sprites.Opened : mapPoint.Sprites.Passed);
             mapPoint.SetSprite(sprite);
