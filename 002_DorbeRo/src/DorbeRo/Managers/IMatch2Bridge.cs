@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-using Match2;
 using DorbeRo.Enums;
 using Traveling.Managers.Map;
 
 namespace DorbeRo.Managers
 {
-    // The board's power-up, not the old level data's PowerUp class of the global namespace.
-    using PowerUp = global::Match2.PowerUp;
+    using global::Match2;
 
     /// <summary>
     /// Contract between the game code and the Match2 board.

@@ -1,14 +1,16 @@
 using System;
+using System.Collections.Generic;
+using Traveling.Managers.Purchasing.Common;
 
 namespace DorbeRo.VO.Bank
 {
     /// <summary>
-    /// The bank's product config as a data file holds it; the local path constants name it as
-    /// the type their BankProductConfig file is read back as. Its product list comes in with
-    /// the purchasing manager that reads it.
+    /// The bank's product list as it is stored and sent: a version and one DTO a product.
     /// </summary>
     [Serializable]
     public class BankProductConfig
     {
+        public int version;
+        public List<BankProductItemDTO> BankProductList = new List<BankProductItemDTO>();
     }
 }
