@@ -104,3 +104,9 @@ namespace UIComponents { }
 namespace Utils { }
 namespace UtilsLib { }
 namespace ZenriViaDevelopment.Engine.UI { }
+namespace Sounds.App { }
+namespace DorbeRo.Communications { }
+namespace Traveling.Core { }
+namespace Traveling.Tasks.Map.Animations.Boosters { }
+namespace Base.UI.Components.Services.Icon { }
+namespace Managers.Map { }

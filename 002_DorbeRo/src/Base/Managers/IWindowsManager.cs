@@ -18,7 +18,7 @@ namespace Base.Managers
 		/// <summary>
 		/// data has no default here, and destroyChain defaults to false.
 		/// </summary>
-		void ForceOpen( WindowId id, WindowData data, bool destroyChain = false );
+		void ForceOpen( WindowId id, WindowData data = null, bool destroyChain = false );
 
 		void Close( WindowId id );
 		void CloseAll( WindowType windowType );

@@ -182,7 +182,7 @@ namespace Base.Managers
 			layerControllerById.Open(id, data);
 		}
 
-		public void ForceOpen(WindowId id, WindowData data, bool destroyChain = false)
+		public void ForceOpen(WindowId id, WindowData data = null, bool destroyChain = false)
 		{
 			if (id == WindowId.UNDEFINED)
 			{

@@ -15,6 +15,10 @@ namespace Base.UI
     public abstract class BaseWindowMediator : IBaseWindowMediator
     {
         [Injection.Inject] protected IWindowsManager        agg;
+        // The window files name the windows manager agg, WindowManager, WindowsManager and window.
+        protected IWindowsManager WindowManager => agg;
+        protected IWindowsManager WindowsManager => agg;
+        protected IWindowsManager window => agg;
         [Injection.Inject] private UILinkStorageManager     _uiLinkStorageManager;
         [Injection.Inject] private IUILayers                _canvas;
 

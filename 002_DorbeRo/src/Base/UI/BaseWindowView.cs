@@ -92,6 +92,11 @@ namespace Base.UI
 			get { return _closeButton; }
 		}
 
+		public string TitleLabel
+		{
+			set { _title.text = value; }
+		}
+
 		public bool BackButtonEnabled
 		{
 			set

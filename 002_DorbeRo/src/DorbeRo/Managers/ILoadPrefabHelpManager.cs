@@ -18,7 +18,7 @@ namespace DorbeRo.Managers
         /// <summary>
         /// T2 is the view type passed to viewCallback.
         /// </summary>
-        T1 InitView<T1, T2>(PrefabResult obj, Action<GameObject> instantiateCallback, Action<T2> viewCallback) where T1 : IMediator;
+        T1 InitView<T1, T2>(PrefabResult obj, Action<GameObject> instantiateCallback, Action<T2> viewCallback = null) where T1 : IMediator;
 
         /// <summary>
         /// Overload that also hands data to the mediator.

@@ -42,7 +42,7 @@ namespace DorbeRo.Managers
             }
         }
 
-        public T1 InitView<T1, T2>(PrefabResult obj, Action<GameObject> instantiateCallback, Action<T2> viewCallback)
+        public T1 InitView<T1, T2>(PrefabResult obj, Action<GameObject> instantiateCallback, Action<T2> viewCallback = null)
             where T1 : IMediator
         {
             var asyncPrefab = obj.Instantiate();

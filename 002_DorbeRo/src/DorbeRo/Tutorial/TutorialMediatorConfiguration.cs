@@ -33,7 +33,7 @@ namespace DorbeRo.Tutorial
 		/// immediately flag is not used in this method.
 		/// </summary>
 		public void Map<INotificationMediator, TTarget>(string prefabPath, Boolean immediately = false)
-			where INotificationMediator : class, INotificationMediator<TTarget> where TTarget : MonoBehaviour
+			where INotificationMediator : class, IMediator<TTarget> where TTarget : MonoBehaviour
 		{
 			var provider = new NotificationPrefabProvider<TTarget>(prefabPath);
 			_providers.Add(provider);

@@ -54,7 +54,7 @@ namespace DorbeRo.UI.Windows
             base.Mediate(value);
             // The social button is hidden in the HillClimb state; its events are still subscribed
             // below.
-            if (_gameStateManager.Current == GameState.HillClimb)
+            if (_gameStateManager.Current == DorbeRo.Managers.GameState.HillClimb)
             {
                 Target.FacebookButton.gameObject.SetActive(false);
             }

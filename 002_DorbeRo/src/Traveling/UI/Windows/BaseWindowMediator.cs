@@ -18,6 +18,7 @@ namespace Traveling.UI.Windows
   {
     [Inject] private ISoundManager _soundManager;
     [Inject] protected ITBLocalizationManager localizationManager;
+    protected ITBLocalizationManager LocalizationManager => localizationManager;
     [Inject] protected IGameManager gameManager;
     
     public override void Mediate(object value)
