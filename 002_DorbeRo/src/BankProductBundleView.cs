@@ -49,7 +49,7 @@ public class BankProductBundleView : BankProductView
     /// Scale is reset after reparenting, which keeps the world position, so the item keeps the
     /// root's scale.
     /// </summary>
-    public void AddStuffItem(BankProductStuffView item)
+    public void AddStuffItem(DorbeRo.UI.Windows.BankProductStuffView item)
     {
         item.transform.SetParent(_stuffRoot);
         item.transform.localScale = Vector3.one;

@@ -28,4 +28,6 @@ public static class DateOptions
         // epoch gives 1.
         return (long) (value - Epoch).TotalSeconds;
     }
+
+    public static int ConvertToIntTimestamp(this DateTime value) => (int) value.ConvertToTimestamp();
 }

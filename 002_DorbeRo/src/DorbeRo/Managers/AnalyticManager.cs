@@ -21,6 +21,7 @@ using CustomDebugLogger;
 
 namespace DorbeRo.Managers
 {
+	using RewardItem = global::DorbeRo.VO.RewardItem;
 	/// <summary>
 	/// Fans game events out to several tracking services. Most public methods do nothing until Init
 	/// sets IsEnabled; the ClanSystem methods send regardless.

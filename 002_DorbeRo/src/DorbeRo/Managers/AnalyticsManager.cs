@@ -7,6 +7,7 @@ using DorbeRo.Enums;
 
 namespace DorbeRo.Managers
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Names of analytics events and parameters. Each string is sent exactly as written, so editing
     /// a value changes what the analytics services receive.

@@ -23,6 +23,7 @@ using BOParams = DorbeRo.Managers.BO.BackOfficeParamsWrapper;
 
 namespace DorbeRo.Managers
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     public class BOAnalyticManager : IBOAnalyticManager
     {
         private const string BACKOFFICE_APP_ID = "TravelingBlast";

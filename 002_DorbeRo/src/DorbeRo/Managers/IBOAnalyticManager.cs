@@ -5,6 +5,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Managers
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Per-event reporting contract that parallels IAnalyticManager, with campaign, app-open and
     /// window-open added.

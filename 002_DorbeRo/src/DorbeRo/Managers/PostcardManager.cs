@@ -19,6 +19,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Managers
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Owns postcard definitions (loaded in EarlyInit) and per-player progress, shows find
     /// animations and hands out collection chest rewards in index order.

@@ -20,6 +20,7 @@ using DorbeRo.Traveling.TreasureChest;
 
 namespace DorbeRo.Managers
 {
+	using RewardItem = global::DorbeRo.VO.RewardItem;
 	/// <summary>
 	/// Tracks free and paid prize wheel spins. The spins themselves are Spin and PaidSpin items in
 	/// the inventory. This class keeps the counters, timestamps and paid config index that are
@@ -457,14 +458,14 @@ namespace DorbeRo.Managers
 			NextFreeSpinTime = TimeHelper.UtcNow().ConvertToIntTimestamp();
 			NextPaidSpinTime = TimeHelper.UtcNow().ConvertToIntTimestamp();
 			FreeSpinCooldown = TimeSpan.Zero;
-			// The free spin is granted only after initialization passes RestoreInitialized.
+			// The free spin is granted only after initialization passes CreateUser, where a progress is restored.
 			// Restore would otherwise overwrite the inventory.
 			_initializationStateFlowManager.OnStateChangedEvent += AddFreeSpin;
 		}
 
 		private void AddFreeSpin(InitializationFlowStates state)
 		{
-			if (state <= InitializationFlowStates.RestoreInitialized)
+			if (state <= InitializationFlowStates.CreateUser)
 				return;
 
 			_initializationStateFlowManager.OnStateChangedEvent -= AddFreeSpin;

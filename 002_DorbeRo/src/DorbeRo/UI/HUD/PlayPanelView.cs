@@ -2,6 +2,7 @@ namespace DorbeRo.UI.HUD
 {
     using UnityEngine;
     using UnityEngine.UI;
+    using Base.UI;
     using System;
     using TMPro;
     using DG.Tweening;

@@ -4,6 +4,7 @@ namespace DorbeRo.UI.HUD
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;
+    using Base.UI;
 
     /// <summary>
     /// The postcard button view. The setters only touch the objects they control.

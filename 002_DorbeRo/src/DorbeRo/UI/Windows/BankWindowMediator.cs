@@ -52,6 +52,9 @@ namespace DorbeRo.UI.Windows
     public class BankWindowMediator : BaseWindowMediator<BankWindowView, BankWindowData>
     {
         [Inject]
+        private ITBLocalizationManager _localizationManager;
+
+        [Inject]
         private ILoadPrefabHelpManager _loadPrefabHelpManager;
 
         [Inject]

@@ -6,6 +6,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.UI.Windows
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Input for the reward window: the chest type, the rewards to dispatch, and callbacks for
     /// receipt and for the end of hiding.

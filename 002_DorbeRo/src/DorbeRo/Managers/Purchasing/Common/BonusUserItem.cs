@@ -7,6 +7,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Managers.Purchasing.Common
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Per-user bonus rewards; Execute grants the contents and reports them under the Bank
     /// location.

@@ -147,7 +147,7 @@ namespace DorbeRo.UI.Windows.BankProductBundle
         {
             foreach (var stuff in Data.ProductItem.StuffList)
             {
-                if (stuff.Type == BankProductStuff.EType.Gold)
+                if (stuff.Type == BankProductItem.EStuffType.Coins)
                 {
                     Target.TextCoins.text = Helper.GameMoneyToString(stuff.Quantity);
 

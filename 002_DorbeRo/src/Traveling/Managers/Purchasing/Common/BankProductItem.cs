@@ -15,6 +15,7 @@ using DorbeRo.VO;
 
 namespace Traveling.Managers.Purchasing.Common
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Runtime shop entry built from a BankProductItemDTO; holds display data and grants the pack
     /// contents when MakePurchase is called.

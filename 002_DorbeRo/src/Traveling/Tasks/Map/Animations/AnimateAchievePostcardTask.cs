@@ -146,7 +146,7 @@ namespace Traveling.Tasks.Map.Animations
         {
             var fadeSequenceBuilder = new TaskSequenceBuilder();
             fadeSequenceBuilder.Add(new global::Tasks.ActionTask(() => _fadeManager.UnFade(), global::Tasks.TaskThreadExecute.Main));
-            fadeSequenceBuilder.Add(new global::Tasks.ActionTask(() => _fadeManager.Fade(excludes, isBlockRaycasts, customFadeValue: customFadeValue), global::Tasks.TaskThreadExecute.Main));
+            fadeSequenceBuilder.Add(new global::Tasks.ActionTask(() => _fadeManager.Fade(excludes, isBlockRaycasts, customValue: customFadeValue), global::Tasks.TaskThreadExecute.Main));
             return fadeSequenceBuilder.Build();
         }
         
