@@ -106,6 +106,9 @@ namespace UnityEngine
             foreach (var f in SerializedFields(GetType()))
             {
                 var ft = f.FieldType;
+                // Unity never leaves a serialized array or list null: an empty one stands in.
+                if (f.GetValue(this) == null && ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(this, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
+                if (f.GetValue(this) == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(this, Activator.CreateInstance(ft)); continue; }
                 if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
                 // The game's own UI components (its texts, buttons, images and sub-views) are placeholders
                 // too, a few levels deep, so a view's children stay reachable.

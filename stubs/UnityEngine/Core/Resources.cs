@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it).
+// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +38,13 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             var file = FindFile(path);
+            // A ScriptableObject asset file (.asset) names its class in m_Script, as Unity's asset files name their script.
+            if (file != null && file.EndsWith(".asset") && (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type)))
+            {
+                var script = System.Text.RegularExpressions.Regex.Match(File.ReadAllText(file), "\"m_Script\"\\s*:\\s*\"([^\"]+)\"").Groups[1].Value;
+                var scriptType = script.Length == 0 ? null : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).FirstOrDefault(t => t != null);
+                if (scriptType != null && type.IsAssignableFrom(scriptType)) type = scriptType;
+            }
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
                 return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
             if (typeof(ScriptableObject).IsAssignableFrom(type) && file != null)
