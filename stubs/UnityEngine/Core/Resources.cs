@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names.
+// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,6 +45,7 @@ namespace UnityEngine
                 var scriptType = script.Length == 0 ? null : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).FirstOrDefault(t => t != null);
                 if (scriptType != null && type.IsAssignableFrom(scriptType)) type = scriptType;
             }
+            if (file != null && file.EndsWith(".prefab") && type == typeof(Object)) type = typeof(GameObject);
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
                 return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
             if (typeof(ScriptableObject).IsAssignableFrom(type) && file != null)
@@ -64,6 +65,13 @@ namespace UnityEngine
                 var go = GameObject.Placeholder(name);
                 GameObject.Roots.Remove(go);
                 go.suspendMessages = true;
+                // A prefab file (.prefab) names in m_Components the game's components its object carries.
+                if (file != null && file.EndsWith(".prefab"))
+                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "\"([\\w.]+\\.[\\w]+)\""))
+                    {
+                        var ct = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(m.Groups[1].Value)).FirstOrDefault(t => t != null);
+                        if (ct != null && typeof(Component).IsAssignableFrom(ct)) go.AddComponent(ct);
+                    }
                 placeholder = go;
             }
             else if (typeof(Component).IsAssignableFrom(type))
