@@ -44,6 +44,7 @@ namespace DorbeRo.Traveling.Managers.ClanManager { }
 namespace DorbeRo.Traveling.Managers.Player { }
 namespace DorbeRo.Traveling.Managers.Purchasing.Common { }
 namespace DorbeRo.Traveling.Managers.Starter { }
+namespace DorbeRo.Traveling.RequestTasks { }
 namespace DorbeRo.Traveling.StepChest { }
 namespace DorbeRo.Traveling.UI.Windows.Chests.Star { }
 namespace DorbeRo.Traveling.Utils.Maths { }
@@ -52,7 +53,6 @@ namespace DorbeRo.UI.Common { }
 namespace DorbeRo.UI.Components.Buttons.Abstractions { }
 namespace DorbeRo.UI.Localization { }
 namespace DorbeRo.UI.PopUp { }
-namespace DorbeRo.VO.Bank { }
 namespace Match2.Bridge { }
 namespace Match2.Data.LevelAbilities { }
 namespace Match2.Event { }
@@ -77,6 +77,7 @@ namespace Tasks.Impl { }
 namespace Traveling.Behaviors { }
 namespace Traveling.Behaviors.Interfaces { }
 namespace Traveling.Configs { }
+namespace Traveling.Enumerators.Initial { }
 namespace Traveling.Gameplay.Match.Animations { }
 namespace Traveling.Managers.Analytics { }
 namespace Traveling.Managers.Analytics.FireBase { }
@@ -100,7 +101,14 @@ namespace Traveling.VO.CDN { }
 namespace Traveling.VO.Config { }
 namespace Traveling.VO.UIConfiguration { }
 namespace Tweeners { }
+namespace UI { }
 namespace UIComponents { }
 namespace Utils { }
 namespace UtilsLib { }
 namespace ZenriViaDevelopment.Engine.UI { }
+namespace Sounds.App { }
+namespace DorbeRo.Communications { }
+namespace Traveling.Core { }
+namespace Traveling.Tasks.Map.Animations.Boosters { }
+namespace Base.UI.Components.Services.Icon { }
+namespace Managers.Map { }
