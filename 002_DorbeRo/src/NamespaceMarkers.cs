@@ -110,3 +110,6 @@ namespace Traveling.Core { }
 namespace Traveling.Tasks.Map.Animations.Boosters { }
 namespace Base.UI.Components.Services.Icon { }
 namespace Managers.Map { }
+namespace Traveling.Enumerators.Initial { }
+namespace DorbeRo.Traveling.RequestTasks { }
+namespace DorbeRo.Utils.UI { }

@@ -7,6 +7,8 @@ namespace DorbeRo.Managers
     /// </summary>
     public interface ILivesManager : IInitializeManager, ILoseWarningManager, ISavableManager
     {
+        event Action OnChange;
+
         int LivesCount { get; }
         DateTime NewLifeReceiveTime { get; }
         DateTime UnlimLivesEndTime { get; }

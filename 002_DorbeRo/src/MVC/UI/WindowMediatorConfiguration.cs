@@ -29,6 +29,11 @@ namespace MVC.UI
 			Map<Traveling.UI.Windows.NewPostcardWindowMediator, Traveling.UI.Windows.NewPostcardWindowView>(WindowId.NEW_POSTCARD, "WINDOW - NEWPOSTCARD", MiniPopup);
 			Map<DorbeRo.UI.Windows.TopScoresRulesWindowMediator, DorbeRo.UI.Windows.TopScoresRulesWindowView>(WindowId.TOPSCORES_RULES, "WINDOW - TOPSCORESRULES", BigPopup);
 			Map<Traveling.UI.Windows.InfoPointWindowRightSideMediator, Traveling.UI.Windows.InfoPointWindowRightSideView>(WindowId.INFO_POINT_RIGHT, "WINDOW - INFOPOINTRIGHT", MiniPopup);
+			Map<DorbeRo.UI.Windows.SettingsWindowMediator, DorbeRo.UI.Windows.SettingsWindowView>(WindowId.SETTINGS, "WINDOW - SETTINGS", BigPopup);
+			Map<DorbeRo.UI.Windows.LanguagesWindowMediator, DorbeRo.UI.Windows.LanguagesWindowView>(WindowId.LANGUAGES, "WINDOW - LANGUAGES", BigPopup);
+			Map<DorbeRo.UI.Windows.ConfirmationWindowMediator, DorbeRo.UI.Windows.ConfirmationWindowView>(WindowId.CONFIRMATION, "WINDOW - CONFIRMATION", MiniPopup);
+			Map<DorbeRo.UI.Windows.QuitWindowMediator, DorbeRo.UI.Windows.QuitWindowView>(WindowId.QUIT, "WINDOW - QUIT", BigPopup);
+			Map<Traveling.UI.Windows.MoreLivesWindowMediator, Traveling.UI.Windows.MoreLivesWindowView>(WindowId.MORE_LIVES, "WINDOW - MORELIVES", BigPopup);
 		}
 
 		/// <summary>
