@@ -2,19 +2,15 @@ using System;
 
 namespace DorbeRo.Utils.Time
 {
+    /// <summary>
+    /// Writes a time left as the game's timers show it; callers use it both as a call and as an
+    /// extension of TimeSpan.
+    /// </summary>
     public static class TimeFormatter
     {
-        /// <summary>
-        /// A timer's text: h:mm:ss from an hour on, mm:ss below it; a negative span shows as zero.
-        /// </summary>
         public static string ToTimeString(this TimeSpan time)
         {
-            if (time < TimeSpan.Zero)
-                time = TimeSpan.Zero;
-
-            return time.TotalHours >= 1
-                ? $"{(int) time.TotalHours}:{time.Minutes:00}:{time.Seconds:00}"
-                : $"{time.Minutes:00}:{time.Seconds:00}";
+            return TimeHelper.FormatTimer(time.TotalSeconds);
         }
     }
 }
