@@ -6,6 +6,6 @@ namespace DorbeRo.Managers
     public interface IServerSavableManager
     {
         object GetServerSaveDTO();
-        void ApplyServerSaveDTO(object save, bool isRestore);
+        void ApplyServerSaveDTO(object save, bool isRestore = false);
     }
 }

@@ -13,7 +13,7 @@ namespace DorbeRo.Utils
             return (manager as IServerSavableManager)?.GetServerSaveDTO();
         }
 
-        public static void ApplySaveDTO(object manager, object save, bool isRestore)
+        public static void ApplySaveDTO(object manager, object save, bool isRestore = false)
         {
             (manager as IServerSavableManager)?.ApplyServerSaveDTO(save, isRestore);
         }

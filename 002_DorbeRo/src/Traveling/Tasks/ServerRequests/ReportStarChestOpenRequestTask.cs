@@ -8,6 +8,7 @@ using DorbeRo.VO;
 
 namespace Traveling.Tasks.ServerRequests
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Reports a star chest opening with booster rewards, the current coin balance and the total
     /// stars.
