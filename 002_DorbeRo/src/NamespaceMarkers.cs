@@ -115,3 +115,17 @@ namespace Managers.Map { }
 namespace Traveling.Enumerators.Initial { }
 namespace DorbeRo.Traveling.RequestTasks { }
 namespace DorbeRo.Utils.UI { }
+namespace DorbeRo.Nodes { }
+namespace DorbeRo.Nodes.Objects { }
+namespace Traveling.Managers.Community.Common { }
+namespace Dorbero.Managers.Purchasing { }
+namespace DorbeRo.MainGame.Match { }
+namespace Base.UI.ViewParameters { }
+namespace Traveling.UI.HUD { }
+namespace Traveling.UI.Screens { }
+namespace DorbeRo.Controls.ControlContainers { }
+namespace DorbeRo.Managers.Overrides { }
+namespace DorbeRo.Analytic { }
+namespace communicationLib.ServerModels.ModelSetter { }
+namespace DorbeRo.Managers.NewLevel { }
+namespace DorbeRo.Traveling.Shared.Managers { }

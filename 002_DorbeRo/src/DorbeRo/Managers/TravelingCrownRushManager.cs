@@ -14,6 +14,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Managers
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     public sealed class TravelingCrownRushManager : SemiOnlineEventManager,
                                                                 ICrownRushManager,
                                                                 IEarlyInitializeManager,

@@ -7,6 +7,7 @@ using DorbeRo.UI.Windows;
 
 namespace DorbeRo.Traveling.WheelOfFortune
 {
+  using BankProductView = global::DorbeRo.UI.Windows.BankProductView;
   /// <summary>
   /// View for the wheel bank tile. It holds only setters and forwards spin button clicks through
   /// one listener.

@@ -28,14 +28,14 @@ namespace DorbeRo.UI.HUD
         [SerializeField] private Transform _characterContainer;
 
         [SerializeField] private StarsProgressView _starsProgress;
-        [SerializeField] private Match2.Views.ViewHud viewHud;
+        [SerializeField] private global::Match2.Views.ViewHud viewHud;
 
         private List<TargetElementView> _targetElementViews = new List<TargetElementView>();
 
         public List<TargetElementView> TargetElementViews => _targetElementViews;
 
 
-        public Match2.Views.ViewHud ViewHud => viewHud;
+        public global::Match2.Views.ViewHud ViewHud => viewHud;
         public Transform TargetsPanel => targetsPanel;
         public Transform CharacterContainer => _characterContainer;
         public StarsProgressView StarsProgress => _starsProgress;

@@ -4,7 +4,7 @@ namespace DorbeRo.UI.HUD
     using Base.Managers;
     using Managers;
     using Enums;
-    using Traveling.Managers.Map;
+    using global::Traveling.Managers.Map;
 
     /// <summary>
     /// The play button shows the next level number. A click opens the level start window for that

@@ -1,9 +1,9 @@
 namespace DorbeRo.UI.HUD
 {
     using System.Collections.Generic;
-    using TaskRequests = Traveling.Tasks.ServerRequests;
+    using TaskRequests = global::Traveling.Tasks.ServerRequests;
     using Base.UI;
-    using Traveling.VO;
+    using global::Traveling.VO;
     using VO;
     using Base.Managers;
     using Managers;

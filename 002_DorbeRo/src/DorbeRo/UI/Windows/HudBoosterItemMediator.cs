@@ -76,7 +76,7 @@ namespace DorbeRo.UI.Windows
             UpdateItemPrefab();
         }
 
-		private void OnAbilityStart(Match2.AbilityId obj)
+		private void OnAbilityStart(global::Match2.AbilityId obj)
 		{
 			// Another ability starting clears this item's selection, whether tracked by state or
 			// flag.
