@@ -28,7 +28,7 @@ namespace UnityEngine
 
         private float _delay = 0.1f;
 
-        public TutorialPointCellOfTypeAction(Match2.PowerUp powerUp, Vector2 offset, Vector3 rotation) : base(offset, rotation, Vector2.zero)
+        public TutorialPointCellOfTypeAction(Match2.PowerUp powerUp, Vector2 offset = default, Vector3 rotation = default) : base(offset, rotation, Vector2.zero)
         {
             // The base position is unused; the target comes from the power-up lookup instead.
             _pointPosition = Vector2.zero;

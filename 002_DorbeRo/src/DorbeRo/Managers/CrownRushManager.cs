@@ -16,6 +16,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Managers
 {
+	using RewardItem = global::DorbeRo.VO.RewardItem;
 	public sealed class CrownRushManager
 	{
 		public event Action OnAvailabilityChanged      = () => { };

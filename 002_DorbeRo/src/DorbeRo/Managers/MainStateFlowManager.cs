@@ -32,6 +32,7 @@ using Traveling.Tasks.Map.Animations;
 
 namespace DorbeRo.Managers
 {
+	using RewardItem = global::DorbeRo.VO.RewardItem;
 	/// <summary>
 	/// Drives the map screen through MainFlowStates in enum order; most handlers advance with State
 	/// += 1, so the enum order of the states is the flow order.

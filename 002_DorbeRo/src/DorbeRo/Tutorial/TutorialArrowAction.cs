@@ -31,11 +31,11 @@ namespace DorbeRo.Tutorial
         private Vector3 _rotation;
         private List<UILinkKey> _targets;
 
-        public TutorialArrowAction(Vector2 offset, Vector3 rotation, List<UILinkKey> targets)
+        public TutorialArrowAction(Vector2 offset, Vector3 rotation, List<UILinkKey> hints)
         {
             _offset = offset;
             _rotation = rotation;
-            _targets = targets;
+            _targets = hints;
         }
 
         public override bool Do()

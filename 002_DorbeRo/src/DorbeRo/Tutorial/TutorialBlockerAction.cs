@@ -35,10 +35,10 @@ namespace DorbeRo.Tutorial
 
         private List<UILinkKey> _keys;
         
-        public TutorialBlockerAction(bool enable, List<UILinkKey> keys, float power = -1f)
+        public TutorialBlockerAction(bool enable, List<UILinkKey> keys = null, float power = -1f)
         {
             _enable = enable;
-            _keys = keys;
+            _keys = keys ?? new List<UILinkKey>();
             _power = power;
         }
         

@@ -11,6 +11,7 @@ using DorbeRo.VO;
 
 namespace Traveling.Enumerators
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Shows the treasure-chest pop-ups. An active chest that has not been presented yet comes
     /// first. Otherwise each pending reward is shown in turn, and after the last one the chest

@@ -16,6 +16,7 @@ using IWindowsManager = Base.Managers.IWindowsManager;
 
 namespace Traveling.HillClimb
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Tracks one player's climb through an event. Holds the level, episode and reward flags,
     /// switches the level config folder when entering or leaving the climb map, and pushes progress

@@ -12,6 +12,7 @@ using DorbeRo.VO;
 
 namespace Traveling.Managers
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Grants a one-time reward to players who still have a save in the old progress location.
     /// </summary>

@@ -6,6 +6,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.DTO.Analytics
 {
+    using FileChangeData = global::Match2.Data.FileChangeData;
     /// <summary>
     /// Saved locally through the manager save base, not sent as a request; no JsonProperty keys, so
     /// property names are the stored names.

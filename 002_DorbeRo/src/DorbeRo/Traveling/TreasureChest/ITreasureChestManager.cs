@@ -6,6 +6,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Traveling.TreasureChest
 {
+	using RewardItem = global::DorbeRo.VO.RewardItem;
 	/// <summary>
 	/// Treasure chest state for the HUD and events. Listeners hear of changes through OnChange.
 	/// </summary>

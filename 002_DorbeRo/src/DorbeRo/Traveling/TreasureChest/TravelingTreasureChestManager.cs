@@ -13,6 +13,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Traveling.TreasureChest
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     public sealed class TravelingTreasureChestManager : SemiOnlineEventManager, IEarlyInitializeManager, IEventManager, IHUDIconPresentedManager, ITreasureChestManager
     {
         public event Action<IEarlyInitializeManager> OnEarlyInitEvent = delegate { };

@@ -20,6 +20,7 @@ using Task = Tasks.Task;
 
 namespace DorbeRo.Traveling.TreasureChest
 {
+	using RewardItem = global::DorbeRo.VO.RewardItem;
 	public class TreasureChestManager
 	{
 		public event Action<Type> OnIconAvailabilityChangedEvent = delegate { };

@@ -1,5 +1,6 @@
 namespace DorbeRo.UI.HUD
 {
+    using Base.UI;
     using System;
     using UnityEngine;
     using UnityEngine.UI;

@@ -14,6 +14,7 @@ using DorbeRo.VO;
 
 namespace Traveling.Enumerators.Initial
 {
+	using RewardItem = global::DorbeRo.VO.RewardItem;
 	/// <summary>
 	/// Links the player's social accounts on the server and grants the one-time coin reward once
 	/// linking or conflict resolution ends.

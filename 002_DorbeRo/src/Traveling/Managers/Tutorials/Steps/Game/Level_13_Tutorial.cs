@@ -10,6 +10,7 @@ using UnityEngine;
 
 namespace Traveling.Managers.Tutorials.Steps.Game
 {
+    using PowerUp = global::Match2.PowerUp;
     /// <summary>
     /// Guide for level 13. It has two phases: first a move on the marked cells, then using the
     /// ColorCompass power-up that the move produces.

@@ -11,6 +11,7 @@ using UnityEngine;
 
 namespace Traveling.Managers.Tutorials.Steps.Game
 {
+    using PowerUp = global::Match2.PowerUp;
     /// <summary>
     /// Guide for level 2. The player first makes a move to create a LinePowerUp, then uses that
     /// power-up. The class derives from ActionBase, while the other guides derive from

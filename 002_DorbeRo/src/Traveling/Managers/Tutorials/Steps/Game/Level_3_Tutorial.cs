@@ -12,6 +12,7 @@ using DorbeRo.UI.Tutorial;
 
 namespace Traveling.Managers.Tutorials.Steps.Game
 {
+    using PowerUp = global::Match2.PowerUp;
     /// <summary>
     /// Tutorial for level 3: teaches creating a RadialBomb from a seven-cell group, then using it,
     /// reporting each phase.

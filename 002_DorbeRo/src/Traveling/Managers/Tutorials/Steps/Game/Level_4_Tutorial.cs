@@ -12,6 +12,7 @@ using DorbeRo.UI.Tutorial;
 
 namespace Traveling.Managers.Tutorials.Steps.Game
 {
+    using PowerUp = global::Match2.PowerUp;
     /// <summary>
     /// Tutorial for level 4: teaches creating a ColorCompass from a 3x3 group, then using it,
     /// reporting each phase.
