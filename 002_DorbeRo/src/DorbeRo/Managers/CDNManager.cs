@@ -71,7 +71,7 @@ namespace DorbeRo.Managers
                 _networkManager.SendRequest(ServerConstants.manifest + ServerConstants.ServerCacheVersion,OnManifestCallback, false);
         }
         
-        private void OnStateChange(GameState obj)
+        private void OnStateChange(Base.Managers.GameState obj)
         {
             if (obj == GameState.Welcome)
             {

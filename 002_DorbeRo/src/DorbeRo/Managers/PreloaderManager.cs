@@ -118,7 +118,7 @@ namespace DorbeRo.Managers
 			}
 		}
 
-		private void OnGameStateChange( GameState gameState )
+		private void OnGameStateChange( Base.Managers.GameState gameState )
 		{
 			Validate();
 		}

@@ -232,7 +232,7 @@ namespace DorbeRo.UI.HUD
             // Settings opens only when the board is enabled, clicks are allowed, no ability is
             // selected and the level tutorial is done.
             if (_match2Bridge.Match2InterfaceDisabled || !_clickAvailable ||
-                _match2Bridge.SelectedAbility != LevelGeneralItemType.None ||
+                _match2Bridge.SelectedAbility != GeneralItemId.None ||
                 !_gameTutorialManager.IsTutorialComplete(_match2Bridge.Match2SelectedIndex))
             {
                 return;
@@ -273,7 +273,7 @@ namespace DorbeRo.UI.HUD
 
         private void OnBoosterBuyClick(GeneralItemId item)
         {
-            if (!_clickAvailable || _match2Bridge.SelectedAbility != LevelGeneralItemType.None)
+            if (!_clickAvailable || _match2Bridge.SelectedAbility != GeneralItemId.None)
             {
                 return;
             }
@@ -330,7 +330,7 @@ namespace DorbeRo.UI.HUD
         {
             // Escape opens a window only when no guard blocks it, including back being disabled
             // and the initial flow levels being done.
-            if (_match2Bridge.Match2InterfaceDisabled || _match2Bridge.SelectedAbility != LevelGeneralItemType.None 
+            if (_match2Bridge.Match2InterfaceDisabled || _match2Bridge.SelectedAbility != GeneralItemId.None 
                 || !_clickAvailable || _windowsManager.BackDisabled
                 || !_initialFlowManager.IsCompletedInitialFlowLevels || !_gameTutorialManager.IsTutorialComplete(_match2Bridge.Match2SelectedIndex))
             {

@@ -242,7 +242,7 @@ namespace DorbeRo.UI.HUD
         private void OnClick()
         {
             // Taps are ignored while another ability is selected.
-            if (_match2Bridge.SelectedAbility != SelectedAbility.NONE)
+            if (_match2Bridge.SelectedAbility != GeneralItemId.None)
                 return;
             
             if (_state == LevelAbilityState.Closed)

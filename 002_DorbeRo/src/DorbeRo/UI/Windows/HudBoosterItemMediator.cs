@@ -12,6 +12,7 @@ using Dorbero.UI.Components;
 
 namespace DorbeRo.UI.Windows
 {
+    using Match2 = global::Match2;
     /// <summary>
     /// Drives one in-level booster button: works out its state from inventory and tutorial, loads
     /// the ability prefab and handles select, buy and locked taps.
@@ -76,7 +77,7 @@ namespace DorbeRo.UI.Windows
             UpdateItemPrefab();
         }
 
-		private void OnAbilityStart(global::Match2.AbilityId obj)
+		private void OnAbilityStart(Match2.AbilityId obj)
 		{
 			// Another ability starting clears this item's selection, whether tracked by state or
 			// flag.

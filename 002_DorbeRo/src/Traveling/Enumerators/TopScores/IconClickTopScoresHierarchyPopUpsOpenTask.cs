@@ -15,7 +15,7 @@ namespace Traveling.Enumerators.TopScores
         private readonly ITopScoresManager _topScoresManager;
         private readonly IWindowsManager _windowsManager;
 
-        public IconClickTopScoresHierarchyPopUpsOpenTask(IInjector injector, SequenceData rootSequence) : base(rootSequence)
+        public IconClickTopScoresHierarchyPopUpsOpenTask(IInjector injector, SequenceData rootSequence = null) : base(rootSequence)
         {
             _topScoresManager = injector.Get<ITopScoresManager>();
             _windowsManager = injector.Get<IWindowsManager>();

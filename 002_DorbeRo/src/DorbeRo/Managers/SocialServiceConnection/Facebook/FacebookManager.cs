@@ -94,7 +94,7 @@ namespace DorbeRo.Managers.SocialServiceConnection.Facebook
         /// Analytics location is the open popup id, or WELCOME when no popup is open.
         /// </summary>
         private string Location =>
-            _windowsManager.CurrentPopupId == WindowId.NULL ? GameState.Welcome.ToString().ToUpper() : _windowsManager.CurrentPopupId.ToString();
+            _windowsManager.CurrentPopupId == WindowId.UNDEFINED ? GameState.Welcome.ToString().ToUpper() : _windowsManager.CurrentPopupId.ToString();
 
         private SocialUserData _userData;
 
