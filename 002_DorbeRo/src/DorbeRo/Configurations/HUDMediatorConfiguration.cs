@@ -1,6 +1,7 @@
 #region usings
 
 using DorbeRo.Managers;
+using MVC;
 using MVC.Unity;
 using DorbeRo.UI.HUD;
 using Traveling.HillClimb;

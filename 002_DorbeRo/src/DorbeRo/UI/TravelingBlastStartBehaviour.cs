@@ -21,7 +21,7 @@ namespace DorbeRo.UI
 
         protected override void PreinitializeContext()
         {
-            var uiLayers = base.GetComponent<Components.TravelingBlastUILayers>();
+            var uiLayers = base.GetComponent<DorbeRo.Components.TravelingBlastUILayers>();
             // The UI layers are installed before the base preinitialization so that they are
             // registered first.
             Context.Install(new global::Context.Link(uiLayers, typeof(MVC.Unity.IUILayers), "uiLayers"));
