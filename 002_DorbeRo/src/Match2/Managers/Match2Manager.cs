@@ -469,7 +469,7 @@ namespace Match2.Managers
             ClearHint();
             _match2Bridge.IsInputBlock = true;
             _actionManager.AddAction(new DorbeRo.Actions.WinLevelAction(isCheat));
-            _windowsManager.Open(_hillClimbManager.IsHillClimbGame ? WindowId.HILL_CLIMB_END : WindowId.LEVEL_END);
+            _windowsManager.Open(_hillClimbManager.IsHillClimbGame ? WindowId.HILL_CLIMB_LEVEL_COMPLETE : WindowId.LEVEL_COMPLETE);
         }
 
         /// <summary>

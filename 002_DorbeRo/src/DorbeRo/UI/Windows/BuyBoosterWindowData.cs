@@ -21,8 +21,8 @@ namespace DorbeRo.UI.Windows
 
     public BuyBoosterWindowData(GeneralItemId item, 
       WindowId windowToOpenOnClose,
-      WindowData onCloseData,
-      SequenceData data) : base(data)
+      WindowData onCloseData = null,
+      SequenceData data = null) : base(data)
     {
       this.item = item;
       this.windowToOpenOnClose = windowToOpenOnClose;

@@ -178,14 +178,14 @@ namespace Traveling.Tasks.Map.Animations
                     
                     sequenceBuilder.Add(new TimerAsyncTaskBase(delay));
                     
-                    sequenceBuilder.Add(new AnimateObjectTask(_injector, rewardItems[index],
+                    sequenceBuilder.Add(new AnimateObjectTask(dox, rewardItems[index],
                         pair.Key, pair.Value,
                         _preferences.InitialAnimationDuration,
                         _preferences.InitialAnimationPositionCurve, _preferences.InitialAnimationScaleCurve));
 
                     // targetStates is keyed by the middle state, so it must contain an entry for
                     // every value in initialStates.
-                    sequenceBuilder.Add(new AnimateObjectTask(_injector, rewardItems[index],
+                    sequenceBuilder.Add(new AnimateObjectTask(dox, rewardItems[index],
                         pair.Value, targetStates[pair.Value],
                         _preferences.FinalAnimationDuration,
                         _preferences.FinalAnimationPositionCurve, _preferences.FinalAnimationScaleCurve));
@@ -235,7 +235,7 @@ namespace Traveling.Tasks.Map.Animations
             builder.BeginQueued();
             builder.Add(new AnimateTextFadeTask(label, 0, 1, 0.1f));
             
-            builder.Add(new AnimateObjectTask(_injector, indicator,
+            builder.Add(new AnimateObjectTask(dox, indicator,
                 initialState, targetState,
                 _preferences.IndicatorAnimationDuration,
                 _preferences.IndicatorAnimationPositionCurve, _preferences.IndicatorAnimationScaleCurve));
