@@ -115,3 +115,6 @@ namespace Managers.Map { }
 namespace Traveling.Enumerators.Initial { }
 namespace DorbeRo.Traveling.RequestTasks { }
 namespace DorbeRo.Utils.UI { }
+namespace Dorbero.Managers.Purchasing { }
+namespace Impl.Utils.Time { }
+namespace Traveling.Managers.Community.Common { }

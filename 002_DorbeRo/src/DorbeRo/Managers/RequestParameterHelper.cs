@@ -6,6 +6,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.Managers
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Builds the parts of a purchase request from the rewards it grants.
     /// </summary>

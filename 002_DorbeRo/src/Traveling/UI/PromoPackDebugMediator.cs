@@ -39,7 +39,7 @@ namespace Traveling.UI
         public void OnClickBuyPromo()
         {
             // Buys whatever pack the manager currently holds as Pack.
-            _promoPackManager.BuyPromo(_promoPackManager.Pack);
+            _promoPackManager.BuyPromo(_promoPackManager.Pack, null);
         }
 
         public void OnClickBuy()

@@ -172,8 +172,8 @@ namespace DorbeRo.Traveling.WheelOfFortune
                 var mediator =
                     _loadPrefabHelpManager.InitView<WheelOfFortuneSectorItemMediator, WheelOfFortuneSectorItemView,
                         WheelOfFortuneSectorItemData>(result,
-                                                      go => Target.AddToContainer(windowType, go, sectorIndex),
-                                                      dataArgs: dataArgs);
+                                                      go => Target.AddToContainer(windowType, go, sectorIndex), null,
+                                                      dataArgs);
                 _itemsMediators.Add(mediator);
             }
         }

@@ -3,6 +3,7 @@ namespace DorbeRo.UI.HUD
     using System;
     using UnityEngine;
     using UnityEngine.UI;
+    using Base.UI;
     using TMPro;
     using DG.Tweening;
     using NaughtyAttributes;

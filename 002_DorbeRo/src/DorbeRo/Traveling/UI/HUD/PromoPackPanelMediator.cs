@@ -93,7 +93,7 @@ namespace DorbeRo.Traveling.UI.HUD
             if (_networkManager.IsInternetAvailable && _purchasingManager.IsInit)
             {
                 var promoPack = _promoPackManager.Pack;
-                _windowsManager.Open(promoPack.IsStarterPack ? WindowId.STARTERPACK : WindowId.FANCY_DEAL);
+                _windowsManager.Open(promoPack.IsStarterPack ? WindowId.STARTER_PACK : WindowId.PROMO_PACK);
             }
         }
 

@@ -8,6 +8,7 @@ using UnityEngine;
 
 namespace Traveling.Tasks.ServerRequests.Progress
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Reports a real-money purchase with the rewards it grants.
     /// </summary>
