@@ -90,10 +90,26 @@ public class BoardTapTests
     public void TapOnALoneElementChangesNothing()
     {
         StartLevel(1);
-        var lone = At(8, 8);
+        var lone = At(8, 8).creationIndex;
         Tap(8, 8);
         Assert.AreEqual(20, Match2Events.CountMove);
-        Assert.AreSame(lone, At(8, 8));
+        Assert.AreEqual(lone, At(8, 8).creationIndex);
+    }
+
+    [Test]
+    public void ABigGroupMakesALinePowerUpThatATapFires()
+    {
+        StartLevel(3);
+        // Rows 0 to 2 of columns 7 and 8: six red elements, the line power-up's group size in MatchConfig; it falls to row 2.
+        Tap(7, 0);
+        Assert.AreEqual(ElementTypes.LineHor, At(7, 2).elementType.Value);
+        var row = Enumerable.Range(0, 9).Select(i => At(i, 2).creationIndex).ToList();
+        var column = Enumerable.Range(0, 9).Select(i => At(7, i).creationIndex).ToList();
+        Tap(7, 2);
+        // Its direction is drawn at random: the whole row or the whole column is cleared and refilled.
+        Assert.IsTrue(Enumerable.Range(0, 9).All(i => At(i, 2).creationIndex != row[i]) || Enumerable.Range(0, 9).All(i => At(7, i).creationIndex != column[i]));
+        Assert.AreEqual(ElementTypes.Cell, At(7, 2).elementType.Value);
+        Assert.AreEqual(18, Match2Events.CountMove);
     }
 }
 }
