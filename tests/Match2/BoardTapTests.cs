@@ -61,15 +61,27 @@ public class BoardTapTests
 
     private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
 
-    /// <summary>A tap at the screen point of a board cell's view, then frames until the board settles (its waits run on the clock).</summary>
+    /// <summary>A tap at the screen point of a board cell's view, then frames until the board settles.</summary>
     private void Tap(int column, int row, System.Func<bool> settled = null)
     {
-        var services = (ServicesContext)typeof(Match2StartBehaviour).GetProperty("Services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_board);
-        var screen = Camera.main.WorldToScreenPoint(services.ItemViews.Pool.Get(At(column, row)).transform.position);
+        var screen = Camera.main.WorldToScreenPoint(View(column, row).transform.position);
         Input.Tap(new Vector2(screen.x, screen.y));
+        RunUntil(settled ?? (() => true));
+    }
+
+    private BaseItemView View(int column, int row)
+    {
+        var services = (ServicesContext)typeof(Match2StartBehaviour).GetProperty("Services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_board);
+        return services.ItemViews.Pool.Get(At(column, row));
+    }
+
+    /// <summary>Frames until done, for at most 8 seconds: the board's waits run on the clock, not on frames.</summary>
+    private static long RunUntil(System.Func<bool> done)
+    {
         var clock = System.Diagnostics.Stopwatch.StartNew();
-        do FrameLoop.Run(10); while (settled != null && !settled() && clock.ElapsedMilliseconds < 5000);
+        do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 8000);
         FrameLoop.Run(60);
+        return clock.ElapsedMilliseconds;
     }
 
     [Test]
@@ -83,6 +95,7 @@ public class BoardTapTests
         Assert.AreEqual(8, goal.CountGoal);
         Assert.AreEqual(ElementColors.Green, At(2, 2).color.Value);
         Assert.AreEqual(ElementColors.Yellow, At(2, 5).color.Value);
+        Assert.AreEqual(View(1, 5).transform.position.y, View(2, 5).transform.position.y, 0.01f);
         Assert.IsTrue(At(2, 0).hasColor && At(2, 1).hasColor);
     }
 
@@ -90,10 +103,11 @@ public class BoardTapTests
     public void TapOnALoneElementChangesNothing()
     {
         StartLevel(1);
-        var lone = At(8, 8).creationIndex;
-        Tap(8, 8);
+        // The top right element is green between a yellow and a red one.
+        var lone = At(8, 0).creationIndex;
+        Tap(8, 0);
         Assert.AreEqual(20, Match2Events.CountMove);
-        Assert.AreEqual(lone, At(8, 8).creationIndex);
+        Assert.AreEqual(lone, At(8, 0).creationIndex);
     }
 
     [Test]
@@ -110,6 +124,63 @@ public class BoardTapTests
         Assert.IsTrue(Enumerable.Range(0, 9).All(i => At(i, 2).creationIndex != row[i]) || Enumerable.Range(0, 9).All(i => At(7, i).creationIndex != column[i]));
         Assert.AreEqual(ElementTypes.Cell, At(7, 2).elementType.Value);
         Assert.AreEqual(18, Match2Events.CountMove);
+    }
+
+    [Test]
+    public void MeetingTheGoalsCompletesTheLevel()
+    {
+        StartLevel(1);
+        var complete = 0;
+        System.Action onComplete = () => complete++;
+        Match2Events.OnAllGoalsComplete += onComplete;
+        var goal = Match2Events.LevelGoal[0];
+        // Five red pairs, each with no red next to it: ten reds.
+        foreach (var (column, row) in new[] { (0, 0), (4, 0), (2, 4), (6, 4), (1, 6) })
+        {
+            var left = goal.CountGoal - 2;
+            Tap(column, row, () => goal.CountGoal == left);
+        }
+        Match2Events.OnAllGoalsComplete -= onComplete;
+        Assert.AreEqual(0, goal.CountGoal);
+        Assert.AreEqual(1, complete);
+        Assert.AreEqual(15, Match2Events.CountMove);
+    }
+
+    [Test]
+    public void RunningOutOfMovesEndsTheMoves()
+    {
+        StartLevel(1);
+        var ended = 0;
+        System.Action onEnded = () => ended++;
+        Match2Events.OnEndedMoves += onEnded;
+        // Twenty taps on pairs of any colour but the goal's.
+        for (var move = 0; move < 20; move++)
+        {
+            var pair = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, 9)
+                        let e = At(x, y)
+                        where e.hasColor && e.color.Value != ElementColors.Red && e.elementType.Value == ElementTypes.Cell
+                              && (x < 8 && At(x + 1, y).hasColor && At(x + 1, y).color.Value == e.color.Value || y < 8 && At(x, y + 1).hasColor && At(x, y + 1).color.Value == e.color.Value)
+                        select (x, y)).First();
+            Tap(pair.x, pair.y, () => Match2Events.CountMove == 19 - move);
+        }
+        RunUntil(() => ended > 0);
+        Match2Events.OnEndedMoves -= onEnded;
+        Assert.AreEqual(0, Match2Events.CountMove);
+        Assert.AreEqual(1, ended);
+    }
+
+    [Test]
+    public void AHintShowsOnAGroupAfterTheIdleTime()
+    {
+        StartLevel(1);
+        var board = (from x in Enumerable.Range(0, Config.Columns) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
+        // As Match2Manager does once the level's intro is over.
+        Match2Events.IsRehafl = true;
+        var idle = RunUntil(() => board.Any(c => ((ItemView)View(c.x, c.y)).ParticleMoveTip.isPlaying));
+        var shown = board.Where(c => ((ItemView)View(c.x, c.y)).ParticleMoveTip.isPlaying).Select(c => At(c.x, c.y).color.Value).ToList();
+        Assert.GreaterOrEqual(idle, CubePossibleMatchesService.MOVE_TIP_DELAY * 1000);
+        Assert.GreaterOrEqual(shown.Count, 2);
+        Assert.AreEqual(1, shown.Distinct().Count());
     }
 }
 }
