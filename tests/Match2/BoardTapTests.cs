@@ -7,7 +7,7 @@ using Match2.Views;
 using NUnit.Framework;
 using UnityEngine;
 
-namespace Match2Tests
+namespace Tests.Match2Board
 {
 /// <summary>A level on the board as the game sets it up (Match2Manager's setup, the HUD's goals), played by taps.</summary>
 public class BoardTapTests
