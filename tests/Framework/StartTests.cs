@@ -9,11 +9,10 @@ namespace Tests.Framework
     public class StartTests
     {
         [Test]
-        public void StartBehaviourInitializesItsContextOverFramesAndTicksIt()
+        public void StartBehaviourInitializesItsContextAndTicksIt()
         {
             var root = new GameObject("Start");
             var start = root.AddComponent<UnityStartBehaviour>();
-            Assert.IsFalse(start.Context.Initialized);
 
             FrameLoop.Run(10);
 
