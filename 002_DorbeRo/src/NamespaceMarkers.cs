@@ -129,3 +129,4 @@ namespace DorbeRo.Analytic { }
 namespace communicationLib.ServerModels.ModelSetter { }
 namespace DorbeRo.Managers.NewLevel { }
 namespace DorbeRo.Traveling.Shared.Managers { }
+namespace Impl.Utils.Time { }

@@ -1,21 +1,22 @@
 using System.Collections.Generic;
 using System.Linq;
 using Match2;
+using Match2.Data;
 using Match2.Services;
 using Match2.Views;
 using NUnit.Framework;
 using UnityEngine;
 
-namespace Match2Tests
+namespace Tests.Match2Board
 {
-/// <summary>Level 1 on the board as the game sets it up (Match2Manager's setup, the HUD's goals), played by taps.</summary>
+/// <summary>A level on the board as the game sets it up (Match2Manager's setup, the HUD's goals), played by taps.</summary>
 public class BoardTapTests
 {
-    private GameObject _camera, _events, _container, _hud;
+    private GameObject _camera, _events, _container, _hud, _root;
+    private MVC.Unity.UnityStartBehaviour _start;
     private Traveling.TravelingMatch2StartBehaviour _board;
 
-    [SetUp]
-    public void StartLevel()
+    private void StartLevel(int level)
     {
         _camera = new GameObject("Main Camera") { tag = "MainCamera" };
         _camera.AddComponent<Camera>();
@@ -25,10 +26,21 @@ public class BoardTapTests
         Config.SetLeftUpPosField(new Vector2(-5.1f, 3.7f));
         Config.DeltaPosField = new Vector2(0, Config.HeightCell);
         LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", DirectoryLoad.Resources);
-        Match2Events.SetLevel(1);
+        Match2Events.SetLevel(level);
         _container = new GameObject("Match2Container");
         _board = _container.AddComponent<Traveling.TravelingMatch2StartBehaviour>();
         _board.InitializedMatch2();
+        // As Match2Manager.InitializeMatch2: the animation preferences from the animation settings manager.
+        _root = new GameObject("Start");
+        _start = _root.AddComponent<MVC.Unity.UnityStartBehaviour>();
+        FrameLoop.Run(10);
+        _start.Context.Install(new MVC.MVCBundle());
+        _start.Context.Install(new Context.Link<DorbeRo.Managers.ManageableTaskScheduler, DorbeRo.Managers.IManageableTaskScheduler>(),
+            new Context.Link<DorbeRo.Managers.AnimationSettingsManager, DorbeRo.Managers.IAnimationSettingsManager>());
+        FrameLoop.Run(5);
+        var animations = _start.Context.Get<DorbeRo.Managers.IAnimationSettingsManager>();
+        _board.SetLevelAbilityAnimationPreferences(animations.GetSettings<Traveling.LevelAbilityAnimationPreferences>());
+        _board.SetGoalAnimationPreferences(animations.GetSettings<Traveling.GoalAnimationPreferences>());
         _hud = new GameObject("Hud");
         var view = _hud.AddComponent<ViewHud>();
         _board.SetMatch2FinalizationView(view);
@@ -42,26 +54,133 @@ public class BoardTapTests
     public void EndLevel()
     {
         _board.Dispose();
-        foreach (var go in new[] { _camera, _events, _container, _hud }) Object.Destroy(go);
+        foreach (var go in new[] { _camera, _events, _container, _hud, _root }) Object.Destroy(go);
+        _start.Context.Dispose();
         FrameLoop.Run(1);
     }
 
-    /// <summary>A tap at the screen point of a board cell (column, row).</summary>
-    private static void Tap(int column, int row)
+    private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
+
+    /// <summary>A tap at the screen point of a board cell's view, then frames until the board settles.</summary>
+    private void Tap(int column, int row, System.Func<bool> settled = null)
     {
-        var board = Contexts.sharedInstance.game.gameBoard;
-        var world = new Vector3(board.LeftUpPosField.x + column * board.WidthItem, board.LeftUpPosField.y - row * board.HeightItem, 0);
-        var screen = Camera.main.WorldToScreenPoint(world);
+        var screen = Camera.main.WorldToScreenPoint(View(column, row).transform.position);
         Input.Tap(new Vector2(screen.x, screen.y));
-        FrameLoop.Run(2);
-        FrameLoop.Run(240);
+        RunUntil(settled ?? (() => true));
+    }
+
+    private BaseItemView View(int column, int row)
+    {
+        var services = (ServicesContext)typeof(Match2StartBehaviour).GetProperty("Services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_board);
+        return services.ItemViews.Pool.Get(At(column, row));
+    }
+
+    /// <summary>Frames until done, for at most 8 seconds: the board's waits run on the clock, not on frames.</summary>
+    private static long RunUntil(System.Func<bool> done)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 8000);
+        FrameLoop.Run(60);
+        return clock.ElapsedMilliseconds;
     }
 
     [Test]
-    public void TapOnAPairCostsAMove()
+    public void TapOnAGroupRemovesItRefillsTheColumnAndCountsDown()
     {
-        Tap(0, 0);
+        StartLevel(1);
+        var goal = Match2Events.LevelGoal[0];
+        // Column 2 from the top: green, green, yellow, yellow, red, red; the red pair is the goal's colour.
+        Tap(2, 4, () => goal.CountGoal == 8);
         Assert.AreEqual(19, Match2Events.CountMove);
+        Assert.AreEqual(8, goal.CountGoal);
+        Assert.AreEqual(ElementColors.Green, At(2, 2).color.Value);
+        Assert.AreEqual(ElementColors.Yellow, At(2, 5).color.Value);
+        Assert.AreEqual(View(1, 5).transform.position.y, View(2, 5).transform.position.y, 0.01f);
+        Assert.IsTrue(At(2, 0).hasColor && At(2, 1).hasColor);
+    }
+
+    [Test]
+    public void TapOnALoneElementChangesNothing()
+    {
+        StartLevel(1);
+        // The top right element is green between a yellow and a red one.
+        var lone = At(8, 0).creationIndex;
+        Tap(8, 0);
+        Assert.AreEqual(20, Match2Events.CountMove);
+        Assert.AreEqual(lone, At(8, 0).creationIndex);
+    }
+
+    [Test]
+    public void ABigGroupMakesALinePowerUpThatATapFires()
+    {
+        StartLevel(3);
+        // Rows 0 to 2 of columns 7 and 8: six red elements, the line power-up's group size in MatchConfig; it falls to row 2.
+        Tap(7, 0);
+        Assert.AreEqual(ElementTypes.LineHor, At(7, 2).elementType.Value);
+        var row = Enumerable.Range(0, 9).Select(i => At(i, 2).creationIndex).ToList();
+        var column = Enumerable.Range(0, 9).Select(i => At(7, i).creationIndex).ToList();
+        Tap(7, 2);
+        // Its direction is drawn at random: the whole row or the whole column is cleared and refilled.
+        Assert.IsTrue(Enumerable.Range(0, 9).All(i => At(i, 2).creationIndex != row[i]) || Enumerable.Range(0, 9).All(i => At(7, i).creationIndex != column[i]));
+        Assert.AreEqual(ElementTypes.Cell, At(7, 2).elementType.Value);
+        Assert.AreEqual(18, Match2Events.CountMove);
+    }
+
+    [Test]
+    public void MeetingTheGoalsCompletesTheLevel()
+    {
+        StartLevel(1);
+        var complete = 0;
+        System.Action onComplete = () => complete++;
+        Match2Events.OnAllGoalsComplete += onComplete;
+        var goal = Match2Events.LevelGoal[0];
+        // Five red pairs, each with no red next to it: ten reds.
+        foreach (var (column, row) in new[] { (0, 0), (4, 0), (2, 4), (6, 4), (1, 6) })
+        {
+            var left = goal.CountGoal - 2;
+            Tap(column, row, () => goal.CountGoal == left);
+        }
+        Match2Events.OnAllGoalsComplete -= onComplete;
+        Assert.AreEqual(0, goal.CountGoal);
+        Assert.AreEqual(1, complete);
+        Assert.AreEqual(15, Match2Events.CountMove);
+    }
+
+    [Test]
+    public void RunningOutOfMovesEndsTheMoves()
+    {
+        StartLevel(1);
+        var ended = 0;
+        System.Action onEnded = () => ended++;
+        Match2Events.OnEndedMoves += onEnded;
+        // Twenty taps on pairs of any colour but the goal's.
+        for (var move = 0; move < 20; move++)
+        {
+            var pair = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, 9)
+                        let e = At(x, y)
+                        where e.hasColor && e.color.Value != ElementColors.Red && e.elementType.Value == ElementTypes.Cell
+                              && (x < 8 && At(x + 1, y).hasColor && At(x + 1, y).color.Value == e.color.Value || y < 8 && At(x, y + 1).hasColor && At(x, y + 1).color.Value == e.color.Value)
+                        select (x, y)).First();
+            Tap(pair.x, pair.y, () => Match2Events.CountMove == 19 - move);
+        }
+        RunUntil(() => ended > 0);
+        Match2Events.OnEndedMoves -= onEnded;
+        Assert.AreEqual(0, Match2Events.CountMove);
+        Assert.AreEqual(1, ended);
+    }
+
+    [Test]
+    public void AHintShowsOnAGroupAfterTheIdleTime()
+    {
+        StartLevel(1);
+        var board = (from x in Enumerable.Range(0, Config.Columns) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
+        // As Match2Manager does once the level's intro is over.
+        Match2Events.IsRehafl = true;
+        var idle = RunUntil(() => board.Any(c => ((ItemView)View(c.x, c.y)).ParticleMoveTip.isPlaying));
+        var shown = board.Where(c => ((ItemView)View(c.x, c.y)).ParticleMoveTip.isPlaying).Select(c => At(c.x, c.y).color.Value).ToList();
+        Assert.GreaterOrEqual(idle, CubePossibleMatchesService.MOVE_TIP_DELAY * 1000);
+        Assert.GreaterOrEqual(shown.Count, 2);
+        Assert.AreEqual(1, shown.Distinct().Count());
     }
 }
 }

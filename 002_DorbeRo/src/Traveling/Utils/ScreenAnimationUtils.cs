@@ -1,20 +1,16 @@
-using DorbeRo.Constants;
 using UnityEngine;
+using DorbeRo.Constants;
 
 namespace Traveling.Utils
 {
     /// <summary>
-    /// Screen points and sizes that the reward fly animations start from and line up in.
+    /// Points and sizes shared by the reward animations: where rewards rise from, where they
+    /// line up on screen, and how big a canvas element is in world units.
     /// </summary>
     public static class ScreenAnimationUtils
     {
-        public static Vector3 ConvertCanvasToWorldScale(Vector2 sizeDelta, Vector3 canvasScale)
-        {
-            return AnimatorUtils.ConvertCanvasToWorldScale(sizeDelta, canvasScale);
-        }
-
         /// <summary>
-        /// The middle of the screen's bottom edge, in screen pixels.
+        /// Screen point at the middle of the bottom edge, where achieved rewards rise from.
         /// </summary>
         public static Vector2 CalculateScreenFooterPoint()
         {
@@ -22,16 +18,26 @@ namespace Traveling.Utils
         }
 
         /// <summary>
-        /// Lines count items up in a row of the given width centred on the screen container's
-        /// origin; item index sits in the middle of its share of the row.
+        /// World position of item <paramref name="index"/> of <paramref name="count"/>, laid out
+        /// evenly along a row of <paramref name="containerSize"/> centred on the screen container origin.
         /// </summary>
-        public static Vector2 CalculateScreenContainerPosition(int index, int count, float size = -1f)
+        public static Vector2 CalculateScreenContainerPosition(int index, int count, float containerSize)
         {
-            if (size < 0f)
-            {
-                size = MapConsts.ScreenContainerSize;
-            }
-            return MapConsts.ScreenContainerOrigin + new Vector2(size * ((index + 0.5f) / count - 0.5f), 0f);
+            var step = containerSize / count;
+            return MapConsts.ScreenContainerOrigin + new Vector2(-containerSize / 2f + step * (index + 0.5f), 0f);
+        }
+
+        public static Vector2 CalculateScreenContainerPosition(int index, int count)
+        {
+            return CalculateScreenContainerPosition(index, count, MapConsts.ScreenContainerSize);
+        }
+
+        /// <summary>
+        /// Size of a canvas element (its sizeDelta) in world units, given the canvas scale.
+        /// </summary>
+        public static Vector3 ConvertCanvasToWorldScale(Vector2 sizeDelta, Vector3 canvasScale)
+        {
+            return new Vector3(sizeDelta.x * canvasScale.x, sizeDelta.y * canvasScale.y, 1f);
         }
     }
 }
