@@ -44,6 +44,7 @@ namespace DevToDev
     {
         public void SetUserData(string key, string value) => Analytics.Log($"SetUserData {key}={value}");
         public void SetUserData(string key, int value) => Analytics.Log($"SetUserData {key}={value}");
+        public void SetUserData(string key, bool value) => Analytics.Log($"SetUserData {key}={value}");
     }
 
     public static class Analytics

@@ -78,7 +78,7 @@ namespace DorbeRo.Extensions
             context.Install(new Link<MVC.Managers.AudioManager, MVC.Managers.IAudioManager>());
             context.Install(new Link<SoundManager, ISoundManager>());
 
-            context.Install(new Link<GameStateManager, Base.Managers.IGameStateManager>());
+            context.Install(new Link<DorbeRo.Managers.GameStateManager, Base.Managers.IGameStateManager>());
             context.Install(new Link<LoadPrefabHelpManager, ILoadPrefabHelpManager>());
             context.Install(new Link<LevelConfigManager, ILevelConfigManager>());
             context.Install(new Link<Match2Bridge, IMatch2Bridge>());

@@ -131,7 +131,7 @@ namespace DorbeRo.Managers
             if (locations.Count > 0)
             {
                 var lastLocation = locations.Last();
-                if (lastLocation.Equals(Managers.Analytics.BankTransactionLocations.NoMoreMoves.ToString()))
+                if (lastLocation.Equals(Managers.BankTransactionLocations.NoMoreMoves.ToString()))
                 {
                     lastLocation = $"{lastLocation}_{match2AnalyticsManager.UsedStep5}";
                 }

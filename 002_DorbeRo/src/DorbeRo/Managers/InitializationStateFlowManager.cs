@@ -33,6 +33,8 @@ using Traveling.HillClimb;
 
 namespace DorbeRo.Managers
 {
+    using Match2 = global::Match2;
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Startup pipeline. Each step runs when its InitializationFlowStates value is assigned and
     /// advances to the next value, so the enum order is the execution order. Asynchronous steps

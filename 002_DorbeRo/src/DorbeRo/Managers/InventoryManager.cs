@@ -15,7 +15,7 @@ namespace DorbeRo.Managers
     /// </summary>
     public class InventoryManager : IInventoryManager
     {
-        private static readonly GeneralItemId[] Boosters =
+        public static readonly GeneralItemId[] EmbeddedBoosters =
         {
             GeneralItemId.LineBooster, GeneralItemId.BombBooster, GeneralItemId.ColorBombBooster,
             GeneralItemId.Eraser, GeneralItemId.ColorMagnet, GeneralItemId.RollingPin, GeneralItemId.BoxOfSoda
@@ -264,7 +264,7 @@ namespace DorbeRo.Managers
         /// </summary>
         public void AchieveTutorialBoosters()
         {
-            foreach (var item in Boosters.Where(InfinityByTutorial))
+            foreach (var item in EmbeddedBoosters.Where(InfinityByTutorial))
             {
                 if (!OpenBoosters.Contains(item))
                 {
@@ -352,7 +352,7 @@ namespace DorbeRo.Managers
             VisibleBoosters = new Dictionary<GeneralItemId, int>();
             SelectedBooster = new Dictionary<GeneralItemId, bool>();
             OpenBoosters = new List<GeneralItemId>();
-            foreach (var item in Boosters)
+            foreach (var item in EmbeddedBoosters)
             {
                 GetModel(item);
             }

@@ -6,6 +6,7 @@ using DorbeRo.VO;
 
 namespace Traveling.HillClimb
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// No JsonProperty keys, so the field names themselves are the serialized names.
     /// </summary>

@@ -214,7 +214,7 @@ namespace Traveling.HillClimb
             // The handler unsubscribes itself, so a task that completes more than once does not
             // switch the state again.
             loadingTask.Complete -= OnShowLoadingComplete;
-            _gameStateManager.Current = GameState.Main;
+            _gameStateManager.Current = DorbeRo.Managers.GameState.Main;
         }
     }
 }

@@ -24,6 +24,7 @@ using Locations = DorbeRo.Managers.Locations;
 
 namespace DorbeRo.Managers.BO
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Keeps every parameter twice: in the SDK params object and in the dictionaries that JSON
     /// serialization writes.
@@ -145,7 +146,7 @@ namespace DorbeRo.Managers.BO
             if (locations.Count > 0)
             {
                 var lastLocation = locations.Last();
-                if (lastLocation.Equals(Managers.Analytics.BankTransactionLocations.NoMoreMoves.ToString()))
+                if (lastLocation.Equals(Managers.BankTransactionLocations.NoMoreMoves.ToString()))
                 {
                     lastLocation = $"{lastLocation}_{match2AnalyticsManager.UsedStep5 + 1}";
                 }

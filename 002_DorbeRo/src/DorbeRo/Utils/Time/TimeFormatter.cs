@@ -8,6 +8,11 @@ namespace DorbeRo.Utils.Time
     /// </summary>
     public static class TimeFormatter
     {
+        public static TimeSpan SubtractSecond(this TimeSpan time)
+        {
+            return time.Subtract(TimeSpan.FromSeconds(1));
+        }
+
         public static string ToTimeString(this TimeSpan time)
         {
             return TimeHelper.FormatTimer(time.TotalSeconds);
