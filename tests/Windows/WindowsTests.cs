@@ -38,7 +38,7 @@ namespace Tests.Windows
             _start = root.AddComponent<UnityStartBehaviour>();
             FrameLoop.Run(10);
             // As the start behaviour and the game's extensions install them.
-            _start.Context.Install(new Link(layers, typeof(IUILayers), "uiLayers"), blur, new PrefabPathExtenstion(),
+            _start.Context.Install(new Link(layers, typeof(IUILayers), "uiLayers"), blur, new Base.Extensions.BaseSpritePathProviderExtension(), new PrefabPathExtenstion(), new PrefabManager(),
                 new Link<WindowsManager, IWindowsManager>(), new UILinkStorageManager(), new BasePopUpBlurManager(), new ExitManager(),
                 new Link<Base.Managers.GameStateManager, IGameStateManager>(), new Link<AudioManager, IAudioManager>(), new Link<SoundManager, ISoundManager>(),
                 new Link<TBLocalizationManager, ITBLocalizationManager>(), new Link<GameManager, IGameManager>(),
@@ -129,6 +129,27 @@ namespace Tests.Windows
             Windows.CloseAll();
             FrameLoop.Run(120);
             Assert.AreEqual(true, hudVisible);
+        }
+
+        private static GameObject Find(GameObject root, string name) =>
+            root.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
+
+        [Test]
+        public void TheQuitWindowShowsItsTextsAndItsQuitButtonClosesItAndQuitsTheApplication()
+        {
+            Windows.Open(WindowId.QUIT);
+            FrameLoop.Run(120);
+
+            var window = Shown("WINDOW - QUIT");
+            Assert.IsNotNull(window);
+            var quit = Find(window, "quitButton");
+            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("LevelExitPopUpButtonQuit"), quit.GetComponent<UnityEngine.UI.ButtonLabel>().Text);
+
+            Click(quit);
+            FrameLoop.Run(120);
+
+            Assert.IsNull(Shown("WINDOW - QUIT"));
+            Assert.IsTrue(Application.QuitRequested);
         }
 
         /// <summary>A tutorial as the game's level tutorials are built: steps queued in Do, run one after another.</summary>

@@ -116,6 +116,8 @@ namespace UnityEngine
         public static string operatingSystem => Environment.OSVersion.ToString();
         public static OperatingSystemFamily operatingSystemFamily => OperatingSystemFamily.Linux;
         public static string graphicsDeviceName => "none";
+        // No graphics device: the uncompressed formats only.
+        public static bool SupportsTextureFormat(TextureFormat format) => format <= TextureFormat.ARGB32;
         public static string graphicsDeviceVendor => "none";
         public static bool supportsVibration => false;
         public static string deviceUniqueIdentifier

@@ -30,7 +30,7 @@ namespace UnityEngine
 
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, DXT5 = 12, PVRTC_RGBA4 = 33, ATC_RGBA8 = 36, ETC2_RGBA8 = 47, ASTC_RGBA_4x4 = 54 }
     public enum SpriteMeshType { FullRect, Tight }
 
     public class Texture : Object

@@ -109,7 +109,7 @@ namespace UnityEngine
                 if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
                 // The game's own UI components (its texts, buttons, images and sub-views) are placeholders
                 // too, a few levels deep, so a view's children stay reachable.
-                if (ft.Assembly != typeof(Component).Assembly && (!typeof(Component).IsAssignableFrom(ft) || PlaceholderDepth() > 3)) continue;
+                if (ft.Assembly != typeof(Component).Assembly && (!typeof(Component).IsAssignableFrom(ft) || PlaceholderDepth() > 6)) continue;
                 if (f.GetValue(this) is Object existing && existing) continue;
                 string childName = f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name.TrimStart('_');
                 Object value;
