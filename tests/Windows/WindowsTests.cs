@@ -152,6 +152,26 @@ namespace Tests.Windows
             Assert.IsTrue(Application.QuitRequested);
         }
 
+        [Test]
+        public void TheNoConnectionConfirmationShowsItsMessageAndItsCloseButtonClosesItAndCallsBack()
+        {
+            _start.Context.Install(new Link<DorbeRo.Traveling.Services.ConfirmationWindowService, DorbeRo.Traveling.Services.IConfirmationWindowService>());
+            var closed = false;
+            _start.Context.Get<DorbeRo.Traveling.Services.IConfirmationWindowService>().OpenNoInternetConnectionWindow(() => closed = true);
+            FrameLoop.Run(120);
+
+            var window = Shown("WINDOW - CONFIRMATION");
+            Assert.IsNotNull(window);
+            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("NoInternetConnection"),
+                window.transform.Find("confirmationText").GetComponent<TMPro.TMP_Text>().text);
+
+            Click(window.transform.Find("closeButton").gameObject);
+            FrameLoop.Run(120);
+
+            Assert.IsTrue(closed);
+            Assert.IsNull(Shown("WINDOW - CONFIRMATION"));
+        }
+
         /// <summary>A tutorial as the game's level tutorials are built: steps queued in Do, run one after another.</summary>
         private sealed class WindowTutorial : DorbeRo.Tutorial.TutorialAction
         {
