@@ -14,7 +14,7 @@ namespace DorbeRo.Tutorial
         private WindowData _data;
         private bool _sync;
         
-        public TutorialOpenWindowAction(WindowId windowId, WindowData data, bool sync = false)
+        public TutorialOpenWindowAction(WindowId windowId, WindowData data = null, bool sync = false)
         {
             _windowId = windowId;
             _data = data;

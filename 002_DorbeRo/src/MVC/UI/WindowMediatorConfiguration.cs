@@ -35,6 +35,7 @@ namespace MVC.UI
 			Map<DorbeRo.UI.Windows.QuitWindowMediator, DorbeRo.UI.Windows.QuitWindowView>(WindowId.QUIT, "WINDOW - QUIT", BigPopup);
 			Map<Traveling.UI.Windows.MoreLivesWindowMediator, Traveling.UI.Windows.MoreLivesWindowView>(WindowId.MORE_LIVES, "WINDOW - MORELIVES", BigPopup);
 			Map<Traveling.UI.Windows.PostcardStorageWindowMediator, Traveling.UI.Windows.PostcardStorageWindowView>(WindowId.POSTCARD_STORAGE, "WINDOW - POSTCARDSTORAGE", BigPopup);
+			Map<Traveling.UI.Windows.PostcardDetailsWindowMediator, Traveling.UI.Windows.PostcardDetailsWindowView>(WindowId.POSTCARD_DETAILS, "WINDOW - POSTCARDDETAILS", BigPopup);
 		}
 
 		/// <summary>

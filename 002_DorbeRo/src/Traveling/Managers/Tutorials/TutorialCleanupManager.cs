@@ -53,7 +53,7 @@ namespace Traveling.Managers.Tutorials
 		/// </summary>
 		public void CleanupItem(Vector2 matrix)
 		{
-			var go = Match2.Match2Events.GetGameObjectElementByMatrixPos((int)matrix.x, (int)matrix.y);
+			var go = global::Match2.Match2Events.GetGameObjectElementByMatrixPos((int)matrix.x, (int)matrix.y);
 			if (go)
 			{
 				var renderers = go.GetComponentsInChildren<SpriteRenderer>();
