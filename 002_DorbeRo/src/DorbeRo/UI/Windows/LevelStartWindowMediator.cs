@@ -13,7 +13,7 @@ namespace DorbeRo.UI.Windows
     using DorbeRo.Managers.Analytics;
     using DorbeRo.VO;
 
-    using Match2.Managers;
+    using global::Match2.Managers;
 
     /// <summary>
     /// Builds the level start window from three child mediators (targets head, boosters body,

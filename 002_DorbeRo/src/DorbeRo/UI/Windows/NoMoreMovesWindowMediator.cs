@@ -51,7 +51,7 @@ namespace DorbeRo.UI.Windows
         private ISoundManager _soundManager;
         
         [Inject]
-        private Match2.Managers.Match2Manager _match2Manager;
+        private global::Match2.Managers.Match2Manager _match2Manager;
 
         private IMediator _levelTargetsMediator;
 
