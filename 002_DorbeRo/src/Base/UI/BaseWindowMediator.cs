@@ -15,10 +15,11 @@ namespace Base.UI
     public abstract class BaseWindowMediator : IBaseWindowMediator
     {
         [Injection.Inject] protected IWindowsManager        agg;
-        // The window files name the windows manager agg, WindowManager, WindowsManager and window.
+        // The window files name the windows manager agg, WindowManager, WindowsManager, window and windows.
         protected IWindowsManager WindowManager => agg;
         protected IWindowsManager WindowsManager => agg;
         protected IWindowsManager window => agg;
+        protected IWindowsManager windows => agg;
         [Injection.Inject] private UILinkStorageManager     _uiLinkStorageManager;
         [Injection.Inject] private IUILayers                _canvas;
 

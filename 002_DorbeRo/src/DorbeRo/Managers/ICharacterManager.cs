@@ -13,7 +13,7 @@ namespace DorbeRo.Managers
         event Action OnDespawned;
         event Action<CharacterAnimationType> OnAnimation;
 
-        void Spawn(Vector3 position, Transform parent, float scale);
+        void Spawn(Vector3 position, Transform parent, float scale = 1);
         void Despawn();
 
         /// <summary>

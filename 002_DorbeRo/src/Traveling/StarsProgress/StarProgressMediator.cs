@@ -42,7 +42,7 @@ namespace Traveling.StarsProgress
 		{
 			base.Mediate(value);
 			Target.SetPanelActive(false);
-			Match2.Match2Events.OnUpdateCountStars += UpdateScore;
+			global::Match2.Match2Events.OnUpdateCountStars += UpdateScore;
 			_gameStateFlowManager.OnStateChangedEvent += OnGameFlowStateChangedCallback;
 		}
 		
@@ -57,7 +57,7 @@ namespace Traveling.StarsProgress
 
 		private void UpdateView()
 		{
-			_baseScores = Match2.Match2Events.LevelConfigService.GetStarsScores();
+			_baseScores = global::Match2.Match2Events.LevelConfigService.GetStarsScores();
 			
 			// Thresholds are sorted so the last one is the maximum, used as the full-bar score.
 			_baseScores = _baseScores.OrderBy(x => x).ToList();
@@ -143,7 +143,7 @@ namespace Traveling.StarsProgress
 		public override void UnMediate()
 		{
 			base.UnMediate();
-			Match2.Match2Events.OnUpdateCountStars -= UpdateScore;
+			global::Match2.Match2Events.OnUpdateCountStars -= UpdateScore;
 			_gameStateFlowManager.OnStateChangedEvent -= OnGameFlowStateChangedCallback;
 		}
 	}

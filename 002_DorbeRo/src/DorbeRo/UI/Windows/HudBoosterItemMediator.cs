@@ -45,8 +45,8 @@ namespace DorbeRo.UI.Windows
             _selected = false;
             _inventoryManager.OnChange += OnInventoryChange;
             Target.ClosedClickedSignal += LockedClick;
-            Match2.Match2Events.OnStartAbility += OnAbilityStart;
-            Match2.Match2Events.OnFinishGame += OnFinishGame;
+            global::Match2.Match2Events.OnStartAbility += OnAbilityStart;
+            global::Match2.Match2Events.OnFinishGame += OnFinishGame;
 
             _match2Bridge.onBuyMoves += OnBuyMoves;
             Target.ClickedSignal += Clicked;
@@ -146,7 +146,7 @@ namespace DorbeRo.UI.Windows
             // Blocked when a different ability is already selected, or while any ability is
             // running; && binds tighter than ||.
             if (_match2Bridge.SelectedAbility != GeneralItemId.None &&
-                _match2Bridge.SelectedAbility != Data.Item || Match2.Match2Events.IsAbilityActive)
+                _match2Bridge.SelectedAbility != Data.Item || global::Match2.Match2Events.IsAbilityActive)
                 return;
 
             switch (_boosterItemState)
@@ -220,7 +220,7 @@ namespace DorbeRo.UI.Windows
             {
                 return;
             }
-            if (!Match2.Match2Events.IsSevectAbilityValid())
+            if (!global::Match2.Match2Events.IsSevectAbilityValid())
             {
                 return;
             }
@@ -299,8 +299,8 @@ namespace DorbeRo.UI.Windows
             _uiLinkStorageManager.Unlink(UILinkKey.GameHud_BoxOfSoda);
             _inventoryManager.OnChange -= OnInventoryChange;
             Target.ClosedClickedSignal -= LockedClick;
-            Match2.Match2Events.OnStartAbility -= OnAbilityStart;
-            Match2.Match2Events.OnFinishGame -= OnFinishGame;
+            global::Match2.Match2Events.OnStartAbility -= OnAbilityStart;
+            global::Match2.Match2Events.OnFinishGame -= OnFinishGame;
             _match2Bridge.onBuyMoves -= OnBuyMoves;
             Target.ClickedSignal -= Clicked;
             _match2Bridge.gameRestartEvent -= OnRestart;
