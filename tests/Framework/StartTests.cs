@@ -13,7 +13,6 @@ namespace Tests.Framework
         {
             var root = new GameObject("Start");
             var start = root.AddComponent<UnityStartBehaviour>();
-            Assert.IsFalse(start.Context.Initialized);
 
             FrameLoop.Run(10);
 

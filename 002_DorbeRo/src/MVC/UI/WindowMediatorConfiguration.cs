@@ -36,6 +36,15 @@ namespace MVC.UI
 			Map<Traveling.UI.Windows.MoreLivesWindowMediator, Traveling.UI.Windows.MoreLivesWindowView>(WindowId.MORE_LIVES, "WINDOW - MORELIVES", BigPopup);
 			Map<Traveling.UI.Windows.PostcardStorageWindowMediator, Traveling.UI.Windows.PostcardStorageWindowView>(WindowId.POSTCARD_STORAGE, "WINDOW - POSTCARDSTORAGE", BigPopup);
 			Map<Traveling.UI.Windows.PostcardDetailsWindowMediator, Traveling.UI.Windows.PostcardDetailsWindowView>(WindowId.POSTCARD_DETAILS, "WINDOW - POSTCARDDETAILS", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelGoalWindowMediator, DorbeRo.UI.Windows.LevelGoalWindowView>(WindowId.LEVEL_GOAL, "WINDOW - LEVELGOAL", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelQuitWindowMediator, DorbeRo.UI.Windows.LevelQuitWindowView>(WindowId.LEVEL_QUIT, "WINDOW - LEVELQUIT", BigPopup);
+			Map<DorbeRo.UI.Windows.StarChestWindowMediator, DorbeRo.UI.Windows.StarChestWindowView>(WindowId.STAR_CHEST, "WINDOW - STARCHEST", BigPopup);
+			Map<DorbeRo.UI.Windows.BuyBoosterWindowMediator, DorbeRo.UI.Windows.BuyBoosterWindowView>(WindowId.BUY_BOOSTER, "WINDOW - BUYBOOSTER", BigPopup);
+			Map<DorbeRo.UI.Windows.BankWindowMediator, DorbeRo.UI.Windows.BankWindowView>(WindowId.BANK, "WINDOW - BANK", BigPopup);
+			Map<DorbeRo.UI.Windows.StarterPackWindowMediator, DorbeRo.UI.Windows.StarterPackWindowView>(WindowId.STARTER_PACK, "WINDOW - STARTERPACK", BigPopup);
+			Map<DorbeRo.UI.Windows.PromoPackWindowMediator, DorbeRo.UI.Windows.PromoPackWindowView>(WindowId.PROMO_PACK, "WINDOW - PROMOPACK", BigPopup);
+			Map<Traveling.UI.Windows.AnimateAchieveRewardWindowMediator, Traveling.UI.Windows.AnimateAchieveRewardWindowView>(WindowId.ACHIEVE_REWARD, "WINDOW - ACHIEVEREWARD", BigPopup);
+			Map<Traveling.UI.Windows.SystemReward.SystemRewardWindowMediator, Traveling.UI.Windows.SystemReward.SystemRewardWindowView>(WindowId.SYSTEM_REWARD, "WINDOW - SYSTEMREWARD", BigPopup);
 		}
 
 		/// <summary>
