@@ -112,8 +112,6 @@ namespace Traveling.Core { }
 namespace Traveling.Tasks.Map.Animations.Boosters { }
 namespace Base.UI.Components.Services.Icon { }
 namespace Managers.Map { }
-namespace Traveling.Enumerators.Initial { }
-namespace DorbeRo.Traveling.RequestTasks { }
 namespace DorbeRo.Utils.UI { }
 namespace DorbeRo.Nodes { }
 namespace DorbeRo.Nodes.Objects { }

@@ -9,7 +9,7 @@ namespace Tests.Framework
     public class StartTests
     {
         [Test]
-        public void StartBehaviourInitializesItsContextOverFramesAndTicksIt()
+        public void StartBehaviourInitializesItsContextAndTicksIt()
         {
             var root = new GameObject("Start");
             var start = root.AddComponent<UnityStartBehaviour>();
