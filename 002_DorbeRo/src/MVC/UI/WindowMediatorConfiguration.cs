@@ -45,6 +45,10 @@ namespace MVC.UI
 			Map<DorbeRo.UI.Windows.PromoPackWindowMediator, DorbeRo.UI.Windows.PromoPackWindowView>(WindowId.PROMO_PACK, "WINDOW - PROMOPACK", BigPopup);
 			Map<Traveling.UI.Windows.AnimateAchieveRewardWindowMediator, Traveling.UI.Windows.AnimateAchieveRewardWindowView>(WindowId.ACHIEVE_REWARD, "WINDOW - ACHIEVEREWARD", BigPopup);
 			Map<Traveling.UI.Windows.SystemReward.SystemRewardWindowMediator, Traveling.UI.Windows.SystemReward.SystemRewardWindowView>(WindowId.SYSTEM_REWARD, "WINDOW - SYSTEMREWARD", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelStartWindowMediator, DorbeRo.UI.Windows.LevelStartWindowView>(WindowId.LEVEL_START, "WINDOW - LEVELSTART", BigPopup);
+			Map<DorbeRo.UI.Windows.NoMoreMovesWindowMediator, DorbeRo.UI.Windows.NoMoreMovesWindowView>(WindowId.NO_MORE_MOVES, "WINDOW - NOMOREMOVES", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelCompleteWindowMediator, DorbeRo.UI.Windows.LevelCompleteWindowView>(WindowId.LEVEL_COMPLETE, "WINDOW - LEVELCOMPLETE", BigPopup);
+			Map<Traveling.HillClimb.MoreHillClimbLivesMediator, Traveling.HillClimb.MoreHillClimbLivesView>(WindowId.MORE_HILL_CLIMB_LIVES, "WINDOW - MOREHILLCLIMBLIVES", BigPopup);
 		}
 
 		/// <summary>

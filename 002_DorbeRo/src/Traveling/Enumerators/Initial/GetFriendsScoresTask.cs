@@ -69,19 +69,19 @@ namespace Traveling.Enumerators.Initial
 
         private void OnSuccessCallback(ResponseDTOBase data)
         {
-            var status = (RequestStatus)data.Status;
+            var status = (DorbeRo.Enums.Network.RequestStatus)data.Status;
             switch (status)
             {
-                case RequestStatus.Success:
-                case RequestStatus.Attached:
+                case DorbeRo.Enums.Network.RequestStatus.Success:
+                case DorbeRo.Enums.Network.RequestStatus.Attached:
                     var response = (GetFriendsScoresResponse)data;
                     UpdateScores(response);
                     IsCompleted = true;
                     break;
 
-                case RequestStatus.Error:
+                case DorbeRo.Enums.Network.RequestStatus.Error:
                 // Error and Conflict leave the task incomplete, as does the empty error callback.
-                case RequestStatus.Conflict:
+                case DorbeRo.Enums.Network.RequestStatus.Conflict:
                     break;
 
                 default:
