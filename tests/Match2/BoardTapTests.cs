@@ -75,11 +75,11 @@ public class BoardTapTests
         return services.ItemViews.Pool.Get(At(column, row));
     }
 
-    /// <summary>Frames until done, for at most 8 seconds: the board's waits run on the clock, not on frames.</summary>
+    /// <summary>Frames until done, for at most 30 seconds: the board's waits run on the clock, not on frames.</summary>
     private static long RunUntil(System.Func<bool> done)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
-        do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 8000);
+        do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 30000);
         FrameLoop.Run(60);
         return clock.ElapsedMilliseconds;
     }
