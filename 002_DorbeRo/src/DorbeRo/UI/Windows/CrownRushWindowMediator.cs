@@ -220,8 +220,8 @@ namespace DorbeRo.UI.Windows
                 }
                 
                 return _crownRushManager.CurrentLevel > _crownRushManager.PreviousLevel 
-                    ? CharacterAnimationType.BackPackAppear 
-                    : CharacterAnimationType.BackPackDis;
+                    ? CharacterAnimationType.BackPackWin 
+                    : CharacterAnimationType.BackPackLoose;
             }
         }
         
@@ -232,11 +232,11 @@ namespace DorbeRo.UI.Windows
                 return;
             }
 
-            // Going up plays the baggage sound and going down plays the appear sound. An unchanged
+            // Going up plays the rush-up sound and going down the rush-down sound. An unchanged
             // level plays nothing.
             var soundId = _crownRushManager.CurrentLevel > _crownRushManager.PreviousLevel 
-                ? AudioNames.LoutBaggageSound 
-                : AudioNames.LoutAppearSound;
+                ? AudioNames.JourneyRushUpSound 
+                : AudioNames.JourneyRushDownSound;
             
             _soundManager.Play(soundId);
         }
