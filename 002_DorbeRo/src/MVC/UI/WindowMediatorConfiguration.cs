@@ -34,6 +34,21 @@ namespace MVC.UI
 			Map<DorbeRo.UI.Windows.ConfirmationWindowMediator, DorbeRo.UI.Windows.ConfirmationWindowView>(WindowId.CONFIRMATION, "WINDOW - CONFIRMATION", MiniPopup);
 			Map<DorbeRo.UI.Windows.QuitWindowMediator, DorbeRo.UI.Windows.QuitWindowView>(WindowId.QUIT, "WINDOW - QUIT", BigPopup);
 			Map<Traveling.UI.Windows.MoreLivesWindowMediator, Traveling.UI.Windows.MoreLivesWindowView>(WindowId.MORE_LIVES, "WINDOW - MORELIVES", BigPopup);
+			Map<Traveling.UI.Windows.PostcardStorageWindowMediator, Traveling.UI.Windows.PostcardStorageWindowView>(WindowId.POSTCARD_STORAGE, "WINDOW - POSTCARDSTORAGE", BigPopup);
+			Map<Traveling.UI.Windows.PostcardDetailsWindowMediator, Traveling.UI.Windows.PostcardDetailsWindowView>(WindowId.POSTCARD_DETAILS, "WINDOW - POSTCARDDETAILS", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelGoalWindowMediator, DorbeRo.UI.Windows.LevelGoalWindowView>(WindowId.LEVEL_GOAL, "WINDOW - LEVELGOAL", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelQuitWindowMediator, DorbeRo.UI.Windows.LevelQuitWindowView>(WindowId.LEVEL_QUIT, "WINDOW - LEVELQUIT", BigPopup);
+			Map<DorbeRo.UI.Windows.StarChestWindowMediator, DorbeRo.UI.Windows.StarChestWindowView>(WindowId.STAR_CHEST, "WINDOW - STARCHEST", BigPopup);
+			Map<DorbeRo.UI.Windows.BuyBoosterWindowMediator, DorbeRo.UI.Windows.BuyBoosterWindowView>(WindowId.BUY_BOOSTER, "WINDOW - BUYBOOSTER", BigPopup);
+			Map<DorbeRo.UI.Windows.BankWindowMediator, DorbeRo.UI.Windows.BankWindowView>(WindowId.BANK, "WINDOW - BANK", BigPopup);
+			Map<DorbeRo.UI.Windows.StarterPackWindowMediator, DorbeRo.UI.Windows.StarterPackWindowView>(WindowId.STARTER_PACK, "WINDOW - STARTERPACK", BigPopup);
+			Map<DorbeRo.UI.Windows.PromoPackWindowMediator, DorbeRo.UI.Windows.PromoPackWindowView>(WindowId.PROMO_PACK, "WINDOW - PROMOPACK", BigPopup);
+			Map<Traveling.UI.Windows.AnimateAchieveRewardWindowMediator, Traveling.UI.Windows.AnimateAchieveRewardWindowView>(WindowId.ACHIEVE_REWARD, "WINDOW - ACHIEVEREWARD", BigPopup);
+			Map<Traveling.UI.Windows.SystemReward.SystemRewardWindowMediator, Traveling.UI.Windows.SystemReward.SystemRewardWindowView>(WindowId.SYSTEM_REWARD, "WINDOW - SYSTEMREWARD", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelStartWindowMediator, DorbeRo.UI.Windows.LevelStartWindowView>(WindowId.LEVEL_START, "WINDOW - LEVELSTART", BigPopup);
+			Map<DorbeRo.UI.Windows.NoMoreMovesWindowMediator, DorbeRo.UI.Windows.NoMoreMovesWindowView>(WindowId.NO_MORE_MOVES, "WINDOW - NOMOREMOVES", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelCompleteWindowMediator, DorbeRo.UI.Windows.LevelCompleteWindowView>(WindowId.LEVEL_COMPLETE, "WINDOW - LEVELCOMPLETE", BigPopup);
+			Map<Traveling.HillClimb.MoreHillClimbLivesMediator, Traveling.HillClimb.MoreHillClimbLivesView>(WindowId.MORE_HILL_CLIMB_LIVES, "WINDOW - MOREHILLCLIMBLIVES", BigPopup);
 		}
 
 		/// <summary>
