@@ -19,38 +19,7 @@ namespace Player
             var server = new GameServer.LocalGameServer(System.IO.Path.Combine(Application.persistentDataPath, "server"));
             server.Start();
 
-            var game = Assembly.Load("DorbeRo");
-            var root = new GameObject("Start");
-            var start = game.GetType(StartBehaviour);
-            // What the start behaviour reads from its own object: the UI layers (a canvas a
-            // layer, as the scene sets them), the tick and the application behaviours, and the
-            // scene's components the managers use: the popups' blurred background, the tutorial
-            // camera and the loading screen.
-            foreach (var name in new[] { "DorbeRo.Components.TravelingBlastUILayers", "MVC.Unity.UnityTickBehaviour", "MVC.Unity.UnityApplicationBehaviour",
-                "Base.UI.Components.BlurComponent", "Traveling.UI.Components.TutorialCameraComponent", "Traveling.UI.Components.LoadingComponent" })
-            {
-                var type = game.GetType(name);
-                if (start == null || type == null) continue;
-                var component = root.AddComponent(type);
-                var canvases = type.BaseType?.BaseType?.GetField("_canvases", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (canvases != null)
-                    canvases.SetValue(component, Enum.GetNames(game.GetType("MVC.Unity.UILayer"))
-                        .Select(layer => { var canvas = new GameObject(layer); canvas.transform.SetParent(root.transform, false); return canvas; }).ToArray());
-            }
-            // The scene's children whose components the game asks the context for: the loading
-            // and fade screens, the tutorial camera, the blur, the UI pool, the welcome screen and the event system.
-            foreach (var name in new[] { "Traveling.UI.Components.LoadingComponent", "Traveling.UI.Components.FadeComponent",
-                "Traveling.UI.Components.TutorialCameraComponent", "Base.UI.Components.BlurComponent",
-                "Traveling.UI.Components.UIPoolComponent", "DorbeRo.UI.Components.WelcomeScreenComponent", "UnityEngine.EventSystemWrapper" })
-            {
-                var type = game.GetType(name);
-                if (start == null || type == null) continue;
-                var child = new GameObject(type.Name);
-                child.transform.SetParent(root.transform, false);
-                child.AddComponent(type);
-            }
-            if (start != null) root.AddComponent(start);
-            else Debug.LogWarning(StartBehaviour + " is not in the build yet: the scene stays empty.");
+            MakeStartScene();
 
             string line;
             while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
@@ -84,6 +53,45 @@ namespace Player
             }
             Quit();
             return 0;
+        }
+
+        /// <summary>The start scene: its root object with the start behaviour and what the game reads from it.</summary>
+        public static GameObject MakeStartScene()
+        {
+            var game = Assembly.Load("DorbeRo");
+            var root = new GameObject("Start");
+            var start = game.GetType(StartBehaviour);
+            // What the start behaviour reads from its own object: the UI layers (a canvas a
+            // layer, as the scene sets them), the tick and the application behaviours, and the
+            // scene's components the managers use: the popups' blurred background, the tutorial
+            // camera and the loading screen.
+            foreach (var name in new[] { "DorbeRo.Components.TravelingBlastUILayers", "MVC.Unity.UnityTickBehaviour", "MVC.Unity.UnityApplicationBehaviour",
+                "Base.UI.Components.BlurComponent", "Traveling.UI.Components.TutorialCameraComponent", "Traveling.UI.Components.LoadingComponent" })
+            {
+                var type = game.GetType(name);
+                if (start == null || type == null) continue;
+                var component = root.AddComponent(type);
+                var canvases = type.BaseType?.BaseType?.GetField("_canvases", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (canvases != null)
+                    canvases.SetValue(component, Enum.GetNames(game.GetType("MVC.Unity.UILayer"))
+                        .Select(layer => { var canvas = new GameObject(layer); canvas.transform.SetParent(root.transform, false); return canvas; }).ToArray());
+            }
+            // The scene's children whose components the game asks the context for: the loading
+            // and fade screens, the tutorial camera, the blur, the UI pool, the welcome screen and the event system.
+            foreach (var name in new[] { "Traveling.UI.Components.LoadingComponent", "Traveling.UI.Components.FadeComponent",
+                "Traveling.UI.Components.TutorialCameraComponent", "Base.UI.Components.BlurComponent",
+                "Traveling.UI.Components.UIPoolComponent", "DorbeRo.UI.Components.WelcomeScreenComponent", "UnityEngine.EventSystemWrapper" })
+            {
+                var type = game.GetType(name);
+                if (start == null || type == null) continue;
+                var child = new GameObject(type.Name);
+                child.transform.SetParent(root.transform, false);
+                child.AddComponent(type);
+            }
+            if (start != null) root.AddComponent(start);
+            else Debug.LogWarning(StartBehaviour + " is not in the build yet: the scene stays empty.");
+            return root;
+
         }
 
         private static void Quit()
