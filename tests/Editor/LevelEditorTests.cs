@@ -39,15 +39,19 @@ namespace Tests.Editor
             return go;
         }
 
-        [Test]
-        public void EditedLevelIsSavedAndOpensAgainWithItsFieldAndSettings()
+        private GameObject _root, _prefabs;
+        private FieldController _field;
+        private DataLevelConfig _data;
+
+        /// <summary>The editor's scene: its episode list, field, palette and settings panels.</summary>
+        private LevelSettings[] OpenEditor()
         {
-            var root = new GameObject("Editor");
+            var root = _root = new GameObject("Editor");
             root.SetActive(false);
             var editor = Add<EditorController>(root);
 
             // Prefabs sit under an inactive holder, out of the scene, as prefab assets do.
-            var prefabs = new GameObject("Prefabs");
+            var prefabs = _prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var levelItem = Child(prefabs, "Level");
             levelItem.AddComponent<Toggle>();
@@ -60,7 +64,7 @@ namespace Tests.Editor
             cellView.multiCellDrop.enabled = cellView.goalEnd.enabled = false;
             cellView.multiCellDrop.name = "MCD";
             Add<UseItem>(cell);
-            var field = Add<FieldController>(Child(root, "Field"));
+            var field = _field = Add<FieldController>(Child(root, "Field"));
             Set(field, "_baseItem", cell);
 
             var brick = Child(root, "Brick");
@@ -69,9 +73,12 @@ namespace Tests.Editor
                 type = EnumsGame.TypeItem.obstacle, typeObstacle = EnumsGame.TypeObstacle.Brick, isManyLayers = true, numberLayer = 2
             };
             Add<TakeItem>(brick);
+            var line = Child(root, "Line");
+            Add<PreferencesTakeItem>(line).preferences = new PreferencesTakeItemBase { type = EnumsGame.TypeItem.booster, typePowerUp = EnumsGame.TypePowerUP.lineHor, baseSprite = Resources.Load<Sprite>("Line") };
+            Add<TakeItem>(line);
 
             Add<ElementColorChooseControlInStart>(Child(root, "Colors"));
-            var data = Add<DataLevelConfig>(Child(root, "Data"));
+            var data = _data = Add<DataLevelConfig>(Child(root, "Data"));
             Set(data, "_field", field);
             Set(data, "_episodes", episodes);
             Set(data, "_colorGroups", Add<ColorGroupControll>(Child(root, "Groups")));
@@ -85,8 +92,24 @@ namespace Tests.Editor
             Set(data, "_changeInfo", Add<LevelChangeInfoController>(Child(root, "ChangeInfo")));
             root.SetActive(true);
             FrameLoop.Run(2);
+            return root.GetComponentsInChildren<LevelSettings>();
+        }
 
-            var levels = root.GetComponentsInChildren<LevelSettings>();
+        [TearDown]
+        public void CloseEditor()
+        {
+            Object.Destroy(_root);
+            Object.Destroy(_prefabs);
+            FrameLoop.Run(1);
+        }
+
+        [Test]
+        public void EditedLevelIsSavedAndOpensAgainWithItsFieldAndSettings()
+        {
+            var levels = OpenEditor();
+            var field = _field;
+            var data = _data;
+            var brick = _root.transform.Find("Brick").gameObject;
             levels[1].SetActive();
             FrameLoop.Run(2);
             Assert.AreEqual("Episode_1_1", EditorController.currentConfigName);
@@ -113,9 +136,43 @@ namespace Tests.Editor
             Assert.AreEqual(25, game.Moves.Basic);
             Assert.AreEqual(Match2.Data.ElementTypes.StaticBlocker, game.FillElements[4, 5].Type);
             Assert.AreEqual(2, game.FillElements[4, 5].CountValue);
-            Object.Destroy(root);
-            Object.Destroy(prefabs);
+        }
+
+        [Test]
+        public void PlayStartsTheEditedLevelOnTheBoard()
+        {
+            var game = Player.Program.MakeStartScene();
+            FrameLoop.Run(60);
+            var context = game.GetComponent<Base.UI.BaseStartBehaviour>().Context;
+            // As the game's start sets up the board (InitializationStateFlowManager.PreloadMatch2), which the flow
+            // does not reach here: it stops before, on the binary config that is not shipped.
+            Match2.Config.PrefabPaths = new Match2.PrefabPathLibrary();
+            Match2.Config.SetLevelConfigServiceType<Traveling.Match2.Services.TravelingLevelConfigService>();
+            Match2.Services.LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", Match2.Services.DirectoryLoad.Resources);
+            // The player's map progress as a save gives it, level 1 open: Match2Manager.Start reads the level's point.
+            var episode = new Traveling.Managers.Map.MapEpisodeProgress { Id = "Amsterdam" };
+            episode.AddPoint(new Traveling.Managers.Map.MapPointProgress(Traveling.Managers.Map.MapPointStates.Opened, 1, 1, 1, 0, 0, 0, 0, 0));
+            context.Get<Traveling.Managers.Map.IMapProgressManager>().ApplySaveDTO(new Traveling.Managers.Map.MapProgressSaveDTO
+                { Episodes = new List<Traveling.Managers.Map.MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
+
+            var levels = OpenEditor();
+            levels[0].SetActive();
+            FrameLoop.Run(2);
+            _root.transform.Find("Line").GetComponent<TakeItem>().OnPointerClick(null);
+            _field.transform.Find("[3_4]").GetComponent<UseItem>().OnPointerClick(null);
+            _data.SaveData();
+            _root.AddComponent<PlayChooseLevel>().PlayCurrentLevel();
+
+            // The edited level is the game's level 1, loaded for the board: all empty but the line power-up put on it.
+            Assert.AreEqual(1, Match2.Match2Events.CurrentLevel);
+            Assert.AreEqual(Match2.Data.ElementTypes.LineHor, Match2.Services.LevelConfigService.Instance.GetFillElements()[4, 5].Type);
+            // Match2Manager.Start has begun the level (the board follows over the next frames, behind the loading screen).
+            Assert.IsTrue(context.Get<Traveling.Managers.Map.IMapAnimationManager>().IsAnimating);
+            Object.Destroy(game);
             FrameLoop.Run(1);
+            // Other tests read the shipped levels: back to the board's own level reader.
+            Match2.Config.SetLevelConfigServiceType<Match2.Services.LevelConfigService>();
+            typeof(Match2.Services.LevelConfigService).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
 }

@@ -1,14 +1,15 @@
 namespace DorbeRo.Match2Editor
 {
     using UnityEngine;
-    using UnityEngine.SceneManagement;
-    using DorbeRo.Map;
+    using Base.UI;
+    using global::Match2.Managers;
+    using DorbeRo.Managers;
 
     public class PlayChooseLevel : MonoBehaviour
     {
 
         /// <summary>
-        /// Starts the game scene on the level being edited, named as prefix_episode_level.
+        /// Starts the game on the level being edited, named as prefix_episode_level.
         /// </summary>
         public void PlayCurrentLevel()
         {
@@ -17,12 +18,11 @@ namespace DorbeRo.Match2Editor
                 var num = EditorController.currentConfigName.Split('_');
                 int episodeNum = int.Parse(num[1]);
                 int levelNum = int.Parse(num[2]);
-                // Turns episode and level into one running level number placed under episode 1,
-                // e.g. episode 2, level 3 becomes the sum for episode 2 plus 3.
-                MatchManager.mathc2StartConfig = "Episode_1_" + (MapLevelsCalculationUtils.GetLevelsEpisodesSum(episodeNum) + levelNum);
-                // Marked visited so starting the game goes to the level, not the map.
-                PlayerProgressManager.Instance.progress.wasMapVisited = true;
-                SceneManager.LoadScene("Game");
+                // The level's number in the game, as DataLevelConfig saves it: episode 2, level 3 (from 0)
+                // of ten-level episodes is level 14. It starts at once, as the level start window's play does.
+                var context = FindObjectOfType<BaseStartBehaviour>().Context;
+                context.Get<IMatch2Bridge>().Match2SelectedIndex = levelNum + 1 + EpisodeControll.activeEpisode.countLevel * (episodeNum - 1);
+                context.Get<Match2Manager>().Start();
             }
         }
     }
