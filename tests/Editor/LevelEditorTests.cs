@@ -42,6 +42,7 @@ namespace Tests.Editor
         private GameObject _root, _prefabs;
         private FieldController _field;
         private DataLevelConfig _data;
+        private ChooseColor _colors;
 
         /// <summary>The editor's scene: its episode list, field, palette and settings panels.</summary>
         private LevelSettings[] OpenEditor()
@@ -83,7 +84,23 @@ namespace Tests.Editor
             Set(data, "_episodes", episodes);
             Set(data, "_colorGroups", Add<ColorGroupControll>(Child(root, "Groups")));
             Set(data, "_levelAbility", Add<LevelAbility>(Child(root, "Ability")));
-            Set(data, "_colorOption", Add<ChooseColor>(Child(root, "ColorOption")));
+            var colors = _colors = Add<ChooseColor>(Child(root, "ColorOption"));
+            // The colour panel's toggles, one a colour, each with its share.
+            foreach (var color in new[] { EnumsGame.TypeColors.red, EnumsGame.TypeColors.blue, EnumsGame.TypeColors.green, EnumsGame.TypeColors.yellow })
+            {
+                var toggle = Child(colors.gameObject, color.ToString());
+                Set(toggle.AddComponent<ColorEnum>(), "_color", color);
+                ((List<BaseToogleItem.OptionToogleInput>)typeof(BaseToogleItem).GetField("_optionsToogleInput", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(colors))
+                    .Add(new BaseToogleItem.OptionToogleInput { toggle = toggle.AddComponent<Toggle>(), input = Child(toggle, "Share").AddComponent<InputField>() });
+            }
+            Set(data, "_colorOption", colors);
+            // The drop panel: one a column of the field.
+            Set(data, "_dynamicDrops", Enumerable.Range(0, 9).Select(i => Add<ItemDymanicDrop>(Child(root, "Drop_" + i))).ToList());
+            // The goals panel: a row for red cells.
+            var goalRow = System.Activator.CreateInstance(typeof(DataLevelConfig).GetNestedType("GoalCount", BindingFlags.NonPublic));
+            goalRow.GetType().GetField("goal").SetValue(goalRow, new GoalLevel { type = "cell", color = "red" });
+            goalRow.GetType().GetField("count").SetValue(goalRow, Child(root, "RedGoal").AddComponent<InputField>());
+            ((System.Collections.IList)typeof(DataLevelConfig).GetField("_goals", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data)).Add(goalRow);
             Set(data, "_colorConfig", Add<ColorConfigSettings>(Child(root, "ColorConfig")));
             Set(data, "_colorConditions", Add<ColorСonditionsSettings>(Child(root, "Conditions")));
             Set(data, "_powerUp", Add<ChoosePowerUpLine>(Child(root, "PowerUp")));
@@ -160,17 +177,33 @@ namespace Tests.Editor
             FrameLoop.Run(2);
             _root.transform.Find("Line").GetComponent<TakeItem>().OnPointerClick(null);
             _field.transform.Find("[3_4]").GetComponent<UseItem>().OnPointerClick(null);
+            foreach (var option in (List<BaseToogleItem.OptionToogleInput>)typeof(BaseToogleItem).GetField("_optionsToogleInput", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_colors))
+            {
+                option.toggle.isOn = true;
+                option.input.text = "25";
+            }
+            _root.transform.Find("RedGoal").GetComponent<InputField>().text = "10";
+            ((InputField)typeof(DataLevelConfig).GetField("_steps", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_data)).text = "20";
             _data.SaveData();
             _root.AddComponent<PlayChooseLevel>().PlayCurrentLevel();
+            FrameLoop.Run(120);
 
-            // The edited level is the game's level 1, loaded for the board: all empty but the line power-up put on it.
+            // The board plays the edited level, the game's level 1: its cells in the four colours and the line power-up put on it.
             Assert.AreEqual(1, Match2.Match2Events.CurrentLevel);
-            Assert.AreEqual(Match2.Data.ElementTypes.LineHor, Match2.Services.LevelConfigService.Instance.GetFillElements()[4, 5].Type);
-            // Match2Manager.Start has begun the level (the board follows over the next frames, behind the loading screen).
-            Assert.IsTrue(context.Get<Traveling.Managers.Map.IMapAnimationManager>().IsAnimating);
+            Assert.AreEqual(DorbeRo.Managers.GameFlowStates.Idle, context.Get<DorbeRo.Managers.IGameStateFlowManager>().State);
+            var board = Contexts.sharedInstance.game.GetEntities().Where(e => e.hasElementType).ToList();
+            Assert.AreEqual(Match2.Data.ElementTypes.LineHor, board.Single(e => e.elementType.Value != Match2.Data.ElementTypes.Cell).elementType.Value);
+            CollectionAssert.AreEquivalent(new[] { Match2.Data.ElementColors.Red, Match2.Data.ElementColors.Blue, Match2.Data.ElementColors.Green, Match2.Data.ElementColors.Yellow },
+                board.Where(e => e.hasColor).Select(e => e.color.Value).Distinct());
+            Assert.AreEqual(10, Match2.Match2Events.LevelGoal.Single().CountGoal);
+            // Each column has its drop entry, which the board's refill reads.
+            Assert.AreEqual(9, Match2.Services.LevelConfigService.Instance.LevelOptions().DynamicOption.Count);
+            context.Get<Match2.Managers.Match2Manager>().DisposeMatch2();
             Object.Destroy(game);
+            context.Dispose();
             FrameLoop.Run(1);
-            // Other tests read the shipped levels: back to the board's own level reader.
+            // Other tests read the shipped levels with every power-up open: back to the board's own level reader.
+            Match2.Config.MatchConfig.DisablePowerupsCombination(new List<Match2.PowerUp>());
             Match2.Config.SetLevelConfigServiceType<Match2.Services.LevelConfigService>();
             typeof(Match2.Services.LevelConfigService).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }

@@ -230,7 +230,8 @@ namespace DorbeRo.Match2Editor
             config.colorConditions = _colorConditions.GetColorConditions();
             config.powerUp = _powerUp.GetSettings();
             config.obstacleSettings = _obstacleSettings.GetSettings();
-            config.dynamicOption = _dynamicDrops.Select(d => d.GetPreferences()).Where(o => o.elements != null).ToList();
+            // Every column is written, those with nothing to drop too: the board looks up each column's entry.
+            config.dynamicOption = _dynamicDrops.Select(d => d.GetPreferences()).ToList();
             var change = _changeInfo.GetLevelChangeData();
             if (change != null)
             {
