@@ -94,7 +94,8 @@ namespace Player
 
         }
 
-        private static void Quit()
+        /// <summary>The player's quit: OnApplicationQuit to every behaviour, then the application's quitting.</summary>
+        public static void Quit()
         {
             FrameLoop.SendToAll("OnApplicationQuit");
             Application.RaiseQuitting();
