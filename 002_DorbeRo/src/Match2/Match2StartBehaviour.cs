@@ -74,8 +74,8 @@ public class Match2StartBehaviour : MonoBehaviour
 
     protected void InitMatch2BehaviourServices()
     {
-        gameObject.AddComponent<Unity.Behaviours.UnityTickBehaviour>().Initialize(Services.Timer);
-        gameObject.AddComponent<Unity.Behaviours.UnityApplicationBehaviour>()
+        gameObject.AddComponent<global::Unity.Behaviours.UnityTickBehaviour>().Initialize(Services.Timer);
+        gameObject.AddComponent<global::Unity.Behaviours.UnityApplicationBehaviour>()
             .Initialize(Services.ApplicationBehaviour);
     }
 
@@ -115,8 +115,8 @@ public class Match2StartBehaviour : MonoBehaviour
         Match2Events.Init(Services);
         _systems = CreateSystems(_contexts, Services);
         _systems.Initialize();
-        gameObject.GetComponent<Unity.Behaviours.UnityTickBehaviour>().Initialize(Services.Timer);
-        gameObject.GetComponent<Unity.Behaviours.UnityApplicationBehaviour>().Initialize(Services.ApplicationBehaviour);
+        gameObject.GetComponent<global::Unity.Behaviours.UnityTickBehaviour>().Initialize(Services.Timer);
+        gameObject.GetComponent<global::Unity.Behaviours.UnityApplicationBehaviour>().Initialize(Services.ApplicationBehaviour);
         Services.LevelController.IsActiveMatch2(true);
     }
 

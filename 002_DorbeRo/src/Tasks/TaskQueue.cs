@@ -19,6 +19,10 @@ namespace Tasks
 		/// Constructor for task queue
 		/// </summary>
 		/// <param name="tasks"></param>
+		public TaskQueue(params ITask[] tasks) : this((IEnumerable<ITask>)tasks)
+		{
+		}
+
 		public TaskQueue(IEnumerable<ITask> tasks)
 		{
 			_queue = new LinkedQueue<ITask>();

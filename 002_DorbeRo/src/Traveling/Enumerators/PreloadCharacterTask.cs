@@ -17,7 +17,7 @@ namespace Traveling.Enumerators {
         protected override void Execute() {
             base.Execute();
             _characterManager.OnSpawned += OnCharacterSpawnedCallback;
-            _characterManager.Spawn(Vector3.zero);
+            _characterManager.Spawn(Vector3.zero, null);
             // Completes right after requesting the spawn, without waiting; the despawn happens
             // later in the callback.
             IsCompleted = true;

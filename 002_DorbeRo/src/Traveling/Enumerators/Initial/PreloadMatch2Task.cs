@@ -35,7 +35,7 @@ namespace Traveling.Enumerators.Initial
             // top-left origin and the level JSON folder.
             Match2Events.AutoIncrement = false;
             Config.SetLeftUpPosField(new Vector2(-5.1f, 3.7f));
-            LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json");
+            LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", DirectoryLoad.Resources);
 
             // Preselects the player's current level in the bridge.
             _match2Bridge.Match2SelectedIndex = _playerManager.Level;

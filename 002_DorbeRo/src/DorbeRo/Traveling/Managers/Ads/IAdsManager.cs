@@ -28,7 +28,7 @@ namespace DorbeRo.Traveling.Managers.Ads {
     /// <summary>
     /// Manager for rewarded ads, queried and presented per placement.
     /// </summary>
-    public interface IAdsManager : IEarlyInitializeManager, ISavableManager {
+    public interface IAdsManager : IEarlyInitializeManager, IInitializeManager, ISavableManager {
         event Action OnRewardedWindowShownEvent;
         bool IsAvailableByLevel(AdsPlacementId placementId);
         bool IsPlacementAvailable(AdsPlacementId placementId);

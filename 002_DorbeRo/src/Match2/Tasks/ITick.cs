@@ -1,6 +1,6 @@
 using System;
 
-namespace Match2.Utilities
+namespace Match2.Tasks
 {
     /// <summary>
     /// The board's frame tick: Tick fires TICK, PostTick POST_TICK, FixedTick Fixed_TICK.
