@@ -44,7 +44,6 @@ namespace DorbeRo.Traveling.Managers.ClanManager { }
 namespace DorbeRo.Traveling.Managers.Player { }
 namespace DorbeRo.Traveling.Managers.Purchasing.Common { }
 namespace DorbeRo.Traveling.Managers.Starter { }
-namespace DorbeRo.Traveling.RequestTasks { }
 namespace DorbeRo.Traveling.StepChest { }
 namespace DorbeRo.Traveling.UI.Windows.Chests.Star { }
 namespace DorbeRo.Traveling.Utils.Maths { }
@@ -77,7 +76,6 @@ namespace Tasks.Impl { }
 namespace Traveling.Behaviors { }
 namespace Traveling.Behaviors.Interfaces { }
 namespace Traveling.Configs { }
-namespace Traveling.Enumerators.Initial { }
 namespace Traveling.Gameplay.Match.Animations { }
 namespace Traveling.Managers.Analytics { }
 namespace Traveling.Managers.Analytics.FireBase { }
@@ -97,7 +95,6 @@ namespace Traveling.UI.Windows.ABR { }
 namespace Traveling.UI.Windows.Postcards.Common { }
 namespace Traveling.Visual.View { }
 namespace Traveling.Visual.View.Windows { }
-namespace Traveling.VO.CDN { }
 namespace Traveling.VO.Config { }
 namespace Traveling.VO.UIConfiguration { }
 namespace Tweeners { }
@@ -109,7 +106,6 @@ namespace ZenriViaDevelopment.Engine.UI { }
 namespace Sounds.App { }
 namespace DorbeRo.Communications { }
 namespace Traveling.Core { }
-namespace Traveling.Tasks.Map.Animations.Boosters { }
 namespace Base.UI.Components.Services.Icon { }
 namespace Managers.Map { }
 namespace DorbeRo.Utils.UI { }
