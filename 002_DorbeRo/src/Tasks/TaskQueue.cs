@@ -19,10 +19,6 @@ namespace Tasks
 		/// Constructor for task queue
 		/// </summary>
 		/// <param name="tasks"></param>
-		public TaskQueue(params ITask[] tasks) : this((IEnumerable<ITask>)tasks)
-		{
-		}
-
 		public TaskQueue(IEnumerable<ITask> tasks)
 		{
 			_queue = new LinkedQueue<ITask>();
@@ -30,6 +26,11 @@ namespace Tasks
 				_queue.Enqueue(task);
 			_enumerator = GetEnumerator(tasks);
 		}
+
+		public TaskQueue(params ITask[] tasks) : this((IEnumerable<ITask>)tasks)
+		{
+		}
+
 		/// <summary>
 		/// Count for queue
 		/// </summary>
