@@ -59,25 +59,14 @@ namespace UnityEngine.UI
         public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
 
-        public Scrollbar horizontalScrollbar
+        public Scrollbar horizontalScrollbar { get => m_HorizontalScrollbar; set => SetScrollbar(ref m_HorizontalScrollbar, value, SetHorizontalNormalizedPosition); }
+        public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set => SetScrollbar(ref m_VerticalScrollbar, value, SetVerticalNormalizedPosition); }
+
+        private void SetScrollbar(ref Scrollbar field, Scrollbar value, UnityAction<float> listener)
         {
-            get => m_HorizontalScrollbar;
-            set
-            {
-                if (m_HorizontalScrollbar) m_HorizontalScrollbar.onValueChanged.RemoveListener(SetHorizontalNormalizedPosition);
-                m_HorizontalScrollbar = value;
-                if (m_HorizontalScrollbar && IsActive()) m_HorizontalScrollbar.onValueChanged.AddListener(SetHorizontalNormalizedPosition);
-            }
-        }
-        public Scrollbar verticalScrollbar
-        {
-            get => m_VerticalScrollbar;
-            set
-            {
-                if (m_VerticalScrollbar) m_VerticalScrollbar.onValueChanged.RemoveListener(SetVerticalNormalizedPosition);
-                m_VerticalScrollbar = value;
-                if (m_VerticalScrollbar && IsActive()) m_VerticalScrollbar.onValueChanged.AddListener(SetVerticalNormalizedPosition);
-            }
+            if (field) field.onValueChanged.RemoveListener(listener);
+            field = value;
+            if (field && IsActive()) field.onValueChanged.AddListener(listener);
         }
 
         protected RectTransform viewRect => m_Viewport != null ? m_Viewport : EnsureRectTransform();
@@ -233,16 +222,15 @@ namespace UnityEngine.UI
 
         private void UpdateScrollbars(Vector2 offset)
         {
-            if (m_HorizontalScrollbar)
-            {
-                m_HorizontalScrollbar.size = m_ContentBounds.size.x > 0 ? Mathf.Clamp01((m_ViewBounds.size.x - Mathf.Abs(offset.x)) / m_ContentBounds.size.x) : 1;
-                m_HorizontalScrollbar.SetValueWithoutNotify(horizontalNormalizedPosition);
-            }
-            if (m_VerticalScrollbar)
-            {
-                m_VerticalScrollbar.size = m_ContentBounds.size.y > 0 ? Mathf.Clamp01((m_ViewBounds.size.y - Mathf.Abs(offset.y)) / m_ContentBounds.size.y) : 1;
-                m_VerticalScrollbar.SetValueWithoutNotify(verticalNormalizedPosition);
-            }
+            UpdateScrollbar(m_HorizontalScrollbar, 0, offset);
+            UpdateScrollbar(m_VerticalScrollbar, 1, offset);
+        }
+
+        private void UpdateScrollbar(Scrollbar bar, int axis, Vector2 offset)
+        {
+            if (!bar) return;
+            bar.size = m_ContentBounds.size[axis] > 0 ? Mathf.Clamp01((m_ViewBounds.size[axis] - Mathf.Abs(offset[axis])) / m_ContentBounds.size[axis]) : 1;
+            bar.SetValueWithoutNotify(GetNormalizedPosition(axis));
         }
 
         public Vector2 normalizedPosition
@@ -251,28 +239,16 @@ namespace UnityEngine.UI
             set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get
-            {
-                UpdateBounds();
-                if (m_ContentBounds.size.x <= m_ViewBounds.size.x || Mathf.Approximately(m_ContentBounds.size.x, m_ViewBounds.size.x))
-                    return m_ViewBounds.min.x > m_ContentBounds.min.x ? 1 : 0;
-                return (m_ViewBounds.min.x - m_ContentBounds.min.x) / (m_ContentBounds.size.x - m_ViewBounds.size.x);
-            }
-            set => SetNormalizedPosition(value, 0);
-        }
+        public float horizontalNormalizedPosition { get => GetNormalizedPosition(0); set => SetNormalizedPosition(value, 0); }
+        public float verticalNormalizedPosition { get => GetNormalizedPosition(1); set => SetNormalizedPosition(value, 1); }
 
-        public float verticalNormalizedPosition
+        private float GetNormalizedPosition(int axis)
         {
-            get
-            {
-                UpdateBounds();
-                if (m_ContentBounds.size.y <= m_ViewBounds.size.y || Mathf.Approximately(m_ContentBounds.size.y, m_ViewBounds.size.y))
-                    return m_ViewBounds.min.y > m_ContentBounds.min.y ? 1 : 0;
-                return (m_ViewBounds.min.y - m_ContentBounds.min.y) / (m_ContentBounds.size.y - m_ViewBounds.size.y);
-            }
-            set => SetNormalizedPosition(value, 1);
+            UpdateBounds();
+            float content = m_ContentBounds.size[axis], view = m_ViewBounds.size[axis];
+            if (content <= view || Mathf.Approximately(content, view))
+                return m_ViewBounds.min[axis] > m_ContentBounds.min[axis] ? 1 : 0;
+            return (m_ViewBounds.min[axis] - m_ContentBounds.min[axis]) / (content - view);
         }
 
         private void SetHorizontalNormalizedPosition(float value) => SetNormalizedPosition(value, 0);
