@@ -1,58 +1,27 @@
 // Stand-in for DG.Tweening (DOTween, a tweening engine): the chained settings (SetEase, SetDelay, SetLoops, SetId, OnComplete...), the Sequence builders and the controls (Play, Kill, Complete, Rewind, IsActive...).
+using System;
 using UnityEngine;
 
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        /// <summary>Applies a setting to a live tween (one that counts only before the start, to one not started yet) and returns it for chaining.</summary>
+        private static T Set<T>(T t, Action<T> set, bool beforeStart = false) where T : Tween
         {
-            if (t != null && t.active) { t.easeType = ease; t.easeCurve = null; }
+            if (t != null && t.active && !(beforeStart && t.started)) set(t);
             return t;
         }
 
-        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
-        {
-            if (t != null && t.active) { t.easeType = Ease.INTERNAL_Custom; t.easeCurve = animCurve; }
-            return t;
-        }
-
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            if (t != null && t.active && !t.started) t.delay = delay;
-            return t;
-        }
-
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween => Set(t, x => { x.easeType = ease; x.easeCurve = null; });
+        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween => Set(t, x => { x.easeType = Ease.INTERNAL_Custom; x.easeCurve = animCurve; });
+        public static T SetDelay<T>(this T t, float delay) where T : Tween => Set(t, x => x.delay = delay, true);
         /// <summary>-1 loops forever.</summary>
-        public static T SetLoops<T>(this T t, int loops) where T : Tween
-        {
-            if (t != null && t.active && !t.started) t.loops = loops == 0 ? 1 : loops;
-            return t;
-        }
-
-        public static T SetId<T>(this T t, object objectId) where T : Tween
-        {
-            if (t != null && t.active) t.id = objectId;
-            return t;
-        }
-
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active) t.onStart = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active) t.onUpdate = action;
-            return t;
-        }
-
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active) t.onComplete = action;
-            return t;
-        }
+        public static T SetLoops<T>(this T t, int loops) where T : Tween => Set(t, x => x.loops = loops == 0 ? 1 : loops, true);
+        public static T SetId<T>(this T t, object objectId) where T : Tween => Set(t, x => x.id = objectId);
+        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onStart = action);
+        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onUpdate = action);
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onComplete = action);
 
         public static Sequence Append(this Sequence s, Tween t) => s != null && s.active && !s.started ? s.Append(t) : s;
         public static Sequence Join(this Sequence s, Tween t) => s != null && s.active && !s.started ? s.Join(t) : s;
