@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Quaternion (Unity engine): rotations with Unity's Z-X-Y euler order.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -239,11 +238,6 @@ namespace UnityEngine
 
         public override string ToString() { return ToString("F1"); }
 
-        public string ToString(string format)
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2}, {3})",
-                x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture),
-                z.ToString(format, CultureInfo.InvariantCulture), w.ToString(format, CultureInfo.InvariantCulture));
-        }
+        public string ToString(string format) => Components.Print("", format, x, y, z, w);
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Vector2 (Unity engine): 2D vector with Unity's operators and helpers.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -18,27 +17,7 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-        }
+        public float this[int index] { get => Components.At(ref x, index, 2, "Vector2"); set => Components.At(ref x, index, 2, "Vector2") = value; }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
@@ -163,10 +142,6 @@ namespace UnityEngine
 
         public override string ToString() { return ToString("F1"); }
 
-        public string ToString(string format)
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0}, {1})",
-                x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture));
-        }
+        public string ToString(string format) => Components.Print("", format, x, y);
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Vector2Int (Unity engine): integer 2D vector, used as board cell positions.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -16,27 +15,7 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public int this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2Int index addressed: " + index + "!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2Int index addressed: " + index + "!");
-                }
-            }
-        }
+        public int this[int index] { get => Components.At(ref x, index, 2, "Vector2Int"); set => Components.At(ref x, index, 2, "Vector2Int") = value; }
 
         public static Vector2Int zero { get { return new Vector2Int(0, 0); } }
         public static Vector2Int one { get { return new Vector2Int(1, 1); } }
@@ -81,9 +60,6 @@ namespace UnityEngine
         public bool Equals(Vector2Int other) { return x == other.x && y == other.y; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0}, {1})", x, y);
-        }
+        public override string ToString() => Components.Print("", null, x, y);
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Vector3Int (Unity engine): integer 3D vector.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -40,9 +39,6 @@ namespace UnityEngine
         public bool Equals(Vector3Int other) { return this == other; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 4) ^ (z.GetHashCode() >> 28); }
 
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", x, y, z);
-        }
+        public override string ToString() => Components.Print("", null, x, y, z);
     }
 }
