@@ -116,12 +116,7 @@ namespace UnityEngine.UI
             var r = GetPixelAdjustedRect();
             Color32 c = color;
             vh.Clear();
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(0f, 0f));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(0f, 1f));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(1f, 1f));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(1f, 0f));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
+            vh.AddQuad(r, c, new Vector4(0f, 0f, 1f, 1f));
         }
 
         public Rect GetPixelAdjustedRect() => rectTransform.rect;

@@ -103,12 +103,7 @@ namespace UnityEngine.UI
             toFill.Clear();
             if (m_Type == Type.Filled && m_FillAmount <= 0f) return;
             Color32 c = color;
-            toFill.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(uv.x, uv.y));
-            toFill.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(uv.x, uv.w));
-            toFill.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(uv.z, uv.w));
-            toFill.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(uv.z, uv.y));
-            toFill.AddTriangle(0, 1, 2);
-            toFill.AddTriangle(2, 3, 0);
+            toFill.AddQuad(r, c, uv);
         }
 
         public virtual void CalculateLayoutInputHorizontal() { }
@@ -156,12 +151,7 @@ namespace UnityEngine.UI
             var r = GetPixelAdjustedRect();
             Color32 c = color;
             vh.Clear();
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(m_UVRect.xMin, m_UVRect.yMin));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(m_UVRect.xMin, m_UVRect.yMax));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(m_UVRect.xMax, m_UVRect.yMax));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(m_UVRect.xMax, m_UVRect.yMin));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
+            vh.AddQuad(r, c, new Vector4(m_UVRect.xMin, m_UVRect.yMin, m_UVRect.xMax, m_UVRect.yMax));
         }
     }
 }

@@ -28,6 +28,18 @@ namespace UnityEngine.UI
 
         public void AddTriangle(int idx0, int idx1, int idx2) { m_Indices.Add(idx0); m_Indices.Add(idx1); m_Indices.Add(idx2); }
 
+        /// <summary>A quad over the rect in one colour, its uv running from (uv.x, uv.y) to (uv.z, uv.w): what the stand-in's graphics draw.</summary>
+        internal void AddQuad(Rect r, Color32 c, Vector4 uv)
+        {
+            int start = currentVertCount;
+            AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(uv.x, uv.y));
+            AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(uv.x, uv.w));
+            AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(uv.z, uv.w));
+            AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(uv.z, uv.y));
+            AddTriangle(start, start + 1, start + 2);
+            AddTriangle(start + 2, start + 3, start);
+        }
+
         public void AddUIVertexQuad(UIVertex[] verts)
         {
             int start = currentVertCount;
