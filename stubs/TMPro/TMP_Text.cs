@@ -209,23 +209,7 @@ namespace TMPro
             return sb.ToString();
         }
 
-        private List<string> Lines(string visible, float size, float width)
-        {
-            var lines = new List<string>();
-            foreach (var para in visible.Split('\n'))
-            {
-                if (!m_enableWordWrapping || width <= 0 || para.Length * Advance(size) <= width) { lines.Add(para); continue; }
-                var sb = new StringBuilder();
-                foreach (var word in para.Split(' '))
-                {
-                    string candidate = sb.Length == 0 ? word : sb + " " + word;
-                    if (sb.Length > 0 && candidate.Length * Advance(size) > width) { lines.Add(sb.ToString()); sb.Clear().Append(word); }
-                    else sb.Clear().Append(candidate);
-                }
-                lines.Add(sb.ToString());
-            }
-            return lines;
-        }
+        private List<string> Lines(string visible, float size, float width) => TextLayout.Lines(visible, Advance(size), width, m_enableWordWrapping);
 
         /// <summary>Lays the text out: auto size (largest size from max down to min that fits), lines, character boxes and links.</summary>
         private void GenerateTextInfo()

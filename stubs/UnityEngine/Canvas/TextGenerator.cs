@@ -48,7 +48,7 @@ namespace UnityEngine
         {
             float size = settings.fontSize * (settings.scaleFactor > 0 ? settings.scaleFactor : 1f);
             bool wrap = settings.horizontalOverflow == HorizontalWrapMode.Wrap && settings.generationExtents.x > 0;
-            var lines = TextLayout.Lines(TextLayout.Visible(str, settings.richText), size, settings.generationExtents.x, wrap);
+            var lines = TextLayout.Lines(TextLayout.Visible(str, settings.richText), size * TextLayout.Advance, settings.generationExtents.x, wrap);
             return lines.Count * size * TextLayout.LineHeight * (settings.lineSpacing > 0 ? settings.lineSpacing : 1f);
         }
 
@@ -58,7 +58,7 @@ namespace UnityEngine
             bool wrap = settings.horizontalOverflow == HorizontalWrapMode.Wrap && settings.generationExtents.x > 0;
             var visible = TextLayout.Visible(str, settings.richText);
             characterCountVisible = visible.Replace("\n", "").Length;
-            lineCount = TextLayout.Lines(visible, size, settings.generationExtents.x, wrap).Count;
+            lineCount = TextLayout.Lines(visible, size * TextLayout.Advance, settings.generationExtents.x, wrap).Count;
             return true;
         }
 
@@ -77,18 +77,18 @@ namespace UnityEngine
 
         public static float Width(string line, float size) => (line ?? "").Length * size * Advance;
 
-        /// <summary>Breaks visible text into lines at newlines and, when wrapping, between words that overflow maxWidth.</summary>
-        public static List<string> Lines(string visible, float size, float maxWidth, bool wrap)
+        /// <summary>Breaks visible text into lines at newlines and, when wrapping, between words that overflow maxWidth (each character advancing by advance).</summary>
+        public static List<string> Lines(string visible, float advance, float maxWidth, bool wrap)
         {
             var lines = new List<string>();
             foreach (var para in (visible ?? "").Split('\n'))
             {
-                if (!wrap || maxWidth <= 0 || Width(para, size) <= maxWidth) { lines.Add(para); continue; }
+                if (!wrap || maxWidth <= 0 || para.Length * advance <= maxWidth) { lines.Add(para); continue; }
                 var sb = new StringBuilder();
                 foreach (var word in para.Split(' '))
                 {
                     string candidate = sb.Length == 0 ? word : sb + " " + word;
-                    if (sb.Length > 0 && Width(candidate, size) > maxWidth) { lines.Add(sb.ToString()); sb.Clear().Append(word); }
+                    if (sb.Length > 0 && candidate.Length * advance > maxWidth) { lines.Add(sb.ToString()); sb.Clear().Append(word); }
                     else { sb.Clear().Append(candidate); }
                 }
                 lines.Add(sb.ToString());
