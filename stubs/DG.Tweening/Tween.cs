@@ -267,16 +267,8 @@ namespace DG.Tweening
             bool backwards = loopType == LoopType.Yoyo && loopIndex % 2 == 1;
             float pos = _duration > 0f ? Eased(position, _duration, Ease.Linear) * _duration : position;
             if (backwards) pos = _duration - pos;
-            if (pos < _lastPos && !backwards)
-            {
-                // A new loop starts over: the nested tweens go back to their beginnings.
-                for (int i = _items.Count - 1; i >= 0; i--)
-                {
-                    var t = _items[i].tween;
-                    if (t != null && t.started) { t.ResetToStart(); t.time = 0f; t.complete = false; t.completedLoops = 0; }
-                }
-                _lastPos = -1f;
-            }
+            // A new loop starts over: the nested tweens go back to their beginnings.
+            if (pos < _lastPos && !backwards) ResetToStart();
             foreach (var item in _items.ToArray())
             {
                 if (!active) return;
