@@ -15,8 +15,13 @@ namespace UnityEngine
         public void Dispose() { }
 
         private static string Format(object arg) => arg is System.Collections.IDictionary map
-            ? "{" + string.Join(", ", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Collections.DictionaryEntry>(map), e => e.Key + "=" + e.Value)) + "}"
+            ? "{" + string.Join(", ", Entries(map)) + "}"
             : arg?.ToString() ?? "null";
+
+        private static System.Collections.Generic.IEnumerable<string> Entries(System.Collections.IDictionary map)
+        {
+            for (var e = map.GetEnumerator(); e.MoveNext();) yield return e.Key + "=" + e.Value;
+        }
 
         private void Log(string member) => Debug.Log($"AndroidJava: {className}.{member} (no Java VM here)");
     }
