@@ -1,0 +1,58 @@
+using Base.UI;
+using DorbeRo.Managers;
+using MVC.Unity;
+using NUnit.Framework;
+using Tasks;
+using Traveling.Enumerators.Initial;
+using Traveling.Enumerators.ModelStore;
+using UnityEngine;
+
+namespace Tests.Managers
+{
+    public class ServerTests
+    {
+        private static BaseStartBehaviour Start()
+        {
+            // The context the player's start builds, its models loaded as the flow does.
+            var start = Player.Program.MakeStartScene().GetComponent<BaseStartBehaviour>();
+            FrameLoop.Run(60);
+            start.Context.Get<IManageableTaskScheduler>().QueueTask(new LoadModelsTask(start.Context.Injector));
+            FrameLoop.Run(5);
+            return start;
+        }
+
+        private static void Stop(BaseStartBehaviour start)
+        {
+            start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
+            start.Context.Dispose();
+            Object.Destroy(start.gameObject);
+            FrameLoop.Step();
+        }
+
+        [Test]
+        public void AFirstStartRegistersThePlayerWithTheServer()
+        {
+            var first = Start();
+            var identity = first.Context.Get<IIdentityManager>();
+            Assert.IsTrue(first.Context.Get<INetworkManager>().IsInternetAvailable);
+
+            // As the initialization flow's CreateUser state runs it.
+            var done = false;
+            var task = new CreateUserTask(first.Context.Injector);
+            task.Complete += t => done = true;
+            first.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(task);
+            for (var i = 0; i < 600 && !done; i++) { System.Threading.Thread.Sleep(5); FrameLoop.Step(); }
+
+            Assert.IsTrue(done);
+            Assert.Greater(identity.DeviceId, 0);
+            var playerId = identity.PlayerId;
+            var deviceId = identity.DeviceId;
+            Stop(first);
+
+            var second = Start();
+            Assert.AreEqual(playerId, second.Context.Get<IIdentityManager>().PlayerId);
+            Assert.AreEqual(deviceId, second.Context.Get<IIdentityManager>().DeviceId);
+            Stop(second);
+        }
+    }
+}
