@@ -14,6 +14,7 @@ using Tasks;
 using Traveling;
 using Traveling.Enumerators;
 using Traveling.Enumerators.Initial;
+using Traveling.Enumerators.ModelStore;
 using Traveling.Managers;
 using Traveling.Managers.Map;
 using Traveling.Match2.Services;
@@ -204,6 +205,15 @@ namespace DorbeRo.Managers
                 manager.EarlyInit();
             }
             
+            // The saved models are applied before analytics, localization and the managers read them.
+            var task = new LoadModelsTask(_injector);
+            task.Complete += OnModelsLoadedCallback;
+            _taskScheduler.ExecuteImmediately(task);
+        }
+
+        private void OnModelsLoadedCallback(ITask task)
+        {
+            task.Complete -= OnModelsLoadedCallback;
             State = State + 1;
         }
 
