@@ -205,7 +205,7 @@ namespace DorbeRo.Managers
                 manager.EarlyInit();
             }
             
-            // The saved models are applied before analytics, localization and the managers read them.
+            // The saved models are loaded once the early managers are set up, before any step reads them.
             var task = new LoadModelsTask(_injector);
             task.Complete += OnModelsLoadedCallback;
             _taskScheduler.ExecuteImmediately(task);
