@@ -144,3 +144,4 @@ namespace Match2.Boosters { }
 namespace Models.Match2 { }
 namespace Services { }
 namespace VO.Managers { }
+namespace UI.Windows.TransferData.LastLevelResultTransferData { }

@@ -49,6 +49,11 @@ namespace MVC.UI
 			Map<DorbeRo.UI.Windows.NoMoreMovesWindowMediator, DorbeRo.UI.Windows.NoMoreMovesWindowView>(WindowId.NO_MORE_MOVES, "WINDOW - NOMOREMOVES", BigPopup);
 			Map<DorbeRo.UI.Windows.LevelCompleteWindowMediator, DorbeRo.UI.Windows.LevelCompleteWindowView>(WindowId.LEVEL_COMPLETE, "WINDOW - LEVELCOMPLETE", BigPopup);
 			Map<Traveling.HillClimb.MoreHillClimbLivesMediator, Traveling.HillClimb.MoreHillClimbLivesView>(WindowId.MORE_HILL_CLIMB_LIVES, "WINDOW - MOREHILLCLIMBLIVES", BigPopup);
+			Map<Traveling.HillClimb.HillClimbRulesWindowMediator, Traveling.HillClimb.HillClimbRulesWindowView>(WindowId.HILL_CLIMB_RULES, "WINDOW - HILLCLIMBRULES", BigPopup);
+			Map<Traveling.HillClimb.HillClimbLevelStartMediator, DorbeRo.UI.Windows.HillClimbLevelStartWindowView>(WindowId.HILL_CLIMB_LEVEL_START, "WINDOW - HILLCLIMBLEVELSTART", BigPopup);
+			Map<Traveling.HillClimb.HillClimbLevelCompleteWindowMediator, Traveling.HillClimb.HillClimbLevelCompleteWindowView>(WindowId.HILL_CLIMB_LEVEL_COMPLETE, "WINDOW - HILLCLIMBLEVELCOMPLETE", BigPopup);
+			Map<DorbeRo.Traveling.HillClimb.Windows.HillClimbLevelQuitWindowMediator, DorbeRo.Traveling.HillClimb.Windows.HillClimbLevelQuitWindowView>(WindowId.HILL_CLIMB_LEVEL_QUIT, "WINDOW - HILLCLIMBLEVELQUIT", BigPopup);
+			Map<Traveling.UI.Map.Cheats.MapCheatsMediator, Traveling.UI.Map.Cheats.MapCheatsView>(WindowId.MAP_CHEATS, "MAPCHEATS - SCREEN", BigPopup, windowType: WindowType.WINDOW);
 		}
 
 		/// <summary>

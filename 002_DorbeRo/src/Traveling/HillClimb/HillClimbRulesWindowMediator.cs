@@ -6,6 +6,7 @@ using Traveling.UI.Windows;
 using UnityEngine;
 using DorbeRo.Enums;
 using DorbeRo.Managers;
+using GameState = DorbeRo.Managers.GameState;
 
 namespace Traveling.HillClimb
 {

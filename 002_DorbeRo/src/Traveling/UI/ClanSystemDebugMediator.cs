@@ -31,11 +31,11 @@ namespace Traveling.UI
         private void OnTick()
         {
             // Until the clan manager instance exists, the previous text stays on screen.
-            if (CSClanManager.Instance == null)
+            if (_clanManager == null)
             {
                 return;
             }
-            Target.Text = CSClanManager.Instance.ToString();
+            Target.Text = _clanManager.ToString();
         }
         
         public void OnClickClearLog()

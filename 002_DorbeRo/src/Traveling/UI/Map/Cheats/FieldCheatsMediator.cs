@@ -82,8 +82,8 @@ namespace Traveling.UI.Map.Cheats
 
         private void OnLoseCallback()
         {
-            // Fails the level without showing end windows.
-            _match2Manager.LoseLevel(LevelEndResult.Fail, showWindows: false, true);
+            // Fails the level as a cheat, without the no-possible-moves message.
+            _match2Manager.LoseLevel(LevelEndResult.Fail, isNoPossibleMoves: false, true);
         }
 
         public override void UnMediate()

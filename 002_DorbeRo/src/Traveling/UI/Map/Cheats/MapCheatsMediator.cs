@@ -8,6 +8,7 @@ using Traveling.Tasks.ServerRequests;
 using UnityEngine;
 using Tasks;
 using DorbeRo.Managers;
+using GameState = DorbeRo.Managers.GameState;
 using DorbeRo.Traveling.RequestTasks;
 using Traveling.UI.Windows;
 
@@ -168,7 +169,7 @@ namespace Traveling.UI.Map.Cheats
 
             // The chosen point keeps the State the view gave it, and only its stars follow: 3 when
             // Passed, otherwise 0.
-            if (progress.State == MapPointStates.Locked ||
+            if (progress.State == MapPointStates.Closed ||
                 progress.State == MapPointStates.Opened)
             {
                 progress.StarsCount = 0;
