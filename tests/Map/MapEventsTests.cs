@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using Base.Managers;
+using Base.UI;
+using DorbeRo.Managers;
+using NUnit.Framework;
+using Traveling.Managers.Map;
+using Traveling.UI.Windows;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Tests.Map
+{
+    /// <summary>The map's events through the context the player's start builds.</summary>
+    public class MapEventsTests
+    {
+        private GameObject _root;
+        private BaseStartBehaviour _start;
+
+        [SetUp]
+        public void Start()
+        {
+            _root = Player.Program.MakeStartScene();
+            _start = _root.GetComponent<BaseStartBehaviour>();
+            FrameLoop.Run(60);
+        }
+
+        [TearDown]
+        public void Stop()
+        {
+            _start.Context.Dispose();
+            Object.Destroy(_root);
+            FrameLoop.Step();
+        }
+
+        private T Get<T>() where T : class => _start.Context.Get<T>();
+
+        /// <summary>Frames for that long: the windows' delayed steps wait on the clock.</summary>
+        private static void Wait(int milliseconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            do { FrameLoop.Step(); System.Threading.Thread.Sleep(2); } while (clock.ElapsedMilliseconds < milliseconds);
+        }
+
+        private static void Click(Component view, string child) =>
+            ExecuteEvents.ExecuteHierarchy(view.GetComponentsInChildren<Transform>().First(t => t.name == child).gameObject,
+                new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+        private static string Message(Component view) =>
+            view.GetComponentsInChildren<TMPro.TMP_Text>().First(t => t.name == "messageText").text;
+
+        private static MapNode InfoPoint(float x, MapInfoPointStates state) =>
+            new MapNode("Node_E1_1", new Bounds(new Vector3(x, 500, 0), Vector3.one),
+                new MapInfoPoint(new MapInfoPointMeta { Id = "E1_1", Facts = new List<string> { "E1_FACT_1" } },
+                    new MapInfoPointProgress { Id = "E1_1", State = state, VisibleOpenLevelNumber = 3 }) { EpisodeOffset = new Vector3(540, 0, 0) });
+
+        [Test]
+        public void AnInfoPointTappedOnTheMapOpensItsWindowOnTheSideAwayFromIt()
+        {
+            var windows = Get<IWindowsManager>();
+            var localization = Get<ITBLocalizationManager>();
+
+            // A locked point in the left half: the right window tells at which level it opens.
+            Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(100, MapInfoPointStates.Closed));
+            Wait(600);
+            Assert.AreEqual(WindowId.INFO_POINT_RIGHT, windows.CurrentPopupId);
+            var right = Object.FindObjectOfType<InfoPointWindowRightSideView>();
+            Click(right, "skipButton");
+            Assert.AreEqual(localization.Localize("INFO_POINT_LOCKED", LocalesCategory.InfoPoints).Replace("{levelNumber}", "3"), Message(right));
+            Click(right, "skipButton");
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
+
+            // An opened point in the right half: the left window tells its fact.
+            Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(900, MapInfoPointStates.Opened));
+            Wait(600);
+            Assert.AreEqual(WindowId.INFO_POINT_LEFT, windows.CurrentPopupId);
+            var left = Object.FindObjectOfType<InfoPointWindowLeftSideView>();
+            Click(left, "skipButton");
+            Assert.AreEqual(localization.Localize("E1_FACT_1", LocalesCategory.InfoPoints), Message(left));
+        }
+    }
+}
