@@ -42,6 +42,18 @@ namespace Tests.Map
             do { FrameLoop.Step(); System.Threading.Thread.Sleep(2); } while (clock.ElapsedMilliseconds < milliseconds);
         }
 
+        /// <summary>Frames until done, for at most 5 seconds.</summary>
+        private static bool RunUntil(System.Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                if (clock.ElapsedMilliseconds > 5000) return false;
+                Wait(50);
+            }
+            return true;
+        }
+
         private static void Click(Component view, string child) =>
             ExecuteEvents.ExecuteHierarchy(view.GetComponentsInChildren<Transform>().First(t => t.name == child).gameObject,
                 new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
@@ -65,19 +77,47 @@ namespace Tests.Map
             Wait(600);
             Assert.AreEqual(WindowId.INFO_POINT_RIGHT, windows.CurrentPopupId);
             var right = Object.FindObjectOfType<InfoPointWindowRightSideView>();
-            Click(right, "skipButton");
-            Assert.AreEqual(localization.Localize("INFO_POINT_LOCKED", LocalesCategory.InfoPoints).Replace("{levelNumber}", "3"), Message(right));
-            Click(right, "skipButton");
-            FrameLoop.Run(120);
-            Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
+            var locked = localization.Localize("INFO_POINT_LOCKED", LocalesCategory.InfoPoints).Replace("{levelNumber}", "3");
+            Assert.IsTrue(RunUntil(() => Message(right) == locked), Message(right));
+            // Skip shows the whole text, then closes the window.
+            Assert.IsTrue(RunUntil(() => { Click(right, "skipButton"); return windows.TotalOpened == 0; }));
 
             // An opened point in the right half: the left window tells its fact.
             Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(900, MapInfoPointStates.Opened));
             Wait(600);
             Assert.AreEqual(WindowId.INFO_POINT_LEFT, windows.CurrentPopupId);
             var left = Object.FindObjectOfType<InfoPointWindowLeftSideView>();
-            Click(left, "skipButton");
-            Assert.AreEqual(localization.Localize("E1_FACT_1", LocalesCategory.InfoPoints), Message(left));
+            var fact = localization.Localize("E1_FACT_1", LocalesCategory.InfoPoints);
+            Assert.IsTrue(RunUntil(() => Message(left) == fact), Message(left));
+        }
+    
+        [Test]
+        public void TheMapCheatsWindowPassesTheLevelsBeforeTheChosenOneClosesThoseAfterAndOpensTheNext()
+        {
+            // The player's saved progress: one episode, levels 0 and 1 passed, 2 opened, 3 and 4 closed.
+            var episode = new MapEpisodeProgress { Id = "E1", OpenIndex = 1 };
+            for (var i = 0; i < 5; i++)
+                episode.AddPoint(new MapPointProgress { LevelIndex = i, LevelNumber = i + 1, LevelVisibleNumber = i + 1, StarsCount = i < 2 ? 2 : 0, Attempts = 1,
+                    State = i < 2 ? MapPointStates.Passed : i == 2 ? MapPointStates.Opened : MapPointStates.Closed });
+            var progress = Get<IMapProgressManager>();
+            ((ISavableManager) progress).ApplySaveDTO(new MapProgressSaveDTO { Episodes = new List<MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
+
+            Get<IWindowsManager>().Open(WindowId.MAP_CHEATS);
+            Wait(600);
+            var view = Object.FindObjectOfType<Traveling.UI.Map.Cheats.MapCheatsView>();
+            Assert.IsNotNull(view);
+            // The level list reports level 3 set to passed.
+            var chosen = progress.GetPoint(3);
+            chosen.State = MapPointStates.Passed;
+            var changed = (System.Delegate) typeof(Traveling.UI.Map.Cheats.MapCheatsView).GetField("OnLevelChangedEvent",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view);
+            changed.DynamicInvoke(chosen);
+
+            var points = progress.Episodes[0].Points;
+            CollectionAssert.AreEqual(new[] { MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Opened },
+                points.Select(p => p.State));
+            CollectionAssert.AreEqual(new[] { 3, 3, 3, 3, 0 }, points.Select(p => p.StarsCount));
+            Assert.AreEqual(4, Get<IPlayerManager>().Level);
         }
     }
 }

@@ -31,11 +31,11 @@ namespace Traveling.UI
         private void OnTick()
         {
             // Until the clan manager instance exists, the previous text stays on screen.
-            if (_clanManager == null)
+            if (CSClanManager.Instance == null)
             {
                 return;
             }
-            Target.Text = _clanManager.ToString();
+            Target.Text = CSClanManager.Instance.ToString();
         }
         
         public void OnClickClearLog()
