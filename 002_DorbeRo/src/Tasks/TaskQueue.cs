@@ -26,6 +26,11 @@ namespace Tasks
 				_queue.Enqueue(task);
 			_enumerator = GetEnumerator(tasks);
 		}
+
+		public TaskQueue(params ITask[] tasks) : this((IEnumerable<ITask>)tasks)
+		{
+		}
+
 		/// <summary>
 		/// Count for queue
 		/// </summary>
