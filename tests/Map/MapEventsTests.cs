@@ -91,16 +91,22 @@ namespace Tests.Map
             Assert.IsTrue(RunUntil(() => Message(left) == fact), Message(left));
         }
     
-        [Test]
-        public void TheMapCheatsWindowPassesTheLevelsBeforeTheChosenOneClosesThoseAfterAndOpensTheNext()
+        /// <summary>The player's saved progress: one episode, levels 0 and 1 passed, 2 opened, 3 and 4 closed.</summary>
+        private IMapProgressManager SavedProgress()
         {
-            // The player's saved progress: one episode, levels 0 and 1 passed, 2 opened, 3 and 4 closed.
             var episode = new MapEpisodeProgress { Id = "E1", OpenIndex = 1 };
             for (var i = 0; i < 5; i++)
                 episode.AddPoint(new MapPointProgress { LevelIndex = i, LevelNumber = i + 1, LevelVisibleNumber = i + 1, StarsCount = i < 2 ? 2 : 0, Attempts = 1,
                     State = i < 2 ? MapPointStates.Passed : i == 2 ? MapPointStates.Opened : MapPointStates.Closed });
             var progress = Get<IMapProgressManager>();
             ((ISavableManager) progress).ApplySaveDTO(new MapProgressSaveDTO { Episodes = new List<MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
+            return progress;
+        }
+
+        [Test]
+        public void TheMapCheatsWindowPassesTheLevelsBeforeTheChosenOneClosesThoseAfterAndOpensTheNext()
+        {
+            var progress = SavedProgress();
 
             Get<IWindowsManager>().Open(WindowId.MAP_CHEATS);
             Wait(600);
@@ -118,6 +124,52 @@ namespace Tests.Map
                 points.Select(p => p.State));
             CollectionAssert.AreEqual(new[] { 3, 3, 3, 3, 0 }, points.Select(p => p.StarsCount));
             Assert.AreEqual(4, Get<IPlayerManager>().Level);
+        }
+    
+        [Test]
+        public void TheLevelSettingsWindowShowsTheMuteIconOfWhatItTurnsOffAndItsQuitOpensTheLevelQuitWindow()
+        {
+            var settings = Get<ISettings>();
+            var music = settings.Music;
+            // A player past the first levels: the window offers quit.
+            Get<IPlayerManager>().CheatSetLevel(2);
+            Get<IWindowsManager>().Open(WindowId.LEVEL_SETTINGS);
+            Wait(600);
+            var view = Object.FindObjectOfType<Traveling.UI.Windows.LevelSettings.LevelSettingsWindowView>();
+            Assert.AreEqual(!music, view.MuteMusic.gameObject.activeSelf);
+
+            Click(view, "musicButton");
+            Assert.AreEqual(!music, settings.Music);
+            Assert.AreEqual(music, view.MuteMusic.gameObject.activeSelf);
+
+            Click(view, "quitButton");
+            Assert.IsTrue(RunUntil(() => Get<IWindowsManager>().CurrentPopupId == WindowId.LEVEL_QUIT));
+        }
+    
+        [Test]
+        public void TheDebugPanelHoldsTheMapStillAndShowsTheMapProgressEverySecond()
+        {
+            var progress = SavedProgress();
+            // The map cheats panel as its prefab holds it: the map progress sub-panel under it.
+            var panel = new GameObject("MainCheats - Panel").AddComponent<Traveling.UI.Map.Cheats.DebugPanelView>();
+            var progressView = new GameObject("MapProgress").AddComponent<Traveling.UI.MapProgressDebugView>();
+            progressView.transform.SetParent(panel.transform, false);
+            panel.SubViews.Add(progressView);
+            // As the HUD manager makes a HUD mediator: injected, then mediating its view.
+            var mediator = new Traveling.UI.Map.Cheats.DebugPanelMediator();
+            Get<Injection.IInjector>().Inject(mediator);
+            mediator.Mediate(panel);
+
+            Click(panel, "button");
+            Assert.IsTrue(Get<IMapAnimationManager>().IsAnimating);
+            var text = progressView.GetComponentsInChildren<TMPro.TMP_Text>(true).First();
+            Assert.IsTrue(RunUntil(() => text.text == progress.ToString()));
+            StringAssert.Contains("E1", text.text);
+
+            Click(panel, "button");
+            Assert.IsFalse(Get<IMapAnimationManager>().IsAnimating);
+            mediator.UnMediate();
+            Object.Destroy(panel.gameObject);
         }
     }
 }
