@@ -171,5 +171,20 @@ namespace Tests.Map
             mediator.UnMediate();
             Object.Destroy(panel.gameObject);
         }
+    
+        [Test]
+        public void TheHillClimbRulesWindowOpensAndClosingItMarksTheEventIntroduced()
+        {
+            var hillClimb = Get<Traveling.HillClimb.IHillClimbManager>();
+            Assert.IsFalse(hillClimb.IsEventIntroduced);
+            Get<IWindowsManager>().Open(WindowId.HILL_CLIMB_RULES);
+            Wait(600);
+            var view = Object.FindObjectOfType<Traveling.HillClimb.HillClimbRulesWindowView>();
+            Assert.AreEqual(WindowId.HILL_CLIMB_RULES, Get<IWindowsManager>().CurrentPopupId);
+
+            Click(view, "closeButton");
+            Assert.IsTrue(RunUntil(() => Get<IWindowsManager>().TotalOpened == 0));
+            Assert.IsTrue(hillClimb.IsEventIntroduced);
+        }
     }
 }
