@@ -11,6 +11,13 @@ namespace ClanSystem
     {
         private bool _noMoreLives;
 
+        public static CSClanManager Instance { get; private set; }
+
+        public CSClanManager()
+        {
+            Instance = this;
+        }
+
         public string ClanWindowTitleForAnalytic
         {
             get { return _noMoreLives ? WindowId.CLANS + "_NoMoreLives" : WindowId.CLANS.ToString(); }

@@ -120,6 +120,8 @@ namespace UnityEngine
         public static bool SupportsTextureFormat(TextureFormat format) => format <= TextureFormat.ARGB32;
         public static string graphicsDeviceVendor => "none";
         public static bool supportsVibration => false;
+        // Nothing is rendered: no image effects.
+        public static bool supportsImageEffects => false;
         public static string deviceUniqueIdentifier
         {
             get

@@ -92,6 +92,7 @@ namespace UnityEngine
     {
         public static Shader Find(string name) => new Shader { name = name };
         public static int PropertyToID(string name) => name.GetHashCode();
+        public bool isSupported => true;
     }
 
     public class Material : Object

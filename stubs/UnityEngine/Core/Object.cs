@@ -63,6 +63,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void DestroyObject(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj)) return;

@@ -130,7 +130,7 @@ namespace DorbeRo.UI.Windows
 				return null;
 			}
 
-			result = _prefabManager.Get(name, prioryty: prioryty);
+			result = _prefabManager.Get(name, priority: prioryty);
 			
 			_results.Add(type, result);
 

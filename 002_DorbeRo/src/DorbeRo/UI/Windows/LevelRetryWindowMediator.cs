@@ -11,6 +11,7 @@ using DorbeRo.Managers;
 using DorbeRo.Traveling.Managers.Ads;
 using DorbeRo.Traveling.Windows;
 using DorbeRo.VO;
+using Match2;
 using Match2.Managers;
 using BaseProject.Assets.Scripts.Base.UI.Components.Services.Social;
 using Debug = UnityEngine.Debug;
@@ -19,6 +20,8 @@ using DorbeRo.Enums;
 
 namespace DorbeRo.UI.Windows
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
+    using GameState = global::DorbeRo.Managers.GameState;
     /// <summary>
     /// Окно после неудачного прохождения уровня. Попытка начать его прохождение врменя.
     /// </summary>
@@ -91,8 +94,8 @@ namespace DorbeRo.UI.Windows
         private void BodyLoadComplete(PrefabResult obj)
         {
             _levelRetryBodyMediator = _loadPrefabHelpManager.InitView<LevelRetryBodyMediator, LevelRetryBodyView, LevelRetryBodyVO>(obj,
-                targetView: Target.AddBody,
-                viewReady: Target.SetBody,
+                instantiateCallback: Target.AddBody,
+                viewCallback: Target.SetBody,
                 data: new LevelRetryBodyVO(CharacterAnimationType.Sad, BoosterBuyClick));
         }
 
@@ -121,8 +124,8 @@ namespace DorbeRo.UI.Windows
                 data.Targets.Add(vo);
             }
             _levelTargetsMediator = _loadPrefabHelpManager.InitView<LevelTargetsMediator, LevelTargetsView, LevelTargetsVO>(obj,
-                targetView: Target.AddHead,
-                viewReady: SetHeadView,
+                instantiateCallback: Target.AddHead,
+                viewCallback: SetHeadView,
                 data: data);
             UpdateHead();
         }
@@ -208,8 +211,8 @@ namespace DorbeRo.UI.Windows
 
         private void OnCloseClick()
         {
-            // Blackout loading with no callback of its own; the Complete handler does the closing.
-            ShowLoadingAsyncTask task = new ShowLoadingAsyncTask(_injector, blackout: true, loadingDoneCallback: null);
+            // The loading screen has no callback of its own; the Complete handler does the closing.
+            ShowLoadingAsyncTask task = new ShowLoadingAsyncTask(_injector);
             task.Complete += OnShowLoadingDoneCallback;
             _manageableTaskScheduler.ExecuteImmediately(task);
         }

@@ -13,6 +13,7 @@ using Object = UnityEngine.Object;
 
 namespace DorbeRo.UI.Windows
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Drives the reward screen in three phases (Show, Dispatch, Hide), each built as one DOTween
     /// sequence that raises Started on start and Ended on completion through STATE_CHANGE.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DorbeRo.Base.Managers;
+using Base.Managers;
 using DorbeRo.Enums;
 
 namespace DorbeRo.UI.Windows

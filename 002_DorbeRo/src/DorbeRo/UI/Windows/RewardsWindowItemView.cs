@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DorbeRo.Common;
-using DorbeRo.Core;
 using DorbeRo.UI.Components;
 
 namespace DorbeRo.UI.Windows

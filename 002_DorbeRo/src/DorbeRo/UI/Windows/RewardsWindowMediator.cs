@@ -22,6 +22,7 @@ using AnimationState = DorbeRo.Enums.AnimationState;
 
 namespace DorbeRo.UI.Windows
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Drives the chest reward window: shows the chest, dispatches rewards on the first press,
     /// hides on the second, then closes.

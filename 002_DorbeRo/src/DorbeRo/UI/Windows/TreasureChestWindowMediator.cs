@@ -19,6 +19,7 @@ using DorbeRo.VO;
 
 namespace DorbeRo.UI.Windows
 {
+    using RewardItem = global::DorbeRo.VO.RewardItem;
     /// <summary>
     /// Popup that pages through chests FirstChestId..LastChestId, showing two chest slots so a page
     /// change can animate from one chest to the next.

@@ -7,7 +7,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using DorbeRo.UI.Extensions;
-using Component = Base.UI.Component;
 
 namespace DorbeRo.UI.Windows
 {
