@@ -8,6 +8,7 @@ using Context;
 using DorbeRo.Components;
 using DorbeRo.Extensions;
 using DorbeRo.Managers;
+using DorbeRo.Traveling.TreasureChest;
 using MVC.Managers;
 using MVC.Unity;
 using NUnit.Framework;
@@ -206,6 +207,95 @@ namespace Tests.Windows
 
             Assert.IsFalse(Windows.BackDisabled);
             Assert.AreEqual(true, completed);
+        }
+
+        /// <summary>The network as when the player is offline: no connection, nothing sent.</summary>
+        public class Offline : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args) =>
+                method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+        }
+
+        /// <summary>A prefab as the window loads it.</summary>
+        private T Prefab<T>(string prefab) where T : Component =>
+            ((GameObject) _start.Context.Get<PrefabManager>().Get(prefab, true).Asset).GetComponentInChildren<T>(true);
+
+        /// <summary>What a prefab holds and its blank placeholder leaves empty (lists of its parts).</summary>
+        private static void Holds(object part, string field, object value) =>
+            part.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(part, value);
+
+        /// <summary>As the level header prefab holds them: its four goal slots.</summary>
+        private void HeaderHoldsItsGoalSlots() => Holds(Prefab<DorbeRo.UI.Windows.LevelTargetsView>("TOPPANEL - WINDOWNAME"), "_targetElementViews",
+            Enumerable.Range(0, 4).Select(i => new GameObject("target" + i).AddComponent<DorbeRo.UI.Windows.TargetElementView>()).ToList());
+
+        private void InstallLives(int count)
+        {
+            HeaderHoldsItsGoalSlots();
+            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<PlayerManager, IPlayerManager>(),
+                new Link<InitialFlowManager, IInitialFlowManager>(), new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)), new Link<LivesManager, ILivesManager>(), new Link<Match2Bridge, IMatch2Bridge>(),
+                new Link<DorbeRo.Traveling.Managers.Ads.AdsManager, DorbeRo.Traveling.Managers.Ads.IAdsManager>());
+            // The lives as a save gives them back at a start.
+            ((ISavableManager) _start.Context.Get<ILivesManager>()).ApplySaveDTO(new LifeSaveDTO { LivesCount = count });
+        }
+
+        [Test]
+        public void TheLevelRetryWindowsRetryWithNoLivesLeftOpensMoreLivesInItsPlace()
+        {
+            InstallLives(0);
+            Windows.Open(WindowId.LEVEL_RETRY);
+            FrameLoop.Run(120);
+            var window = Shown("WINDOW - LEVELRETRY");
+            Assert.IsNotNull(window);
+
+            Click(Find(window, "retryButton"));
+            FrameLoop.Run(240);
+
+            Assert.IsNull(Shown("WINDOW - LEVELRETRY"));
+            Assert.AreEqual(WindowId.MORE_LIVES, Windows.CurrentPopupId);
+        }
+
+        [Test]
+        public void TheGameLogoShowsAndClosesItselfOnceShown()
+        {
+            _start.Context.Install(new Link<PlayerManager, IPlayerManager>());
+            var events = new List<string>();
+            Windows.SHOW += id => events.Add("show " + id);
+            Windows.HIDE += id => events.Add("hide " + id);
+
+            Windows.Open(WindowId.GAME_LOGO);
+            FrameLoop.Run(240);
+
+            CollectionAssert.AreEqual(new[] { "show GAME_LOGO", "hide GAME_LOGO" }, events);
+            Assert.IsNull(Shown("WINDOW - GAMELOGO"));
+        }
+
+        [Test]
+        public void TheRewardsWindowsOpenButtonGivesItsRewardsAndClaimClosesIt()
+        {
+            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<AnalyticManager, IAnalyticManager>(),
+                new Link<CryptoManager, ICryptoManager>(), new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
+                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<PlayerManager, IPlayerManager>(), new Link<IdentityManager, IIdentityManager>(),
+                new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)));
+            var inventory = _start.Context.Get<IInventoryManager>();
+            var coins = inventory.Coins;
+            // The window's area for one reward, with its one slot.
+            var area = new GameObject("area").AddComponent<DorbeRo.UI.Windows.RewardsWindowAreaView>();
+            Holds(area, "_slots", new List<RectTransform> { new GameObject("slot").AddComponent<RectTransform>() });
+            Holds(Prefab<DorbeRo.UI.Windows.RewardsWindowView>("WINDOW - REWARDS").RewardsAnimator, "_areaViews", new List<DorbeRo.UI.Windows.RewardsWindowAreaView> { area });
+            Windows.Open(WindowId.REWARDS, new DorbeRo.UI.Windows.RewardsWindowData { Type = DorbeRo.Enums.ChestType.Star,
+                Rewards = new List<DorbeRo.VO.RewardItem> { new DorbeRo.VO.RewardItem { Id = DorbeRo.Enums.GeneralItemId.Coin, Quantity = 50 } } });
+            FrameLoop.Run(600);
+            var window = Shown("WINDOW - REWARDS");
+            Assert.IsNotNull(window);
+
+            Click(Find(window, "openButton"));
+            FrameLoop.Run(600);
+            Assert.AreEqual(coins + 50, inventory.Coins);
+
+            Click(Find(window, "climeButton"));
+            FrameLoop.Run(600);
+            Assert.IsNull(Shown("WINDOW - REWARDS"));
+            Assert.AreEqual(WindowId.ACHIEVE_REWARD, Windows.CurrentPopupId);
         }
 }
 }

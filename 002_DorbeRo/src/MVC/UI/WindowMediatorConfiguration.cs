@@ -49,6 +49,16 @@ namespace MVC.UI
 			Map<DorbeRo.UI.Windows.NoMoreMovesWindowMediator, DorbeRo.UI.Windows.NoMoreMovesWindowView>(WindowId.NO_MORE_MOVES, "WINDOW - NOMOREMOVES", BigPopup);
 			Map<DorbeRo.UI.Windows.LevelCompleteWindowMediator, DorbeRo.UI.Windows.LevelCompleteWindowView>(WindowId.LEVEL_COMPLETE, "WINDOW - LEVELCOMPLETE", BigPopup);
 			Map<Traveling.HillClimb.MoreHillClimbLivesMediator, Traveling.HillClimb.MoreHillClimbLivesView>(WindowId.MORE_HILL_CLIMB_LIVES, "WINDOW - MOREHILLCLIMBLIVES", BigPopup);
+			Map<DorbeRo.UI.Windows.LevelRetryWindowMediator, DorbeRo.UI.Windows.LevelRetryWindowView>(WindowId.LEVEL_RETRY, "WINDOW - LEVELRETRY", BigPopup);
+			Map<DorbeRo.UI.Windows.RewardsWindowMediator, DorbeRo.UI.Windows.RewardsWindowView>(WindowId.REWARDS, "WINDOW - REWARDS", BigPopup);
+			Map<DorbeRo.UI.Windows.TreasureChestWindowMediator, DorbeRo.UI.Windows.TreasureChestWindowView>(WindowId.TREASURE_CHEST, "WINDOW - TREASURECHEST", BigPopup);
+			Map<DorbeRo.UI.Windows.CrownRushWindowMediator, DorbeRo.UI.Windows.CrownRushWindowView>(WindowId.CROWN_RUSH, "WINDOW - CROWNRUSH", BigPopup);
+			Map<DorbeRo.UI.Windows.ClanSystemWindowMediator, DorbeRo.UI.Windows.ClanSystemWindowView>(WindowId.CLANS, "WINDOW - CLANS", BigPopup);
+			Map<DorbeRo.UI.Windows.TopScoresWelcomeWindowMediator, DorbeRo.UI.Windows.TopScoresWelcomeWindowView>(WindowId.TOPSCORES_WELCOME, "WINDOW - TOPSCORESWELCOME", BigPopup);
+			Map<DorbeRo.UI.Windows.TopScoresLeaderBoardWindowMediator, DorbeRo.UI.Windows.TopScoresLeaderBoardWindowView>(WindowId.TOPSCORES_LEADERBOARD, "WINDOW - TOPSCORESLEADERBOARD", BigPopup);
+			Map<DorbeRo.Traveling.Windows.GameLogoWindowMediator, DorbeRo.UI.Windows.BaseWindowView>(WindowId.GAME_LOGO, "WINDOW - GAMELOGO", BigPopup);
+			Map<DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneWindowMediator, DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneWindowView>(WindowId.WHEEL_OF_FORTUNE, "WINDOW - WHEELOFFORTUNE", BigPopup);
+			Map<DorbeRo.UI.Windows.WelcomeMessageMediator, DorbeRo.UI.Windows.WelcomeMessageView>(WindowId.WELCOME_MESSAGE, "WINDOW - WELCOMEMESSAGE", BigPopup);
 		}
 
 		/// <summary>
