@@ -297,5 +297,33 @@ namespace Tests.Windows
             Assert.IsNull(Shown("WINDOW - REWARDS"));
             Assert.AreEqual(WindowId.ACHIEVE_REWARD, Windows.CurrentPopupId);
         }
+
+        [Test]
+        public void TheDailyBonusWheelsFreeSpinShowsAndGivesThePrizeItStopsOn()
+        {
+            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<AnalyticManager, IAnalyticManager>(),
+                new Link<CryptoManager, ICryptoManager>(), new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
+                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<PlayerManager, IPlayerManager>(), new Link<IdentityManager, IIdentityManager>(),
+                new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)),
+                new Link<WheelOfFortuneManager, IWheelOfFortuneManager>(),
+                new Link<BaseProject.Assets.Scripts.Base.UI.Components.Services.Icon.IconService, BaseProject.Assets.Scripts.Base.UI.Components.Services.Icon.IIconService>());
+            var wheel = _start.Context.Get<IWheelOfFortuneManager>();
+            ((IInitializeManager) wheel).Init();
+            var inventory = _start.Context.Get<IInventoryManager>();
+            Windows.Open(WindowId.WHEEL_OF_FORTUNE, new DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneWindowData());
+            FrameLoop.Run(120);
+            var window = Shown("WINDOW - WHEELOFFORTUNE");
+
+            Click(Find(window, "freeSpinButton"));
+            FrameLoop.Run(300);
+            // The stop clip's animation event, which the wheel's animator sends when it comes to rest.
+            new GameObject("wheel").AddComponent<DorbeRo.Traveling.WheelOfFortune.WheelAnimationEvents>().SpinEnd();
+            FrameLoop.Run(10);
+
+            var prize = wheel.GetIntervalConfig(DorbeRo.Traveling.WheelOfFortune.SpinType.Free).rewardsValues.Single(value => value == inventory.Coins);
+            Assert.IsTrue(Find(window, "rewardWindow").activeSelf);
+            Assert.AreEqual(prize.ToString(), Find(window, "rewardText").GetComponent<UnityEngine.UI.TextOverride>().text);
+            Assert.AreEqual(DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneState.FreeSpinSpent, wheel.State);
+        }
 }
 }
