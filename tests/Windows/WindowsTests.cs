@@ -41,7 +41,7 @@ namespace Tests.Windows
             // As the start behaviour and the game's extensions install them.
             _start.Context.Install(new Link(layers, typeof(IUILayers), "uiLayers"), blur, new Base.Extensions.BaseSpritePathProviderExtension(), new PrefabPathExtenstion(), new PrefabManager(),
                 new Link<WindowsManager, IWindowsManager>(), new UILinkStorageManager(), new BasePopUpBlurManager(), new ExitManager(),
-                new Link<Base.Managers.GameStateManager, IGameStateManager>(), new Link<AudioManager, IAudioManager>(), new Link<SoundManager, ISoundManager>(),
+                new ActionManager(), new Link<Base.Managers.GameStateManager, IGameStateManager>(), new Link<AudioManager, IAudioManager>(), new Link<SoundManager, ISoundManager>(),
                 new Link<TBLocalizationManager, ITBLocalizationManager>(), new Link<GameManager, IGameManager>(),
                 new CharacterExtention(), new Link<LoadPrefabHelpManager, ILoadPrefabHelpManager>());
         }
@@ -191,7 +191,6 @@ namespace Tests.Windows
         [Test]
         public void ATutorialLocksBackWhileItsWindowIsUpAndReleasesItStepByStep()
         {
-            _start.Context.Install(new ActionManager());
             var tutorial = new WindowTutorial();
             bool? completed = null;
             tutorial.COMPLETE += success => completed = success;
@@ -221,8 +220,12 @@ namespace Tests.Windows
             ((GameObject) _start.Context.Get<PrefabManager>().Get(prefab, true).Asset).GetComponentInChildren<T>(true);
 
         /// <summary>What a prefab holds and its blank placeholder leaves empty (lists of its parts).</summary>
-        private static void Holds(object part, string field, object value) =>
-            part.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(part, value);
+        private static void Holds(object part, string field, object value)
+        {
+            var type = part.GetType();
+            while (type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance) == null) type = type.BaseType;
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(part, value);
+        }
 
         /// <summary>As the level header prefab holds them: its four goal slots.</summary>
         private void HeaderHoldsItsGoalSlots() => Holds(Prefab<DorbeRo.UI.Windows.LevelTargetsView>("TOPPANEL - WINDOWNAME"), "_targetElementViews",
@@ -324,6 +327,34 @@ namespace Tests.Windows
             Assert.IsTrue(Find(window, "rewardWindow").activeSelf);
             Assert.AreEqual(prize.ToString(), Find(window, "rewardText").GetComponent<UnityEngine.UI.TextOverride>().text);
             Assert.AreEqual(DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneState.FreeSpinSpent, wheel.State);
+        }
+
+        [Test]
+        public void TheHudsCoinsPanelShowsTheCoinsFollowsThemAndOfflineItsButtonOpensTheNoConnectionWindow()
+        {
+            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<PlayerManager, IPlayerManager>(),
+                new Link<AnalyticManager, IAnalyticManager>(), new Link<CryptoManager, ICryptoManager>(),
+                new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
+                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<IdentityManager, IIdentityManager>(),
+                new Link<WheelOfFortuneManager, IWheelOfFortuneManager>(), new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)),
+                new Link<DorbeRo.Traveling.Services.ConfirmationWindowService, DorbeRo.Traveling.Services.IConfirmationWindowService>());
+            var inventory = _start.Context.Get<IInventoryManager>();
+            // As the HUD's top panel binds its coins (the HUD itself gets no further than its event icons and lives, which ask for Config, which is not shipped).
+            var panel = _start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
+            var coins = new DorbeRo.UI.HUD.CoinsPanelMediator();
+            _start.Context.Injector.Inject(coins);
+            coins.Mediate(panel.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
+            coins.Show();
+
+            var text = Find(panel, "coinsText").GetComponent<TMPro.TMP_Text>();
+            Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
+            inventory.AddCoins(25);
+            Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
+
+            Click(Find(panel, "button"));
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.CONFIRMATION, Windows.CurrentPopupId);
+            Object.Destroy(panel);
         }
 }
 }

@@ -110,9 +110,11 @@ namespace Context
             _linkManager                   = new LinkManager(this);
             _processorManager              = new ProcessorManager(this);
 
-            // The injector, its IInject view and the context itself are mapped into the injector,
+            // The injector (as itself and as IInjector), its IInject view and the context itself are mapped into the injector,
             // so any injected object can ask for them.
             _injector.Map<IInjector> ().ToValue (_injector);
+
+            _injector.Map<Injector> ().ToValue (_injector);
 
 			_injector.Map<IInject> ().ToValue (_injector);
 
