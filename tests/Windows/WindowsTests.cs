@@ -356,5 +356,65 @@ namespace Tests.Windows
             Assert.AreEqual(WindowId.CONFIRMATION, Windows.CurrentPopupId);
             Object.Destroy(panel);
         }
+
+        private IMapTutorialManager InstallMapTutorials(UnityStartBehaviour start)
+        {
+            // As the game's manager extension installs them: the save manager before the processor.
+            start.Context.Install(new Link<SaveManager, ISaveManager>(), new Link<ManageableTaskScheduler, IManageableTaskScheduler>(),
+                new DorbeRo.Processors.SerializableProcessorManager(), new Link<StarChestManager, IStarChestManager>());
+            // As the start scene carries them: its main camera, and on its object the fade and the tutorial cameras.
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.SetParent(start.transform);
+            var fade = start.gameObject.AddComponent<Traveling.UI.Components.FadeComponent>();
+            var camera = start.gameObject.AddComponent<Traveling.UI.Components.TutorialCameraComponent>();
+            start.Context.Install(fade, camera, new Link<PlayerManager, IPlayerManager>(), new Link<AnalyticManager, IAnalyticManager>(),
+                new DorbeRo.Managers.Analytics.TutorialAnalyticsManager(), new Link<Dorbero.Managers.Fade.FadeManager, Dorbero.Managers.Fade.IFadeManager>(),
+                new Link<Traveling.Managers.Tutorials.TutorialCleanupManager, Traveling.Managers.Tutorials.ITutorialCleanupManager>(),
+                new Link<MapTutorialManager, IMapTutorialManager>());
+            // Past level 2, where the star chest tutorial comes first.
+            ((ISavableManager) start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 5 });
+            return start.Context.Get<IMapTutorialManager>();
+        }
+
+        [Test]
+        public void AMapTutorialLocksTheUiPointsAtItsTargetReleasesItWhenTheTargetIsTappedAndDoesNotComeBackOnTheNextStart()
+        {
+            var tutorials = InstallMapTutorials(_start);
+            ((ISavableManager) tutorials).ApplySaveDTO(null);
+            var fade = _start.GetComponent<Traveling.UI.Components.FadeComponent>();
+            // The HUD's star chest icon, as its right panel links it.
+            var chest = new GameObject("chest").AddComponent<DorbeRo.UI.HUD.StarChestPanelView>();
+            chest.transform.SetParent(_popups.transform.parent, false);
+            chest.transform.localPosition = new Vector3(300, 500, 0);
+            _start.Context.Get<UILinkStorageManager>().Link(UILinkKey.BaseHudRightPanel_StarChest, chest);
+
+            tutorials.StartTutorial();
+            FrameLoop.Run(120);
+
+            Assert.IsTrue(fade.Fade.raycastTarget);
+            Assert.IsTrue(Windows.BackDisabled);
+            var arrow = Find(_start.gameObject, "TUTORIALARROWVIEW(Clone)");
+            Assert.AreEqual(chest.transform.TransformPoint(new Vector3(-160f, 11f, 0)), arrow.transform.position);
+            var popup = _start.GetComponentsInChildren<DorbeRo.UI.Tutorial.TutorialPopupView>().Single();
+            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("META_TUTORIAL_STAR_CHEST_1", LocalesCategory.Tutorial), popup.Text);
+
+            Click(chest.gameObject);
+            FrameLoop.Run(120);
+
+            Assert.IsFalse(fade.Fade.raycastTarget);
+            Assert.IsFalse(Windows.BackDisabled);
+            Assert.IsNull(Find(_start.gameObject, "TUTORIALARROWVIEW(Clone)"));
+            CollectionAssert.AreEqual(new[] { TutorialIDS.StarChest }, tutorials.CompletedTutorials);
+
+            _start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
+            var next = new GameObject("Start").AddComponent<UnityStartBehaviour>();
+            FrameLoop.Run(10);
+            var nextTutorials = InstallMapTutorials(next);
+            next.Context.Get<IManageableTaskScheduler>().QueueTask(new Traveling.Enumerators.ModelStore.LoadModelsTask(next.Context.Injector));
+            FrameLoop.Run(5);
+            // The star chest tutorial is done; the next one (opening the chest) is up.
+            Assert.AreEqual(TutorialIDS.StarChestOpen, nextTutorials.GetCurrentTutorial());
+            Object.Destroy(next.gameObject);
+            next.Context.Dispose();
+        }
 }
 }
