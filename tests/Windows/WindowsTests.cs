@@ -258,6 +258,25 @@ namespace Tests.Windows
         }
 
         [Test]
+        public void TheLevelRetryWindowsCloseButtonGoesBackToTheMapBehindTheLoadingScreen()
+        {
+            InstallLives(1);
+            ((ISavableManager) _start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 5 });
+            _start.Context.Install(_start.gameObject.AddComponent<Traveling.UI.Components.LoadingComponent>(), new LoadingManager());
+            var states = (Base.Managers.GameStateManager) _start.Context.Get<IGameStateManager>();
+            // The main state's own flow (the map) waits on data that is not shipped: the state stands empty here.
+            states.Map<Traveling.Actions.States.TemporaryState>(DorbeRo.Managers.GameState.Main);
+            Windows.Open(WindowId.LEVEL_RETRY);
+            FrameLoop.Run(120);
+
+            Click(Find(Shown("WINDOW - LEVELRETRY"), "closeButton"));
+            FrameLoop.Run(240);
+
+            Assert.IsNull(Shown("WINDOW - LEVELRETRY"));
+            Assert.AreEqual(DorbeRo.Managers.GameState.Main, states.Current);
+        }
+
+        [Test]
         public void TheGameLogoShowsAndClosesItselfOnceShown()
         {
             _start.Context.Install(new Link<PlayerManager, IPlayerManager>());
