@@ -8,6 +8,7 @@ using Context;
 using DorbeRo.Components;
 using DorbeRo.Extensions;
 using DorbeRo.Managers;
+using DorbeRo.Traveling.TreasureChest;
 using MVC.Managers;
 using MVC.Unity;
 using NUnit.Framework;
@@ -40,7 +41,7 @@ namespace Tests.Windows
             // As the start behaviour and the game's extensions install them.
             _start.Context.Install(new Link(layers, typeof(IUILayers), "uiLayers"), blur, new Base.Extensions.BaseSpritePathProviderExtension(), new PrefabPathExtenstion(), new PrefabManager(),
                 new Link<WindowsManager, IWindowsManager>(), new UILinkStorageManager(), new BasePopUpBlurManager(), new ExitManager(),
-                new Link<Base.Managers.GameStateManager, IGameStateManager>(), new Link<AudioManager, IAudioManager>(), new Link<SoundManager, ISoundManager>(),
+                new ActionManager(), new Link<Base.Managers.GameStateManager, IGameStateManager>(), new Link<AudioManager, IAudioManager>(), new Link<SoundManager, ISoundManager>(),
                 new Link<TBLocalizationManager, ITBLocalizationManager>(), new Link<GameManager, IGameManager>(),
                 new CharacterExtention(), new Link<LoadPrefabHelpManager, ILoadPrefabHelpManager>());
         }
@@ -190,7 +191,6 @@ namespace Tests.Windows
         [Test]
         public void ATutorialLocksBackWhileItsWindowIsUpAndReleasesItStepByStep()
         {
-            _start.Context.Install(new ActionManager());
             var tutorial = new WindowTutorial();
             bool? completed = null;
             tutorial.COMPLETE += success => completed = success;
@@ -206,6 +206,234 @@ namespace Tests.Windows
 
             Assert.IsFalse(Windows.BackDisabled);
             Assert.AreEqual(true, completed);
+        }
+
+        /// <summary>The network as when the player is offline: no connection, nothing sent.</summary>
+        public class Offline : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args) =>
+                method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+        }
+
+        /// <summary>A prefab as the window loads it.</summary>
+        private T Prefab<T>(string prefab) where T : Component =>
+            ((GameObject) _start.Context.Get<PrefabManager>().Get(prefab, true).Asset).GetComponentInChildren<T>(true);
+
+        /// <summary>What a prefab holds and its blank placeholder leaves empty (lists of its parts).</summary>
+        private static void Holds(object part, string field, object value)
+        {
+            var type = part.GetType();
+            while (type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance) == null) type = type.BaseType;
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(part, value);
+        }
+
+        /// <summary>As the level header prefab holds them: its four goal slots.</summary>
+        private void HeaderHoldsItsGoalSlots() => Holds(Prefab<DorbeRo.UI.Windows.LevelTargetsView>("TOPPANEL - WINDOWNAME"), "_targetElementViews",
+            Enumerable.Range(0, 4).Select(i => new GameObject("target" + i).AddComponent<DorbeRo.UI.Windows.TargetElementView>()).ToList());
+
+        private void InstallLives(int count)
+        {
+            HeaderHoldsItsGoalSlots();
+            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<PlayerManager, IPlayerManager>(),
+                new Link<InitialFlowManager, IInitialFlowManager>(), new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)), new Link<LivesManager, ILivesManager>(), new Link<Match2Bridge, IMatch2Bridge>(),
+                new Link<DorbeRo.Traveling.Managers.Ads.AdsManager, DorbeRo.Traveling.Managers.Ads.IAdsManager>());
+            // The lives as a save gives them back at a start.
+            ((ISavableManager) _start.Context.Get<ILivesManager>()).ApplySaveDTO(new LifeSaveDTO { LivesCount = count });
+        }
+
+        [Test]
+        public void TheLevelRetryWindowsRetryWithNoLivesLeftOpensMoreLivesInItsPlace()
+        {
+            InstallLives(0);
+            Windows.Open(WindowId.LEVEL_RETRY);
+            FrameLoop.Run(120);
+            var window = Shown("WINDOW - LEVELRETRY");
+            Assert.IsNotNull(window);
+
+            Click(Find(window, "retryButton"));
+            FrameLoop.Run(240);
+
+            Assert.IsNull(Shown("WINDOW - LEVELRETRY"));
+            Assert.AreEqual(WindowId.MORE_LIVES, Windows.CurrentPopupId);
+        }
+
+        [Test]
+        public void TheLevelRetryWindowsCloseButtonGoesBackToTheMapBehindTheLoadingScreen()
+        {
+            InstallLives(1);
+            ((ISavableManager) _start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 5 });
+            _start.Context.Install(_start.gameObject.AddComponent<Traveling.UI.Components.LoadingComponent>(), new LoadingManager());
+            var states = (Base.Managers.GameStateManager) _start.Context.Get<IGameStateManager>();
+            // The main state's own flow (the map) waits on data that is not shipped: the state stands empty here.
+            states.Map<Traveling.Actions.States.TemporaryState>(DorbeRo.Managers.GameState.Main);
+            Windows.Open(WindowId.LEVEL_RETRY);
+            FrameLoop.Run(120);
+
+            Click(Find(Shown("WINDOW - LEVELRETRY"), "closeButton"));
+            FrameLoop.Run(240);
+
+            Assert.IsNull(Shown("WINDOW - LEVELRETRY"));
+            Assert.AreEqual(DorbeRo.Managers.GameState.Main, states.Current);
+        }
+
+        [Test]
+        public void TheGameLogoShowsAndClosesItselfOnceShown()
+        {
+            _start.Context.Install(new Link<PlayerManager, IPlayerManager>());
+            var events = new List<string>();
+            Windows.SHOW += id => events.Add("show " + id);
+            Windows.HIDE += id => events.Add("hide " + id);
+
+            Windows.Open(WindowId.GAME_LOGO);
+            FrameLoop.Run(240);
+
+            CollectionAssert.AreEqual(new[] { "show GAME_LOGO", "hide GAME_LOGO" }, events);
+            Assert.IsNull(Shown("WINDOW - GAMELOGO"));
+        }
+
+        [Test]
+        public void TheRewardsWindowsOpenButtonGivesItsRewardsAndClaimClosesIt()
+        {
+            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<AnalyticManager, IAnalyticManager>(),
+                new Link<CryptoManager, ICryptoManager>(), new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
+                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<PlayerManager, IPlayerManager>(), new Link<IdentityManager, IIdentityManager>(),
+                new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)));
+            var inventory = _start.Context.Get<IInventoryManager>();
+            var coins = inventory.Coins;
+            // The window's area for one reward, with its one slot.
+            var area = new GameObject("area").AddComponent<DorbeRo.UI.Windows.RewardsWindowAreaView>();
+            Holds(area, "_slots", new List<RectTransform> { new GameObject("slot").AddComponent<RectTransform>() });
+            Holds(Prefab<DorbeRo.UI.Windows.RewardsWindowView>("WINDOW - REWARDS").RewardsAnimator, "_areaViews", new List<DorbeRo.UI.Windows.RewardsWindowAreaView> { area });
+            Windows.Open(WindowId.REWARDS, new DorbeRo.UI.Windows.RewardsWindowData { Type = DorbeRo.Enums.ChestType.Star,
+                Rewards = new List<DorbeRo.VO.RewardItem> { new DorbeRo.VO.RewardItem { Id = DorbeRo.Enums.GeneralItemId.Coin, Quantity = 50 } } });
+            FrameLoop.Run(600);
+            var window = Shown("WINDOW - REWARDS");
+            Assert.IsNotNull(window);
+
+            Click(Find(window, "openButton"));
+            FrameLoop.Run(600);
+            Assert.AreEqual(coins + 50, inventory.Coins);
+
+            Click(Find(window, "climeButton"));
+            FrameLoop.Run(600);
+            Assert.IsNull(Shown("WINDOW - REWARDS"));
+            Assert.AreEqual(WindowId.ACHIEVE_REWARD, Windows.CurrentPopupId);
+        }
+
+        [Test]
+        public void TheDailyBonusWheelsFreeSpinShowsAndGivesThePrizeItStopsOn()
+        {
+            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<AnalyticManager, IAnalyticManager>(),
+                new Link<CryptoManager, ICryptoManager>(), new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
+                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<PlayerManager, IPlayerManager>(), new Link<IdentityManager, IIdentityManager>(),
+                new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)),
+                new Link<WheelOfFortuneManager, IWheelOfFortuneManager>(),
+                new Link<BaseProject.Assets.Scripts.Base.UI.Components.Services.Icon.IconService, BaseProject.Assets.Scripts.Base.UI.Components.Services.Icon.IIconService>());
+            var wheel = _start.Context.Get<IWheelOfFortuneManager>();
+            ((IInitializeManager) wheel).Init();
+            var inventory = _start.Context.Get<IInventoryManager>();
+            Windows.Open(WindowId.WHEEL_OF_FORTUNE, new DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneWindowData());
+            FrameLoop.Run(120);
+            var window = Shown("WINDOW - WHEELOFFORTUNE");
+
+            Click(Find(window, "freeSpinButton"));
+            FrameLoop.Run(300);
+            // The stop clip's animation event, which the wheel's animator sends when it comes to rest.
+            new GameObject("wheel").AddComponent<DorbeRo.Traveling.WheelOfFortune.WheelAnimationEvents>().SpinEnd();
+            FrameLoop.Run(10);
+
+            var prize = wheel.GetIntervalConfig(DorbeRo.Traveling.WheelOfFortune.SpinType.Free).rewardsValues.Single(value => value == inventory.Coins);
+            Assert.IsTrue(Find(window, "rewardWindow").activeSelf);
+            Assert.AreEqual(prize.ToString(), Find(window, "rewardText").GetComponent<UnityEngine.UI.TextOverride>().text);
+            Assert.AreEqual(DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneState.FreeSpinSpent, wheel.State);
+        }
+
+        [Test]
+        public void TheHudsCoinsPanelShowsTheCoinsFollowsThemAndOfflineItsButtonOpensTheNoConnectionWindow()
+        {
+            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<PlayerManager, IPlayerManager>(),
+                new Link<AnalyticManager, IAnalyticManager>(), new Link<CryptoManager, ICryptoManager>(),
+                new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
+                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<IdentityManager, IIdentityManager>(),
+                new Link<WheelOfFortuneManager, IWheelOfFortuneManager>(), new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)),
+                new Link<DorbeRo.Traveling.Services.ConfirmationWindowService, DorbeRo.Traveling.Services.IConfirmationWindowService>());
+            var inventory = _start.Context.Get<IInventoryManager>();
+            // As the HUD's top panel binds its coins (the HUD itself gets no further than its event icons and lives, which ask for Config, which is not shipped).
+            var panel = _start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
+            var coins = new DorbeRo.UI.HUD.CoinsPanelMediator();
+            _start.Context.Injector.Inject(coins);
+            coins.Mediate(panel.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
+            coins.Show();
+
+            var text = Find(panel, "coinsText").GetComponent<TMPro.TMP_Text>();
+            Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
+            inventory.AddCoins(25);
+            Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
+
+            Click(Find(panel, "button"));
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.CONFIRMATION, Windows.CurrentPopupId);
+            Object.Destroy(panel);
+        }
+
+        private IMapTutorialManager InstallMapTutorials(UnityStartBehaviour start)
+        {
+            // As the game's manager extension installs them: the save manager before the processor.
+            start.Context.Install(new Link<SaveManager, ISaveManager>(), new Link<ManageableTaskScheduler, IManageableTaskScheduler>(),
+                new DorbeRo.Processors.SerializableProcessorManager(), new Link<StarChestManager, IStarChestManager>());
+            // As the start scene carries them: its main camera, and on its object the fade and the tutorial cameras.
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.SetParent(start.transform);
+            var fade = start.gameObject.AddComponent<Traveling.UI.Components.FadeComponent>();
+            var camera = start.gameObject.AddComponent<Traveling.UI.Components.TutorialCameraComponent>();
+            start.Context.Install(fade, camera, new Link<PlayerManager, IPlayerManager>(), new Link<AnalyticManager, IAnalyticManager>(),
+                new DorbeRo.Managers.Analytics.TutorialAnalyticsManager(), new Link<Dorbero.Managers.Fade.FadeManager, Dorbero.Managers.Fade.IFadeManager>(),
+                new Link<Traveling.Managers.Tutorials.TutorialCleanupManager, Traveling.Managers.Tutorials.ITutorialCleanupManager>(),
+                new Link<MapTutorialManager, IMapTutorialManager>());
+            // Past level 2, where the star chest tutorial comes first.
+            ((ISavableManager) start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 5 });
+            return start.Context.Get<IMapTutorialManager>();
+        }
+
+        [Test]
+        public void AMapTutorialLocksTheUiPointsAtItsTargetReleasesItWhenTheTargetIsTappedAndDoesNotComeBackOnTheNextStart()
+        {
+            var tutorials = InstallMapTutorials(_start);
+            ((ISavableManager) tutorials).ApplySaveDTO(null);
+            var fade = _start.GetComponent<Traveling.UI.Components.FadeComponent>();
+            // The HUD's star chest icon, as its right panel links it.
+            var chest = new GameObject("chest").AddComponent<DorbeRo.UI.HUD.StarChestPanelView>();
+            chest.transform.SetParent(_popups.transform.parent, false);
+            chest.transform.localPosition = new Vector3(300, 500, 0);
+            _start.Context.Get<UILinkStorageManager>().Link(UILinkKey.BaseHudRightPanel_StarChest, chest);
+
+            tutorials.StartTutorial();
+            FrameLoop.Run(120);
+
+            Assert.IsTrue(fade.Fade.raycastTarget);
+            Assert.IsTrue(Windows.BackDisabled);
+            var arrow = Find(_start.gameObject, "TUTORIALARROWVIEW(Clone)");
+            Assert.AreEqual(chest.transform.TransformPoint(new Vector3(-160f, 11f, 0)), arrow.transform.position);
+            var popup = _start.GetComponentsInChildren<DorbeRo.UI.Tutorial.TutorialPopupView>().Single();
+            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("META_TUTORIAL_STAR_CHEST_1", LocalesCategory.Tutorial), popup.Text);
+
+            Click(chest.gameObject);
+            FrameLoop.Run(120);
+
+            Assert.IsFalse(fade.Fade.raycastTarget);
+            Assert.IsFalse(Windows.BackDisabled);
+            Assert.IsNull(Find(_start.gameObject, "TUTORIALARROWVIEW(Clone)"));
+            CollectionAssert.AreEqual(new[] { TutorialIDS.StarChest }, tutorials.CompletedTutorials);
+
+            _start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
+            var next = new GameObject("Start").AddComponent<UnityStartBehaviour>();
+            FrameLoop.Run(10);
+            var nextTutorials = InstallMapTutorials(next);
+            next.Context.Get<IManageableTaskScheduler>().QueueTask(new Traveling.Enumerators.ModelStore.LoadModelsTask(next.Context.Injector));
+            FrameLoop.Run(5);
+            // The star chest tutorial is done; the next one (opening the chest) is up.
+            Assert.AreEqual(TutorialIDS.StarChestOpen, nextTutorials.GetCurrentTutorial());
+            Object.Destroy(next.gameObject);
+            next.Context.Dispose();
         }
 }
 }

@@ -54,6 +54,16 @@ namespace MVC.UI
 			Map<Traveling.HillClimb.HillClimbLevelCompleteWindowMediator, Traveling.HillClimb.HillClimbLevelCompleteWindowView>(WindowId.HILL_CLIMB_LEVEL_COMPLETE, "WINDOW - HILLCLIMBLEVELCOMPLETE", BigPopup);
 			Map<DorbeRo.Traveling.HillClimb.Windows.HillClimbLevelQuitWindowMediator, DorbeRo.Traveling.HillClimb.Windows.HillClimbLevelQuitWindowView>(WindowId.HILL_CLIMB_LEVEL_QUIT, "WINDOW - HILLCLIMBLEVELQUIT", BigPopup);
 			Map<Traveling.UI.Map.Cheats.MapCheatsMediator, Traveling.UI.Map.Cheats.MapCheatsView>(WindowId.MAP_CHEATS, "MAPCHEATS - SCREEN", BigPopup, windowType: WindowType.WINDOW);
+			Map<DorbeRo.UI.Windows.LevelRetryWindowMediator, DorbeRo.UI.Windows.LevelRetryWindowView>(WindowId.LEVEL_RETRY, "WINDOW - LEVELRETRY", BigPopup);
+			Map<DorbeRo.UI.Windows.RewardsWindowMediator, DorbeRo.UI.Windows.RewardsWindowView>(WindowId.REWARDS, "WINDOW - REWARDS", BigPopup);
+			Map<DorbeRo.UI.Windows.TreasureChestWindowMediator, DorbeRo.UI.Windows.TreasureChestWindowView>(WindowId.TREASURE_CHEST, "WINDOW - TREASURECHEST", BigPopup);
+			Map<DorbeRo.UI.Windows.CrownRushWindowMediator, DorbeRo.UI.Windows.CrownRushWindowView>(WindowId.CROWN_RUSH, "WINDOW - CROWNRUSH", BigPopup);
+			Map<DorbeRo.UI.Windows.ClanSystemWindowMediator, DorbeRo.UI.Windows.ClanSystemWindowView>(WindowId.CLANS, "WINDOW - CLANS", BigPopup);
+			Map<DorbeRo.UI.Windows.TopScoresWelcomeWindowMediator, DorbeRo.UI.Windows.TopScoresWelcomeWindowView>(WindowId.TOPSCORES_WELCOME, "WINDOW - TOPSCORESWELCOME", BigPopup);
+			Map<DorbeRo.UI.Windows.TopScoresLeaderBoardWindowMediator, DorbeRo.UI.Windows.TopScoresLeaderBoardWindowView>(WindowId.TOPSCORES_LEADERBOARD, "WINDOW - TOPSCORESLEADERBOARD", BigPopup);
+			Map<DorbeRo.Traveling.Windows.GameLogoWindowMediator, DorbeRo.UI.Windows.BaseWindowView>(WindowId.GAME_LOGO, "WINDOW - GAMELOGO", BigPopup);
+			Map<DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneWindowMediator, DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneWindowView>(WindowId.WHEEL_OF_FORTUNE, "WINDOW - WHEELOFFORTUNE", BigPopup);
+			Map<DorbeRo.UI.Windows.WelcomeMessageMediator, DorbeRo.UI.Windows.WelcomeMessageView>(WindowId.WELCOME_MESSAGE, "WINDOW - WELCOMEMESSAGE", BigPopup);
 		}
 
 		/// <summary>
