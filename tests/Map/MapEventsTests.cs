@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+using System.Linq;
+using Base.Managers;
+using Base.UI;
+using DorbeRo.Managers;
+using NUnit.Framework;
+using Traveling.Managers.Map;
+using Traveling.UI.Windows;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Tests.Map
+{
+    /// <summary>The map's events through the context the player's start builds.</summary>
+    public class MapEventsTests
+    {
+        private GameObject _root;
+        private BaseStartBehaviour _start;
+
+        [SetUp]
+        public void Start()
+        {
+            _root = Player.Program.MakeStartScene();
+            _start = _root.GetComponent<BaseStartBehaviour>();
+            FrameLoop.Run(60);
+        }
+
+        [TearDown]
+        public void Stop()
+        {
+            _start.Context.Dispose();
+            Object.Destroy(_root);
+            FrameLoop.Step();
+        }
+
+        private T Get<T>() where T : class => _start.Context.Get<T>();
+
+        /// <summary>Frames for that long: the windows' delayed steps wait on the clock.</summary>
+        private static void Wait(int milliseconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            do { FrameLoop.Step(); System.Threading.Thread.Sleep(2); } while (clock.ElapsedMilliseconds < milliseconds);
+        }
+
+        /// <summary>Frames until done, for at most 5 seconds.</summary>
+        private static bool RunUntil(System.Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                if (clock.ElapsedMilliseconds > 5000) return false;
+                Wait(50);
+            }
+            return true;
+        }
+
+        private static void Click(Component view, string child) =>
+            ExecuteEvents.ExecuteHierarchy(view.GetComponentsInChildren<Transform>().First(t => t.name == child).gameObject,
+                new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+        private static string Message(Component view) =>
+            view.GetComponentsInChildren<TMPro.TMP_Text>().First(t => t.name == "messageText").text;
+
+        private static MapNode InfoPoint(float x, MapInfoPointStates state) =>
+            new MapNode("Node_E1_1", new Bounds(new Vector3(x, 500, 0), Vector3.one),
+                new MapInfoPoint(new MapInfoPointMeta { Id = "E1_1", Facts = new List<string> { "E1_FACT_1" } },
+                    new MapInfoPointProgress { Id = "E1_1", State = state, VisibleOpenLevelNumber = 3 }) { EpisodeOffset = new Vector3(540, 0, 0) });
+
+        [Test]
+        public void AnInfoPointTappedOnTheMapOpensItsWindowOnTheSideAwayFromIt()
+        {
+            var windows = Get<IWindowsManager>();
+            var localization = Get<ITBLocalizationManager>();
+
+            // A locked point in the left half: the right window tells at which level it opens.
+            Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(100, MapInfoPointStates.Closed));
+            Wait(600);
+            Assert.AreEqual(WindowId.INFO_POINT_RIGHT, windows.CurrentPopupId);
+            var right = Object.FindObjectOfType<InfoPointWindowRightSideView>();
+            var locked = localization.Localize("INFO_POINT_LOCKED", LocalesCategory.InfoPoints).Replace("{levelNumber}", "3");
+            Assert.IsTrue(RunUntil(() => Message(right) == locked), Message(right));
+            // Skip shows the whole text, then closes the window.
+            Assert.IsTrue(RunUntil(() => { Click(right, "skipButton"); return windows.TotalOpened == 0; }));
+
+            // An opened point in the right half: the left window tells its fact.
+            Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(900, MapInfoPointStates.Opened));
+            Wait(600);
+            Assert.AreEqual(WindowId.INFO_POINT_LEFT, windows.CurrentPopupId);
+            var left = Object.FindObjectOfType<InfoPointWindowLeftSideView>();
+            var fact = localization.Localize("E1_FACT_1", LocalesCategory.InfoPoints);
+            Assert.IsTrue(RunUntil(() => Message(left) == fact), Message(left));
+        }
+    
+        /// <summary>The player's saved progress: one episode, levels 0 and 1 passed, 2 opened, 3 and 4 closed.</summary>
+        private IMapProgressManager SavedProgress()
+        {
+            var episode = new MapEpisodeProgress { Id = "E1", OpenIndex = 1 };
+            for (var i = 0; i < 5; i++)
+                episode.AddPoint(new MapPointProgress { LevelIndex = i, LevelNumber = i + 1, LevelVisibleNumber = i + 1, StarsCount = i < 2 ? 2 : 0, Attempts = 1,
+                    State = i < 2 ? MapPointStates.Passed : i == 2 ? MapPointStates.Opened : MapPointStates.Closed });
+            var progress = Get<IMapProgressManager>();
+            ((ISavableManager) progress).ApplySaveDTO(new MapProgressSaveDTO { Episodes = new List<MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
+            return progress;
+        }
+
+        [Test]
+        public void TheMapCheatsWindowPassesTheLevelsBeforeTheChosenOneClosesThoseAfterAndOpensTheNext()
+        {
+            var progress = SavedProgress();
+
+            Get<IWindowsManager>().Open(WindowId.MAP_CHEATS);
+            Wait(600);
+            var view = Object.FindObjectOfType<Traveling.UI.Map.Cheats.MapCheatsView>();
+            Assert.IsNotNull(view);
+            // The level list reports level 3 set to passed.
+            var chosen = progress.GetPoint(3);
+            chosen.State = MapPointStates.Passed;
+            var changed = (System.Delegate) typeof(Traveling.UI.Map.Cheats.MapCheatsView).GetField("OnLevelChangedEvent",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view);
+            changed.DynamicInvoke(chosen);
+
+            var points = progress.Episodes[0].Points;
+            CollectionAssert.AreEqual(new[] { MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Opened },
+                points.Select(p => p.State));
+            CollectionAssert.AreEqual(new[] { 3, 3, 3, 3, 0 }, points.Select(p => p.StarsCount));
+            Assert.AreEqual(4, Get<IPlayerManager>().Level);
+        }
+    
+        [Test]
+        public void TheLevelSettingsWindowShowsTheMuteIconOfWhatItTurnsOffAndItsQuitOpensTheLevelQuitWindow()
+        {
+            var settings = Get<ISettings>();
+            var music = settings.Music;
+            // A player past the first levels: the window offers quit.
+            Get<IPlayerManager>().CheatSetLevel(2);
+            Get<IWindowsManager>().Open(WindowId.LEVEL_SETTINGS);
+            Wait(600);
+            var view = Object.FindObjectOfType<Traveling.UI.Windows.LevelSettings.LevelSettingsWindowView>();
+            Assert.AreEqual(!music, view.MuteMusic.gameObject.activeSelf);
+
+            Click(view, "musicButton");
+            Assert.AreEqual(!music, settings.Music);
+            Assert.AreEqual(music, view.MuteMusic.gameObject.activeSelf);
+
+            Click(view, "quitButton");
+            Assert.IsTrue(RunUntil(() => Get<IWindowsManager>().CurrentPopupId == WindowId.LEVEL_QUIT));
+        }
+    
+        [Test]
+        public void TheDebugPanelHoldsTheMapStillAndShowsTheMapProgressEverySecond()
+        {
+            var progress = SavedProgress();
+            // The map cheats panel as its prefab holds it: the map progress sub-panel under it.
+            var panel = new GameObject("MainCheats - Panel").AddComponent<Traveling.UI.Map.Cheats.DebugPanelView>();
+            var progressView = new GameObject("MapProgress").AddComponent<Traveling.UI.MapProgressDebugView>();
+            progressView.transform.SetParent(panel.transform, false);
+            panel.SubViews.Add(progressView);
+            // As the HUD manager makes a HUD mediator: injected, then mediating its view.
+            var mediator = new Traveling.UI.Map.Cheats.DebugPanelMediator();
+            Get<Injection.IInjector>().Inject(mediator);
+            mediator.Mediate(panel);
+
+            Click(panel, "button");
+            Assert.IsTrue(Get<IMapAnimationManager>().IsAnimating);
+            var text = progressView.GetComponentsInChildren<TMPro.TMP_Text>(true).First();
+            Assert.IsTrue(RunUntil(() => text.text == progress.ToString()));
+            StringAssert.Contains("E1", text.text);
+
+            Click(panel, "button");
+            Assert.IsFalse(Get<IMapAnimationManager>().IsAnimating);
+            mediator.UnMediate();
+            Object.Destroy(panel.gameObject);
+        }
+    
+        [Test]
+        public void TheHillClimbRulesWindowOpensAndClosingItMarksTheEventIntroduced()
+        {
+            var hillClimb = Get<Traveling.HillClimb.IHillClimbManager>();
+            Assert.IsFalse(hillClimb.IsEventIntroduced);
+            Get<IWindowsManager>().Open(WindowId.HILL_CLIMB_RULES);
+            Wait(600);
+            var view = Object.FindObjectOfType<Traveling.HillClimb.HillClimbRulesWindowView>();
+            Assert.AreEqual(WindowId.HILL_CLIMB_RULES, Get<IWindowsManager>().CurrentPopupId);
+
+            Click(view, "closeButton");
+            Assert.IsTrue(RunUntil(() => Get<IWindowsManager>().TotalOpened == 0));
+            Assert.IsTrue(hillClimb.IsEventIntroduced);
+        }
+    }
+}
