@@ -25,8 +25,7 @@ namespace DorbeRo.Traveling.Initialize
                     {
                         Directory.CreateDirectory(CommonConstants.ModelsStoreFolder);
                     }
-                    // The FileStream returned by File.Create is not disposed here.
-                    File.Create(CommonConstants.ModelsStoreFolder + "pp");
+                    File.Create(CommonConstants.ModelsStoreFolder + "pp").Dispose();
                 }
             }
         }
