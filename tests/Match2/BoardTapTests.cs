@@ -182,5 +182,27 @@ public class BoardTapTests
         Assert.GreaterOrEqual(shown.Count, 2);
         Assert.AreEqual(1, shown.Distinct().Count());
     }
+
+    [Test]
+    public void PairsNextToAnObstacleHitItUntilItBreaks()
+    {
+        StartLevel(2);
+        var goal = Match2Events.LevelGoal[0];
+        // Column 6, rows 2 to 6: five butterfly blockers of two generations; the red pair right of the top two hits both.
+        Tap(7, 2, () => At(6, 2).gradation.RemainingCount == 1);
+        Assert.AreEqual(new[] { 1, 1, 2 }, new[] { 2, 3, 4 }.Select(y => At(6, y).gradation.RemainingCount).ToArray());
+        // Two more hits on the top one (a pair touching it, found on the refilled board) break it: its cell falls in.
+        for (var hits = 0; hits < 2; hits++)
+        {
+            var moves = Match2Events.CountMove;
+            var pair = new[] { (5, 2), (7, 2), (6, 1) }.First(c => Pair(c.Item1, c.Item2));
+            Tap(pair.Item1, pair.Item2, () => Match2Events.CountMove == moves - 1 && At(6, 2).elementType.Value != ElementTypes.StaticBlocker || hits == 0 && At(6, 2).gradation.RemainingCount == 0);
+        }
+        Assert.AreEqual(ElementTypes.Cell, At(6, 2).elementType.Value);
+        Assert.AreEqual(Enumerable.Range(2, 5).Count(y => At(6, y).elementType.Value == ElementTypes.StaticBlocker), goal.CountGoal);
+    }
+
+    private static bool Pair(int x, int y) => At(x, y).hasColor && At(x, y).elementType.Value == ElementTypes.Cell
+        && new[] { (x - 1, y), (x + 1, y), (x, y - 1), (x, y + 1) }.Any(n => n.Item1 >= 0 && n.Item1 < 9 && n.Item2 >= 0 && n.Item2 < 9 && At(n.Item1, n.Item2).hasColor && At(n.Item1, n.Item2).color.Value == At(x, y).color.Value);
 }
 }
