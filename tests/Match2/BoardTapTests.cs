@@ -25,7 +25,7 @@ public class BoardTapTests
         Config.PrefabPaths = new PrefabPathLibrary();
         Config.SetLeftUpPosField(new Vector2(-5.1f, 3.7f));
         Config.DeltaPosField = new Vector2(0, Config.HeightCell);
-        LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", DirectoryLoad.Resources);
+        LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", DirectoryLoad.StreamingAssets);
         Match2Events.SetLevel(level);
         _container = new GameObject("Match2Container");
         _board = _container.AddComponent<Traveling.TravelingMatch2StartBehaviour>();

@@ -12,7 +12,7 @@ public class LevelFilesTests
 {
     private static LevelConfig Load(int level)
     {
-        var json = FileSystemService.singleton.GetFile(string.Format("Json/level_{0}", level), DirectoryLoad.Resources);
+        var json = FileSystemService.singleton.GetFile(string.Format("{0}/Json/level_{1}.json", UnityEngine.Application.streamingAssetsPath, level), DirectoryLoad.StreamingAssets);
         var setting = new JsonSerializerSettings { DefaultValueHandling = DefaultValueHandling.Ignore };
         return JsonConvert.DeserializeObject<LevelConfig>(json, setting);
     }
