@@ -31,12 +31,17 @@ public class LevelFlowTests
     /// <summary>The game state flow of a level: Match2Manager sets the board up, the goals window opens; closing it starts play.</summary>
     private void StartLevel(int level)
     {
-        // As the initialization flow's PreloadMatch2 does (the flow stops before it: no Config ships).
+        // As the initialization flow's cameras and PreloadMatch2 steps do (the flow stops before them: no Config ships).
+        global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
+        global::Match2.Utilities.CameraHelper.SetWorldCamera(Camera.main);
         Config.PrefabPaths = new PrefabPathLibrary();
         Config.SetLevelConfigServiceType<Traveling.Match2.Services.TravelingLevelConfigService>();
         global::Match2.Services.LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", global::Match2.Services.DirectoryLoad.Resources);
         Get<IMatch2Bridge>().Match2SelectedIndex = level;
         Get<IGameStateFlowManager>().Load();
+        // As the game HUD hands Match2Manager its goals view.
+        var hud = new GameObject("Hud").AddComponent<global::Match2.Views.ViewHud>();
+        Get<Match2Manager>().SetupGoals(hud, Match2Events.LevelGoal.Select(g => new global::Match2.Services.GoalInfo { LevelGoalInfo = g, obj = new GameObject("Goal") }).ToList());
         FrameLoop.Run(120);
     }
 
@@ -59,6 +64,7 @@ public class LevelFlowTests
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
         do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 30000);
+        FrameLoop.Run(60);
     }
 
     [Test]

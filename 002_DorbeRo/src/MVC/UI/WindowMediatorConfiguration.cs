@@ -48,6 +48,7 @@ namespace MVC.UI
 			Map<DorbeRo.UI.Windows.LevelStartWindowMediator, DorbeRo.UI.Windows.LevelStartWindowView>(WindowId.LEVEL_START, "WINDOW - LEVELSTART", BigPopup);
 			Map<DorbeRo.UI.Windows.NoMoreMovesWindowMediator, DorbeRo.UI.Windows.NoMoreMovesWindowView>(WindowId.NO_MORE_MOVES, "WINDOW - NOMOREMOVES", BigPopup);
 			Map<DorbeRo.UI.Windows.LevelCompleteWindowMediator, DorbeRo.UI.Windows.LevelCompleteWindowView>(WindowId.LEVEL_COMPLETE, "WINDOW - LEVELCOMPLETE", BigPopup);
+			Map<DorbeRo.Traveling.Windows.GameLogoWindowMediator, DorbeRo.UI.Windows.BaseWindowView>(WindowId.GAME_LOGO, "WINDOW - GAMELOGO", BigPopup);
 			Map<Traveling.HillClimb.MoreHillClimbLivesMediator, Traveling.HillClimb.MoreHillClimbLivesView>(WindowId.MORE_HILL_CLIMB_LIVES, "WINDOW - MOREHILLCLIMBLIVES", BigPopup);
 		}
 
