@@ -39,15 +39,20 @@ namespace Tests.Editor
             return go;
         }
 
-        [Test]
-        public void EditedLevelIsSavedAndOpensAgainWithItsFieldAndSettings()
+        private GameObject _root, _prefabs;
+        private FieldController _field;
+        private DataLevelConfig _data;
+        private ChooseColor _colors;
+
+        /// <summary>The editor's scene: its episode list, field, palette and settings panels.</summary>
+        private LevelSettings[] OpenEditor()
         {
-            var root = new GameObject("Editor");
+            var root = _root = new GameObject("Editor");
             root.SetActive(false);
             var editor = Add<EditorController>(root);
 
             // Prefabs sit under an inactive holder, out of the scene, as prefab assets do.
-            var prefabs = new GameObject("Prefabs");
+            var prefabs = _prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var levelItem = Child(prefabs, "Level");
             levelItem.AddComponent<Toggle>();
@@ -60,7 +65,7 @@ namespace Tests.Editor
             cellView.multiCellDrop.enabled = cellView.goalEnd.enabled = false;
             cellView.multiCellDrop.name = "MCD";
             Add<UseItem>(cell);
-            var field = Add<FieldController>(Child(root, "Field"));
+            var field = _field = Add<FieldController>(Child(root, "Field"));
             Set(field, "_baseItem", cell);
 
             var brick = Child(root, "Brick");
@@ -69,14 +74,33 @@ namespace Tests.Editor
                 type = EnumsGame.TypeItem.obstacle, typeObstacle = EnumsGame.TypeObstacle.Brick, isManyLayers = true, numberLayer = 2
             };
             Add<TakeItem>(brick);
+            var line = Child(root, "Line");
+            Add<PreferencesTakeItem>(line).preferences = new PreferencesTakeItemBase { type = EnumsGame.TypeItem.booster, typePowerUp = EnumsGame.TypePowerUP.lineHor, baseSprite = Resources.Load<Sprite>("Line") };
+            Add<TakeItem>(line);
 
             Add<ElementColorChooseControlInStart>(Child(root, "Colors"));
-            var data = Add<DataLevelConfig>(Child(root, "Data"));
+            var data = _data = Add<DataLevelConfig>(Child(root, "Data"));
             Set(data, "_field", field);
             Set(data, "_episodes", episodes);
             Set(data, "_colorGroups", Add<ColorGroupControll>(Child(root, "Groups")));
             Set(data, "_levelAbility", Add<LevelAbility>(Child(root, "Ability")));
-            Set(data, "_colorOption", Add<ChooseColor>(Child(root, "ColorOption")));
+            var colors = _colors = Add<ChooseColor>(Child(root, "ColorOption"));
+            // The colour panel's toggles, one a colour, each with its share.
+            foreach (var color in new[] { EnumsGame.TypeColors.red, EnumsGame.TypeColors.blue, EnumsGame.TypeColors.green, EnumsGame.TypeColors.yellow })
+            {
+                var toggle = Child(colors.gameObject, color.ToString());
+                Set(toggle.AddComponent<ColorEnum>(), "_color", color);
+                ((List<BaseToogleItem.OptionToogleInput>)typeof(BaseToogleItem).GetField("_optionsToogleInput", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(colors))
+                    .Add(new BaseToogleItem.OptionToogleInput { toggle = toggle.AddComponent<Toggle>(), input = Child(toggle, "Share").AddComponent<InputField>() });
+            }
+            Set(data, "_colorOption", colors);
+            // The drop panel: one a column of the field.
+            Set(data, "_dynamicDrops", Enumerable.Range(0, 9).Select(i => Add<ItemDymanicDrop>(Child(root, "Drop_" + i))).ToList());
+            // The goals panel: a row for red cells.
+            var goalRow = System.Activator.CreateInstance(typeof(DataLevelConfig).GetNestedType("GoalCount", BindingFlags.NonPublic));
+            goalRow.GetType().GetField("goal").SetValue(goalRow, new GoalLevel { type = "cell", color = "red" });
+            goalRow.GetType().GetField("count").SetValue(goalRow, Child(root, "RedGoal").AddComponent<InputField>());
+            ((System.Collections.IList)typeof(DataLevelConfig).GetField("_goals", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data)).Add(goalRow);
             Set(data, "_colorConfig", Add<ColorConfigSettings>(Child(root, "ColorConfig")));
             Set(data, "_colorConditions", Add<ColorСonditionsSettings>(Child(root, "Conditions")));
             Set(data, "_powerUp", Add<ChoosePowerUpLine>(Child(root, "PowerUp")));
@@ -85,8 +109,24 @@ namespace Tests.Editor
             Set(data, "_changeInfo", Add<LevelChangeInfoController>(Child(root, "ChangeInfo")));
             root.SetActive(true);
             FrameLoop.Run(2);
+            return root.GetComponentsInChildren<LevelSettings>();
+        }
 
-            var levels = root.GetComponentsInChildren<LevelSettings>();
+        [TearDown]
+        public void CloseEditor()
+        {
+            Object.Destroy(_root);
+            Object.Destroy(_prefabs);
+            FrameLoop.Run(1);
+        }
+
+        [Test]
+        public void EditedLevelIsSavedAndOpensAgainWithItsFieldAndSettings()
+        {
+            var levels = OpenEditor();
+            var field = _field;
+            var data = _data;
+            var brick = _root.transform.Find("Brick").gameObject;
             levels[1].SetActive();
             FrameLoop.Run(2);
             Assert.AreEqual("Episode_1_1", EditorController.currentConfigName);
@@ -113,9 +153,59 @@ namespace Tests.Editor
             Assert.AreEqual(25, game.Moves.Basic);
             Assert.AreEqual(Match2.Data.ElementTypes.StaticBlocker, game.FillElements[4, 5].Type);
             Assert.AreEqual(2, game.FillElements[4, 5].CountValue);
-            Object.Destroy(root);
-            Object.Destroy(prefabs);
+        }
+
+        [Test]
+        public void PlayStartsTheEditedLevelOnTheBoard()
+        {
+            var game = Player.Program.MakeStartScene();
+            FrameLoop.Run(60);
+            var context = game.GetComponent<Base.UI.BaseStartBehaviour>().Context;
+            // As the game's start sets up the board (InitializationStateFlowManager.PreloadMatch2), which the flow
+            // does not reach here: it stops before, on the binary config that is not shipped.
+            Match2.Config.PrefabPaths = new Match2.PrefabPathLibrary();
+            Match2.Config.SetLevelConfigServiceType<Traveling.Match2.Services.TravelingLevelConfigService>();
+            Match2.Services.LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", Match2.Services.DirectoryLoad.Resources);
+            // The player's map progress as a save gives it, level 1 open: Match2Manager.Start reads the level's point.
+            var episode = new Traveling.Managers.Map.MapEpisodeProgress { Id = "Amsterdam" };
+            episode.AddPoint(new Traveling.Managers.Map.MapPointProgress(Traveling.Managers.Map.MapPointStates.Opened, 1, 1, 1, 0, 0, 0, 0, 0));
+            context.Get<Traveling.Managers.Map.IMapProgressManager>().ApplySaveDTO(new Traveling.Managers.Map.MapProgressSaveDTO
+                { Episodes = new List<Traveling.Managers.Map.MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
+
+            var levels = OpenEditor();
+            levels[0].SetActive();
+            FrameLoop.Run(2);
+            _root.transform.Find("Line").GetComponent<TakeItem>().OnPointerClick(null);
+            _field.transform.Find("[3_4]").GetComponent<UseItem>().OnPointerClick(null);
+            foreach (var option in (List<BaseToogleItem.OptionToogleInput>)typeof(BaseToogleItem).GetField("_optionsToogleInput", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_colors))
+            {
+                option.toggle.isOn = true;
+                option.input.text = "25";
+            }
+            _root.transform.Find("RedGoal").GetComponent<InputField>().text = "10";
+            ((InputField)typeof(DataLevelConfig).GetField("_steps", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_data)).text = "20";
+            _data.SaveData();
+            _root.AddComponent<PlayChooseLevel>().PlayCurrentLevel();
+            FrameLoop.Run(120);
+
+            // The board plays the edited level, the game's level 1: its cells in the four colours and the line power-up put on it.
+            Assert.AreEqual(1, Match2.Match2Events.CurrentLevel);
+            Assert.AreEqual(DorbeRo.Managers.GameFlowStates.Idle, context.Get<DorbeRo.Managers.IGameStateFlowManager>().State);
+            var board = Contexts.sharedInstance.game.GetEntities().Where(e => e.hasElementType).ToList();
+            Assert.AreEqual(Match2.Data.ElementTypes.LineHor, board.Single(e => e.elementType.Value != Match2.Data.ElementTypes.Cell).elementType.Value);
+            CollectionAssert.AreEquivalent(new[] { Match2.Data.ElementColors.Red, Match2.Data.ElementColors.Blue, Match2.Data.ElementColors.Green, Match2.Data.ElementColors.Yellow },
+                board.Where(e => e.hasColor).Select(e => e.color.Value).Distinct());
+            Assert.AreEqual(10, Match2.Match2Events.LevelGoal.Single().CountGoal);
+            // Each column has its drop entry, which the board's refill reads.
+            Assert.AreEqual(9, Match2.Services.LevelConfigService.Instance.LevelOptions().DynamicOption.Count);
+            context.Get<Match2.Managers.Match2Manager>().DisposeMatch2();
+            Object.Destroy(game);
+            context.Dispose();
             FrameLoop.Run(1);
+            // Other tests read the shipped levels with every power-up open: back to the board's own level reader.
+            Match2.Config.MatchConfig.DisablePowerupsCombination(new List<Match2.PowerUp>());
+            Match2.Config.SetLevelConfigServiceType<Match2.Services.LevelConfigService>();
+            typeof(Match2.Services.LevelConfigService).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
 }
