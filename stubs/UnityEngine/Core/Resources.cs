@@ -67,7 +67,7 @@ namespace UnityEngine
                 go.suspendMessages = true;
                 // A prefab file (.prefab) names in m_Components the game's components its object carries.
                 if (file != null && file.EndsWith(".prefab"))
-                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "\"([\\w.]+\\.[\\w]+)\""))
+                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "\"([\\w.]+)\""))
                     {
                         var ct = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(m.Groups[1].Value)).FirstOrDefault(t => t != null);
                         if (ct != null && typeof(Component).IsAssignableFrom(ct)) go.AddComponent(ct);
