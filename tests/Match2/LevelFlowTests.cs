@@ -54,10 +54,9 @@ public class LevelFlowTests
         FrameLoop.Run(1);
     }
 
-    private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
-
+    /// <summary>What stands on the field, all its rows.</summary>
     private static System.Collections.Generic.IEnumerable<GameEntity> Board() =>
-        from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, 9) select At(x, y);
+        Contexts.sharedInstance.game.GetEntities().Where(e => e.hasItemPosition);
 
     /// <summary>Frames until done, for at most 30 seconds: the board's waits run on the clock, not on frames.</summary>
     private static void RunUntil(System.Func<bool> done)
