@@ -1,27 +1,14 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using MVC;
 
 namespace Tasks
 {
 	/// <summary>
-	/// A task steps its enumerator through the scheduler's pools. What the scheduler needs to know
-	/// about it (scheduler, state, threads, last instruction) is kept as data under the Markers.
+	/// A task steps its enumerator through the scheduler's pools.
 	/// </summary>
-	public class Task : ITask
+	public class Task : TaskData, ITask
 	{
-		public static class Markers
-		{
-			public static readonly object TaskSchedulerMarker = new object();
-			public static readonly object TaskStateMarker = new object();
-			public static readonly object NextThreadExecuterMarker = new object();
-			public static readonly object CurrentThreadExecuterMarker = new object();
-			public static readonly object LastStateMarker = new object();
-		}
-
-		protected IEnumerator _enumerator;
-		private readonly Dictionary<object, object> _data = new Dictionary<object, object>();
 		private readonly OneListener<ITask> _completeListener = new OneListener<ITask>();
 		private readonly OneListener<ITask> _abortedListener = new OneListener<ITask>();
 
@@ -46,8 +33,6 @@ namespace Tasks
 			add { _abortedListener.Add(value); }
 			remove { _abortedListener.Remove(value); }
 		}
-
-		public IEnumerator Enumerator { get { return _enumerator; } }
 
 		public TaskScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TaskScheduler; } }
 
@@ -77,26 +62,10 @@ namespace Tasks
 			set { SetData(Markers.NextThreadExecuterMarker, value); }
 		}
 
-		public object LastInstruction { get { return GetData(Markers.LastStateMarker); } }
-
 		/// <summary>
 		/// The scheduler this task runs under; a task hands its inner tasks to it.
 		/// </summary>
 		protected TaskScheduler _scheduler { get { return Scheduler; } }
-
-		public void SetData(object marker, object value)
-		{
-			lock (_data)
-				_data[marker] = value;
-		}
-
-		public object GetData(object marker)
-		{
-			object value;
-			lock (_data)
-				_data.TryGetValue(marker, out value);
-			return value;
-		}
 
 		/// <summary>
 		/// Called before each step: a task that has not ended is Executing.

@@ -1,26 +1,14 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace Match2.Tasks
 {
     /// <summary>
-    /// A task steps its enumerator through the scheduler's pools. What the scheduler needs to know
-    /// about it (scheduler, state, threads, last instruction) is kept as data under the Markers.
+    /// A task steps its enumerator through the scheduler's pools; what they know of it is the
+    /// framework's task data.
     /// </summary>
-    public class Task : ITask
+    public class Task : global::Tasks.TaskData, ITask
     {
-        public static class Markers
-        {
-            public static readonly object TaskSchedulerMarker = new object();
-            public static readonly object TaskStateMarker = new object();
-            public static readonly object NextThreadExecuterMarker = new object();
-            public static readonly object CurrentThreadExecuterMarker = new object();
-            public static readonly object LastStateMarker = new object();
-        }
-
-        protected IEnumerator _enumerator;
-        private readonly Dictionary<object, object> _data = new Dictionary<object, object>();
         private readonly OneListener<ITask> _completeListener = new OneListener<ITask>();
         private readonly OneListener<ITask> _abortedListener = new OneListener<ITask>();
 
@@ -46,8 +34,6 @@ namespace Match2.Tasks
             remove { _abortedListener.Remove(value); }
         }
 
-        public IEnumerator Enumerator { get { return _enumerator; } }
-
         public TaskScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TaskScheduler; } }
 
         public TaskState State
@@ -66,22 +52,6 @@ namespace Match2.Tasks
                 var execute = GetData(Markers.NextThreadExecuterMarker);
                 return execute == null ? TaskThreadExecute.Main : (TaskThreadExecute) execute;
             }
-        }
-
-        public object LastInstruction { get { return GetData(Markers.LastStateMarker); } }
-
-        public void SetData(object marker, object value)
-        {
-            lock (_data)
-                _data[marker] = value;
-        }
-
-        public object GetData(object marker)
-        {
-            object value;
-            lock (_data)
-                _data.TryGetValue(marker, out value);
-            return value;
         }
 
         /// <summary>
