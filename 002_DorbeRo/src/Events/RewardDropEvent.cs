@@ -3,7 +3,7 @@ using static EventBus;
 
 namespace Events
 {
-    public class RewardDropEvent : Event
+    public class RewardDropEvent : EventBus.Event
     {
         public List<RewardItem> DropItems {get; private set;}
 
