@@ -376,6 +376,89 @@ namespace Tests.Windows
             Object.Destroy(panel);
         }
 
+        [Test]
+        public void TheLanguagesWindowListsTheLanguagesAndARowClickedSwitchesTheGameToItsLanguage()
+        {
+            _start.Context.Install(new Link<SettingsManager, ISettings>(), new DorbeRo.Traveling.Services.LanguageService());
+            var localization = _start.Context.Get<ITBLocalizationManager>();
+            Windows.Open(WindowId.LANGUAGES);
+            FrameLoop.Run(120);
+
+            var window = Shown("WINDOW - LANGUAGES");
+            Assert.AreEqual(localization.Localize("SettingsPopUpChooseLanguageTitle"), Find(window, "title").GetComponent<TMPro.TMP_Text>().text);
+            var rows = window.GetComponentsInChildren<Casino.UI.Windows.LanguagesWindowItemView>();
+            Assert.AreEqual(Enum.GetValues(typeof(GameLanguage)).Length, rows.Length);
+
+            Click(rows[2].GetComponentInChildren<UnityEngine.UI.Toggle>().gameObject);
+            FrameLoop.Run(10);
+            Assert.AreEqual((GameLanguage) Enum.GetValues(typeof(GameLanguage)).GetValue(2), _start.Context.Get<ISettings>().Language);
+            Assert.AreEqual(_start.Context.Get<ISettings>().Language, localization.Language);
+        }
+
+        [Test]
+        public void TheSystemRewardWindowShowsTheSupportsMessageAndItsClaimGivesTheRewardAndOpensTheAchieveReward()
+        {
+            // The context the player's start builds, its network on the game server's stand-in, the player registered.
+            var start = Player.Program.MakeStartScene().GetComponent<Base.UI.BaseStartBehaviour>();
+            FrameLoop.Run(60);
+            var registered = false;
+            var register = new Traveling.Enumerators.Initial.CreateUserTask(start.Context.Injector);
+            register.Complete += t => registered = true;
+            start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(register);
+            for (var i = 0; i < 600 && !registered; i++) { System.Threading.Thread.Sleep(5); FrameLoop.Step(); }
+            var windows = start.Context.Get<IWindowsManager>();
+            var inventory = start.Context.Get<IInventoryManager>();
+            var coins = inventory.Coins;
+            // The reward as the server's personal reward check answers it.
+            start.Context.Get<Traveling.Managers.ISystemRewardManager>().ProcessResponse(new DorbeRo.DTO.PersonalReward.CheckPersonalRewardResponse {
+                Rewards = new List<DorbeRo.DTO.PersonalReward.PersonalRewardDTO> { new DorbeRo.DTO.PersonalReward.PersonalRewardDTO {
+                    ID = "r1", Boosters = new Dictionary<int, int> { { (int) DorbeRo.Enums.GeneralItemId.Coin, 40 } } } } });
+            windows.Open(WindowId.SYSTEM_REWARD, new SequenceWindowData());
+            FrameLoop.Run(120);
+
+            var window = Find(start.gameObject, "WINDOW - SYSTEMREWARD(Clone)");
+            Assert.AreEqual(start.Context.Get<ITBLocalizationManager>().Localize("DefaultMessageFromSupport"),
+                window.GetComponent<Traveling.UI.Windows.SystemReward.SystemRewardWindowView>().MessageText.text);
+            Assert.AreEqual("40", window.GetComponentInChildren<Traveling.UI.Windows.Confirmation.ConfirmationItemWithText>().CountText.text);
+
+            Click(Find(window, "closeButton"));
+            for (var i = 0; i < 600 && windows.CurrentPopupId == WindowId.SYSTEM_REWARD; i++) { System.Threading.Thread.Sleep(5); FrameLoop.Step(); }
+            FrameLoop.Run(120);
+
+            Assert.AreEqual(coins + 40, inventory.Coins);
+            Assert.AreEqual(WindowId.ACHIEVE_REWARD, windows.CurrentPopupId);
+            Assert.IsNull(Find(start.gameObject, "WINDOW - SYSTEMREWARD(Clone)"));
+            start.Context.Dispose();
+            Object.Destroy(start.gameObject);
+        }
+
+        [Test]
+        public void TheLevelCompleteWindowShowsTheScoreAndItsNextButtonGoesBackToTheMapBehindTheLoadingScreen()
+        {
+            // The first level won: the initial flow's last level, no friends' scores below the window yet.
+            InstallLives(1);
+            ((ISavableManager) _start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 1 });
+            _start.Context.Install(_start.gameObject.AddComponent<Traveling.UI.Components.LoadingComponent>(), new LoadingManager(),
+                new Link<LastLevelResultManager, ILastLevelResultManager>(), new Link<AnalyticManager, IAnalyticManager>(), new DorbeRo.Managers.Analytics.TutorialAnalyticsManager(),
+                new Link<Traveling.Managers.Map.MapAnimationManager, Traveling.Managers.Map.IMapAnimationManager>(), new Match2.Managers.Match2Manager());
+            var states = (Base.Managers.GameStateManager) _start.Context.Get<IGameStateManager>();
+            // The main state's own flow (the map) waits on data that is not shipped: the state stands empty here.
+            states.Map<Traveling.Actions.States.TemporaryState>(DorbeRo.Managers.GameState.Main);
+            _start.Context.Get<ILastLevelResultManager>().Score = 1234;
+            // As Match2Manager.WinLevel opens it at the end of a won level.
+            Windows.Open(WindowId.LEVEL_COMPLETE);
+            FrameLoop.Run(120);
+            var window = Shown("WINDOW - LEVELCOMPLETE");
+            Assert.AreEqual("1234", Find(window, "scoresText").GetComponent<TMPro.TMP_Text>().text);
+            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("LevelRewardPopUpScoresMessage"), Find(window, "yourScoresText").GetComponent<TMPro.TMP_Text>().text);
+
+            Click(Find(window, "button"));
+            FrameLoop.Run(240);
+
+            Assert.IsNull(Shown("WINDOW - LEVELCOMPLETE"));
+            Assert.AreEqual(DorbeRo.Managers.GameState.Main, states.Current);
+        }
+
         private IMapTutorialManager InstallMapTutorials(UnityStartBehaviour start)
         {
             // As the game's manager extension installs them: the save manager before the processor.
