@@ -459,6 +459,45 @@ namespace Tests.Windows
             Assert.AreEqual(DorbeRo.Managers.GameState.Main, states.Current);
         }
 
+        [Test]
+        public void TheTopScoresRulesWindowShowsTheRulesAndItsContinueGoesOnWithTheSequenceThatOpenedIt()
+        {
+            _start.Context.Install(new Link<TopScoresManager, ITopScoresManager>());
+            var completed = false;
+            // As the top scores' pop-up sequence opens it.
+            Windows.Open(WindowId.TOPSCORES_RULES, new DorbeRo.UI.Windows.TopScoresRulesWindowData { Sequence = new SequenceData { COMPLETED = () => completed = true } });
+            FrameLoop.Run(120);
+            var window = Shown("WINDOW - TOPSCORESRULES");
+            Assert.AreEqual("Collect tickets to win competition", Find(window, "mainRulesDescriptionText").GetComponent<TMPro.TMP_Text>().text);
+
+            Click(Find(window, "continueButton"));
+            FrameLoop.Run(120);
+
+            Assert.IsTrue(completed);
+            Assert.IsNull(Shown("WINDOW - TOPSCORESRULES"));
+        }
+
+        [Test]
+        public void TheWelcomeMessageShowsTheGreetingAndItsContinueHandsOnToTheFirstSession()
+        {
+            _start.Context.Install(new Link<Match2Bridge, IMatch2Bridge>(), new Link<AnalyticManager, IAnalyticManager>(), new DorbeRo.Managers.Analytics.TutorialAnalyticsManager());
+            var done = false;
+            // As the first session's task opens it; its callback starts the first level.
+            Windows.Open(WindowId.WELCOME_MESSAGE, new DorbeRo.UI.Windows.WelcomeMessageData { doneCallback = () => done = true });
+            FrameLoop.Run(600);
+            var window = Shown("WINDOW - WELCOMEMESSAGE");
+            var greeting = _start.Context.Get<ITBLocalizationManager>().Localize("INFO_MESSAGE_EPISODE_GREATING");
+            var message = Find(window, "messageText").GetComponent<TMPro.TMP_Text>().text;
+            Assert.IsNotEmpty(message);
+            StringAssert.StartsWith(message, greeting);
+
+            Click(Find(window, "continueButton"));
+            FrameLoop.Run(120);
+
+            Assert.IsTrue(done);
+            Assert.AreEqual(WindowId.WELCOME_MESSAGE, Windows.CurrentPopupId);
+        }
+
         private IMapTutorialManager InstallMapTutorials(UnityStartBehaviour start)
         {
             // As the game's manager extension installs them: the save manager before the processor.
