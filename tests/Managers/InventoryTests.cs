@@ -27,5 +27,27 @@ namespace Tests.Managers
             Object.Destroy(root);
             start.Context.Dispose();
         }
+
+        [Test]
+        public void ABoosterBoughtWithCoinsCostsItsShopPriceAndIsAdded()
+        {
+            var root = Player.Program.MakeStartScene();
+            var start = root.GetComponent<Base.UI.BaseStartBehaviour>();
+            FrameLoop.Run(60);
+            var inventory = start.Context.Get<IInventoryManager>();
+            var shop = start.Context.Get<ICoinsShopManager>();
+            var price = shop.GetShopItem(GeneralItemId.LineBooster).cost;
+            inventory.Add(GeneralItemId.Coin, price + 10);
+            var boosters = inventory.Count(GeneralItemId.LineBooster);
+
+            Assert.IsTrue(shop.TryBuyItem(GeneralItemId.LineBooster));
+            Assert.AreEqual(10, inventory.Coins);
+            Assert.AreEqual(boosters + 1, inventory.Count(GeneralItemId.LineBooster));
+            Assert.IsFalse(shop.TryBuyItem(GeneralItemId.LineBooster));
+
+            start.Context.Dispose();
+            Object.Destroy(root);
+            FrameLoop.Run(1);
+        }
     }
 }
