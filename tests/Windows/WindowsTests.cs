@@ -498,6 +498,32 @@ namespace Tests.Windows
             Assert.AreEqual(WindowId.WELCOME_MESSAGE, Windows.CurrentPopupId);
         }
 
+        [Test]
+        public void TheBuyBoosterWindowShowsThePriceAndItsBuyButtonSpendsTheCoinsAddsTheBoosterAndClosesIt()
+        {
+            var start = Player.Program.MakeStartScene().GetComponent<Base.UI.BaseStartBehaviour>();
+            FrameLoop.Run(60);
+            var windows = start.Context.Get<IWindowsManager>();
+            var inventory = start.Context.Get<IInventoryManager>();
+            var price = start.Context.Get<ICoinsShopManager>().GetShopItem(DorbeRo.Enums.GeneralItemId.LineBooster).cost;
+            inventory.Add(DorbeRo.Enums.GeneralItemId.Coin, price + 10);
+            var boosters = inventory.Count(DorbeRo.Enums.GeneralItemId.LineBooster);
+            // As the game HUD opens it when a booster it has none of is tapped.
+            windows.Open(WindowId.BUY_BOOSTER, new DorbeRo.UI.Windows.BuyBoosterWindowData(DorbeRo.Enums.GeneralItemId.LineBooster, WindowId.UNDEFINED));
+            FrameLoop.Run(120);
+            var window = Find(start.gameObject, "WINDOW - BUYBOOSTER(Clone)");
+            Assert.AreEqual(price.ToString(), Find(window, "priceText").GetComponent<TMPro.TMP_Text>().text);
+
+            Click(Find(window, "buyButton"));
+            FrameLoop.Run(120);
+
+            Assert.AreEqual(10, inventory.Coins);
+            Assert.AreEqual(boosters + 1, inventory.Count(DorbeRo.Enums.GeneralItemId.LineBooster));
+            Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
+            start.Context.Dispose();
+            Object.Destroy(start.gameObject);
+        }
+
         private IMapTutorialManager InstallMapTutorials(UnityStartBehaviour start)
         {
             // As the game's manager extension installs them: the save manager before the processor.
