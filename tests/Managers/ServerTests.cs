@@ -11,23 +11,9 @@ namespace Tests.Managers
 {
     public class ServerTests
     {
-        private static BaseStartBehaviour Start()
-        {
-            // The context the player's start builds, its models loaded as the flow does.
-            var start = Player.Program.MakeStartScene().GetComponent<BaseStartBehaviour>();
-            FrameLoop.Run(60);
-            start.Context.Get<IManageableTaskScheduler>().QueueTask(new LoadModelsTask(start.Context.Injector));
-            FrameLoop.Run(5);
-            return start;
-        }
+        private static BaseStartBehaviour Start() => GameStarts.Start();
 
-        private static void Stop(BaseStartBehaviour start)
-        {
-            start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
-            start.Context.Dispose();
-            Object.Destroy(start.gameObject);
-            FrameLoop.Step();
-        }
+        private static void Stop(BaseStartBehaviour start) => GameStarts.Stop(start);
 
         [Test]
         public void AFirstStartRegistersThePlayerWithTheServer()

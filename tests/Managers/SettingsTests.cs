@@ -1,8 +1,6 @@
 using Base.UI;
 using DorbeRo.Managers;
-using MVC.Unity;
 using NUnit.Framework;
-using Traveling.Enumerators.ModelStore;
 using UnityEngine;
 
 namespace Tests.Managers
@@ -11,22 +9,13 @@ namespace Tests.Managers
     {
         private static BaseStartBehaviour Start()
         {
-            // The context the player's start builds; its models loaded and the settings started as the flow does.
-            var start = Player.Program.MakeStartScene().GetComponent<BaseStartBehaviour>();
-            FrameLoop.Run(60);
-            start.Context.Get<IManageableTaskScheduler>().QueueTask(new LoadModelsTask(start.Context.Injector));
-            FrameLoop.Run(5);
+            // The settings started as the flow does.
+            var start = GameStarts.Start();
             start.Context.Get<ISettings>().Init();
             return start;
         }
 
-        private static void Stop(BaseStartBehaviour start)
-        {
-            start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
-            start.Context.Dispose();
-            Object.Destroy(start.gameObject);
-            FrameLoop.Step();
-        }
+        private static void Stop(BaseStartBehaviour start) => GameStarts.Stop(start);
 
         [Test]
         public void SoundAndMusicSettingsAreKeptAndReachTheSoundManagerOnTheNextStart()

@@ -1,0 +1,31 @@
+using Base.UI;
+using DorbeRo.Managers;
+using MVC.Unity;
+using Tasks;
+using Traveling.Enumerators.ModelStore;
+using UnityEngine;
+
+namespace Tests
+{
+    /// <summary>A start of the game as the player makes it, and its quit, for tests that start it more than once.</summary>
+    public static class GameStarts
+    {
+        /// <summary>The context the player's start builds, its saved models loaded as the initialization flow does.</summary>
+        public static BaseStartBehaviour Start()
+        {
+            var start = Player.Program.MakeStartScene().GetComponent<BaseStartBehaviour>();
+            FrameLoop.Run(60);
+            start.Context.Get<IManageableTaskScheduler>().QueueTask(new LoadModelsTask(start.Context.Injector));
+            FrameLoop.Run(5);
+            return start;
+        }
+
+        public static void Stop(BaseStartBehaviour start)
+        {
+            start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
+            start.Context.Dispose();
+            Object.Destroy(start.gameObject);
+            FrameLoop.Step();
+        }
+    }
+}
