@@ -76,9 +76,9 @@ namespace Match2.System
                         break;
                     }
                     
-                    // A column that reaches the last row with a piece in it also gets fill
-                    // requests, starting from the bottom row.
-                    if (row == Config.Rows -1 && entity != null)
+                    // A column with no blocking piece down to the last row gets fill requests,
+                    // starting from the bottom row.
+                    if (row == Config.Rows -1)
                     {
                         AddNewItem(column, row);
                         break; 

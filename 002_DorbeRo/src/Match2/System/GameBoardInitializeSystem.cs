@@ -75,11 +75,11 @@ namespace Match2.System
             Element[,] fillElements = _services.LevelConfig.GetFillElements();
 
             GameEntity gameBoardEntity = _contexts.game.CreateEntity();
-            // The right-bottom corner uses the level's second dimension for height, while the
-            // loops below use the first dimension as rows.
+            // The right-bottom corner is as many rows down as the level has: its first dimension,
+            // as in the loops below.
             gameBoardEntity.AddGameBoard(Config.Columns, Config.Rows, Config.WidthCell, Config.HeightCell,
                 Config.LeftUpPosField, new Vector2(Config.LeftUpPosField.x + Config.Columns * Config.WidthCell,
-                    Config.LeftUpPosField.y - fillElements.GetLength(1) * Config.HeightCell));
+                    Config.LeftUpPosField.y - fillElements.GetLength(0) * Config.HeightCell));
 
             List<Vector2> blockPos = new List<Vector2>();
             for (int i = 0; i < gameBoardEntity.gameBoard.Rows; i++)

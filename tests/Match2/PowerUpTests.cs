@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using System.Linq;
+using Match2;
+using Match2.Data;
+using NUnit.Framework;
+
+namespace Tests.Match2Board
+{
+/// <summary>Power-ups on the board: made from a group as big as MatchConfig says, fired by a tap, merged when they touch.</summary>
+public class PowerUpTests : BoardLevel
+{
+    /// <summary>As Match2Manager opens them by player level: all, as from level 3 on (the flow tests leave a new player's none open).</summary>
+    [SetUp]
+    public void OpenPowerUps() => Config.MatchConfig.DisablePowerupsCombination(new List<global::Match2.PowerUp>());
+
+    private static readonly List<(int x, int y)> Board = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
+
+    /// <summary>The elements on these cells, by the id of their entity.</summary>
+    private static HashSet<int> Elements(IEnumerable<(int x, int y)> cells) => cells.Select(c => At(c.x, c.y).creationIndex).ToHashSet();
+
+    private static List<(int x, int y)> Blue() => Board.Where(c => At(c.x, c.y).hasColor && At(c.x, c.y).color.Value == ElementColors.Blue).ToList();
+
+    private static bool Settled() => Board.All(c => At(c.x, c.y) != null) && !Contexts.sharedInstance.game.GetGroup(GameMatcher.PowerUp).GetEntities().Any(e => e.powerUp.IsActive);
+
+    /// <summary>A tap on the power-up at (x, y) removes every element on the cells <paramref name="hit"/> names and no other.</summary>
+    private void TapClears(int x, int y, System.Func<(int x, int y), bool> hit)
+    {
+        var inside = Elements(Board.Where(hit));
+        var outside = Elements(Board.Where(c => !hit(c)));
+        var moves = Match2Events.CountMove;
+        Tap(x, y, Settled);
+        var now = Elements(Board);
+        Assert.IsFalse(now.Overlaps(inside));
+        Assert.IsTrue(outside.IsSubsetOf(now));
+        Assert.AreEqual(moves - 1, Match2Events.CountMove);
+    }
+
+    private static bool Near((int x, int y) a, (int x, int y) b, int radius) => System.Math.Abs(a.x - b.x) <= radius && System.Math.Abs(a.y - b.y) <= radius;
+
+    [Test]
+    public void ABigGroupMakesALinePowerUpThatATapFires()
+    {
+        StartLevel(3);
+        // Rows 0 to 2 of columns 7 and 8: six red elements, the line power-up's group size in MatchConfig; it falls to row 2.
+        Tap(7, 0);
+        Assert.AreEqual(ElementTypes.LineHor, At(7, 2).elementType.Value);
+        var row = Enumerable.Range(0, 9).Select(i => At(i, 2).creationIndex).ToList();
+        var column = Enumerable.Range(0, 9).Select(i => At(7, i).creationIndex).ToList();
+        Tap(7, 2);
+        // Its direction is drawn at random: the whole row or the whole column is cleared and refilled.
+        Assert.IsTrue(Enumerable.Range(0, 9).All(i => At(i, 2).creationIndex != row[i]) || Enumerable.Range(0, 9).All(i => At(7, i).creationIndex != column[i]));
+        Assert.AreEqual(ElementTypes.Cell, At(7, 2).elementType.Value);
+        Assert.AreEqual(18, Match2Events.CountMove);
+    }
+
+    [Test]
+    public void SevenInAGroupMakeABombThatClearsTheCellsAroundIt()
+    {
+        StartLevel(7);
+        // The bottom row, columns 0 to 6: seven red elements, the bomb's group size in MatchConfig.
+        Tap(3, 11);
+        Assert.IsTrue(At(3, 11).hasBomb);
+        TapClears(3, 11, c => Near(c, (3, 11), 1));
+    }
+
+    [Test]
+    public void NineInAGroupMakeAColourPowerUpThatClearsItsColour()
+    {
+        StartLevel(7);
+        // Column 8, rows 3 to 11: nine blue elements, the colour power-up's group size.
+        Tap(8, 11);
+        Assert.AreEqual(ElementColors.Blue, At(8, 11).colorCompass.Value);
+        var blue = Blue();
+        Assert.Greater(blue.Count, 0);
+        TapClears(8, 11, c => c == (8, 11) || blue.Contains(c));
+    }
+
+    [Test]
+    public void TwoLinesMakeACross()
+    {
+        // Level 8 holds four pairs out of each other's reach; here two horizontal lines, at (0, 0) and (1, 0).
+        StartLevel(8);
+        TapClears(0, 0, c => c.x == 0 || c.y == 0);
+    }
+
+    [Test]
+    public void TwoBombsClearSevenBySeven()
+    {
+        // Two bombs, at (7, 11) and (8, 11): the tapped one clears seven by seven around it.
+        StartLevel(8);
+        TapClears(8, 11, c => Near(c, (8, 11), 3));
+    }
+
+    [Test]
+    public void ABombAndALineClearThreeRowsAndThreeColumns()
+    {
+        // A bomb at (4, 5) over a vertical line.
+        StartLevel(8);
+        TapClears(4, 5, c => System.Math.Abs(c.x - 4) <= 1 || System.Math.Abs(c.y - 5) <= 1);
+    }
+
+    [Test]
+    public void TwoColourPowerUpsClearTheBoard()
+    {
+        // A red and a green colour power-up at (1, 9) and (2, 9).
+        StartLevel(8);
+        TapClears(1, 9, c => true);
+    }
+
+    [Test]
+    public void AColourPowerUpAndALineTurnItsColourIntoLines()
+    {
+        // Level 9: three lone blue elements; a blue colour power-up at (5, 7) by a line, another at (4, 0) by a bomb.
+        StartLevel(9);
+        var blue = Blue();
+        var rows = Board.GroupBy(c => c.y).ToDictionary(g => g.Key, g => Elements(g));
+        var columns = Board.GroupBy(c => c.x).ToDictionary(g => g.Key, g => Elements(g));
+        var apart = Elements(Board.Where(c => blue.All(b => b.x != c.x && b.y != c.y) && c != (5, 7) && c != (6, 7)));
+        Tap(5, 7, Settled);
+        var now = Elements(Board);
+        // Each line's direction is drawn at random: each blue element's row or column is cleared.
+        Assert.IsTrue(blue.All(b => !now.Overlaps(rows[b.y]) || !now.Overlaps(columns[b.x])));
+        Assert.IsTrue(apart.IsSubsetOf(now));
+    }
+
+    [Test]
+    public void AColourPowerUpAndABombTurnItsColourIntoBombs()
+    {
+        StartLevel(9);
+        var blue = Blue();
+        TapClears(4, 0, c => c == (4, 0) || c == (5, 0) || blue.Any(b => Near(c, b, 1)));
+    }
+}
+}
