@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Match2;
 using Match2.Data;
+using Match2.Views;
 using NUnit.Framework;
 
 namespace Tests.Match2Board
@@ -51,6 +52,15 @@ public class PowerUpTests : BoardLevel
         Assert.IsTrue(Enumerable.Range(0, 9).All(i => At(i, 2).creationIndex != row[i]) || Enumerable.Range(0, 9).All(i => At(7, i).creationIndex != column[i]));
         Assert.AreEqual(ElementTypes.Cell, At(7, 2).elementType.Value);
         Assert.AreEqual(18, Match2Events.CountMove);
+    }
+
+    [Test]
+    public void AGroupShowsThePowerUpItWouldMake()
+    {
+        StartLevel(7);
+        Assert.AreEqual(PossiblePowerUpTypes.Range, At(0, 11).color.PossiblePowerUpType);
+        Assert.AreEqual(PossiblePowerUpTypes.Color, At(8, 3).color.PossiblePowerUpType);
+        Assert.AreEqual(PossiblePowerUpTypes.None, At(0, 0).color.PossiblePowerUpType);
     }
 
     [Test]
