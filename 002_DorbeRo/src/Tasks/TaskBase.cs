@@ -5,18 +5,21 @@ using MVC;
 namespace Tasks
 {
 	/// <summary>
-	/// A task steps its enumerator through the scheduler's pools.
+	/// A task steps its enumerator through the scheduler's pools. The framework's Task and the
+	/// board's (Match2.Tasks.Task) are this one, each with its own scheduler and thread choice.
 	/// </summary>
-	public class Task : TaskData, ITask
+	public class TaskBase<TScheduler, TThreadExecute> : TaskData, ITask
+		where TScheduler : class
+		where TThreadExecute : struct
 	{
 		private readonly OneListener<ITask> _completeListener = new OneListener<ITask>();
 		private readonly OneListener<ITask> _abortedListener = new OneListener<ITask>();
 
-		public Task()
+		public TaskBase()
 		{
 		}
 
-		public Task(IEnumerator enumerator, TaskThreadExecute execute = TaskThreadExecute.Main)
+		public TaskBase(IEnumerator enumerator, TThreadExecute execute)
 		{
 			_enumerator = enumerator;
 			SetData(Markers.NextThreadExecuterMarker, execute);
@@ -34,7 +37,7 @@ namespace Tasks
 			remove { _abortedListener.Remove(value); }
 		}
 
-		public TaskScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TaskScheduler; } }
+		public TScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TScheduler; } }
 
 		public TaskState State
 		{
@@ -45,19 +48,22 @@ namespace Tasks
 			}
 		}
 
-		public TaskThreadExecute NextThreadExecute
+		/// <summary>
+		/// Main (the first of both thread choices) until one is set.
+		/// </summary>
+		public TThreadExecute NextThreadExecute
 		{
 			get
 			{
 				var execute = GetData(Markers.NextThreadExecuterMarker);
-				return execute == null ? TaskThreadExecute.Main : (TaskThreadExecute) execute;
+				return execute == null ? default(TThreadExecute) : (TThreadExecute) execute;
 			}
 		}
 
 		/// <summary>
 		/// Subclasses set here the thread their next step runs on.
 		/// </summary>
-		protected TaskThreadExecute _nextThreadExecute
+		protected TThreadExecute _nextThreadExecute
 		{
 			set { SetData(Markers.NextThreadExecuterMarker, value); }
 		}
@@ -65,7 +71,7 @@ namespace Tasks
 		/// <summary>
 		/// The scheduler this task runs under; a task hands its inner tasks to it.
 		/// </summary>
-		protected TaskScheduler _scheduler { get { return Scheduler; } }
+		protected TScheduler _scheduler { get { return Scheduler; } }
 
 		/// <summary>
 		/// Called before each step: a task that has not ended is Executing.
@@ -108,8 +114,7 @@ namespace Tasks
 			}
 			catch (Exception exception)
 			{
-				if (Base.Constants.Defines.SANDBOX)
-					Log.Exception(exception);
+				LogListenerException(exception);
 			}
 			finally
 			{
@@ -123,6 +128,15 @@ namespace Tasks
 		{
 		}
 
+		/// <summary>
+		/// A failing Complete or Aborted listener is logged in sandbox builds.
+		/// </summary>
+		internal virtual void LogListenerException(Exception exception)
+		{
+			if (Base.Constants.Defines.SANDBOX)
+				Log.Exception(exception);
+		}
+
 		internal virtual void OnAborted()
 		{
 			try
@@ -131,14 +145,25 @@ namespace Tasks
 			}
 			catch (Exception exception)
 			{
-				if (Base.Constants.Defines.SANDBOX)
-					Log.Exception(exception);
+				LogListenerException(exception);
 			}
 			finally
 			{
 				_abortedListener.RemoveAll();
 				_completeListener.RemoveAll();
 			}
+		}
+	}
+
+	public class Task : TaskBase<TaskScheduler, TaskThreadExecute>
+	{
+		public Task()
+		{
+		}
+
+		public Task(IEnumerator enumerator, TaskThreadExecute execute = TaskThreadExecute.Main)
+			: base(enumerator, execute)
+		{
 		}
 	}
 }

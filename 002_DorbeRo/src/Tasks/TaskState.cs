@@ -2,7 +2,7 @@ namespace Tasks
 {
 	/// <summary>
 	/// Created until the first step, Executing while it runs, then Completed or, after Abort,
-	/// AbortRequested and Aborted.
+	/// AbortRequested and Aborted. The board's tasks (Match2.Tasks) name Executing Running.
 	/// </summary>
 	public enum TaskState
 	{
@@ -10,7 +10,8 @@ namespace Tasks
 		Executing,
 		AbortRequested,
 		Aborted,
-		Completed
+		Completed,
+		Running = Executing
 	}
 
 	/// <summary>

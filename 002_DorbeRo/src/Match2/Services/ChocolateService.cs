@@ -7,6 +7,7 @@ using Match2.Tasks;
 using Match2.Tasks.Core;
 using Match2.Views;
 using UnityEngine;
+using ITask = Tasks.ITask;
 using Random = System.Random;
 
 namespace Match2.Services{

@@ -12,6 +12,7 @@ using Match2.Views.Transition;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using ITask = Tasks.ITask;
 
 namespace Match2.Services
 {

@@ -8,6 +8,7 @@ using Match2.Data;
 using Match2.Tasks;
 using Match2.Views;
 using UnityEngine;
+using ITask = Tasks.ITask;
 
 namespace Match2.Services
 {

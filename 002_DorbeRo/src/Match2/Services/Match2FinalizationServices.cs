@@ -8,6 +8,7 @@ using System.Linq;
 using Match2.Views;
 using DG.Tweening;
 using MVC;
+using ITask = Tasks.ITask;
 
 namespace Match2.Services
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Entitas;
 using Match2.Services;
 using Match2.Tasks;
+using ITask = Tasks.ITask;
 
 namespace Match2.System
 {

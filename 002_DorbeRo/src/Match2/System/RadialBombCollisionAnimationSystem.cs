@@ -7,6 +7,7 @@ using Match2.Tasks;
 using Match2.Views;
 using MVC;
 using UnityEngine;
+using ITask = Tasks.ITask;
 
 namespace Match2.System
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Tasks;
 
 namespace Match2.Tasks
 {

@@ -1,3 +1,5 @@
+using Tasks;
+
 namespace Match2.Tasks
 {
     /// <summary>

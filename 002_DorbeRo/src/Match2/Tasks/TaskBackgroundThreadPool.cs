@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
+using Tasks;
 
 namespace Match2.Tasks
 {

@@ -4,126 +4,23 @@ using System.Collections;
 namespace Match2.Tasks
 {
     /// <summary>
-    /// A task steps its enumerator through the scheduler's pools; what they know of it is the
-    /// framework's task data.
+    /// The framework's task under the board's scheduler and thread choice; a failing listener is
+    /// logged in every build.
     /// </summary>
-    public class Task : global::Tasks.TaskData, ITask
+    public class Task : global::Tasks.TaskBase<TaskScheduler, TaskThreadExecute>
     {
-        private readonly OneListener<ITask> _completeListener = new OneListener<ITask>();
-        private readonly OneListener<ITask> _abortedListener = new OneListener<ITask>();
-
         public Task()
         {
         }
 
         public Task(IEnumerator enumerator, TaskThreadExecute execute = TaskThreadExecute.Main)
-        {
-            _enumerator = enumerator;
-            SetData(Markers.NextThreadExecuterMarker, execute);
-        }
-
-        public event Action<ITask> Complete
-        {
-            add { _completeListener.Add(value); }
-            remove { _completeListener.Remove(value); }
-        }
-
-        public event Action<ITask> Aborted
-        {
-            add { _abortedListener.Add(value); }
-            remove { _abortedListener.Remove(value); }
-        }
-
-        public TaskScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TaskScheduler; } }
-
-        public TaskState State
-        {
-            get
-            {
-                var state = GetData(Markers.TaskStateMarker);
-                return state == null ? TaskState.Created : (TaskState) state;
-            }
-        }
-
-        public TaskThreadExecute NextThreadExecute
-        {
-            get
-            {
-                var execute = GetData(Markers.NextThreadExecuterMarker);
-                return execute == null ? TaskThreadExecute.Main : (TaskThreadExecute) execute;
-            }
-        }
-
-        /// <summary>
-        /// Called before each step: a task that has not ended is Running.
-        /// </summary>
-        public void Tick()
-        {
-            var state = State;
-            if (state == TaskState.Created)
-                SetData(Markers.TaskStateMarker, TaskState.Running);
-        }
-
-        /// <summary>
-        /// A task not started yet, or not given to a scheduler, is aborted at once; a running one
-        /// is aborted by its pool before its next step.
-        /// </summary>
-        public void Abort()
-        {
-            var state = State;
-            if (state == TaskState.Completed || state == TaskState.Aborted || state == TaskState.AbortRequested)
-                return;
-            if (Scheduler == null)
-            {
-                SetData(Markers.TaskStateMarker, TaskState.Aborted);
-                OnAborted();
-                return;
-            }
-            SetData(Markers.TaskStateMarker, TaskState.AbortRequested);
-        }
-
-        /// <summary>
-        /// The Complete listeners hear the end first, then OnComplete runs for subclasses with
-        /// their own listeners.
-        /// </summary>
-        internal void Finish()
-        {
-            SetData(Markers.TaskStateMarker, TaskState.Completed);
-            try
-            {
-                _completeListener.Invoke(this);
-            }
-            catch (Exception exception)
-            {
-                MVC.Log.Exception(exception);
-            }
-            finally
-            {
-                _completeListener.RemoveAll();
-                _abortedListener.RemoveAll();
-            }
-            OnComplete();
-        }
-
-        internal virtual void OnComplete()
+            : base(enumerator, execute)
         {
         }
 
-        internal virtual void OnAborted()
+        internal override void LogListenerException(Exception exception)
         {
-            try
-            {
-                _abortedListener.Invoke(this);
-            }
-            catch (Exception exception)
-            {
-                MVC.Log.Exception(exception);
-            }
-            finally
-            {
-                _abortedListener.RemoveAll();
-                _completeListener.RemoveAll();
-            }
+            MVC.Log.Exception(exception);
         }
     }
 }

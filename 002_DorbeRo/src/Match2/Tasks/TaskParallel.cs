@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Tasks;
 
 
 namespace Match2.Tasks

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Match2.Environments;
 using Match2.Utilities;
+using Tasks;
 
 
 namespace Match2.Tasks

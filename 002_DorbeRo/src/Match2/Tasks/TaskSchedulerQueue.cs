@@ -1,4 +1,5 @@
 using System;
+using Tasks;
 
 
 namespace Match2.Tasks

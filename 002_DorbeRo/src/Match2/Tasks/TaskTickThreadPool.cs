@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Tasks;
 
 namespace Match2.Tasks
 {
