@@ -6,24 +6,13 @@ namespace Tasks
 {
 	/// <summary>
 	/// A task steps its enumerator through the scheduler's pools. The framework's Task and the
-	/// board's (Match2.Tasks.Task) are this one, each with its own scheduler and thread choice.
+	/// board's (Match2.Tasks.Task) are this one, each with its own scheduler and thread choice
+	/// (TaskBase&lt;TScheduler, TThreadExecute&gt;).
 	/// </summary>
-	public class TaskBase<TScheduler, TThreadExecute> : TaskData, ITask
-		where TScheduler : class
-		where TThreadExecute : struct
+	public class TaskBase : TaskData, ITask
 	{
 		private readonly OneListener<ITask> _completeListener = new OneListener<ITask>();
 		private readonly OneListener<ITask> _abortedListener = new OneListener<ITask>();
-
-		public TaskBase()
-		{
-		}
-
-		public TaskBase(IEnumerator enumerator, TThreadExecute execute)
-		{
-			_enumerator = enumerator;
-			SetData(Markers.NextThreadExecuterMarker, execute);
-		}
 
 		public event Action<ITask> Complete
 		{
@@ -37,8 +26,6 @@ namespace Tasks
 			remove { _abortedListener.Remove(value); }
 		}
 
-		public TScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TScheduler; } }
-
 		public TaskState State
 		{
 			get
@@ -47,31 +34,6 @@ namespace Tasks
 				return state == null ? TaskState.Created : (TaskState) state;
 			}
 		}
-
-		/// <summary>
-		/// Main (the first of both thread choices) until one is set.
-		/// </summary>
-		public TThreadExecute NextThreadExecute
-		{
-			get
-			{
-				var execute = GetData(Markers.NextThreadExecuterMarker);
-				return execute == null ? default(TThreadExecute) : (TThreadExecute) execute;
-			}
-		}
-
-		/// <summary>
-		/// Subclasses set here the thread their next step runs on.
-		/// </summary>
-		protected TThreadExecute _nextThreadExecute
-		{
-			set { SetData(Markers.NextThreadExecuterMarker, value); }
-		}
-
-		/// <summary>
-		/// The scheduler this task runs under; a task hands its inner tasks to it.
-		/// </summary>
-		protected TScheduler _scheduler { get { return Scheduler; } }
 
 		/// <summary>
 		/// Called before each step: a task that has not ended is Executing.
@@ -92,7 +54,7 @@ namespace Tasks
 			var state = State;
 			if (state == TaskState.Completed || state == TaskState.Aborted || state == TaskState.AbortRequested)
 				return;
-			if (Scheduler == null)
+			if (GetData(Markers.TaskSchedulerMarker) == null)
 			{
 				SetData(Markers.TaskStateMarker, TaskState.Aborted);
 				OnAborted();
@@ -153,6 +115,48 @@ namespace Tasks
 				_completeListener.RemoveAll();
 			}
 		}
+	}
+
+	public class TaskBase<TScheduler, TThreadExecute> : TaskBase
+		where TScheduler : class
+		where TThreadExecute : struct
+	{
+		public TaskBase()
+		{
+		}
+
+		public TaskBase(IEnumerator enumerator, TThreadExecute execute)
+		{
+			_enumerator = enumerator;
+			SetData(Markers.NextThreadExecuterMarker, execute);
+		}
+
+		public TScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TScheduler; } }
+
+		/// <summary>
+		/// Main (the first of both thread choices) until one is set.
+		/// </summary>
+		public TThreadExecute NextThreadExecute
+		{
+			get
+			{
+				var execute = GetData(Markers.NextThreadExecuterMarker);
+				return execute == null ? default(TThreadExecute) : (TThreadExecute) execute;
+			}
+		}
+
+		/// <summary>
+		/// Subclasses set here the thread their next step runs on.
+		/// </summary>
+		protected TThreadExecute _nextThreadExecute
+		{
+			set { SetData(Markers.NextThreadExecuterMarker, value); }
+		}
+
+		/// <summary>
+		/// The scheduler this task runs under; a task hands its inner tasks to it.
+		/// </summary>
+		protected TScheduler _scheduler { get { return Scheduler; } }
 	}
 
 	public class Task : TaskBase<TaskScheduler, TaskThreadExecute>
