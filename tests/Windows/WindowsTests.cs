@@ -524,6 +524,105 @@ namespace Tests.Windows
             Object.Destroy(start.gameObject);
         }
 
+        [Test]
+        public void TheTopScoresIconsFirstClickShowsTheWelcomeAndItsContinueOpensTheLevelStart()
+        {
+            var start = GameStarts.Start();
+            var windows = start.Context.Get<IWindowsManager>();
+            // As the HUD's top scores icon runs it when clicked.
+            start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(new Traveling.Enumerators.TopScores.IconClickTopScoresHierarchyPopUpsOpenTask(start.Context.Injector));
+            FrameLoop.Run(120);
+            var window = Find(start.gameObject, "WINDOW - TOPSCORESWELCOME(Clone)");
+            Assert.AreEqual("Welcome Text", Find(window, "welcomeText").GetComponent<TMPro.TMP_Text>().text);
+            // The event's end is past: the timer stands at zero.
+            Assert.AreEqual("00:00:00", Find(window, "timerText").GetComponent<TMPro.TMP_Text>().text);
+
+            Click(Find(window, "continueButton"));
+            FrameLoop.Run(120);
+
+            Assert.AreEqual(WindowId.LEVEL_START, windows.CurrentPopupId);
+            GameStarts.Stop(start);
+        }
+
+        [Test]
+        public void OnceIntroducedTheTopScoresIconShowsTheLeaderboardAndItsRulesButtonOpensTheRules()
+        {
+            var start = GameStarts.Start();
+            var windows = start.Context.Get<IWindowsManager>();
+            start.Context.Get<ITopScoresManager>().ReportIntroduced(true);
+            start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(new Traveling.Enumerators.TopScores.IconClickTopScoresHierarchyPopUpsOpenTask(start.Context.Injector));
+            FrameLoop.Run(120);
+            var window = Find(start.gameObject, "WINDOW - TOPSCORESLEADERBOARD(Clone)");
+            var names = window.GetComponentsInChildren<Transform>().Where(t => t.name == "playerNameText").Select(t => t.GetComponent<TMPro.TMP_Text>().text).ToList();
+            Assert.AreEqual(50, names.Count);
+            Assert.AreEqual("Player_1", names[0]);
+
+            Click(Find(window, "rulesButton"));
+            FrameLoop.Run(120);
+
+            Assert.AreEqual(WindowId.TOPSCORES_RULES, windows.CurrentPopupId);
+            GameStarts.Stop(start);
+        }
+
+        [Test]
+        public void TheHudsTeamButtonOpensTheClansWindowWithItsClanPagesAndItsCloseButtonClosesIt()
+        {
+            var start = GameStarts.Start();
+            var windows = start.Context.Get<IWindowsManager>();
+            // The HUD's bottom panel, as the main HUD binds it.
+            var panel = new GameObject("bottom").AddComponent<DorbeRo.UI.HUD.MainHUDBottomPanelView>();
+            var bottom = new DorbeRo.UI.HUD.MainHUDBottomPanelMediator();
+            start.Context.Injector.Inject(bottom);
+            bottom.Mediate(panel);
+            bottom.Show();
+            FrameLoop.Run(10);
+
+            Click(Find(Find(panel.gameObject, "Button - Team(Clone)"), "button"));
+            FrameLoop.Run(120);
+            var window = Find(start.gameObject, "WINDOW - CLANS(Clone)");
+            Assert.AreEqual(WindowId.CLANS, windows.CurrentPopupId);
+            Assert.IsTrue(Find(window, "clanSystemPopup").activeSelf);
+
+            Click(Find(window, "closeButton"));
+            FrameLoop.Run(120);
+
+            Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
+            Object.Destroy(panel.gameObject);
+            GameStarts.Stop(start);
+        }
+
+        [Test]
+        public void TheAchieveRewardWindowFliesTheNewCoinsToTheHudsCoinsThenCallsBackAndCloses()
+        {
+            var start = GameStarts.Start();
+            var windows = start.Context.Get<IWindowsManager>();
+            var inventory = start.Context.Get<IInventoryManager>();
+            // As the initialization flow's cameras step registers it, and the HUD's top panel links its coins.
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.SetParent(start.transform);
+            start.Context.Get<ICamerasManager>().RegisterUICamera(Camera.main);
+            var coins = start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
+            var hud = new DorbeRo.UI.HUD.CoinsPanelMediator();
+            start.Context.Injector.Inject(hud);
+            hud.Mediate(coins.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
+            hud.Show();
+            start.Context.Get<UILinkStorageManager>().Link(UILinkKey.BaseHudTopPanel_Coins, coins.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
+            inventory.Add(DorbeRo.Enums.GeneralItemId.Coin, 40);
+            var text = Find(coins, "coinsText").GetComponent<TMPro.TMP_Text>();
+            Assert.AreNotEqual(inventory.Coins.ToString(), text.text);
+            var called = false;
+            // As the bank opens it once a purchase is granted.
+            windows.Open(WindowId.ACHIEVE_REWARD, new AnimateAchieveRewardWindowData(() => called = true));
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (windows.CurrentPopupId == WindowId.ACHIEVE_REWARD && clock.ElapsedMilliseconds < 10000) { FrameLoop.Step(); System.Threading.Thread.Sleep(2); }
+
+            Assert.IsTrue(called);
+            Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
+            Assert.AreEqual(inventory.Coins, inventory.VisibleCoins);
+            Assert.AreEqual(inventory.Coins.ToString(), text.text);
+            Object.Destroy(coins);
+            GameStarts.Stop(start);
+        }
+
         private IMapTutorialManager InstallMapTutorials(UnityStartBehaviour start)
         {
             // As the game's manager extension installs them: the save manager before the processor.

@@ -65,7 +65,7 @@ namespace DorbeRo.UI.Windows
             // Data can be absent here, yet the click handlers below read Data.Sequence without a
             // check.
             if(Data != null)
-                Data.SetWindow(WindowId.TOPSCORES_WELCOME);
+                Data.SetWindow(WindowId.TOPSCORES_LEADERBOARD);
 
             // Each show adds a fresh set of pooled rows, so HideEnd must clear them before the
             // next show or rows accumulate.

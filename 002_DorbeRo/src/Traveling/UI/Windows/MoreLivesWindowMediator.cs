@@ -51,11 +51,15 @@ namespace Traveling.UI.Windows
 			Target.RefillText = LocalizationManager.Localize(Locales.NoMoreLivesPopUpRefill);
 			Target.PlayText = LocalizationManager.Localize("Play");
 			Target.PriceText = _coinsShopManager.GetItemPrice(GeneralItemId.FillLives).ToString();
+			// The view shows the text set last: the timer when lives are not full.
+			UpdateTimer();
 		}
 
 		private void UpdateView() {
 			Target.LivesCount = _livesManager.LivesCount.ToString();
-			Target.SwitchDescription(_livesManager.IsFullLives);
+			if (_livesManager.IsFullLives) {
+				Target.FullText = LocalizationManager.Localize(Locales.NoMoreLivesPopUpFullText);
+			}
 			Target.RefillButtonEnabled = !_livesManager.IsFullLives;
 			Target.PlayButtonEnabled = !_livesManager.IsNoLives;
 			UpdateTimer();
