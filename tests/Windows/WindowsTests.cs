@@ -525,6 +525,29 @@ namespace Tests.Windows
         }
 
         [Test]
+        public void TheBackKeyOverTheHudAsksToQuitAndPressedAgainClosesTheQuitWindow()
+        {
+            var start = GameStarts.Start();
+            var windows = start.Context.Get<IWindowsManager>();
+            // The main HUD of a first session (its edge panels come with the initial flow's last level).
+            ((ISavableManager) start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 0 });
+            var hud = new DorbeRo.UI.HUD.MainHUDMediator();
+            start.Context.Injector.Inject(hud);
+            hud.Mediate(new GameObject("hud").AddComponent<DorbeRo.UI.HUD.MainHUDView>());
+            var back = start.Context.Get<ExitManager>();
+
+            back.Press();
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.QUIT, windows.CurrentPopupId);
+
+            back.Press();
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
+            hud.UnMediate();
+            GameStarts.Stop(start);
+        }
+
+        [Test]
         public void TheTopScoresIconsFirstClickShowsTheWelcomeAndItsContinueOpensTheLevelStart()
         {
             var start = GameStarts.Start();
