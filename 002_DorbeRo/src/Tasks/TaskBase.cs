@@ -5,22 +5,14 @@ using MVC;
 namespace Tasks
 {
 	/// <summary>
-	/// A task steps its enumerator through the scheduler's pools.
+	/// A task steps its enumerator through the scheduler's pools. The framework's Task and the
+	/// board's (Match2.Tasks.Task) are this one, each with its own scheduler and thread choice
+	/// (TaskBase&lt;TScheduler, TThreadExecute&gt;).
 	/// </summary>
-	public class Task : TaskData, ITask
+	public class TaskBase : TaskData, ITask
 	{
 		private readonly OneListener<ITask> _completeListener = new OneListener<ITask>();
 		private readonly OneListener<ITask> _abortedListener = new OneListener<ITask>();
-
-		public Task()
-		{
-		}
-
-		public Task(IEnumerator enumerator, TaskThreadExecute execute = TaskThreadExecute.Main)
-		{
-			_enumerator = enumerator;
-			SetData(Markers.NextThreadExecuterMarker, execute);
-		}
 
 		public event Action<ITask> Complete
 		{
@@ -34,8 +26,6 @@ namespace Tasks
 			remove { _abortedListener.Remove(value); }
 		}
 
-		public TaskScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TaskScheduler; } }
-
 		public TaskState State
 		{
 			get
@@ -44,28 +34,6 @@ namespace Tasks
 				return state == null ? TaskState.Created : (TaskState) state;
 			}
 		}
-
-		public TaskThreadExecute NextThreadExecute
-		{
-			get
-			{
-				var execute = GetData(Markers.NextThreadExecuterMarker);
-				return execute == null ? TaskThreadExecute.Main : (TaskThreadExecute) execute;
-			}
-		}
-
-		/// <summary>
-		/// Subclasses set here the thread their next step runs on.
-		/// </summary>
-		protected TaskThreadExecute _nextThreadExecute
-		{
-			set { SetData(Markers.NextThreadExecuterMarker, value); }
-		}
-
-		/// <summary>
-		/// The scheduler this task runs under; a task hands its inner tasks to it.
-		/// </summary>
-		protected TaskScheduler _scheduler { get { return Scheduler; } }
 
 		/// <summary>
 		/// Called before each step: a task that has not ended is Executing.
@@ -86,7 +54,7 @@ namespace Tasks
 			var state = State;
 			if (state == TaskState.Completed || state == TaskState.Aborted || state == TaskState.AbortRequested)
 				return;
-			if (Scheduler == null)
+			if (GetData(Markers.TaskSchedulerMarker) == null)
 			{
 				SetData(Markers.TaskStateMarker, TaskState.Aborted);
 				OnAborted();
@@ -108,8 +76,7 @@ namespace Tasks
 			}
 			catch (Exception exception)
 			{
-				if (Base.Constants.Defines.SANDBOX)
-					Log.Exception(exception);
+				LogListenerException(exception);
 			}
 			finally
 			{
@@ -123,6 +90,15 @@ namespace Tasks
 		{
 		}
 
+		/// <summary>
+		/// A failing Complete or Aborted listener is logged in sandbox builds.
+		/// </summary>
+		internal virtual void LogListenerException(Exception exception)
+		{
+			if (Base.Constants.Defines.SANDBOX)
+				Log.Exception(exception);
+		}
+
 		internal virtual void OnAborted()
 		{
 			try
@@ -131,14 +107,67 @@ namespace Tasks
 			}
 			catch (Exception exception)
 			{
-				if (Base.Constants.Defines.SANDBOX)
-					Log.Exception(exception);
+				LogListenerException(exception);
 			}
 			finally
 			{
 				_abortedListener.RemoveAll();
 				_completeListener.RemoveAll();
 			}
+		}
+	}
+
+	public class TaskBase<TScheduler, TThreadExecute> : TaskBase
+		where TScheduler : class
+		where TThreadExecute : struct
+	{
+		public TaskBase()
+		{
+		}
+
+		public TaskBase(IEnumerator enumerator, TThreadExecute execute)
+		{
+			_enumerator = enumerator;
+			SetData(Markers.NextThreadExecuterMarker, execute);
+		}
+
+		public TScheduler Scheduler { get { return GetData(Markers.TaskSchedulerMarker) as TScheduler; } }
+
+		/// <summary>
+		/// Main (the first of both thread choices) until one is set.
+		/// </summary>
+		public TThreadExecute NextThreadExecute
+		{
+			get
+			{
+				var execute = GetData(Markers.NextThreadExecuterMarker);
+				return execute == null ? default(TThreadExecute) : (TThreadExecute) execute;
+			}
+		}
+
+		/// <summary>
+		/// Subclasses set here the thread their next step runs on.
+		/// </summary>
+		protected TThreadExecute _nextThreadExecute
+		{
+			set { SetData(Markers.NextThreadExecuterMarker, value); }
+		}
+
+		/// <summary>
+		/// The scheduler this task runs under; a task hands its inner tasks to it.
+		/// </summary>
+		protected TScheduler _scheduler { get { return Scheduler; } }
+	}
+
+	public class Task : TaskBase<TaskScheduler, TaskThreadExecute>
+	{
+		public Task()
+		{
+		}
+
+		public Task(IEnumerator enumerator, TaskThreadExecute execute = TaskThreadExecute.Main)
+			: base(enumerator, execute)
+		{
 		}
 	}
 }
