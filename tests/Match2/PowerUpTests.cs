@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Match2;
 using Match2.Data;
+using Match2.Services;
 using Match2.Views;
 using NUnit.Framework;
 
@@ -16,23 +17,29 @@ public class PowerUpTests : BoardLevel
 
     private static readonly List<(int x, int y)> Board = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
 
-    /// <summary>The elements on these cells, by the id of their entity.</summary>
-    private static HashSet<int> Elements(IEnumerable<(int x, int y)> cells) => cells.Select(c => At(c.x, c.y).creationIndex).ToHashSet();
+    /// <summary>Runs the action; names the cells whose elements left the board meanwhile (lost their board position; their entity may come back from its pool as a new one).</summary>
+    private static List<(int x, int y)> Cleared(System.Action action)
+    {
+        var cleared = new List<(int x, int y)>();
+        var watched = Board.Select(c => (entity: At(c.x, c.y), changed: (Entitas.EntityComponentChanged)((e, index, component) =>
+        {
+            if (index == GameComponentsLookup.ItemPosition && !cleared.Contains(c)) cleared.Add(c);
+        }))).ToList();
+        foreach (var w in watched) w.entity.OnComponentRemoved += w.changed;
+        action();
+        foreach (var w in watched) w.entity.OnComponentRemoved -= w.changed;
+        return cleared;
+    }
 
     private static List<(int x, int y)> Blue() => Board.Where(c => At(c.x, c.y).hasColor && At(c.x, c.y).color.Value == ElementColors.Blue).ToList();
 
     private static bool Settled() => Board.All(c => At(c.x, c.y) != null) && !Contexts.sharedInstance.game.GetGroup(GameMatcher.PowerUp).GetEntities().Any(e => e.powerUp.IsActive);
 
-    /// <summary>A tap on the power-up at (x, y) removes every element on the cells <paramref name="hit"/> names and no other.</summary>
+    /// <summary>A tap on the power-up at (x, y) removes every element on the cells <paramref name="hit"/> names and no other, for one move.</summary>
     private void TapClears(int x, int y, System.Func<(int x, int y), bool> hit)
     {
-        var inside = Elements(Board.Where(hit));
-        var outside = Elements(Board.Where(c => !hit(c)));
         var moves = Match2Events.CountMove;
-        Tap(x, y, Settled);
-        var now = Elements(Board);
-        Assert.IsFalse(now.Overlaps(inside));
-        Assert.IsTrue(outside.IsSubsetOf(now));
+        CollectionAssert.AreEquivalent(Board.Where(hit), Cleared(() => Tap(x, y, Settled)));
         Assert.AreEqual(moves - 1, Match2Events.CountMove);
     }
 
@@ -86,6 +93,21 @@ public class PowerUpTests : BoardLevel
     }
 
     [Test]
+    public void SuperCellsMakePowerUpsByGroupSizeAndNineABigColourPowerUp()
+    {
+        StartLevel(10);
+        // Five super cells along the top row, nine down column 8, seven along row 9.
+        Tap(2, 0);
+        Assert.IsTrue(At(2, 0).hasRocket);
+        Tap(8, 8);
+        Assert.AreEqual(Combination.BigColorCompass, At(8, 8).powerUpAnimation.Combination);
+        Tap(7, 9);
+        Assert.IsTrue(At(7, 9).hasBomb);
+        // The bomb's blast reaches the big colour power-up, which clears the whole board.
+        TapClears(7, 9, c => true);
+    }
+
+    [Test]
     public void TwoLinesMakeACross()
     {
         // Level 8 holds four pairs out of each other's reach; here two horizontal lines, at (0, 0) and (1, 0).
@@ -123,14 +145,10 @@ public class PowerUpTests : BoardLevel
         // Level 9: three lone blue elements; a blue colour power-up at (5, 7) by a line, another at (4, 0) by a bomb.
         StartLevel(9);
         var blue = Blue();
-        var rows = Board.GroupBy(c => c.y).ToDictionary(g => g.Key, g => Elements(g));
-        var columns = Board.GroupBy(c => c.x).ToDictionary(g => g.Key, g => Elements(g));
-        var apart = Elements(Board.Where(c => blue.All(b => b.x != c.x && b.y != c.y) && c != (5, 7) && c != (6, 7)));
-        Tap(5, 7, Settled);
-        var now = Elements(Board);
-        // Each line's direction is drawn at random: each blue element's row or column is cleared.
-        Assert.IsTrue(blue.All(b => !now.Overlaps(rows[b.y]) || !now.Overlaps(columns[b.x])));
-        Assert.IsTrue(apart.IsSubsetOf(now));
+        var cleared = Cleared(() => Tap(5, 7, Settled));
+        // Each line's direction is drawn at random: each blue element's row or column is cleared, and nothing else.
+        Assert.IsTrue(blue.All(b => Board.Where(c => c.y == b.y).All(cleared.Contains) || Board.Where(c => c.x == b.x).All(cleared.Contains)));
+        Assert.IsTrue(cleared.All(c => c == (5, 7) || c == (6, 7) || blue.Any(b => b.x == c.x || b.y == c.y)));
     }
 
     [Test]

@@ -182,9 +182,12 @@ namespace Match2.System
                     }
 
                     // Keeps the last grid position in itemLocalPosition, because itemPosition is
-                    // removed on the next line.
-                    gameEntity.itemLocalPosition.Value = gameEntity.itemPosition.Value;
-                    gameEntity.RemoveItemPosition();
+                    // removed on the next line; the tapped cube's went to the new power-up.
+                    if (gameEntity.hasItemPosition)
+                    {
+                        gameEntity.itemLocalPosition.Value = gameEntity.itemPosition.Value;
+                        gameEntity.RemoveItemPosition();
+                    }
                     gameEntity.ReplaceGameBoardElement(TypeCell.empty);
                 }
 
