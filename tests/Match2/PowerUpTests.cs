@@ -46,18 +46,15 @@ public class PowerUpTests : BoardLevel
     private static bool Near((int x, int y) a, (int x, int y) b, int radius) => System.Math.Abs(a.x - b.x) <= radius && System.Math.Abs(a.y - b.y) <= radius;
 
     [Test]
-    public void ABigGroupMakesALinePowerUpThatATapFires()
+    public void SixInAGroupMakeALineThatClearsItsRowOrColumn()
     {
         StartLevel(3);
         // Rows 0 to 2 of columns 7 and 8: six red elements, the line power-up's group size in MatchConfig; it falls to row 2.
         Tap(7, 0);
         Assert.AreEqual(ElementTypes.LineHor, At(7, 2).elementType.Value);
-        var row = Enumerable.Range(0, 9).Select(i => At(i, 2).creationIndex).ToList();
-        var column = Enumerable.Range(0, 9).Select(i => At(7, i).creationIndex).ToList();
-        Tap(7, 2);
-        // Its direction is drawn at random: the whole row or the whole column is cleared and refilled.
-        Assert.IsTrue(Enumerable.Range(0, 9).All(i => At(i, 2).creationIndex != row[i]) || Enumerable.Range(0, 9).All(i => At(7, i).creationIndex != column[i]));
-        Assert.AreEqual(ElementTypes.Cell, At(7, 2).elementType.Value);
+        var cleared = Cleared(() => Tap(7, 2, Settled)).OrderBy(c => c).ToList();
+        // Its direction is drawn at random: row 2, or column 7 through the level's last row (8).
+        Assert.IsTrue(cleared.SequenceEqual(Board.Where(c => c.y == 2)) || cleared.All(c => c.x == 7) && Enumerable.Range(0, 9).All(y => cleared.Contains((7, y))));
         Assert.AreEqual(18, Match2Events.CountMove);
     }
 
