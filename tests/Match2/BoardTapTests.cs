@@ -127,49 +127,6 @@ public class BoardTapTests
     }
 
     [Test]
-    public void MeetingTheGoalsCompletesTheLevel()
-    {
-        StartLevel(1);
-        var complete = 0;
-        System.Action onComplete = () => complete++;
-        Match2Events.OnAllGoalsComplete += onComplete;
-        var goal = Match2Events.LevelGoal[0];
-        // Five red pairs, each with no red next to it: ten reds.
-        foreach (var (column, row) in new[] { (0, 0), (4, 0), (2, 4), (6, 4), (1, 6) })
-        {
-            var left = goal.CountGoal - 2;
-            Tap(column, row, () => goal.CountGoal == left);
-        }
-        Match2Events.OnAllGoalsComplete -= onComplete;
-        Assert.AreEqual(0, goal.CountGoal);
-        Assert.AreEqual(1, complete);
-        Assert.AreEqual(15, Match2Events.CountMove);
-    }
-
-    [Test]
-    public void RunningOutOfMovesEndsTheMoves()
-    {
-        StartLevel(1);
-        var ended = 0;
-        System.Action onEnded = () => ended++;
-        Match2Events.OnEndedMoves += onEnded;
-        // Twenty taps on pairs of any colour but the goal's.
-        for (var move = 0; move < 20; move++)
-        {
-            var pair = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, 9)
-                        let e = At(x, y)
-                        where e.hasColor && e.color.Value != ElementColors.Red && e.elementType.Value == ElementTypes.Cell
-                              && (x < 8 && At(x + 1, y).hasColor && At(x + 1, y).color.Value == e.color.Value || y < 8 && At(x, y + 1).hasColor && At(x, y + 1).color.Value == e.color.Value)
-                        select (x, y)).First();
-            Tap(pair.x, pair.y, () => Match2Events.CountMove == 19 - move);
-        }
-        RunUntil(() => ended > 0);
-        Match2Events.OnEndedMoves -= onEnded;
-        Assert.AreEqual(0, Match2Events.CountMove);
-        Assert.AreEqual(1, ended);
-    }
-
-    [Test]
     public void AHintShowsOnAGroupAfterTheIdleTime()
     {
         StartLevel(1);

@@ -34,6 +34,7 @@ public class LevelFlowTests
         // As the initialization flow's cameras and PreloadMatch2 steps do (the flow stops before them: no Config ships).
         global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
         global::Match2.Utilities.CameraHelper.SetWorldCamera(Camera.main);
+        Match2Events.AutoIncrement = false;
         Config.PrefabPaths = new PrefabPathLibrary();
         Config.SetLevelConfigServiceType<Traveling.Match2.Services.TravelingLevelConfigService>();
         global::Match2.Services.LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", global::Match2.Services.DirectoryLoad.Resources);
@@ -53,6 +54,8 @@ public class LevelFlowTests
         Object.Destroy(_root);
         FrameLoop.Run(1);
     }
+
+    private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
 
     /// <summary>What stands on the field, all its rows.</summary>
     private static System.Collections.Generic.IEnumerable<GameEntity> Board() =>
@@ -80,6 +83,89 @@ public class LevelFlowTests
 
         var placed = Board().Single(e => e.hasPowerUp);
         Assert.IsTrue(placed.elementType.Value == global::Match2.Data.ElementTypes.LineHor || placed.elementType.Value == global::Match2.Data.ElementTypes.LineVert);
+    }
+
+    private static global::Match2.Services.ServicesContext Services() => (global::Match2.Services.ServicesContext)typeof(Match2StartBehaviour)
+        .GetProperty("Services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameObject.Find("Match2Container").GetComponent<Match2StartBehaviour>());
+
+    /// <summary>A tap at the screen point of a board cell's view, then frames until the board settles.</summary>
+    private void Tap(int column, int row, System.Func<bool> settled)
+    {
+        var screen = Camera.main.WorldToScreenPoint(Services().ItemViews.Pool.Get(At(column, row)).transform.position);
+        Input.Tap(new Vector2(screen.x, screen.y));
+        RunUntil(settled);
+    }
+
+    /// <summary>A level from the goals window on; the windows closed from then on are listed.</summary>
+    private System.Collections.Generic.List<WindowId> PlayLevel(int level)
+    {
+        StartLevel(level);
+        Get<IWindowsManager>().Close(WindowId.LEVEL_GOAL);
+        RunUntil(() => !Match2Events.IsInputBlock);
+        var closed = new System.Collections.Generic.List<WindowId>();
+        Get<IWindowsManager>().CLOSE += closed.Add;
+        return closed;
+    }
+
+    [Test]
+    public void MeetingTheGoalsShowsTheLogoThenFinishesTheLevelWithTheMovesLeftAsBonuses()
+    {
+        var finished = 0;
+        System.Action onFinish = () => finished++;
+        Match2Events.OnFinishGame += onFinish;
+        var closed = PlayLevel(1);
+        var goal = Match2Events.LevelGoal[0];
+        // Five red pairs, each with no red next to it: ten reds.
+        foreach (var (column, row) in new[] { (0, 0), (4, 0), (2, 4), (6, 4), (1, 6) })
+        {
+            var left = goal.CountGoal - 2;
+            // The board takes touches once its own start (timed on the clock) lets them through.
+            RunUntil(() => !Services().GameBoard.LockTouch);
+            Tap(column, row, () => goal.CountGoal == left);
+        }
+        RunUntil(() => finished > 0);
+        Match2Events.OnFinishGame -= onFinish;
+        // Then Match2Manager.WinLevel's action stops at the crown rush's config (not shipped) before LEVEL_COMPLETE opens.
+        Assert.AreEqual(new[] { WindowId.GAME_LOGO }, closed);
+        Assert.AreEqual(1, finished);
+        Assert.AreEqual(0, Match2Events.CountMove);
+    }
+
+    /// <summary>Taps on pairs of any colour but the goal's until no move is left.</summary>
+    private void RunOutOfMoves(System.Func<bool> ended)
+    {
+        for (var moves = Match2Events.CountMove; moves > 0; moves--)
+        {
+            var pair = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, 9)
+                        let e = At(x, y)
+                        where e.hasColor && e.color.Value != global::Match2.Data.ElementColors.Red && e.elementType.Value == global::Match2.Data.ElementTypes.Cell
+                              && (x < 8 && At(x + 1, y).hasColor && At(x + 1, y).color.Value == e.color.Value || y < 8 && At(x, y + 1).hasColor && At(x, y + 1).color.Value == e.color.Value)
+                        select (x, y)).First();
+            RunUntil(() => !Services().GameBoard.LockTouch);
+            Tap(pair.x, pair.y, () => Match2Events.CountMove == moves - 1);
+        }
+        RunUntil(ended);
+    }
+
+    [Test]
+    public void RunningOutOfMovesPastTheFirstLevelsOpensNoMoreMoves()
+    {
+        Get<IPlayerManager>().Level = 2;
+        PlayLevel(1);
+        RunOutOfMoves(() => Get<IWindowsManager>().CurrentPopupId != WindowId.UNDEFINED);
+        Assert.AreEqual(WindowId.NO_MORE_MOVES, Get<IWindowsManager>().CurrentPopupId);
+    }
+
+    [Test]
+    public void RunningOutOfMovesInTheFirstLevelsLosesAtOnce()
+    {
+        // A new player: the initial flow's levels are not done yet.
+        Get<IPlayerManager>().Level = 0;
+        PlayLevel(1);
+        RunOutOfMoves(() => Get<ILastLevelResultManager>().Moves > 0);
+        // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens.
+        Assert.AreNotEqual(WindowId.NO_MORE_MOVES, Get<IWindowsManager>().CurrentPopupId);
+        Assert.AreEqual(20, Get<ILastLevelResultManager>().Moves);
     }
 }
 }
