@@ -10,13 +10,13 @@ using UnityEngine;
 namespace Tests.Match2Board
 {
 /// <summary>A level on the board as the game sets it up (Match2Manager's setup, the HUD's goals), played by taps.</summary>
-public class BoardTapTests
+public abstract class BoardLevel
 {
     private GameObject _camera, _events, _container, _hud, _root;
     private MVC.Unity.UnityStartBehaviour _start;
     private Traveling.TravelingMatch2StartBehaviour _board;
 
-    private void StartLevel(int level)
+    protected void StartLevel(int level)
     {
         _camera = new GameObject("Main Camera") { tag = "MainCamera" };
         _camera.AddComponent<Camera>();
@@ -59,24 +59,24 @@ public class BoardTapTests
         FrameLoop.Run(1);
     }
 
-    private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
+    protected static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
 
     /// <summary>A tap at the screen point of a board cell's view, then frames until the board settles.</summary>
-    private void Tap(int column, int row, System.Func<bool> settled = null)
+    protected void Tap(int column, int row, System.Func<bool> settled = null)
     {
         var screen = Camera.main.WorldToScreenPoint(View(column, row).transform.position);
         Input.Tap(new Vector2(screen.x, screen.y));
         RunUntil(settled ?? (() => true));
     }
 
-    private BaseItemView View(int column, int row)
+    protected BaseItemView View(int column, int row)
     {
         var services = (ServicesContext)typeof(Match2StartBehaviour).GetProperty("Services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_board);
         return services.ItemViews.Pool.Get(At(column, row));
     }
 
     /// <summary>Frames until done, for at most 30 seconds: the board's waits run on the clock, not on frames.</summary>
-    private static long RunUntil(System.Func<bool> done)
+    protected static long RunUntil(System.Func<bool> done)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
         do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 30000);
@@ -84,6 +84,13 @@ public class BoardTapTests
         return clock.ElapsedMilliseconds;
     }
 
+    /// <summary>A plain cell with a same-colour neighbour: a tap there is a match.</summary>
+    protected static bool Pair(int x, int y) => At(x, y).hasColor && At(x, y).elementType.Value == ElementTypes.Cell
+        && new[] { (x - 1, y), (x + 1, y), (x, y - 1), (x, y + 1) }.Any(n => n.Item1 >= 0 && n.Item1 < 9 && n.Item2 >= 0 && n.Item2 < 9 && At(n.Item1, n.Item2).hasColor && At(n.Item1, n.Item2).color.Value == At(x, y).color.Value);
+}
+
+public class BoardTapTests : BoardLevel
+{
     [Test]
     public void TapOnAGroupRemovesItRefillsTheColumnAndCountsDown()
     {
@@ -202,7 +209,5 @@ public class BoardTapTests
         Assert.AreEqual(Enumerable.Range(2, 5).Count(y => At(6, y).elementType.Value == ElementTypes.StaticBlocker), goal.CountGoal);
     }
 
-    private static bool Pair(int x, int y) => At(x, y).hasColor && At(x, y).elementType.Value == ElementTypes.Cell
-        && new[] { (x - 1, y), (x + 1, y), (x, y - 1), (x, y + 1) }.Any(n => n.Item1 >= 0 && n.Item1 < 9 && n.Item2 >= 0 && n.Item2 < 9 && At(n.Item1, n.Item2).hasColor && At(n.Item1, n.Item2).color.Value == At(x, y).color.Value);
 }
 }

@@ -38,8 +38,8 @@ namespace Match2.System
         protected override bool Filter(GameEntity entity)
         {
             // The trigger fires for any element type, so the filter keeps box-of-sweets entities
-            // only.
-            return entity.hasGradation && entity.hasElementType && entity.elementType.Value == ElementTypes.BoxOfSweets;
+            // only, and of them the box itself, not its three helper cells.
+            return entity.hasGradation && entity.hasElementType && entity.elementType.Value == ElementTypes.BoxOfSweets && entity.hasChilds;
         }
 
         protected override void Execute(List<GameEntity> entities)

@@ -1,0 +1,55 @@
+using System.Linq;
+using Match2;
+using Match2.Data;
+using NUnit.Framework;
+
+namespace Tests.Match2Board
+{
+/// <summary>Obstacles from the level files, hit by the matches and power-ups next to them as their systems say.</summary>
+public class ObstacleTests : BoardLevel
+{
+    private static LevelGoalInfo Goal(ElementTypes type) => Match2Events.LevelGoal.First(g => g.Type == type);
+
+    [Test]
+    public void APairNextToACageBreaksItAndFreesWhatItHolds()
+    {
+        StartLevel(4);
+        // The blue pair right of the one-hit cage at (1, 1), which holds a red cell.
+        Tap(2, 1, () => At(1, 1).elementType.Value == ElementTypes.Cell);
+        Assert.AreEqual(ElementColors.Red, At(1, 1).color.Value);
+        Assert.AreEqual(0, Goal(ElementTypes.Cage).CountGoal);
+    }
+
+    [Test]
+    public void OnlyAMatchOfItsColourBreaksAColouredCrate()
+    {
+        StartLevel(4);
+        // The red crate at (7, 1): a blue pair right of it, then a red trio left of it.
+        Tap(8, 1);
+        Assert.AreEqual(0, At(7, 1).gradation.RemainingCount);
+        Tap(6, 2, () => At(7, 1).elementType.Value != ElementTypes.ColoredCrate);
+        Assert.AreEqual(ElementTypes.Cell, At(7, 1).elementType.Value);
+    }
+
+    [Test]
+    public void AMatchNextToAGeneratorCountsAGoalAndLeavesIt()
+    {
+        StartLevel(4);
+        // As the start flow sets the cameras (InitializationStateFlowManager): the goal flies in the UI camera's space.
+        global::Match2.Utilities.CameraHelper.SetUICamera(UnityEngine.Camera.main);
+        Tap(3, 5, () => Goal(ElementTypes.Generator).CountGoal == 4);
+        Assert.AreEqual(4, Goal(ElementTypes.Generator).CountGoal);
+        Assert.AreEqual(ElementTypes.Generator, At(4, 5).elementType.Value);
+    }
+
+    [Test]
+    public void AHitOpensASuitcaseAndAMatchElsewhereClosesIt()
+    {
+        StartLevel(4);
+        Tap(2, 7, () => At(1, 7).gradation.RemainingCount == 0);
+        Assert.AreEqual(0, At(1, 7).gradation.RemainingCount);
+        Tap(8, 1, () => At(1, 7).gradation.RemainingCount == 1);
+        Assert.AreEqual(1, At(1, 7).gradation.RemainingCount);
+    }
+}
+}
