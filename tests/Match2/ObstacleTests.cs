@@ -51,5 +51,36 @@ public class ObstacleTests : BoardLevel
         Tap(8, 1, () => At(1, 7).gradation.RemainingCount == 1);
         Assert.AreEqual(1, At(1, 7).gradation.RemainingCount);
     }
+
+    [Test]
+    public void AMatchNextToABoxOfSweetsTakesTheLampOfItsColour()
+    {
+        StartLevel(5);
+        // The 2x2 box at (1, 1) holds a lamp of each of the level's four colours; a red group touches its right side.
+        Tap(3, 1, () => At(1, 1).gradation.RemainingCount == 3);
+        CollectionAssert.AreEquivalent(new[] { ElementColors.Blue, ElementColors.Green, ElementColors.Yellow }, At(1, 1).boxOfSweets.ContainColors);
+        Assert.AreEqual(3, Goal(ElementTypes.BoxOfSweets).CountGoal);
+    }
+
+    [Test]
+    public void ChocolateLeftWholeByAMoveSpreads()
+    {
+        StartLevel(5);
+        // A yellow pair right of the chocolate at (6, 6): a plain match does not hit chocolate.
+        Tap(7, 6, () => Goal(ElementTypes.Chocolate).CountGoal == 2);
+        Assert.AreEqual(ElementTypes.Chocolate, At(6, 6).elementType.Value);
+        Assert.AreEqual(2, Contexts.sharedInstance.game.GetGroup(GameMatcher.ElementType).GetEntities().Count(e => e.elementType.Value == ElementTypes.Chocolate));
+        Assert.AreEqual(2, Goal(ElementTypes.Chocolate).CountGoal);
+    }
+
+    [Test]
+    public void APowerUpBreaksChocolate()
+    {
+        StartLevel(5);
+        // The vertical rocket at (6, 3) clears its column, the chocolate at (6, 6) with it.
+        Tap(6, 3, () => Goal(ElementTypes.Chocolate).CountGoal == 0);
+        Assert.AreEqual(ElementTypes.Cell, At(6, 6).elementType.Value);
+        Assert.AreEqual(0, Goal(ElementTypes.Chocolate).CountGoal);
+    }
 }
 }
