@@ -82,5 +82,36 @@ public class ObstacleTests : BoardLevel
         Assert.AreEqual(ElementTypes.Cell, At(6, 6).elementType.Value);
         Assert.AreEqual(0, Goal(ElementTypes.Chocolate).CountGoal);
     }
+
+    [Test]
+    public void ABubblePopsWhenWhatItCoversIsMatched()
+    {
+        StartLevel(6);
+        // The bubble at (1, 1) covers a yellow cell that pairs with the one right of it.
+        Tap(2, 1, () => Goal(ElementTypes.Bubble).CountGoal == 0);
+        Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Bubble).count);
+        Assert.AreEqual(0, Goal(ElementTypes.Bubble).CountGoal);
+    }
+
+    [Test]
+    public void ClayFallsWithTheBoardAndTakesTheHitsNextToIt()
+    {
+        StartLevel(6);
+        // The blue pair under and right of the clay at (1, 5): the clay takes a hit and falls into the cell left free.
+        Tap(2, 6, () => At(1, 6).elementType.Value == ElementTypes.Clay);
+        Assert.AreEqual(0, At(1, 6).gradation.RemainingCount);
+        Assert.AreNotEqual(ElementTypes.Clay, At(1, 5).elementType.Value);
+    }
+
+    [Test]
+    public void MatchesOfADetonatorsColourSetItOffAndItBreaksTheWallsOfItsIndex()
+    {
+        StartLevel(6);
+        // The red detonator at (5, 1) waits for two red cubes; the wall at (4, 7) shares its index and holds a green cell.
+        Tap(7, 4, () => At(4, 7).elementType.Value == ElementTypes.Cell);
+        Assert.AreEqual(ElementColors.Green, At(4, 7).color.Value);
+        Assert.AreEqual(ElementColors.Blue, At(5, 1).color.Value);
+        Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Wall).count);
+    }
 }
 }
