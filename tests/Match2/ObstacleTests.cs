@@ -88,9 +88,9 @@ public class ObstacleTests : BoardLevel
     {
         StartLevel(6);
         // The bubble at (1, 1) covers a yellow cell that pairs with the one right of it.
-        Tap(2, 1, () => Goal(ElementTypes.Bubble).CountGoal == 0);
+        Tap(2, 1, () => Goal(ElementTypes.Bubble).CountGoal == 2);
         Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Bubble).count);
-        Assert.AreEqual(0, Goal(ElementTypes.Bubble).CountGoal);
+        Assert.AreEqual(2, Goal(ElementTypes.Bubble).CountGoal);
     }
 
     [Test]
@@ -112,6 +112,37 @@ public class ObstacleTests : BoardLevel
         Assert.AreEqual(ElementColors.Green, At(4, 7).color.Value);
         Assert.AreEqual(ElementColors.Blue, At(5, 1).color.Value);
         Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Wall).count);
+    }
+
+    [Test]
+    public void AUfoClimbsAfterAMoveAndIsCollectedAtAnEndPoint()
+    {
+        StartLevel(5);
+        // The UFO at (2, 7) sits under the level's end point (2, 6); the red group at (3, 1) is a move elsewhere.
+        Tap(3, 1, () => Contexts.sharedInstance.game.GetGroup(GameMatcher.Ufo).count == 0);
+        Assert.AreEqual(0, Goal(ElementTypes.Ufo).CountGoal);
+        Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Ufo).count);
+    }
+
+    [Test]
+    public void ABrokenFireworkFiresItsRocketsAtTheGoals()
+    {
+        StartLevel(5);
+        // The one-hit firework at (1, 5) and the green trio left of it; nothing of the box of sweets touches the trio.
+        Tap(0, 6, () => Goal(ElementTypes.BoxOfSweets).CountGoal < 4);
+        Assert.AreNotEqual(ElementTypes.Fireworks, At(1, 5).elementType.Value);
+        Assert.Less(Goal(ElementTypes.BoxOfSweets).CountGoal, 4);
+    }
+
+    [Test]
+    public void AMatchNextToABubbleGeneratorPutsABubbleOnTheBoard()
+    {
+        StartLevel(6);
+        // The yellow pair right of the generator at (6, 6); the level starts with one bubble.
+        var bubbles = Contexts.sharedInstance.game.GetGroup(GameMatcher.Bubble);
+        Tap(7, 6, () => bubbles.count == 2);
+        Assert.AreEqual(2, bubbles.count);
+        Assert.AreEqual(ElementTypes.GeneratorBubble, At(6, 6).elementType.Value);
     }
 }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries and how many stages a serialized list of them holds.
+// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries, how many stages a serialized list of them holds and the value of a serialized enum or int field.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,6 +78,8 @@ namespace UnityEngine
                         foreach (var c in go.GetComponents<Component>())
                         {
                             var f = Component.SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == m.Groups[1].Value);
+                            // "field": N on a serialized enum or int field sets it (the pooled prefab's own type).
+                            if (f != null && (f.FieldType.IsEnum || f.FieldType == typeof(int))) { f.SetValue(c, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, int.Parse(m.Groups[2].Value)) : int.Parse(m.Groups[2].Value)); continue; }
                             var et = f == null ? null : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
                             if (et == null || !typeof(Object).IsAssignableFrom(et)) continue;
                             var items = Enumerable.Range(0, int.Parse(m.Groups[2].Value)).Select(i => GameObject.Placeholder(f.Name.TrimStart('_') + i, go.transform))
