@@ -128,7 +128,8 @@ public class ObstacleTests : BoardLevel
     public void ABrokenFireworkFiresItsRocketsAtTheGoals()
     {
         StartLevel(5);
-        // The one-hit firework at (1, 5) and the green trio left of it; nothing of the box of sweets touches the trio.
+        // The one-hit firework at (1, 5) and the green trio left of it. Its three rockets fly at the goals and blockers
+        // left: the box of sweets (four hits) and at most two chocolates, so at least one takes a lamp from the box.
         Tap(0, 6, () => Goal(ElementTypes.BoxOfSweets).CountGoal < 4);
         Assert.AreNotEqual(ElementTypes.Fireworks, At(1, 5).elementType.Value);
         Assert.Less(Goal(ElementTypes.BoxOfSweets).CountGoal, 4);
@@ -143,6 +144,15 @@ public class ObstacleTests : BoardLevel
         Tap(7, 6, () => bubbles.count == 2);
         Assert.AreEqual(2, bubbles.count);
         Assert.AreEqual(ElementTypes.GeneratorBubble, At(6, 6).elementType.Value);
+    }
+
+    [Test]
+    public void AColouredEggHitByAMatchOfItsColourTurnsIntoABall()
+    {
+        StartLevel(6);
+        // The blue egg at (5, 8) and the blue pair right of it.
+        Tap(6, 8, () => At(5, 8).elementType.Value == ElementTypes.Ball);
+        Assert.AreEqual(ElementTypes.Ball, At(5, 8).elementType.Value);
     }
 }
 }
