@@ -154,5 +154,15 @@ public class ObstacleTests : BoardLevel
         Tap(6, 8, () => At(5, 8).elementType.Value == ElementTypes.Ball);
         Assert.AreEqual(ElementTypes.Ball, At(5, 8).elementType.Value);
     }
+
+    [Test]
+    public void ABigCakeTakesAHitForEachOfItsCellsAMatchTouches()
+    {
+        StartLevel(6);
+        // The 2x2 cake of nine pieces at (7, 0) and the yellow pair under both its bottom cells.
+        Tap(7, 2, () => Goal(ElementTypes.BigGoal).CountGoal == 7);
+        Assert.AreEqual(7, At(7, 0).gradation.RemainingCount);
+        Assert.AreEqual(7, Goal(ElementTypes.BigGoal).CountGoal);
+    }
 }
 }
