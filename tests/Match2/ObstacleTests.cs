@@ -164,5 +164,15 @@ public class ObstacleTests : BoardLevel
         Assert.AreEqual(7, At(7, 0).gradation.RemainingCount);
         Assert.AreEqual(7, Goal(ElementTypes.BigGoal).CountGoal);
     }
+
+    [Test]
+    public void BrokenClaySendsTheCherryItHoldsToTheGoal()
+    {
+        StartLevel(4);
+        // The one-hit clay at (8, 8) holds a cherry, the level's goal; a blue pair touches it.
+        Tap(7, 8, () => Goal(ElementTypes.ClayAim).CountGoal == 0);
+        Assert.AreEqual(0, Goal(ElementTypes.ClayAim).CountGoal);
+        Assert.AreNotEqual(ElementTypes.Clay, At(8, 8).elementType.Value);
+    }
 }
 }
