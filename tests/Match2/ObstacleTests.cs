@@ -174,5 +174,20 @@ public class ObstacleTests : BoardLevel
         Assert.AreEqual(0, Goal(ElementTypes.ClayAim).CountGoal);
         Assert.AreNotEqual(ElementTypes.Clay, At(8, 8).elementType.Value);
     }
+
+    /// <summary>Each through its own match and finalization systems: a ball, a coloured ball, a clock and an empty clay tile.</summary>
+    [TestCase(4, 0, 4, ElementTypes.Ball)]
+    [TestCase(4, 5, 7, ElementTypes.ColoredBall)]
+    [TestCase(6, 1, 3, ElementTypes.Clock)]
+    [TestCase(6, 0, 7, ElementTypes.ClayEmpty)]
+    public void AOneHitObstacleBreaksAtTheFirstMatchNextToIt(int level, int column, int row, ElementTypes type)
+    {
+        StartLevel(level);
+        var obstacles = Contexts.sharedInstance.game.GetGroup(GameMatcher.ElementType);
+        System.Func<int> left = () => obstacles.GetEntities().Count(e => e.elementType.Value == type);
+        Assert.AreEqual(1, left());
+        Tap(column, row, () => left() == 0);
+        Assert.AreEqual(0, left());
+    }
 }
 }
