@@ -63,6 +63,15 @@ public class ObstacleTests : BoardLevel
     }
 
     [Test]
+    public void AMatchOfItsColourTakesALampFromASameColourBox()
+    {
+        StartLevel(4);
+        // The yellow box of four lamps at (4, 2) and the yellow trio under it.
+        Tap(4, 4, () => At(4, 2).gradation.RemainingCount == 3);
+        Assert.AreEqual(3, At(4, 2).gradation.RemainingCount);
+    }
+
+    [Test]
     public void ChocolateLeftWholeByAMoveSpreads()
     {
         StartLevel(5);
