@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Match2;
 using Match2.Data;
 using NUnit.Framework;
+using UnityEngine;
 
 namespace Tests.Match2Board
 {
@@ -36,7 +38,7 @@ public class ObstacleTests : BoardLevel
     {
         StartLevel(4);
         // As the start flow sets the cameras (InitializationStateFlowManager): the goal flies in the UI camera's space.
-        global::Match2.Utilities.CameraHelper.SetUICamera(UnityEngine.Camera.main);
+        global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
         Tap(3, 5, () => Goal(ElementTypes.Generator).CountGoal == 4);
         Assert.AreEqual(4, Goal(ElementTypes.Generator).CountGoal);
         Assert.AreEqual(ElementTypes.Generator, At(4, 5).elementType.Value);
@@ -56,7 +58,13 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void AMatchNextToABoxOfSweetsTakesTheLampOfItsColour()
     {
+        var exceptions = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+        Application.logMessageReceived += log;
         StartLevel(5);
+        Application.logMessageReceived -= log;
+        // The box's three helper cells are no box of their own: the level starts with nothing thrown.
+        CollectionAssert.IsEmpty(exceptions);
         // The 2x2 box at (1, 1) holds a lamp of each of the level's four colours; a red group touches its right side.
         Tap(3, 1, () => At(1, 1).gradation.RemainingCount == 3);
         CollectionAssert.AreEquivalent(new[] { ElementColors.Blue, ElementColors.Green, ElementColors.Yellow }, At(1, 1).boxOfSweets.ContainColors);
