@@ -83,10 +83,6 @@ public abstract class BoardLevel
         FrameLoop.Run(60);
         return clock.ElapsedMilliseconds;
     }
-
-    /// <summary>A plain cell with a same-colour neighbour: a tap there is a match.</summary>
-    protected static bool Pair(int x, int y) => At(x, y).hasColor && At(x, y).elementType.Value == ElementTypes.Cell
-        && new[] { (x - 1, y), (x + 1, y), (x, y - 1), (x, y + 1) }.Any(n => n.Item1 >= 0 && n.Item1 < 9 && n.Item2 >= 0 && n.Item2 < 9 && At(n.Item1, n.Item2).hasColor && At(n.Item1, n.Item2).color.Value == At(x, y).color.Value);
 }
 
 public class BoardTapTests : BoardLevel
@@ -166,5 +162,7 @@ public class BoardTapTests : BoardLevel
         Assert.AreEqual(Enumerable.Range(2, 5).Count(y => At(6, y).elementType.Value == ElementTypes.StaticBlocker), goal.CountGoal);
     }
 
+    private static bool Pair(int x, int y) => At(x, y).hasColor && At(x, y).elementType.Value == ElementTypes.Cell
+        && new[] { (x - 1, y), (x + 1, y), (x, y - 1), (x, y + 1) }.Any(n => n.Item1 >= 0 && n.Item1 < 9 && n.Item2 >= 0 && n.Item2 < 9 && At(n.Item1, n.Item2).hasColor && At(n.Item1, n.Item2).color.Value == At(x, y).color.Value);
 }
 }
