@@ -207,5 +207,14 @@ public class ObstacleTests : BoardLevel
         Tap(column, row, () => left() == 0);
         Assert.AreEqual(0, left());
     }
+
+    [Test]
+    public void AMatchNextToExtraMovesAddsThem()
+    {
+        StartLevel(6);
+        // The five extra moves at (0, 3) and the green pair above them: a move spent, five won.
+        Tap(0, 2, () => Match2Events.CountMove == 29);
+        Assert.AreEqual(29, Match2Events.CountMove);
+    }
 }
 }
