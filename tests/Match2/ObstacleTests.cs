@@ -216,5 +216,36 @@ public class ObstacleTests : BoardLevel
         Tap(0, 2, () => Match2Events.CountMove == 29);
         Assert.AreEqual(29, Match2Events.CountMove);
     }
+
+    [Test]
+    public void APieceAtATeleportsEntryComesOutAtItsExitWhenTheExitFrees()
+    {
+        StartLevel(11);
+        // The entry at (4, 3) holds a piece; under it a closed cell, then the exit at (4, 5). The red pair at (3, 8) frees a cell under the exit.
+        var piece = At(4, 3);
+        Tap(3, 8, () => piece.hasItemPosition && piece.itemPosition.Value == new Vector2Int(4, 5));
+        Assert.AreEqual(new Vector2Int(4, 5), piece.itemPosition.Value);
+    }
+
+    [Test]
+    public void ADropElementFallsToItsEndPointAndCountsItsGoal()
+    {
+        StartLevel(11);
+        // The drop element at (1, 7) sits over the end point (1, 8), which pairs with the blue cell at (0, 8).
+        Tap(0, 8, () => Goal(ElementTypes.DropElement).CountGoal == 0);
+        Assert.AreEqual(0, Goal(ElementTypes.DropElement).CountGoal);
+        Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.DropDown).count);
+    }
+
+    [Test]
+    public void ABigDropElementFallsToItsEndPointAndCountsItsGoal()
+    {
+        StartLevel(12);
+        // The 2x2 drop element at (3, 5) sits over the blue pair at (3, 7), its end point; the level's drop goal counts it.
+        var goal = Match2Events.LevelGoal[0];
+        Tap(3, 7, () => goal.CountGoal == 0);
+        Assert.AreEqual(0, goal.CountGoal);
+        Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.DropDown).count);
+    }
 }
 }
