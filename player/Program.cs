@@ -77,10 +77,10 @@ namespace Player
                         .Select(layer => { var canvas = new GameObject(layer); canvas.transform.SetParent(root.transform, false); return canvas; }).ToArray());
             }
             // The scene's children whose components the game asks the context for: the loading
-            // and fade screens, the tutorial camera, the blur, the UI pool, the welcome screen and the event system.
+            // and fade screens, the tutorial camera, the blur, the UI pool, the welcome screen, the event system and the boosters' ability container.
             foreach (var name in new[] { "Traveling.UI.Components.LoadingComponent", "Traveling.UI.Components.FadeComponent",
                 "Traveling.UI.Components.TutorialCameraComponent", "Base.UI.Components.BlurComponent",
-                "Traveling.UI.Components.UIPoolComponent", "DorbeRo.UI.Components.WelcomeScreenComponent", "UnityEngine.EventSystemWrapper" })
+                "Traveling.UI.Components.UIPoolComponent", "DorbeRo.UI.Components.WelcomeScreenComponent", "UnityEngine.EventSystemWrapper", "Dorbero.UI.Components.AbilityComponent" })
             {
                 var type = game.GetType(name);
                 if (start == null || type == null) continue;

@@ -29,7 +29,7 @@ public class LevelFlowTests
     }
 
     /// <summary>The game state flow of a level: Match2Manager sets the board up, the goals window opens; closing it starts play.</summary>
-    private void StartLevel(int level)
+    private void StartLevel(int level, bool inGameState = false)
     {
         // As the initialization flow's cameras and PreloadMatch2 steps do (the flow stops before them: no Config ships).
         global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
@@ -39,11 +39,50 @@ public class LevelFlowTests
         Config.SetLevelConfigServiceType<Traveling.Match2.Services.TravelingLevelConfigService>();
         global::Match2.Services.LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", global::Match2.Services.DirectoryLoad.Resources);
         Get<IMatch2Bridge>().Match2SelectedIndex = level;
+        if (inGameState)
+        {
+            // As StartRegularGameTask ends: the Game state loads the level and shows the field HUD, which hands Match2Manager its goals.
+            Get<IGameStateManager>().Current = DorbeRo.Managers.GameState.Game;
+            FrameLoop.Run(120);
+            return;
+        }
         Get<IGameStateFlowManager>().Load();
         // As the game HUD hands Match2Manager its goals view.
         var hud = new GameObject("Hud").AddComponent<global::Match2.Views.ViewHud>();
         Get<Match2Manager>().SetupGoals(hud, Match2Events.LevelGoal.Select(g => new global::Match2.Services.GoalInfo { LevelGoalInfo = g, obj = new GameObject("Goal") }).ToList());
         FrameLoop.Run(120);
+    }
+
+    private static void Click(GameObject target) => UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(target,
+        new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+
+    [Test]
+    public void TheLevelHudsButtonsOpenLevelSettingsBuyAMissingBoosterAndSelectAHeldOne()
+    {
+        // As a won tutorial level opens the boosters; one of them is held.
+        var inventory = Get<IInventoryManager>();
+        inventory.OpenBoosters.AddRange(new[] { DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet });
+        inventory.Add(DorbeRo.Enums.GeneralItemId.ColorMagnet, 1, true);
+        // The field HUD's prefab holds its three stars (its blank placeholder holds none).
+        var stars = ((GameObject)Get<MVC.Unity.IPrefabManager>().Get("BASEHUD - FIELD", true).Asset).GetComponent<DorbeRo.UI.HUD.GameHUDView>().Head.StarsProgress;
+        typeof(DorbeRo.UI.HUD.StarsProgressView).GetField("_stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(stars, Enumerable.Range(0, 3).Select(i => new Traveling.StarsProgress.StarItem { rt = new GameObject().AddComponent<RectTransform>(), ActiveGO = new GameObject() }).ToList());
+        StartLevel(1, inGameState: true);
+        var windows = Get<IWindowsManager>();
+        var footer = _root.GetComponentInChildren<DorbeRo.UI.HUD.GameFooterPanelView>(true);
+        var boosters = footer.BoostersContainer.GetComponentsInChildren<DorbeRo.UI.Windows.HudBoosterItemView>(true);
+        foreach (var (button, opens) in new[] { (footer.transform.Find("settingsButton"), WindowId.LEVEL_SETTINGS), (boosters[0].transform.Find("actibeButton"), WindowId.BUY_BOOSTER) })
+        {
+            // The HUD shows again once the window before has closed.
+            windows.CloseAll();
+            RunUntil(() => footer.gameObject.activeInHierarchy);
+            Click(button.gameObject);
+            Assert.AreEqual(opens, windows.CurrentPopupId);
+        }
+        windows.CloseAll();
+        RunUntil(() => footer.gameObject.activeInHierarchy);
+        Click(boosters[1].transform.Find("actibeButton").gameObject);
+        Assert.AreEqual(DorbeRo.Enums.GeneralItemId.ColorMagnet, Get<IMatch2Bridge>().SelectedAbility);
     }
 
     [TearDown]
