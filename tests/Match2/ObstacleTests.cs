@@ -1,0 +1,220 @@
+using System.Collections.Generic;
+using System.Linq;
+using Match2;
+using Match2.Data;
+using NUnit.Framework;
+using UnityEngine;
+
+namespace Tests.Match2Board
+{
+/// <summary>Obstacles from the level files, hit by the matches and power-ups next to them as their systems say.</summary>
+public class ObstacleTests : BoardLevel
+{
+    private static LevelGoalInfo Goal(ElementTypes type) => Match2Events.LevelGoal.First(g => g.Type == type);
+
+    [Test]
+    public void APairNextToACageBreaksItAndFreesWhatItHolds()
+    {
+        StartLevel(4);
+        // The blue pair right of the one-hit cage at (1, 1), which holds a red cell.
+        Tap(2, 1, () => At(1, 1).elementType.Value == ElementTypes.Cell);
+        Assert.AreEqual(ElementColors.Red, At(1, 1).color.Value);
+        Assert.AreEqual(0, Goal(ElementTypes.Cage).CountGoal);
+    }
+
+    [Test]
+    public void OnlyAMatchOfItsColourBreaksAColouredCrate()
+    {
+        StartLevel(4);
+        // The red crate at (7, 1): a blue pair right of it, then a red trio left of it.
+        Tap(8, 1);
+        Assert.AreEqual(0, At(7, 1).gradation.RemainingCount);
+        Tap(6, 2, () => At(7, 1).elementType.Value != ElementTypes.ColoredCrate);
+        Assert.AreEqual(ElementTypes.Cell, At(7, 1).elementType.Value);
+    }
+
+    [Test]
+    public void AMatchNextToAGeneratorCountsAGoalAndLeavesIt()
+    {
+        StartLevel(4);
+        // As the start flow sets the cameras (InitializationStateFlowManager): the goal flies in the UI camera's space.
+        global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
+        Tap(3, 5, () => Goal(ElementTypes.Generator).CountGoal == 4);
+        Assert.AreEqual(4, Goal(ElementTypes.Generator).CountGoal);
+        Assert.AreEqual(ElementTypes.Generator, At(4, 5).elementType.Value);
+    }
+
+    [Test]
+    public void AHitOpensASuitcaseAndAMatchElsewhereClosesIt()
+    {
+        StartLevel(4);
+        // The suitcase at (1, 7) and the yellow trio right of it; then the blue pair at (8, 1), far from it.
+        Tap(2, 7, () => At(1, 7).gradation.RemainingCount == 0);
+        Assert.AreEqual(0, At(1, 7).gradation.RemainingCount);
+        Tap(8, 1, () => At(1, 7).gradation.RemainingCount == 1);
+        Assert.AreEqual(1, At(1, 7).gradation.RemainingCount);
+    }
+
+    [Test]
+    public void AMatchNextToABoxOfSweetsTakesTheLampOfItsColour()
+    {
+        var exceptions = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+        Application.logMessageReceived += log;
+        StartLevel(5);
+        Application.logMessageReceived -= log;
+        // The box's three helper cells are no box of their own: the level starts with nothing thrown.
+        CollectionAssert.IsEmpty(exceptions);
+        // The 2x2 box at (1, 1) holds a lamp of each of the level's four colours; a red group touches its right side.
+        Tap(3, 1, () => At(1, 1).gradation.RemainingCount == 3);
+        CollectionAssert.AreEquivalent(new[] { ElementColors.Blue, ElementColors.Green, ElementColors.Yellow }, At(1, 1).boxOfSweets.ContainColors);
+        Assert.AreEqual(3, Goal(ElementTypes.BoxOfSweets).CountGoal);
+    }
+
+    [Test]
+    public void AMatchOfItsColourTakesALampFromASameColourBox()
+    {
+        StartLevel(4);
+        // The yellow box of four lamps at (4, 2) and the yellow trio under it.
+        Tap(4, 4, () => At(4, 2).gradation.RemainingCount == 3);
+        Assert.AreEqual(3, At(4, 2).gradation.RemainingCount);
+    }
+
+    [Test]
+    public void ChocolateLeftWholeByAMoveSpreads()
+    {
+        StartLevel(5);
+        // A yellow pair right of the chocolate at (6, 6): a plain match does not hit chocolate.
+        Tap(7, 6, () => Goal(ElementTypes.Chocolate).CountGoal == 2);
+        Assert.AreEqual(ElementTypes.Chocolate, At(6, 6).elementType.Value);
+        Assert.AreEqual(2, Contexts.sharedInstance.game.GetGroup(GameMatcher.ElementType).GetEntities().Count(e => e.elementType.Value == ElementTypes.Chocolate));
+        Assert.AreEqual(2, Goal(ElementTypes.Chocolate).CountGoal);
+    }
+
+    [Test]
+    public void APowerUpBreaksChocolate()
+    {
+        StartLevel(5);
+        // The vertical rocket at (6, 3) clears its column, the chocolate at (6, 6) with it.
+        Tap(6, 3, () => Goal(ElementTypes.Chocolate).CountGoal == 0);
+        Assert.AreEqual(ElementTypes.Cell, At(6, 6).elementType.Value);
+        Assert.AreEqual(0, Goal(ElementTypes.Chocolate).CountGoal);
+    }
+
+    [Test]
+    public void ABubblePopsWhenWhatItCoversIsMatched()
+    {
+        StartLevel(6);
+        // The bubble at (1, 1) covers a yellow cell that pairs with the one right of it.
+        Tap(2, 1, () => Goal(ElementTypes.Bubble).CountGoal == 2);
+        Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Bubble).count);
+        Assert.AreEqual(2, Goal(ElementTypes.Bubble).CountGoal);
+    }
+
+    [Test]
+    public void ClayFallsWithTheBoardAndTakesTheHitsNextToIt()
+    {
+        StartLevel(6);
+        // The blue pair under and right of the clay at (1, 5): the clay takes a hit and falls into the cell left free.
+        Tap(2, 6, () => At(1, 6).elementType.Value == ElementTypes.Clay);
+        Assert.AreEqual(0, At(1, 6).gradation.RemainingCount);
+        Assert.AreNotEqual(ElementTypes.Clay, At(1, 5).elementType.Value);
+    }
+
+    [Test]
+    public void MatchesOfADetonatorsColourSetItOffAndItBreaksTheWallsOfItsIndex()
+    {
+        StartLevel(6);
+        // The red detonator at (5, 1) waits for two red cubes; the wall at (4, 7) shares its index and holds a green cell.
+        Tap(7, 4, () => At(4, 7).elementType.Value == ElementTypes.Cell);
+        Assert.AreEqual(ElementColors.Green, At(4, 7).color.Value);
+        Assert.AreEqual(ElementColors.Blue, At(5, 1).color.Value);
+        Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Wall).count);
+    }
+
+    [Test]
+    public void AUfoClimbsAfterAMoveAndIsCollectedAtAnEndPoint()
+    {
+        StartLevel(5);
+        // The UFO at (2, 7) sits under the level's end point (2, 6); the red group at (3, 1) is a move elsewhere.
+        Tap(3, 1, () => Contexts.sharedInstance.game.GetGroup(GameMatcher.Ufo).count == 0);
+        Assert.AreEqual(0, Goal(ElementTypes.Ufo).CountGoal);
+        Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Ufo).count);
+    }
+
+    [Test]
+    public void ABrokenFireworkFiresItsRocketsAtTheGoals()
+    {
+        StartLevel(5);
+        // The one-hit firework at (1, 5) and the green trio left of it. Its three rockets fly at the goals and blockers
+        // left: the box of sweets (four hits) and at most two chocolates, so at least one takes a lamp from the box.
+        Tap(0, 6, () => Goal(ElementTypes.BoxOfSweets).CountGoal < 4);
+        Assert.AreNotEqual(ElementTypes.Fireworks, At(1, 5).elementType.Value);
+        Assert.Less(Goal(ElementTypes.BoxOfSweets).CountGoal, 4);
+    }
+
+    [Test]
+    public void AMatchNextToABubbleGeneratorPutsABubbleOnTheBoard()
+    {
+        StartLevel(6);
+        // The yellow pair right of the generator at (6, 6); the level starts with one bubble.
+        var bubbles = Contexts.sharedInstance.game.GetGroup(GameMatcher.Bubble);
+        Tap(7, 6, () => bubbles.count == 2);
+        Assert.AreEqual(2, bubbles.count);
+        Assert.AreEqual(ElementTypes.GeneratorBubble, At(6, 6).elementType.Value);
+    }
+
+    [Test]
+    public void AColouredEggHitByAMatchOfItsColourTurnsIntoABall()
+    {
+        StartLevel(6);
+        // The blue egg at (5, 8) and the blue pair right of it.
+        Tap(6, 8, () => At(5, 8).elementType.Value == ElementTypes.Ball);
+        Assert.AreEqual(ElementTypes.Ball, At(5, 8).elementType.Value);
+    }
+
+    [Test]
+    public void ABigCakeTakesAHitForEachOfItsCellsAMatchTouches()
+    {
+        StartLevel(6);
+        // The 2x2 cake of nine pieces at (7, 0) and the yellow pair under both its bottom cells.
+        Tap(7, 2, () => Goal(ElementTypes.BigGoal).CountGoal == 7);
+        Assert.AreEqual(7, At(7, 0).gradation.RemainingCount);
+        Assert.AreEqual(7, Goal(ElementTypes.BigGoal).CountGoal);
+    }
+
+    [Test]
+    public void BrokenClaySendsTheCherryItHoldsToTheGoal()
+    {
+        StartLevel(4);
+        // The one-hit clay at (8, 8) holds a cherry, the level's goal; a blue pair touches it.
+        Tap(7, 8, () => Goal(ElementTypes.ClayAim).CountGoal == 0);
+        Assert.AreEqual(0, Goal(ElementTypes.ClayAim).CountGoal);
+        Assert.AreNotEqual(ElementTypes.Clay, At(8, 8).elementType.Value);
+    }
+
+    /// <summary>Each through its own match and finalization systems: a ball, a coloured ball, a clock and an empty clay tile.</summary>
+    [TestCase(4, 0, 4, ElementTypes.Ball)]
+    [TestCase(4, 5, 7, ElementTypes.ColoredBall)]
+    [TestCase(6, 1, 3, ElementTypes.Clock)]
+    [TestCase(6, 0, 7, ElementTypes.ClayEmpty)]
+    public void AOneHitObstacleBreaksAtTheFirstMatchNextToIt(int level, int column, int row, ElementTypes type)
+    {
+        StartLevel(level);
+        var obstacles = Contexts.sharedInstance.game.GetGroup(GameMatcher.ElementType);
+        System.Func<int> left = () => obstacles.GetEntities().Count(e => e.elementType.Value == type);
+        Assert.AreEqual(1, left());
+        Tap(column, row, () => left() == 0);
+        Assert.AreEqual(0, left());
+    }
+
+    [Test]
+    public void AMatchNextToExtraMovesAddsThem()
+    {
+        StartLevel(6);
+        // The five extra moves at (0, 3) and the green pair above them: a move spent, five won.
+        Tap(0, 2, () => Match2Events.CountMove == 29);
+        Assert.AreEqual(29, Match2Events.CountMove);
+    }
+}
+}
