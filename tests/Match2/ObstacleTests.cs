@@ -221,9 +221,9 @@ public class ObstacleTests : BoardLevel
     public void APieceAtATeleportsEntryComesOutAtItsExitWhenTheExitFrees()
     {
         StartLevel(11);
-        // The entry at (4, 3) holds a piece; under it a closed cell, then the exit at (4, 5). The red pair at (3, 8) frees a cell under the exit.
+        // The entry at (4, 3) holds a piece; under it a closed cell, then the exit at (4, 5). The green pair at (3, 7) frees a cell under the exit.
         var piece = At(4, 3);
-        Tap(3, 8, () => piece.hasItemPosition && piece.itemPosition.Value == new Vector2Int(4, 5));
+        Tap(3, 7, () => piece.hasItemPosition && piece.itemPosition.Value == new Vector2Int(4, 5));
         Assert.AreEqual(new Vector2Int(4, 5), piece.itemPosition.Value);
     }
 
@@ -231,8 +231,8 @@ public class ObstacleTests : BoardLevel
     public void ADropElementFallsToItsEndPointAndCountsItsGoal()
     {
         StartLevel(11);
-        // The drop element at (1, 7) sits over the end point (1, 8), which pairs with the blue cell at (0, 8).
-        Tap(0, 8, () => Goal(ElementTypes.DropElement).CountGoal == 0);
+        // The drop element at (1, 6) sits over the end point (1, 7), which pairs with the yellow cell at (0, 7).
+        Tap(0, 7, () => Goal(ElementTypes.DropElement).CountGoal == 0);
         Assert.AreEqual(0, Goal(ElementTypes.DropElement).CountGoal);
         Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.DropDown).count);
     }
