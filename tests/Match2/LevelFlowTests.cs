@@ -56,20 +56,26 @@ public class LevelFlowTests
     private static void Click(GameObject target) => UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(target,
         new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
 
-    [Test]
-    public void TheLevelHudsButtonsOpenLevelSettingsBuyAMissingBoosterAndSelectAHeldOne()
+    /// <summary>The level in the Game state with its field HUD; the boosters given are open, the last one also held once.</summary>
+    private DorbeRo.UI.HUD.GameFooterPanelView StartLevelWithHud(int level, params DorbeRo.Enums.GeneralItemId[] open)
     {
         // As a won tutorial level opens the boosters; one of them is held.
         var inventory = Get<IInventoryManager>();
-        inventory.OpenBoosters.AddRange(new[] { DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet });
-        inventory.Add(DorbeRo.Enums.GeneralItemId.ColorMagnet, 1, true);
+        inventory.OpenBoosters.AddRange(open);
+        inventory.Add(open.Last(), 1, true);
         // The field HUD's prefab holds its three stars (its blank placeholder holds none).
         var stars = ((GameObject)Get<MVC.Unity.IPrefabManager>().Get("BASEHUD - FIELD", true).Asset).GetComponent<DorbeRo.UI.HUD.GameHUDView>().Head.StarsProgress;
         typeof(DorbeRo.UI.HUD.StarsProgressView).GetField("_stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
             .SetValue(stars, Enumerable.Range(0, 3).Select(i => new Traveling.StarsProgress.StarItem { rt = new GameObject().AddComponent<RectTransform>(), ActiveGO = new GameObject() }).ToList());
-        StartLevel(1, inGameState: true);
+        StartLevel(level, inGameState: true);
+        return _root.GetComponentInChildren<DorbeRo.UI.HUD.GameFooterPanelView>(true);
+    }
+
+    [Test]
+    public void TheLevelHudsButtonsOpenLevelSettingsBuyAMissingBoosterAndSelectAHeldOne()
+    {
+        var footer = StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet);
         var windows = Get<IWindowsManager>();
-        var footer = _root.GetComponentInChildren<DorbeRo.UI.HUD.GameFooterPanelView>(true);
         var boosters = footer.BoostersContainer.GetComponentsInChildren<DorbeRo.UI.Windows.HudBoosterItemView>(true);
         foreach (var (button, opens) in new[] { (footer.transform.Find("settingsButton"), WindowId.LEVEL_SETTINGS), (boosters[0].transform.Find("actibeButton"), WindowId.BUY_BOOSTER) })
         {
@@ -118,7 +124,8 @@ public class LevelFlowTests
         Assert.IsFalse(Board().Any(e => e.hasPowerUp));
 
         Get<IWindowsManager>().Close(WindowId.LEVEL_GOAL);
-        RunUntil(() => Board().Any(e => e.hasPowerUp));
+        // Until it is placed and taken off the list (after its 0.3 s on the clock): the list outlives the level.
+        RunUntil(() => Board().Any(e => e.hasPowerUp) && !Services().GameBoard.LockTouch);
 
         var placed = Board().Single(e => e.hasPowerUp);
         Assert.IsTrue(placed.elementType.Value == global::Match2.Data.ElementTypes.LineHor || placed.elementType.Value == global::Match2.Data.ElementTypes.LineVert);
@@ -205,6 +212,72 @@ public class LevelFlowTests
         // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens.
         Assert.AreNotEqual(WindowId.NO_MORE_MOVES, Get<IWindowsManager>().CurrentPopupId);
         Assert.AreEqual(20, Get<ILastLevelResultManager>().Moves);
+    }
+
+    private static readonly DorbeRo.Enums.GeneralItemId[] HudBoosters =
+        { DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet, DorbeRo.Enums.GeneralItemId.RollingPin, DorbeRo.Enums.GeneralItemId.BoxOfSoda };
+
+    /// <summary>The booster held picked from the HUD as a player does, then a tap on the first board cell that is its target; frames until
+    /// it has played out, seen called at each look. The booster held is spent, no move is.</summary>
+    private void UseBooster(DorbeRo.UI.HUD.GameFooterPanelView footer, DorbeRo.Enums.GeneralItemId item, System.Func<GameEntity, bool> target, System.Action seen = null)
+    {
+        Get<IWindowsManager>().CloseAll();
+        RunUntil(() => footer.gameObject.activeInHierarchy && !Services().GameBoard.LockTouch);
+        Click(footer.BoostersContainer.GetComponentsInChildren<DorbeRo.UI.Windows.HudBoosterItemView>(true)[System.Array.IndexOf(HudBoosters, item)].transform.Find("actibeButton").gameObject);
+        var board = Services().GameBoardEvents;
+        var (column, row) = (from y in Enumerable.Range(0, 9) from x in Enumerable.Range(0, 9) where target(At(x, y)) select (x, y)).First();
+        Tap(column, row, () => { seen?.Invoke(); return !Match2Events.IsAbilitySelect && !Match2Events.IsAbilityActive && !board.IsMovingItems && !board.IsPlayPowerUp; });
+        Assert.AreEqual(0, Get<IInventoryManager>().Inventory[item].Count);
+        Assert.AreEqual(20, Match2Events.CountMove);
+    }
+
+    private static bool Red(GameEntity e) => e.hasColor && e.color.Value == global::Match2.Data.ElementColors.Red;
+    private static bool Blue(GameEntity e) => e.hasColor && e.color.Value == global::Match2.Data.ElementColors.Blue;
+
+    [Test]
+    public void TheHammerBreaksTheTappedPieceAlone()
+    {
+        UseBooster(StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.Eraser), DorbeRo.Enums.GeneralItemId.Eraser, Red);
+        var goal = Match2Events.LevelGoal[0];
+        RunUntil(() => goal.CountGoal < 10);
+        Assert.AreEqual(9, goal.CountGoal);
+    }
+
+    [Test]
+    public void TheColorMagnetCollectsEveryPieceOfTheTappedColour()
+    {
+        var footer = StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.ColorMagnet);
+        var blues = Contexts.sharedInstance.game.GetEntities().Count(Blue);
+        var collected = 0;
+        System.Action<DailyTaskTypeEvent> count = t => collected += t == DailyTaskTypeEvent.CollectBlueItems ? 1 : 0;
+        Match2DailyTasksEvents.OnTaskProgressChange += count;
+        UseBooster(footer, DorbeRo.Enums.GeneralItemId.ColorMagnet, Blue);
+        Match2DailyTasksEvents.OnTaskProgressChange -= count;
+        Assert.AreEqual(blues, collected);
+        Assert.AreEqual(10, Match2Events.LevelGoal[0].CountGoal);
+    }
+
+    [Test]
+    public void CrossFireworksFireAHorizontalAndAVerticalRocketFromTheTappedPiece()
+    {
+        var rockets = new System.Collections.Generic.HashSet<(Direction, Vector2)>();
+        UseBooster(StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.RollingPin), DorbeRo.Enums.GeneralItemId.RollingPin, Red,
+            () => rockets.UnionWith(Contexts.sharedInstance.game.GetEntities().Where(e => e.hasRocket).Select(e => (e.rocket.Direction, e.rocket.BornPosition))));
+        CollectionAssert.AreEquivalent(new[] { (Direction.Horizontal, Vector2.zero), (Direction.Vertical, Vector2.zero) }, rockets);
+        // The tapped red counts at once, then the rockets take the reds of its row and column.
+        RunUntil(() => Match2Events.LevelGoal[0].CountGoal < 9);
+        Assert.Less(Match2Events.LevelGoal[0].CountGoal, 9);
+    }
+
+    [Test]
+    public void TheRocketMakerTurnsEveryPieceOfTheTappedColourIntoARocketAndFiresThem()
+    {
+        var footer = StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.BoxOfSoda);
+        var blues = Contexts.sharedInstance.game.GetEntities().Count(Blue);
+        var most = 0;
+        UseBooster(footer, DorbeRo.Enums.GeneralItemId.BoxOfSoda, Blue, () => most = System.Math.Max(most, Board().Count(e => e.hasRocket)));
+        Assert.AreEqual(blues, most);
+        Assert.IsFalse(Board().Any(e => e.hasPowerUp));
     }
 }
 }
