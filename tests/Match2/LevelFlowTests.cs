@@ -224,11 +224,12 @@ public class LevelFlowTests
         Get<IWindowsManager>().CloseAll();
         RunUntil(() => footer.gameObject.activeInHierarchy && !Services().GameBoard.LockTouch);
         Click(footer.BoostersContainer.GetComponentsInChildren<DorbeRo.UI.Windows.HudBoosterItemView>(true)[System.Array.IndexOf(HudBoosters, item)].transform.Find("actibeButton").gameObject);
-        var board = Services().GameBoardEvents;
+        var (board, moves) = (Services().GameBoardEvents, Match2Events.CountMove);
         var (column, row) = (from y in Enumerable.Range(0, 9) from x in Enumerable.Range(0, 9) where target(At(x, y)) select (x, y)).First();
         Tap(column, row, () => { seen?.Invoke(); return !Match2Events.IsAbilitySelect && !Match2Events.IsAbilityActive && !board.IsMovingItems && !board.IsPlayPowerUp; });
         Assert.AreEqual(0, Get<IInventoryManager>().Inventory[item].Count);
-        Assert.AreEqual(20, Match2Events.CountMove);
+        Assert.AreEqual(moves, Match2Events.CountMove);
+        Assert.AreEqual(DorbeRo.Enums.GeneralItemId.None, Get<IMatch2Bridge>().SelectedAbility);
     }
 
     private static bool Red(GameEntity e) => e.hasColor && e.color.Value == global::Match2.Data.ElementColors.Red;
