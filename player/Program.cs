@@ -61,8 +61,9 @@ namespace Player
             var game = Assembly.Load("DorbeRo");
             var root = new GameObject("Start");
             var start = game.GetType(StartBehaviour);
+            var layers = new System.Collections.Generic.List<Canvas>();
             // What the start behaviour reads from its own object: the UI layers (a canvas a
-            // layer, as the scene sets them), the tick and the application behaviours, and the
+            // layer, as the scene sets them: rendered by the UI camera), the tick and the application behaviours, and the
             // scene's components the managers use: the popups' blurred background, the tutorial
             // camera and the loading screen.
             foreach (var name in new[] { "DorbeRo.Components.TravelingBlastUILayers", "MVC.Unity.UnityTickBehaviour", "MVC.Unity.UnityApplicationBehaviour",
@@ -74,8 +75,10 @@ namespace Player
                 var canvases = type.BaseType?.BaseType?.GetField("_canvases", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (canvases != null)
                     canvases.SetValue(component, Enum.GetNames(game.GetType("MVC.Unity.UILayer"))
-                        .Select(layer => { var canvas = new GameObject(layer); canvas.transform.SetParent(root.transform, false); return canvas; }).ToArray());
+                        .Select(layer => { var canvas = new GameObject(layer); canvas.transform.SetParent(root.transform, false); layers.Add(canvas.AddComponent<Canvas>()); return canvas; }).ToArray());
             }
+            // The UI camera is the scene's camera (the tutorial camera's), as the start flow registers Camera.main.
+            foreach (var layer in layers) { layer.renderMode = RenderMode.ScreenSpaceCamera; layer.worldCamera = Camera.main; }
             // The scene's children whose components the game asks the context for: the loading
             // and fade screens, the tutorial camera, the blur, the UI pool, the welcome screen, the event system and the boosters' ability container.
             foreach (var name in new[] { "Traveling.UI.Components.LoadingComponent", "Traveling.UI.Components.FadeComponent",

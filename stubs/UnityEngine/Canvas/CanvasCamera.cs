@@ -1,4 +1,4 @@
-// Stand-in for the camera side of Unity UI (Unity UI): ICanvasRaycastFilter, a canvas's world camera, and RectTransformUtility's screen/world conversions through a camera (none for an overlay canvas).
+// Stand-in for the camera side of Unity UI (Unity UI): ICanvasRaycastFilter, a canvas's world camera (a root camera canvas is placed in front of it when given it), and RectTransformUtility's screen/world conversions through a camera (none for an overlay canvas).
 namespace UnityEngine
 {
     public interface ICanvasRaycastFilter
@@ -13,7 +13,10 @@ namespace UnityEngine
 
     public sealed partial class Canvas
     {
-        public Camera worldCamera { get; set; }
+        private Camera _worldCamera;
+
+        /// <summary>A screen-space camera canvas takes its place in front of its camera once given it.</summary>
+        public Camera worldCamera { get => _worldCamera; set { _worldCamera = value; FitScreen(); } }
 
         /// <summary>The camera a screen point goes through to reach this canvas: none for an overlay canvas.</summary>
         internal Camera eventCamera
