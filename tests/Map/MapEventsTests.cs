@@ -147,32 +147,6 @@ namespace Tests.Map
         }
     
         [Test]
-        public void TheDebugPanelHoldsTheMapStillAndShowsTheMapProgressEverySecond()
-        {
-            var progress = SavedProgress();
-            // The map cheats panel as its prefab holds it: the map progress sub-panel under it.
-            var panel = new GameObject("MainCheats - Panel").AddComponent<Traveling.UI.Map.Cheats.DebugPanelView>();
-            var progressView = new GameObject("MapProgress").AddComponent<Traveling.UI.MapProgressDebugView>();
-            progressView.transform.SetParent(panel.transform, false);
-            panel.SubViews.Add(progressView);
-            // As the HUD manager makes a HUD mediator: injected, then mediating its view.
-            var mediator = new Traveling.UI.Map.Cheats.DebugPanelMediator();
-            Get<Injection.IInjector>().Inject(mediator);
-            mediator.Mediate(panel);
-
-            Click(panel, "button");
-            Assert.IsTrue(Get<IMapAnimationManager>().IsAnimating);
-            var text = progressView.GetComponentsInChildren<TMPro.TMP_Text>(true).First();
-            Assert.IsTrue(RunUntil(() => text.text == progress.ToString()));
-            StringAssert.Contains("E1", text.text);
-
-            Click(panel, "button");
-            Assert.IsFalse(Get<IMapAnimationManager>().IsAnimating);
-            mediator.UnMediate();
-            Object.Destroy(panel.gameObject);
-        }
-    
-        [Test]
         public void TheHillClimbRulesWindowOpensAndClosingItMarksTheEventIntroduced()
         {
             var hillClimb = Get<Traveling.HillClimb.IHillClimbManager>();

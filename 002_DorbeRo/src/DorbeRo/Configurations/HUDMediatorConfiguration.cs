@@ -37,14 +37,6 @@ namespace DorbeRo.Configurations
             Map<GameHUDMediator, GameHUDView>("BASEHUD - FIELD", StateAction.DeactiveInAnotherState,
                                 new[] { GameState.Game },
                                 new[] { GameState.Main, GameState.HillClimb, GameState.Temporary });
-
-            // The debug panels: map cheats and map progress debug on the map, field cheats in play.
-            Map<global::Traveling.UI.Map.Cheats.DebugPanelMediator, global::Traveling.UI.Map.Cheats.DebugPanelView>("MAINCHEATS - PANEL", StateAction.DeactiveInAnotherState,
-                                new[] { GameState.Main },
-                                new[] { GameState.Game, GameState.HillClimb, GameState.Temporary });
-            Map<global::Traveling.UI.Map.Cheats.FieldCheatsMediator, global::Traveling.UI.Map.Cheats.FieldCheatsView>("GAMECHEATS - PANEL", StateAction.DeactiveInAnotherState,
-                                new[] { GameState.Game },
-                                new[] { GameState.Main, GameState.HillClimb, GameState.Temporary });
         }
     }
 }
