@@ -1,3 +1,4 @@
+using System.Text;
 using Base.Managers;
 using DorbeRo.Managers;
 
@@ -5,11 +6,12 @@ namespace ClanSystem
 {
     /// <summary>
     /// The clan window's state: whether it opens in the no-more-lives mode, the title analytics
-    /// reports it under. No clan server is joined, so there is no clan log to clear.
+    /// reports it under, and a log of the mode changes that ToString shows and ClearLog empties.
     /// </summary>
     public class CSClanManager : IClanManager
     {
         private bool _noMoreLives;
+        private readonly StringBuilder _log = new StringBuilder();
 
         public static CSClanManager Instance { get; private set; }
 
@@ -25,16 +27,24 @@ namespace ClanSystem
 
         public void ClearLog()
         {
+            _log.Clear();
         }
 
         public void ShowWindowNoMoreLives()
         {
             _noMoreLives = true;
+            _log.AppendLine("ShowWindowNoMoreLives");
         }
 
         public void ResetWindowNoMoreLives()
         {
             _noMoreLives = false;
+            _log.AppendLine("ResetWindowNoMoreLives");
+        }
+
+        public override string ToString()
+        {
+            return _log.ToString();
         }
     }
 }
