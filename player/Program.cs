@@ -55,8 +55,9 @@ namespace Player
             return 0;
         }
 
-        /// <summary>The start scene: its root object with the start behaviour and what the game reads from it.</summary>
-        public static GameObject MakeStartScene()
+        /// <summary>The start scene: its root object with the start behaviour and what the game reads from it; a test
+        /// may dress the root with scene components of its own before the start behaviour wakes.</summary>
+        public static GameObject MakeStartScene(Action<GameObject> dress = null)
         {
             var game = Assembly.Load("DorbeRo");
             var root = new GameObject("Start");
@@ -91,6 +92,7 @@ namespace Player
                 child.transform.SetParent(root.transform, false);
                 child.AddComponent(type);
             }
+            dress?.Invoke(root);
             if (start != null) root.AddComponent(start);
             else Debug.LogWarning(StartBehaviour + " is not in the build yet: the scene stays empty.");
             return root;
@@ -105,7 +107,7 @@ namespace Player
         }
 
         /// <summary>A pointer press, release and click on the active object whose hierarchy path ends with the given path.</summary>
-        private static void Click(string path)
+        public static void Click(string path)
         {
             var target = GameObject.Roots.ToList().SelectMany(r => r.SelfAndDescendants())
                 .LastOrDefault(g => g.activeInHierarchy && ("/" + g.transform.Path()).EndsWith("/" + path.TrimStart('/')));

@@ -20,6 +20,26 @@ namespace Tests
             return start;
         }
 
+        /// <summary>A new user's start (no saves), the binary configs handed in as objects that configure may change first.</summary>
+        public static BaseStartBehaviour StartAsNewUser(System.Action<BinaryConfigs> configure = null)
+        {
+            if (System.IO.Directory.Exists(DorbeRo.Constants.CommonConstants.ModelsStoreFolder))
+                System.IO.Directory.Delete(DorbeRo.Constants.CommonConstants.ModelsStoreFolder, true);
+            PlayerPrefs.DeleteAll();
+            // As in a new process: the privacy checker's static accept event holds no handler of an earlier start's.
+            typeof(DorbeRo.Traveling.Initialize.PrivacyPolicyChecker).GetField("OnAccept", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .SetValue(null, (System.Action)(() => { }));
+            return Player.Program.MakeStartScene(root => { var configs = root.AddComponent<BinaryConfigs>(); configure?.Invoke(configs); }).GetComponent<BaseStartBehaviour>();
+        }
+
+        /// <summary>Frames until done, for at most ten seconds of the clock (the game's server calls and its waits run on it).</summary>
+        public static bool RunUntil(System.Func<bool> done)
+        {
+            var deadline = System.DateTime.UtcNow.AddSeconds(10);
+            while (!done() && System.DateTime.UtcNow < deadline) FrameLoop.Step();
+            return done();
+        }
+
         public static void Stop(BaseStartBehaviour start)
         {
             start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();

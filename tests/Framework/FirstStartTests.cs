@@ -1,0 +1,28 @@
+using Base.UI;
+using DorbeRo.Managers;
+using NUnit.Framework;
+using UnityEngine;
+
+namespace Tests.Framework
+{
+    public class FirstStartTests
+    {
+        private BaseStartBehaviour _start;
+
+        [TearDown]
+        public void Stop() => GameStarts.Stop(_start);
+
+        [Test]
+        public void AFirstStartShowsThePrivacyDialogAndItsAcceptLetsTheFlowGoOn()
+        {
+            _start = GameStarts.StartAsNewUser();
+            FrameLoop.Run(60);
+            var flow = _start.Context.Get<IInitializationStateFlowManager>();
+            Assert.AreEqual(InitializationFlowStates.InitEngine, flow.State);
+
+            Player.Program.Click("PrivacyPolicy.Button.NewUser");
+
+            Assert.IsTrue(GameStarts.RunUntil(() => flow.State >= InitializationFlowStates.PreloadMatch2));
+        }
+    }
+}
