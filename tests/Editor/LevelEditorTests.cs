@@ -147,9 +147,9 @@ namespace Tests.Editor
             Assert.AreEqual(EnumsGame.TypeObstacle.Brick, placed.typeObstacle);
             Assert.AreEqual(25, data.GetConfig().steps);
 
-            // The game reads it too: Json/level_2 (episode 1, second level) in the board's format.
+            // The game reads it too: Json/level_1 (episode 1, second level, index 1) in the board's format.
             var game = Newtonsoft.Json.JsonConvert.DeserializeObject<Match2.Data.LevelConfig>(System.IO.File.ReadAllText(
-                System.IO.Path.Combine(Application.persistentDataPath, "Json", "level_2.json")));
+                System.IO.Path.Combine(Application.persistentDataPath, "Json", "level_1.json")));
             Assert.AreEqual(25, game.Moves.Basic);
             Assert.AreEqual(Match2.Data.ElementTypes.StaticBlocker, game.FillElements[4, 5].Type);
             Assert.AreEqual(2, game.FillElements[4, 5].CountValue);
@@ -166,9 +166,9 @@ namespace Tests.Editor
             Match2.Config.PrefabPaths = new Match2.PrefabPathLibrary();
             Match2.Config.SetLevelConfigServiceType<Traveling.Match2.Services.TravelingLevelConfigService>();
             Match2.Services.LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", Match2.Services.DirectoryLoad.Resources);
-            // The player's map progress as a save gives it, level 1 open: Match2Manager.Start reads the level's point.
+            // The player's map progress as a save gives it, the first level (index 0) open: Match2Manager.Start reads the level's point.
             var episode = new Traveling.Managers.Map.MapEpisodeProgress { Id = "Amsterdam" };
-            episode.AddPoint(new Traveling.Managers.Map.MapPointProgress(Traveling.Managers.Map.MapPointStates.Opened, 1, 1, 1, 0, 0, 0, 0, 0));
+            episode.AddPoint(new Traveling.Managers.Map.MapPointProgress(Traveling.Managers.Map.MapPointStates.Opened, 1, 1, 0, 0, 0, 0, 0, 0));
             context.Get<Traveling.Managers.Map.IMapProgressManager>().ApplySaveDTO(new Traveling.Managers.Map.MapProgressSaveDTO
                 { Episodes = new List<Traveling.Managers.Map.MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
 
@@ -188,8 +188,8 @@ namespace Tests.Editor
             _root.AddComponent<PlayChooseLevel>().PlayCurrentLevel();
             FrameLoop.Run(120);
 
-            // The board plays the edited level, the game's level 1: its cells in the four colours and the line power-up put on it.
-            Assert.AreEqual(1, Match2.Match2Events.CurrentLevel);
+            // The board plays the edited level, the game's first (index 0): its cells in the four colours and the line power-up put on it.
+            Assert.AreEqual(0, Match2.Match2Events.CurrentLevel);
             Assert.AreEqual(DorbeRo.Managers.GameFlowStates.Idle, context.Get<DorbeRo.Managers.IGameStateFlowManager>().State);
             var board = Contexts.sharedInstance.game.GetEntities().Where(e => e.hasElementType).ToList();
             Assert.AreEqual(Match2.Data.ElementTypes.LineHor, board.Single(e => e.elementType.Value != Match2.Data.ElementTypes.Cell).elementType.Value);

@@ -94,7 +94,7 @@ public class BoardTapTests : BoardLevel
     [Test]
     public void TapOnAGroupRemovesItRefillsTheColumnAndCountsDown()
     {
-        StartLevel(1);
+        StartLevel(0);
         var goal = Match2Events.LevelGoal[0];
         // Column 2 from the top: green, green, yellow, yellow, red, red; the red pair is the goal's colour.
         Tap(2, 4, () => goal.CountGoal == 8);
@@ -109,7 +109,7 @@ public class BoardTapTests : BoardLevel
     [Test]
     public void TapOnALoneElementChangesNothing()
     {
-        StartLevel(1);
+        StartLevel(0);
         // The top right element is green between a yellow and a red one.
         var lone = At(8, 0).creationIndex;
         Tap(8, 0);
@@ -120,7 +120,7 @@ public class BoardTapTests : BoardLevel
     [Test]
     public void AHintShowsOnAGroupAfterTheIdleTime()
     {
-        StartLevel(1);
+        StartLevel(0);
         var board = (from x in Enumerable.Range(0, Config.Columns) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
         // As Match2Manager does once the level's intro is over.
         Match2Events.IsRehafl = true;
@@ -134,7 +134,7 @@ public class BoardTapTests : BoardLevel
     [Test]
     public void PairsNextToAnObstacleHitItUntilItBreaks()
     {
-        StartLevel(2);
+        StartLevel(1);
         var goal = Match2Events.LevelGoal[0];
         // Column 6, rows 2 to 6: five butterfly blockers of two generations; the red pair right of the top two hits both.
         Tap(7, 2, () => At(6, 2).gradation.RemainingCount == 1);

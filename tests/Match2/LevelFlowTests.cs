@@ -26,6 +26,8 @@ public class LevelFlowTests
         // The initialization flow stops before it loads the models (no Config ships): load them as it would.
         Get<IManageableTaskScheduler>().QueueTask(new Traveling.Enumerators.ModelStore.LoadModelsTask(_start.Context.Injector));
         FrameLoop.Run(5);
+        // A player past the first level, which the tests play again: its tutorial (GameTutorialManager's case 0) does not run.
+        Get<IPlayerManager>().Level = 1;
     }
 
     /// <summary>The game state flow of a level: Match2Manager sets the board up, the goals window opens; closing it starts play.</summary>
@@ -74,7 +76,7 @@ public class LevelFlowTests
     [Test]
     public void TheLevelHudsButtonsOpenLevelSettingsBuyAMissingBoosterAndSelectAHeldOne()
     {
-        var footer = StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet);
+        var footer = StartLevelWithHud(0, DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet);
         var windows = Get<IWindowsManager>();
         var boosters = footer.BoostersContainer.GetComponentsInChildren<DorbeRo.UI.Windows.HudBoosterItemView>(true);
         foreach (var (button, opens) in new[] { (footer.transform.Find("settingsButton"), WindowId.LEVEL_SETTINGS), (boosters[0].transform.Find("actibeButton"), WindowId.BUY_BOOSTER) })
@@ -117,7 +119,7 @@ public class LevelFlowTests
     [Test]
     public void ABoosterChosenBeforeTheLevelIsPlacedOnTheBoardOnceTheGoalsWindowCloses()
     {
-        StartLevel(1);
+        StartLevel(0);
         // As AddBoostersToSpawnTask ends (Match2Manager queues it; it stops before, at the crown rush's config, which is not shipped).
         Get<IMatch2Bridge>().SetBonusPowerUps(new System.Collections.Generic.List<global::Match2.PowerUp> { global::Match2.PowerUp.LinePowerUp });
         FrameLoop.Run(60);
@@ -159,10 +161,10 @@ public class LevelFlowTests
         var finished = 0;
         System.Action onFinish = () => finished++;
         Match2Events.OnFinishGame += onFinish;
-        var closed = PlayLevel(1);
+        var closed = PlayLevel(0);
         var goal = Match2Events.LevelGoal[0];
         // Five red pairs, each with no red next to it: ten reds.
-        foreach (var (column, row) in new[] { (0, 0), (4, 0), (2, 4), (6, 4), (1, 6) })
+        foreach (var (column, row) in new[] { (0, 0), (4, 0), (2, 4), (4, 4), (1, 6) })
         {
             var left = goal.CountGoal - 2;
             // The board takes touches once its own start (timed on the clock) lets them through.
@@ -197,7 +199,7 @@ public class LevelFlowTests
     public void RunningOutOfMovesPastTheFirstLevelsOpensNoMoreMoves()
     {
         Get<IPlayerManager>().Level = 2;
-        PlayLevel(1);
+        PlayLevel(0);
         RunOutOfMoves(() => Get<IWindowsManager>().CurrentPopupId != WindowId.UNDEFINED);
         Assert.AreEqual(WindowId.NO_MORE_MOVES, Get<IWindowsManager>().CurrentPopupId);
     }
@@ -205,9 +207,9 @@ public class LevelFlowTests
     [Test]
     public void RunningOutOfMovesInTheFirstLevelsLosesAtOnce()
     {
-        // A new player: the initial flow's levels are not done yet.
-        Get<IPlayerManager>().Level = 0;
-        PlayLevel(1);
+        // A player on the second level: the initial flow's levels are not done yet.
+        Get<IPlayerManager>().Level = 1;
+        PlayLevel(0);
         RunOutOfMoves(() => Get<ILastLevelResultManager>().Moves > 0);
         // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens.
         Assert.AreNotEqual(WindowId.NO_MORE_MOVES, Get<IWindowsManager>().CurrentPopupId);
@@ -238,7 +240,7 @@ public class LevelFlowTests
     [Test]
     public void TheHammerBreaksTheTappedPieceAlone()
     {
-        UseBooster(StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.Eraser), DorbeRo.Enums.GeneralItemId.Eraser, Red);
+        UseBooster(StartLevelWithHud(0, DorbeRo.Enums.GeneralItemId.Eraser), DorbeRo.Enums.GeneralItemId.Eraser, Red);
         var goal = Match2Events.LevelGoal[0];
         RunUntil(() => goal.CountGoal < 10);
         Assert.AreEqual(9, goal.CountGoal);
@@ -247,7 +249,7 @@ public class LevelFlowTests
     [Test]
     public void TheColorMagnetCollectsEveryPieceOfTheTappedColour()
     {
-        var footer = StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.ColorMagnet);
+        var footer = StartLevelWithHud(0, DorbeRo.Enums.GeneralItemId.ColorMagnet);
         var blues = Contexts.sharedInstance.game.GetEntities().Count(Blue);
         var collected = 0;
         System.Action<DailyTaskTypeEvent> count = t => collected += t == DailyTaskTypeEvent.CollectBlueItems ? 1 : 0;
@@ -262,7 +264,7 @@ public class LevelFlowTests
     public void CrossFireworksFireAHorizontalAndAVerticalRocketFromTheTappedPiece()
     {
         var rockets = new System.Collections.Generic.HashSet<(Direction, Vector2)>();
-        UseBooster(StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.RollingPin), DorbeRo.Enums.GeneralItemId.RollingPin, Red,
+        UseBooster(StartLevelWithHud(0, DorbeRo.Enums.GeneralItemId.RollingPin), DorbeRo.Enums.GeneralItemId.RollingPin, Red,
             () => rockets.UnionWith(Contexts.sharedInstance.game.GetEntities().Where(e => e.hasRocket).Select(e => (e.rocket.Direction, e.rocket.BornPosition))));
         CollectionAssert.AreEquivalent(new[] { (Direction.Horizontal, Vector2.zero), (Direction.Vertical, Vector2.zero) }, rockets);
         // The tapped red counts at once, then the rockets take the reds of its row and column.
@@ -273,7 +275,7 @@ public class LevelFlowTests
     [Test]
     public void TheRocketMakerTurnsEveryPieceOfTheTappedColourIntoARocketAndFiresThem()
     {
-        var footer = StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.BoxOfSoda);
+        var footer = StartLevelWithHud(0, DorbeRo.Enums.GeneralItemId.BoxOfSoda);
         var blues = Contexts.sharedInstance.game.GetEntities().Count(Blue);
         var most = 0;
         UseBooster(footer, DorbeRo.Enums.GeneralItemId.BoxOfSoda, Blue, () => most = System.Math.Max(most, Board().Count(e => e.hasRocket)));

@@ -15,7 +15,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void APairNextToACageBreaksItAndFreesWhatItHolds()
     {
-        StartLevel(4);
+        StartLevel(3);
         // The blue pair right of the one-hit cage at (1, 1), which holds a red cell.
         Tap(2, 1, () => At(1, 1).elementType.Value == ElementTypes.Cell);
         Assert.AreEqual(ElementColors.Red, At(1, 1).color.Value);
@@ -25,7 +25,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void OnlyAMatchOfItsColourBreaksAColouredCrate()
     {
-        StartLevel(4);
+        StartLevel(3);
         // The red crate at (7, 1): a blue pair right of it, then a red trio left of it.
         Tap(8, 1);
         Assert.AreEqual(0, At(7, 1).gradation.RemainingCount);
@@ -36,7 +36,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void AMatchNextToAGeneratorCountsAGoalAndLeavesIt()
     {
-        StartLevel(4);
+        StartLevel(3);
         // As the start flow sets the cameras (InitializationStateFlowManager): the goal flies in the UI camera's space.
         global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
         Tap(3, 5, () => Goal(ElementTypes.Generator).CountGoal == 4);
@@ -47,7 +47,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void AHitOpensASuitcaseAndAMatchElsewhereClosesIt()
     {
-        StartLevel(4);
+        StartLevel(3);
         // The suitcase at (1, 7) and the yellow trio right of it; then the blue pair at (8, 1), far from it.
         Tap(2, 7, () => At(1, 7).gradation.RemainingCount == 0);
         Assert.AreEqual(0, At(1, 7).gradation.RemainingCount);
@@ -61,7 +61,7 @@ public class ObstacleTests : BoardLevel
         var exceptions = new List<string>();
         Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
         Application.logMessageReceived += log;
-        StartLevel(5);
+        StartLevel(4);
         Application.logMessageReceived -= log;
         // The box's three helper cells are no box of their own: the level starts with nothing thrown.
         CollectionAssert.IsEmpty(exceptions);
@@ -74,7 +74,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void AMatchOfItsColourTakesALampFromASameColourBox()
     {
-        StartLevel(4);
+        StartLevel(3);
         // The yellow box of four lamps at (4, 2) and the yellow trio under it.
         Tap(4, 4, () => At(4, 2).gradation.RemainingCount == 3);
         Assert.AreEqual(3, At(4, 2).gradation.RemainingCount);
@@ -83,7 +83,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void ChocolateLeftWholeByAMoveSpreads()
     {
-        StartLevel(5);
+        StartLevel(4);
         // A yellow pair right of the chocolate at (6, 6): a plain match does not hit chocolate.
         Tap(7, 6, () => Goal(ElementTypes.Chocolate).CountGoal == 2);
         Assert.AreEqual(ElementTypes.Chocolate, At(6, 6).elementType.Value);
@@ -94,7 +94,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void APowerUpBreaksChocolate()
     {
-        StartLevel(5);
+        StartLevel(4);
         // The vertical rocket at (6, 3) clears its column, the chocolate at (6, 6) with it.
         Tap(6, 3, () => Goal(ElementTypes.Chocolate).CountGoal == 0);
         Assert.AreEqual(ElementTypes.Cell, At(6, 6).elementType.Value);
@@ -104,7 +104,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void ABubblePopsWhenWhatItCoversIsMatched()
     {
-        StartLevel(6);
+        StartLevel(5);
         // The bubble at (1, 1) covers a yellow cell that pairs with the one right of it.
         Tap(2, 1, () => Goal(ElementTypes.Bubble).CountGoal == 2);
         Assert.AreEqual(0, Contexts.sharedInstance.game.GetGroup(GameMatcher.Bubble).count);
@@ -114,7 +114,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void ClayFallsWithTheBoardAndTakesTheHitsNextToIt()
     {
-        StartLevel(6);
+        StartLevel(5);
         // The blue pair under and right of the clay at (1, 5): the clay takes a hit and falls into the cell left free.
         Tap(2, 6, () => At(1, 6).elementType.Value == ElementTypes.Clay);
         Assert.AreEqual(0, At(1, 6).gradation.RemainingCount);
@@ -124,7 +124,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void MatchesOfADetonatorsColourSetItOffAndItBreaksTheWallsOfItsIndex()
     {
-        StartLevel(6);
+        StartLevel(5);
         // The red detonator at (5, 1) waits for two red cubes; the wall at (4, 7) shares its index and holds a green cell.
         Tap(7, 4, () => At(4, 7).elementType.Value == ElementTypes.Cell);
         Assert.AreEqual(ElementColors.Green, At(4, 7).color.Value);
@@ -135,7 +135,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void AUfoClimbsAfterAMoveAndIsCollectedAtAnEndPoint()
     {
-        StartLevel(5);
+        StartLevel(4);
         // The UFO at (2, 7) sits under the level's end point (2, 6); the red group at (3, 1) is a move elsewhere.
         Tap(3, 1, () => Contexts.sharedInstance.game.GetGroup(GameMatcher.Ufo).count == 0);
         Assert.AreEqual(0, Goal(ElementTypes.Ufo).CountGoal);
@@ -145,7 +145,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void ABrokenFireworkFiresItsRocketsAtTheGoals()
     {
-        StartLevel(5);
+        StartLevel(4);
         // The one-hit firework at (1, 5) and the green trio left of it. Its three rockets fly at the goals and blockers
         // left: the box of sweets (four hits) and at most two chocolates, so at least one takes a lamp from the box.
         Tap(0, 6, () => Goal(ElementTypes.BoxOfSweets).CountGoal < 4);
@@ -156,7 +156,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void AMatchNextToABubbleGeneratorPutsABubbleOnTheBoard()
     {
-        StartLevel(6);
+        StartLevel(5);
         // The yellow pair right of the generator at (6, 6); the level starts with one bubble.
         var bubbles = Contexts.sharedInstance.game.GetGroup(GameMatcher.Bubble);
         Tap(7, 6, () => bubbles.count == 2);
@@ -167,7 +167,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void AColouredEggHitByAMatchOfItsColourTurnsIntoABall()
     {
-        StartLevel(6);
+        StartLevel(5);
         // The blue egg at (5, 8) and the blue pair right of it.
         Tap(6, 8, () => At(5, 8).elementType.Value == ElementTypes.Ball);
         Assert.AreEqual(ElementTypes.Ball, At(5, 8).elementType.Value);
@@ -176,7 +176,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void ABigCakeTakesAHitForEachOfItsCellsAMatchTouches()
     {
-        StartLevel(6);
+        StartLevel(5);
         // The 2x2 cake of nine pieces at (7, 0) and the yellow pair under both its bottom cells.
         Tap(7, 2, () => Goal(ElementTypes.BigGoal).CountGoal == 7);
         Assert.AreEqual(7, At(7, 0).gradation.RemainingCount);
@@ -186,7 +186,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void BrokenClaySendsTheCherryItHoldsToTheGoal()
     {
-        StartLevel(4);
+        StartLevel(3);
         // The one-hit clay at (8, 8) holds a cherry, the level's goal; a blue pair touches it.
         Tap(7, 8, () => Goal(ElementTypes.ClayAim).CountGoal == 0);
         Assert.AreEqual(0, Goal(ElementTypes.ClayAim).CountGoal);
@@ -194,10 +194,10 @@ public class ObstacleTests : BoardLevel
     }
 
     /// <summary>Each through its own match and finalization systems: a ball, a coloured ball, a clock and an empty clay tile.</summary>
-    [TestCase(4, 0, 4, ElementTypes.Ball)]
-    [TestCase(4, 5, 7, ElementTypes.ColoredBall)]
-    [TestCase(6, 1, 3, ElementTypes.Clock)]
-    [TestCase(6, 0, 7, ElementTypes.ClayEmpty)]
+    [TestCase(3, 0, 4, ElementTypes.Ball)]
+    [TestCase(3, 5, 7, ElementTypes.ColoredBall)]
+    [TestCase(5, 1, 3, ElementTypes.Clock)]
+    [TestCase(5, 0, 7, ElementTypes.ClayEmpty)]
     public void AOneHitObstacleBreaksAtTheFirstMatchNextToIt(int level, int column, int row, ElementTypes type)
     {
         StartLevel(level);
@@ -211,7 +211,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void AMatchNextToExtraMovesAddsThem()
     {
-        StartLevel(6);
+        StartLevel(5);
         // The five extra moves at (0, 3) and the green pair above them: a move spent, five won.
         Tap(0, 2, () => Match2Events.CountMove == 29);
         Assert.AreEqual(29, Match2Events.CountMove);
@@ -220,7 +220,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void APieceAtATeleportsEntryComesOutAtItsExitWhenTheExitFrees()
     {
-        StartLevel(11);
+        StartLevel(10);
         // The entry at (4, 3) holds a piece; under it a closed cell, then the exit at (4, 5). The green pair at (3, 7) frees a cell under the exit.
         var piece = At(4, 3);
         Tap(3, 7, () => piece.hasItemPosition && piece.itemPosition.Value == new Vector2Int(4, 5));
@@ -230,7 +230,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void ADropElementFallsToItsEndPointAndCountsItsGoal()
     {
-        StartLevel(11);
+        StartLevel(10);
         // The drop element at (1, 6) sits over the end point (1, 7), which pairs with the yellow cell at (0, 7).
         Tap(0, 7, () => Goal(ElementTypes.DropElement).CountGoal == 0);
         Assert.AreEqual(0, Goal(ElementTypes.DropElement).CountGoal);
@@ -240,7 +240,7 @@ public class ObstacleTests : BoardLevel
     [Test]
     public void ABigDropElementFallsToItsEndPointAndCountsItsGoal()
     {
-        StartLevel(12);
+        StartLevel(11);
         // The 2x2 drop element at (3, 5) sits over the blue pair at (3, 7), its end point; the level's drop goal counts it.
         var goal = Match2Events.LevelGoal[0];
         Tap(3, 7, () => goal.CountGoal == 0);

@@ -48,7 +48,7 @@ public class PowerUpTests : BoardLevel
     [Test]
     public void SixInAGroupMakeALineThatClearsItsRowOrColumn()
     {
-        StartLevel(3);
+        StartLevel(2);
         // Rows 0 to 2 of columns 7 and 8: six red elements, the line power-up's group size in MatchConfig; it falls to row 2.
         Tap(7, 0);
         Assert.AreEqual(ElementTypes.LineHor, At(7, 2).elementType.Value);
@@ -63,7 +63,7 @@ public class PowerUpTests : BoardLevel
     {
         // As Match2Manager keeps the bomb closed below player level 2.
         Config.MatchConfig.DisablePowerupsCombination(new List<global::Match2.PowerUp> { global::Match2.PowerUp.RadialBomb });
-        StartLevel(7);
+        StartLevel(6);
         Tap(3, 11);
         Assert.IsTrue(At(3, 11).hasRocket);
     }
@@ -71,7 +71,7 @@ public class PowerUpTests : BoardLevel
     [Test]
     public void AGroupShowsThePowerUpItWouldMake()
     {
-        StartLevel(7);
+        StartLevel(6);
         Assert.AreEqual(PossiblePowerUpTypes.Range, At(0, 11).color.PossiblePowerUpType);
         Assert.AreEqual(PossiblePowerUpTypes.Color, At(8, 3).color.PossiblePowerUpType);
         Assert.AreEqual(PossiblePowerUpTypes.None, At(0, 0).color.PossiblePowerUpType);
@@ -80,7 +80,7 @@ public class PowerUpTests : BoardLevel
     [Test]
     public void SevenInAGroupMakeABombThatClearsTheCellsAroundIt()
     {
-        StartLevel(7);
+        StartLevel(6);
         // The bottom row, columns 0 to 6: seven red elements, the bomb's group size in MatchConfig.
         Tap(3, 11);
         Assert.IsTrue(At(3, 11).hasBomb);
@@ -90,7 +90,7 @@ public class PowerUpTests : BoardLevel
     [Test]
     public void NineInAGroupMakeAColourPowerUpThatClearsItsColour()
     {
-        StartLevel(7);
+        StartLevel(6);
         // Column 8, rows 3 to 11: nine blue elements, the colour power-up's group size.
         Tap(8, 11);
         Assert.AreEqual(ElementColors.Blue, At(8, 11).colorCompass.Value);
@@ -102,7 +102,7 @@ public class PowerUpTests : BoardLevel
     [Test]
     public void SuperCellsMakePowerUpsByGroupSizeAndNineABigColourPowerUp()
     {
-        StartLevel(10);
+        StartLevel(9);
         // Five super cells along the top row, nine down column 8, seven along row 9.
         Tap(2, 0);
         Assert.IsTrue(At(2, 0).hasRocket);
@@ -117,8 +117,8 @@ public class PowerUpTests : BoardLevel
     [Test]
     public void TwoLinesMakeACross()
     {
-        // Level 8 holds four pairs out of each other's reach; here two horizontal lines, at (0, 0) and (1, 0).
-        StartLevel(8);
+        // Level 7 holds four pairs out of each other's reach; here two horizontal lines, at (0, 0) and (1, 0).
+        StartLevel(7);
         TapClears(0, 0, c => c.x == 0 || c.y == 0);
     }
 
@@ -126,7 +126,7 @@ public class PowerUpTests : BoardLevel
     public void TwoBombsClearSevenBySeven()
     {
         // Two bombs, at (7, 11) and (8, 11): the tapped one clears seven by seven around it.
-        StartLevel(8);
+        StartLevel(7);
         TapClears(8, 11, c => Near(c, (8, 11), 3));
     }
 
@@ -134,7 +134,7 @@ public class PowerUpTests : BoardLevel
     public void ABombAndALineClearThreeRowsAndThreeColumns()
     {
         // A bomb at (4, 5) over a vertical line.
-        StartLevel(8);
+        StartLevel(7);
         TapClears(4, 5, c => System.Math.Abs(c.x - 4) <= 1 || System.Math.Abs(c.y - 5) <= 1);
     }
 
@@ -142,15 +142,15 @@ public class PowerUpTests : BoardLevel
     public void TwoColourPowerUpsClearTheBoard()
     {
         // A red and a green colour power-up at (1, 9) and (2, 9).
-        StartLevel(8);
+        StartLevel(7);
         TapClears(1, 9, c => true);
     }
 
     [Test]
     public void AColourPowerUpAndALineTurnItsColourIntoLines()
     {
-        // Level 9: three lone blue elements; a blue colour power-up at (5, 7) by a line, another at (4, 0) by a bomb.
-        StartLevel(9);
+        // Level 8: three lone blue elements; a blue colour power-up at (5, 7) by a line, another at (4, 0) by a bomb.
+        StartLevel(8);
         var blue = Blue();
         var cleared = Cleared(() => Tap(5, 7, Settled));
         // Each line's direction is drawn at random: each blue element's row or column is cleared, and nothing else.
@@ -161,7 +161,7 @@ public class PowerUpTests : BoardLevel
     [Test]
     public void AColourPowerUpAndABombTurnItsColourIntoBombs()
     {
-        StartLevel(9);
+        StartLevel(8);
         var blue = Blue();
         TapClears(4, 0, c => c == (4, 0) || c == (5, 0) || blue.Any(b => Near(c, b, 1)));
     }

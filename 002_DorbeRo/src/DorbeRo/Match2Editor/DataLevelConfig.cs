@@ -258,7 +258,7 @@ namespace DorbeRo.Match2Editor
             }
             if (EpisodeControll.activeEpisode != null && EpisodeControll.activeEpisode.num == _levelName.episode)
             {
-                SaveGameLevel(data, _levelName.level + 1 + EpisodeControll.activeEpisode.countLevel * (_levelName.episode - 1));
+                SaveGameLevel(data, _levelName.level + EpisodeControll.activeEpisode.countLevel * (_levelName.episode - 1));
             }
         }
 

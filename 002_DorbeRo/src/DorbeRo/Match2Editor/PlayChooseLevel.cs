@@ -19,9 +19,9 @@ namespace DorbeRo.Match2Editor
                 int episodeNum = int.Parse(num[1]);
                 int levelNum = int.Parse(num[2]);
                 // The level's number in the game, as DataLevelConfig saves it: episode 2, level 3 (from 0)
-                // of ten-level episodes is level 14. It starts at once, as the level start window's play does.
+                // of ten-level episodes is level 13. It starts at once, as the level start window's play does.
                 var context = FindObjectOfType<BaseStartBehaviour>().Context;
-                context.Get<IMatch2Bridge>().Match2SelectedIndex = levelNum + 1 + EpisodeControll.activeEpisode.countLevel * (episodeNum - 1);
+                context.Get<IMatch2Bridge>().Match2SelectedIndex = levelNum + EpisodeControll.activeEpisode.countLevel * (episodeNum - 1);
                 context.Get<Match2Manager>().Start();
             }
         }
