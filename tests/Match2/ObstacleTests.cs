@@ -39,9 +39,10 @@ public class ObstacleTests : BoardLevel
         StartLevel(3);
         // As the start flow sets the cameras (InitializationStateFlowManager): the goal flies in the UI camera's space.
         global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
-        Tap(3, 5, () => Goal(ElementTypes.Generator).CountGoal == 4);
+        // The green pair left of the generator at (4, 6).
+        Tap(3, 6, () => Goal(ElementTypes.Generator).CountGoal == 4);
         Assert.AreEqual(4, Goal(ElementTypes.Generator).CountGoal);
-        Assert.AreEqual(ElementTypes.Generator, At(4, 5).elementType.Value);
+        Assert.AreEqual(ElementTypes.Generator, At(4, 6).elementType.Value);
     }
 
     [Test]
@@ -75,9 +76,9 @@ public class ObstacleTests : BoardLevel
     public void AMatchOfItsColourTakesALampFromASameColourBox()
     {
         StartLevel(3);
-        // The yellow box of four lamps at (4, 2) and the yellow trio under it.
-        Tap(4, 4, () => At(4, 2).gradation.RemainingCount == 3);
-        Assert.AreEqual(3, At(4, 2).gradation.RemainingCount);
+        // The yellow box of four lamps at (6, 4) and the yellow pair under it.
+        Tap(6, 6, () => At(6, 4).gradation.RemainingCount == 3);
+        Assert.AreEqual(3, At(6, 4).gradation.RemainingCount);
     }
 
     [Test]
