@@ -68,10 +68,31 @@ namespace UnityEngine
                 {
                     // A list of plain data is the clone's own, as Unity's copy of a serialized list is.
                     var copy = (IList)Activator.CreateInstance(f.FieldType);
-                    foreach (var e in data) copy.Add(e);
+                    foreach (var e in data) copy.Add(CopySerializable(e, map));
                     f.SetValue(this, copy);
                 }
+                else if (v is Array items && IsPlainSerializable(items.GetType().GetElementType()))
+                {
+                    var copy = (Array)items.Clone();
+                    for (int i = 0; i < copy.Length; i++) copy.SetValue(CopySerializable(copy.GetValue(i), map), i);
+                    f.SetValue(this, copy);
+                }
+                else if (v != null && IsPlainSerializable(f.FieldType)) f.SetValue(this, CopySerializable(v, map));
             }
+        }
+
+        /// <summary>A plain [Serializable] object is the clone's own, its fields pointing at the copies of the objects they named.</summary>
+        private static object CopySerializable(object value, Dictionary<Object, Object> map)
+        {
+            if (value == null || !IsPlainSerializable(value.GetType())) return value;
+            var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+            foreach (var f in SerializedFields(copy.GetType()))
+            {
+                var v = f.GetValue(copy);
+                if (v is Object o && !(o is null) && map.TryGetValue(o, out var m)) f.SetValue(copy, m);
+                else if (v != null && IsPlainSerializable(f.FieldType)) f.SetValue(copy, CopySerializable(v, map));
+            }
+            return copy;
         }
 
         private static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
@@ -93,7 +114,7 @@ namespace UnityEngine
         /// A behaviour of the game made without a scene: its empty serialized fields of engine or UI types
         /// get blank placeholder objects, children named after the fields; so do its own UI components, a few levels deep.
         /// </summary>
-        private int PlaceholderDepth()
+        private static int PlaceholderDepth(Transform transform)
         {
             int depth = 0;
             for (var t = transform; t != null; t = t.parent) if (t.gameObject.isPlaceholder) depth++;
@@ -103,17 +124,32 @@ namespace UnityEngine
         internal void FillPlaceholders()
         {
             if (GetType().Assembly == typeof(Component).Assembly) return;
-            foreach (var f in SerializedFields(GetType()))
+            FillPlaceholders(this, transform, 0);
+        }
+
+        /// <summary>A plain [Serializable] class (not an engine object): Unity serializes it in place and never leaves it null.</summary>
+        internal static bool IsPlainSerializable(Type t) => t.IsClass && !t.IsAbstract && !t.IsArray && t.IsDefined(typeof(SerializableAttribute), false)
+            && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+
+        /// <summary>
+        /// The serialized fields of a behaviour, or of a plain [Serializable] object it holds (children go under the given
+        /// transform): empty arrays and lists for null ones, a new instance for a plain [Serializable] class left null
+        /// (filled in turn, to Unity's depth limit of 10), blank placeholders for engine and UI objects.
+        /// </summary>
+        internal static void FillPlaceholders(object target, Transform transform, int nesting)
+        {
+            foreach (var f in SerializedFields(target.GetType()))
             {
                 var ft = f.FieldType;
                 // Unity never leaves a serialized array or list null: an empty one stands in.
-                if (f.GetValue(this) == null && ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(this, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
-                if (f.GetValue(this) == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(this, Activator.CreateInstance(ft)); continue; }
+                if (f.GetValue(target) == null && ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
+                if (f.GetValue(target) == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(target, Activator.CreateInstance(ft)); continue; }
+                if (f.GetValue(target) == null && IsPlainSerializable(ft) && nesting < 10) { f.SetValue(target, NewSerializable(ft, transform, nesting + 1)); continue; }
                 if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
                 // The game's own UI components (its texts, buttons, images and sub-views) are placeholders
                 // too, a few levels deep, so a view's children stay reachable.
-                if (ft.Assembly != typeof(Component).Assembly && (!typeof(Component).IsAssignableFrom(ft) || PlaceholderDepth() > 6)) continue;
-                if (f.GetValue(this) is Object existing && existing) continue;
+                if (ft.Assembly != typeof(Component).Assembly && (!typeof(Component).IsAssignableFrom(ft) || PlaceholderDepth(transform) > 6)) continue;
+                if (f.GetValue(target) is Object existing && existing) continue;
                 string childName = f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name.TrimStart('_');
                 Object value;
                 if (ft == typeof(GameObject)) value = GameObject.Placeholder(childName, transform);
@@ -131,8 +167,17 @@ namespace UnityEngine
                     value = (Object)ctor.Invoke(null);
                     value.name = childName;
                 }
-                f.SetValue(this, value);
+                f.SetValue(target, value);
             }
+        }
+
+        /// <summary>A new instance of a plain [Serializable] class, its field initializers run as Unity's do, its own fields filled.</summary>
+        internal static object NewSerializable(Type type, Transform transform, int nesting)
+        {
+            var value = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            FillPlaceholders(value, transform, nesting);
+            return value;
         }
     }
 
