@@ -63,10 +63,6 @@ public class LevelFlowTests
         var inventory = Get<IInventoryManager>();
         inventory.OpenBoosters.AddRange(open);
         inventory.Add(open.Last(), 1, true);
-        // The field HUD's prefab holds its three stars (its blank placeholder holds none).
-        var stars = ((GameObject)Get<MVC.Unity.IPrefabManager>().Get("BASEHUD - FIELD", true).Asset).GetComponent<DorbeRo.UI.HUD.GameHUDView>().Head.StarsProgress;
-        typeof(DorbeRo.UI.HUD.StarsProgressView).GetField("_stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .SetValue(stars, Enumerable.Range(0, 3).Select(i => new Traveling.StarsProgress.StarItem { rt = new GameObject().AddComponent<RectTransform>(), ActiveGO = new GameObject() }).ToList());
         StartLevel(level, inGameState: true);
         return _root.GetComponentInChildren<DorbeRo.UI.HUD.GameFooterPanelView>(true);
     }

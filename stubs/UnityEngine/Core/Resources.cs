@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries, how many stages a serialized list of them holds and the value of a serialized enum or int field.
+// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries, how many stages a serialized list of them holds (on its root, or as View.field on a component of its children) and the value of a serialized enum or int field.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,18 +72,20 @@ namespace UnityEngine
                         var ct = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(m.Groups[1].Value)).FirstOrDefault(t => t != null);
                         if (ct != null && typeof(Component).IsAssignableFrom(ct)) go.AddComponent(ct);
                     }
-                // "field": N gives a serialized list or array of the object's components N blank placeholders (the damage stages a view switches).
+                // "field": N gives a serialized list or array of the object's components N blank placeholders (the damage stages a view switches);
+                // "View.field": N does so for every component of class View in the prefab, its child objects included.
                 if (file != null && file.EndsWith(".prefab"))
-                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "\"(\\w+)\"\\s*:\\s*(\\d+)"))
-                        foreach (var c in go.GetComponents<Component>())
+                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "\"(?:(\\w+)\\.)?(\\w+)\"\\s*:\\s*(\\d+)"))
+                        foreach (var c in m.Groups[1].Success ? go.GetComponentsInChildren<Component>(true).Where(x => x.GetType().Name == m.Groups[1].Value) : go.GetComponents<Component>())
                         {
-                            var f = Component.SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == m.Groups[1].Value);
+                            var f = Component.SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == m.Groups[2].Value);
                             // "field": N on a serialized enum or int field sets it (the pooled prefab's own type).
-                            if (f != null && (f.FieldType.IsEnum || f.FieldType == typeof(int))) { f.SetValue(c, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, int.Parse(m.Groups[2].Value)) : int.Parse(m.Groups[2].Value)); continue; }
+                            if (f != null && (f.FieldType.IsEnum || f.FieldType == typeof(int))) { f.SetValue(c, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, int.Parse(m.Groups[3].Value)) : int.Parse(m.Groups[3].Value)); continue; }
                             var et = f == null ? null : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
-                            if (et == null || !typeof(Object).IsAssignableFrom(et)) continue;
-                            var items = Enumerable.Range(0, int.Parse(m.Groups[2].Value)).Select(i => GameObject.Placeholder(f.Name.TrimStart('_') + i, go.transform))
-                                .Select(g => et == typeof(GameObject) ? (object)g : g.GetComponent(et)).ToList();
+                            if (et == null || !typeof(Object).IsAssignableFrom(et) && !Component.IsPlainSerializable(et)) continue;
+                            // Each item is a child object of the component's own; a plain [Serializable] item (a star's parts) gets its fields filled there.
+                            var items = Enumerable.Range(0, int.Parse(m.Groups[3].Value)).Select(i => GameObject.Placeholder(f.Name.TrimStart('_') + i, c.transform))
+                                .Select(g => et == typeof(GameObject) ? (object)g : typeof(Object).IsAssignableFrom(et) ? g.GetComponent(et) : Component.NewSerializable(et, g.transform, 1)).ToList();
                             var list = f.FieldType.IsArray ? (System.Collections.IList)Array.CreateInstance(et, items.Count) : (System.Collections.IList)Activator.CreateInstance(f.FieldType);
                             for (var i = 0; i < items.Count; i++) if (list.IsFixedSize) list[i] = items[i]; else list.Add(items[i]);
                             f.SetValue(c, list);
