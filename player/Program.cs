@@ -62,6 +62,10 @@ namespace Player
             var root = new GameObject("Start");
             var start = game.GetType(StartBehaviour);
             var layers = new System.Collections.Generic.List<Canvas>();
+            // The scene's main camera, sized to show the whole board: the field's columns fill the screen's width.
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            camera.transform.SetParent(root.transform, false);
+            camera.orthographicSize = BoardViewSize;
             // What the start behaviour reads from its own object: the UI layers (a canvas a
             // layer, as the scene sets them: rendered by the UI camera), the tick and the application behaviours, and the
             // scene's components the managers use: the popups' blurred background, the tutorial
@@ -77,7 +81,7 @@ namespace Player
                     canvases.SetValue(component, Enum.GetNames(game.GetType("MVC.Unity.UILayer"))
                         .Select(layer => { var canvas = new GameObject(layer); canvas.transform.SetParent(root.transform, false); layers.Add(canvas.AddComponent<Canvas>()); return canvas; }).ToArray());
             }
-            // The UI camera is the scene's camera (the tutorial camera's), as the start flow registers Camera.main.
+            // The UI camera is the scene's main camera, as the start flow registers Camera.main.
             foreach (var layer in layers) { layer.renderMode = RenderMode.ScreenSpaceCamera; layer.worldCamera = Camera.main; }
             // The scene's children whose components the game asks the context for: the loading
             // and fade screens, the tutorial camera, the blur, the UI pool, the welcome screen, the event system and the boosters' ability container.
@@ -96,6 +100,9 @@ namespace Player
             return root;
 
         }
+
+        /// <summary>The field camera's orthographic size that shows the board's full width (Match2's columns of WidthCell world units) on the screen.</summary>
+        public static float BoardViewSize => global::Match2.Config.Columns * global::Match2.Config.WidthCell / 2f * Screen.height / Screen.width;
 
         /// <summary>The player's quit: OnApplicationQuit to every behaviour, then the application's quitting.</summary>
         public static void Quit()

@@ -19,7 +19,8 @@ public abstract class BoardLevel
     protected void StartLevel(int level)
     {
         _camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        _camera.AddComponent<Camera>();
+        // Sized as the start scene's camera: the whole board on the screen.
+        _camera.AddComponent<Camera>().orthographicSize = Player.Program.BoardViewSize;
         _events = new GameObject("EventSystem");
         _events.AddComponent<UnityEngine.EventSystems.EventSystem>();
         Config.PrefabPaths = new PrefabPathLibrary();

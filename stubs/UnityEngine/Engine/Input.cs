@@ -37,10 +37,12 @@ namespace UnityEngine
         /// <summary>
         /// A tap at a screen point (pixels, origin bottom left): the next frame sees the press
         /// (touch Began, mouse button 0 down), the frame after it the release (touch Ended, mouse button 0 up).
-        /// Taps given before the last one is over wait their turn.
+        /// Taps given before the last one is over wait their turn; a point off the screen is no touch.
         /// </summary>
         public static void Tap(Vector2 screenPosition)
         {
+            // A touch comes from the screen alone: a point off it reaches nothing.
+            if (screenPosition.x < 0 || screenPosition.y < 0 || screenPosition.x > Screen.width || screenPosition.y > Screen.height) return;
             _pendingTaps.Enqueue(screenPosition);
             if (_touch == null) BeginNext();
         }
