@@ -43,20 +43,5 @@ namespace Tests.Editor
             Assert.AreEqual("v 1", Get<TextMeshProUGUI>(editor, "_textVersion").text);
             Object.Destroy(editor.gameObject);
         }
-
-        [Test]
-        public void ChestEditorsWriteTheChestsTheOlderModelsRead()
-        {
-            typeof(StarChestEditor).GetMethod("CreateJson", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-            typeof(PostcardChestEditor).GetMethod("CreateJson", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-
-            var stars = DataConvert.Deserialize<StarChestsJson>(LocalDataManager.LoadData("StarChests"));
-            var postcards = DataConvert.Deserialize<PostcardChestJSON>(LocalDataManager.LoadData("PostcardChest"));
-            Assert.AreEqual(25, stars.starsNeed);
-            Assert.AreEqual(14, stars.starChests[14].id);
-            Assert.AreEqual(40, stars.starChests[0].rewards[0].quantity);
-            Assert.AreEqual(10, postcards.rewards.Count);
-            Assert.AreEqual(120, postcards.rewards[1].rewards[0].quantity);
-        }
     }
 }

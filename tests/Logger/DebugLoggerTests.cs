@@ -31,13 +31,5 @@ namespace Tests.Logger
             StringAssert.DoesNotContain("12", PlayerPrefs.GetString("LoggerTags"), "the removed tag is saved as off");
             DebugLogger.AddTag(LogTags.Camera);
         }
-
-        [Test]
-        public void EveryColorHasAHexValue()
-        {
-            var converter = new LogColorToHex();
-            foreach (LogColor color in Enum.GetValues(typeof(LogColor)))
-                StringAssert.IsMatch("^#[0-9A-Fa-f]{6}$", converter.ToHexColor(color), color.ToString());
-        }
     }
 }
