@@ -27,5 +27,15 @@ namespace Tests
             Object.Destroy(start.gameObject);
             FrameLoop.Step();
         }
+
+        /// <summary>As a new install: what a quit leaves for the next start (the saved models, the privacy policy's consent) gone, and the
+        /// localization's language, a static that outlives a start here, back to the table's first. A test that quits or changes the language
+        /// leaves none of it behind.</summary>
+        public static void ForgetSaves()
+        {
+            foreach (var file in new[] { DorbeRo.Constants.CommonConstants.ModelsStorePath, DorbeRo.Constants.CommonConstants.ModelsStoreFolder + "pp" })
+                if (System.IO.File.Exists(file)) System.IO.File.Delete(file);
+            I2.Loc.LocalizationManager.CurrentLanguage = I2.Loc.LocalizationManager.GetAllLanguages()[0];
+        }
     }
 }

@@ -12,6 +12,9 @@ namespace Tests.Framework
 {
     public class PlayerStartTests
     {
+        [TearDown]
+        public void ForgetSaves() => GameStarts.ForgetSaves();
+
         [Test]
         public void ThePlayersStartSceneInitializesTheGameContext()
         {
@@ -45,11 +48,15 @@ namespace Tests.Framework
             Application.logMessageReceived += log;
             // The start behaviour logs a quit's errors only in SANDBOX builds.
             Defines.SANDBOX = true;
-
-            Player.Program.Quit();
-
-            Defines.SANDBOX = false;
-            Application.logMessageReceived -= log;
+            try
+            {
+                Player.Program.Quit();
+            }
+            finally
+            {
+                Defines.SANDBOX = false;
+                Application.logMessageReceived -= log;
+            }
             Assert.IsTrue(quit);
             CollectionAssert.IsEmpty(errors);
             Assert.IsNull(start.Context.Get<IApplication>());
@@ -58,11 +65,14 @@ namespace Tests.Framework
         }
 
         [Test]
-        public void TheInitializationFlowLoadsTheSavedModels()
+        public void TheSettingsSavedOnQuitAreLoadedByTheInitializationFlowAndReachTheSoundManager()
         {
             var root = Player.Program.MakeStartScene();
             FrameLoop.Run(60);
-            root.GetComponent<BaseStartBehaviour>().Context.Get<ISettings>().SetLanguage(GameLanguage.RU);
+            var settings = root.GetComponent<BaseStartBehaviour>().Context.Get<ISettings>();
+            settings.SetLanguage(GameLanguage.RU);
+            settings.SetMusic(false);
+            settings.SetSound(false);
             Player.Program.Quit();
             Object.Destroy(root);
             FrameLoop.Step();
@@ -77,7 +87,13 @@ namespace Tests.Framework
             start.Context.Get<EarlyInitializeManagersProcessor>().Managers.Clear();
             FrameLoop.Run(60);
 
+            // The flow's InitManagers stops at its first manager, the purchasing manager, which reads the bank's product list (not shipped):
+            // the settings' Init, further on in that step, as it would run.
+            start.Context.Get<ISettings>().Init();
             Assert.AreEqual(GameLanguage.RU, start.Context.Get<ISettings>().Language);
+            Assert.IsFalse(start.Context.Get<ISettings>().Music);
+            Assert.IsFalse(start.Context.Get<ISoundManager>().IsMusicEnabled);
+            Assert.IsFalse(start.Context.Get<ISoundManager>().IsSoundEnabled);
             start.Context.Dispose();
             Object.Destroy(root);
             FrameLoop.Step();

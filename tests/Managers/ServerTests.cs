@@ -1,44 +1,78 @@
+using System.IO;
 using Base.UI;
 using DorbeRo.Managers;
-using MVC.Unity;
+using Newtonsoft.Json.Linq;
 using NUnit.Framework;
-using Tasks;
 using Traveling.Enumerators.Initial;
-using Traveling.Enumerators.ModelStore;
 using UnityEngine;
 
 namespace Tests.Managers
 {
     public class ServerTests
     {
-        private static BaseStartBehaviour Start() => GameStarts.Start();
+        private static string DeviceFile => Path.Combine(Application.persistentDataPath, "device-id");
+        private string _device;
 
-        private static void Stop(BaseStartBehaviour start) => GameStarts.Stop(start);
+        /// <summary>A device the server has not seen: its id is new, nothing is saved on it.</summary>
+        [SetUp]
+        public void NewDevice()
+        {
+            _device = File.Exists(DeviceFile) ? File.ReadAllText(DeviceFile) : null;
+            File.Delete(DeviceFile);
+            GameStarts.ForgetSaves();
+        }
+
+        [TearDown]
+        public void BackToTheDevice()
+        {
+            GameStarts.ForgetSaves();
+            if (_device != null) File.WriteAllText(DeviceFile, _device);
+        }
+
+        /// <summary>The players the game server's stand-in keeps, by id.</summary>
+        private static JObject ServerUsers()
+        {
+            var kept = Path.Combine(System.Environment.GetEnvironmentVariable("PLAYER_DATA_DIR"), "server", "server.json");
+            return File.Exists(kept) ? (JObject)JObject.Parse(File.ReadAllText(kept))["users"] : new JObject();
+        }
+
+        /// <summary>As the initialization flow's CreateUser state runs it.</summary>
+        private static void Register(BaseStartBehaviour start)
+        {
+            var done = false;
+            var task = new CreateUserTask(start.Context.Injector);
+            task.Complete += t => done = true;
+            start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(task);
+            for (var i = 0; i < 600 && !done; i++) { System.Threading.Thread.Sleep(5); FrameLoop.Step(); }
+            Assert.IsTrue(done);
+        }
 
         [Test]
-        public void AFirstStartRegistersThePlayerWithTheServer()
+        public void AFirstStartRegistersANewPlayerAndAReinstallOnTheSameDeviceGetsItsRegistrationBack()
         {
-            var first = Start();
+            var first = GameStarts.Start();
             var identity = first.Context.Get<IIdentityManager>();
             Assert.IsTrue(first.Context.Get<INetworkManager>().IsInternetAvailable);
+            var players = ServerUsers().Count;
+            Register(first);
 
-            // As the initialization flow's CreateUser state runs it.
-            var done = false;
-            var task = new CreateUserTask(first.Context.Injector);
-            task.Complete += t => done = true;
-            first.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(task);
-            for (var i = 0; i < 600 && !done; i++) { System.Threading.Thread.Sleep(5); FrameLoop.Step(); }
-
-            Assert.IsTrue(done);
+            // A new player on the server, under this device's id, with the device id the game now holds.
+            var users = ServerUsers();
+            Assert.AreEqual(players + 1, users.Count);
             Assert.Greater(identity.DeviceId, 0);
-            var playerId = identity.PlayerId;
+            Assert.AreEqual(identity.DeviceId, (long)users[identity.PlayerId]["did"]);
             var deviceId = identity.DeviceId;
-            Stop(first);
+            GameStarts.Stop(first);
 
-            var second = Start();
-            Assert.AreEqual(playerId, second.Context.Get<IIdentityManager>().PlayerId);
+            // Reinstalled: nothing saved, the same device.
+            GameStarts.ForgetSaves();
+            var second = GameStarts.Start();
+            Assert.AreNotEqual(deviceId, second.Context.Get<IIdentityManager>().DeviceId);
+            Register(second);
+
+            Assert.AreEqual(players + 1, ServerUsers().Count);
             Assert.AreEqual(deviceId, second.Context.Get<IIdentityManager>().DeviceId);
-            Stop(second);
+            GameStarts.Stop(second);
         }
     }
 }

@@ -54,6 +54,10 @@ namespace Tests.Windows
             FrameLoop.Run(1);
         }
 
+        /// <summary>What the tests' quits saved and the language a test chose stay out of the next test.</summary>
+        [TearDown]
+        public void ForgetSaves() => GameStarts.ForgetSaves();
+
         private IWindowsManager Windows => _start.Context.Get<IWindowsManager>();
 
         private GameObject Shown(string prefab) =>
