@@ -112,12 +112,19 @@ namespace Tests.Editor
             return root.GetComponentsInChildren<LevelSettings>();
         }
 
+        /// <summary>Also drops what the editor saved (its own files and the levels it writes for the game, which the game's loader reads first)
+        /// and puts the board's level reader back as it was.</summary>
         [TearDown]
         public void CloseEditor()
         {
             Object.Destroy(_root);
             Object.Destroy(_prefabs);
             FrameLoop.Run(1);
+            foreach (var saved in new[] { "Json", "LevelEditor" })
+                if (System.IO.Directory.Exists(System.IO.Path.Combine(Application.persistentDataPath, saved)))
+                    System.IO.Directory.Delete(System.IO.Path.Combine(Application.persistentDataPath, saved), true);
+            Match2.Config.MatchConfig.DisablePowerupsCombination(new List<Match2.PowerUp>());
+            Tests.Match2Board.BoardWaits.ForgetLevelReader();
         }
 
         [Test]
@@ -202,10 +209,6 @@ namespace Tests.Editor
             Object.Destroy(game);
             context.Dispose();
             FrameLoop.Run(1);
-            // Other tests read the shipped levels with every power-up open: back to the board's own level reader.
-            Match2.Config.MatchConfig.DisablePowerupsCombination(new List<Match2.PowerUp>());
-            Match2.Config.SetLevelConfigServiceType<Match2.Services.LevelConfigService>();
-            typeof(Match2.Services.LevelConfigService).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
 }

@@ -50,6 +50,9 @@ public abstract class BoardLevel
         Match2Events.IsInputBlock = false;
     }
 
+    [SetUp]
+    public void StartTheWaitsBound() => BoardWaits.StartTest();
+
     [TearDown]
     public void EndLevel()
     {
@@ -57,6 +60,7 @@ public abstract class BoardLevel
         foreach (var go in new[] { _camera, _events, _container, _hud, _root }) Object.Destroy(go);
         _start.Context.Dispose();
         FrameLoop.Run(1);
+        BoardWaits.ForgetLevelReader();
     }
 
     protected static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
@@ -75,14 +79,7 @@ public abstract class BoardLevel
         return services.ItemViews.Pool.Get(At(column, row));
     }
 
-    /// <summary>Frames until done, for at most 30 seconds: the board's waits run on the clock, not on frames.</summary>
-    protected static long RunUntil(System.Func<bool> done)
-    {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 30000);
-        FrameLoop.Run(60);
-        return clock.ElapsedMilliseconds;
-    }
+    protected static long RunUntil(System.Func<bool> done) => BoardWaits.RunUntil(done);
 
     /// <summary>A plain cell with a same-colour neighbour: a tap there is a match.</summary>
     protected static bool Pair(int x, int y) => At(x, y).hasColor && At(x, y).elementType.Value == ElementTypes.Cell

@@ -14,12 +14,15 @@ public class LevelFlowTests
 {
     private GameObject _root;
     private BaseStartBehaviour _start;
+    private bool _autoIncrement;
 
     private T Get<T>() where T : class => _start.Context.Get<T>();
 
     [SetUp]
     public void StartGame()
     {
+        BoardWaits.StartTest();
+        _autoIncrement = Match2Events.AutoIncrement;
         _root = Player.Program.MakeStartScene();
         _start = _root.GetComponent<BaseStartBehaviour>();
         FrameLoop.Run(60);
@@ -98,6 +101,8 @@ public class LevelFlowTests
         _start.Context.Dispose();
         Object.Destroy(_root);
         FrameLoop.Run(1);
+        Match2Events.AutoIncrement = _autoIncrement;
+        BoardWaits.ForgetLevelReader();
     }
 
     private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
@@ -106,13 +111,7 @@ public class LevelFlowTests
     private static System.Collections.Generic.IEnumerable<GameEntity> Board() =>
         Contexts.sharedInstance.game.GetEntities().Where(e => e.hasItemPosition);
 
-    /// <summary>Frames until done, for at most 30 seconds: the board's waits run on the clock, not on frames.</summary>
-    private static void RunUntil(System.Func<bool> done)
-    {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 30000);
-        FrameLoop.Run(60);
-    }
+    private static void RunUntil(System.Func<bool> done) => BoardWaits.RunUntil(done);
 
     [Test]
     public void ABoosterChosenBeforeTheLevelIsPlacedOnTheBoardOnceTheGoalsWindowCloses()
@@ -210,8 +209,12 @@ public class LevelFlowTests
         PlayLevel(1);
         RunOutOfMoves(() => Get<ILastLevelResultManager>().Moves > 0);
         // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens.
-        Assert.AreNotEqual(WindowId.NO_MORE_MOVES, Get<IWindowsManager>().CurrentPopupId);
-        Assert.AreEqual(20, Get<ILastLevelResultManager>().Moves);
+        var result = Get<ILastLevelResultManager>();
+        Assert.AreEqual(WindowId.UNDEFINED, Get<IWindowsManager>().CurrentPopupId);
+        Assert.AreEqual(20, result.Moves);
+        Assert.IsFalse(result.IsLevelComplete);
+        // The loss has run to its end: the level no longer counts as abandoned.
+        Assert.IsFalse(result.GameWasAbandoned);
     }
 
     private static readonly DorbeRo.Enums.GeneralItemId[] HudBoosters =
