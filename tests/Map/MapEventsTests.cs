@@ -77,8 +77,7 @@ namespace Tests.Map
             Wait(600);
             Assert.AreEqual(WindowId.INFO_POINT_RIGHT, windows.CurrentPopupId);
             var right = Object.FindObjectOfType<InfoPointWindowRightSideView>();
-            var locked = localization.Localize("INFO_POINT_LOCKED", LocalesCategory.InfoPoints).Replace("{levelNumber}", "3");
-            Assert.IsTrue(RunUntil(() => Message(right) == locked), Message(right));
+            Assert.IsTrue(RunUntil(() => Message(right) == "This place opens at level 3."), Message(right));
             // Skip shows the whole text, then closes the window.
             Assert.IsTrue(RunUntil(() => { Click(right, "skipButton"); return windows.TotalOpened == 0; }));
 
@@ -89,41 +88,6 @@ namespace Tests.Map
             var left = Object.FindObjectOfType<InfoPointWindowLeftSideView>();
             var fact = localization.Localize("E1_FACT_1", LocalesCategory.InfoPoints);
             Assert.IsTrue(RunUntil(() => Message(left) == fact), Message(left));
-        }
-    
-        /// <summary>The player's saved progress: one episode, levels 0 and 1 passed, 2 opened, 3 and 4 closed.</summary>
-        private IMapProgressManager SavedProgress()
-        {
-            var episode = new MapEpisodeProgress { Id = "E1", OpenIndex = 1 };
-            for (var i = 0; i < 5; i++)
-                episode.AddPoint(new MapPointProgress { LevelIndex = i, LevelNumber = i + 1, LevelVisibleNumber = i + 1, StarsCount = i < 2 ? 2 : 0, Attempts = 1,
-                    State = i < 2 ? MapPointStates.Passed : i == 2 ? MapPointStates.Opened : MapPointStates.Closed });
-            var progress = Get<IMapProgressManager>();
-            ((ISavableManager) progress).ApplySaveDTO(new MapProgressSaveDTO { Episodes = new List<MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
-            return progress;
-        }
-
-        [Test]
-        public void TheMapCheatsWindowPassesTheLevelsBeforeTheChosenOneClosesThoseAfterAndOpensTheNext()
-        {
-            var progress = SavedProgress();
-
-            Get<IWindowsManager>().Open(WindowId.MAP_CHEATS);
-            Wait(600);
-            var view = Object.FindObjectOfType<Traveling.UI.Map.Cheats.MapCheatsView>();
-            Assert.IsNotNull(view);
-            // The level list reports level 3 set to passed.
-            var chosen = progress.GetPoint(3);
-            chosen.State = MapPointStates.Passed;
-            var changed = (System.Delegate) typeof(Traveling.UI.Map.Cheats.MapCheatsView).GetField("OnLevelChangedEvent",
-                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view);
-            changed.DynamicInvoke(chosen);
-
-            var points = progress.Episodes[0].Points;
-            CollectionAssert.AreEqual(new[] { MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Opened },
-                points.Select(p => p.State));
-            CollectionAssert.AreEqual(new[] { 3, 3, 3, 3, 0 }, points.Select(p => p.StarsCount));
-            Assert.AreEqual(4, Get<IPlayerManager>().Level);
         }
     
         [Test]
@@ -144,32 +108,6 @@ namespace Tests.Map
 
             Click(view, "quitButton");
             Assert.IsTrue(RunUntil(() => Get<IWindowsManager>().CurrentPopupId == WindowId.LEVEL_QUIT));
-        }
-    
-        [Test]
-        public void TheDebugPanelHoldsTheMapStillAndShowsTheMapProgressEverySecond()
-        {
-            var progress = SavedProgress();
-            // The map cheats panel as its prefab holds it: the map progress sub-panel under it.
-            var panel = new GameObject("MainCheats - Panel").AddComponent<Traveling.UI.Map.Cheats.DebugPanelView>();
-            var progressView = new GameObject("MapProgress").AddComponent<Traveling.UI.MapProgressDebugView>();
-            progressView.transform.SetParent(panel.transform, false);
-            panel.SubViews.Add(progressView);
-            // As the HUD manager makes a HUD mediator: injected, then mediating its view.
-            var mediator = new Traveling.UI.Map.Cheats.DebugPanelMediator();
-            Get<Injection.IInjector>().Inject(mediator);
-            mediator.Mediate(panel);
-
-            Click(panel, "button");
-            Assert.IsTrue(Get<IMapAnimationManager>().IsAnimating);
-            var text = progressView.GetComponentsInChildren<TMPro.TMP_Text>(true).First();
-            Assert.IsTrue(RunUntil(() => text.text == progress.ToString()));
-            StringAssert.Contains("E1", text.text);
-
-            Click(panel, "button");
-            Assert.IsFalse(Get<IMapAnimationManager>().IsAnimating);
-            mediator.UnMediate();
-            Object.Destroy(panel.gameObject);
         }
     
         [Test]

@@ -76,8 +76,7 @@ namespace Tests.Windows
             Assert.IsNotNull(window);
             Assert.AreEqual(WindowId.EPISODE_COMPLETED, Windows.CurrentPopupId);
             var message = window.transform.Find("messageText").GetComponent<TMPro.TMP_Text>().text;
-            Assert.IsNotEmpty(message);
-            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("INFO_MESSAGE_OPEN_NEW_EPISODE"), message);
+            Assert.AreEqual("A new city is open on your map!", message);
 
             Click(window.transform.Find("closeButton").gameObject);
             FrameLoop.Run(120);
@@ -148,7 +147,7 @@ namespace Tests.Windows
             var window = Shown("WINDOW - QUIT");
             Assert.IsNotNull(window);
             var quit = Find(window, "quitButton");
-            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("LevelExitPopUpButtonQuit"), quit.GetComponent<UnityEngine.UI.ButtonLabel>().Text);
+            Assert.AreEqual("Quit", quit.GetComponent<UnityEngine.UI.ButtonLabel>().Text);
 
             Click(quit);
             FrameLoop.Run(120);
@@ -167,8 +166,7 @@ namespace Tests.Windows
 
             var window = Shown("WINDOW - CONFIRMATION");
             Assert.IsNotNull(window);
-            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("NoInternetConnection"),
-                window.transform.Find("confirmationText").GetComponent<TMPro.TMP_Text>().text);
+            Assert.AreEqual("Check your internet connection and try again.", window.transform.Find("confirmationText").GetComponent<TMPro.TMP_Text>().text);
 
             Click(window.transform.Find("closeButton").gameObject);
             FrameLoop.Run(120);
@@ -389,7 +387,7 @@ namespace Tests.Windows
             FrameLoop.Run(120);
 
             var window = Shown("WINDOW - LANGUAGES");
-            Assert.AreEqual(localization.Localize("SettingsPopUpChooseLanguageTitle"), Find(window, "title").GetComponent<TMPro.TMP_Text>().text);
+            Assert.AreEqual("Choose a language", Find(window, "title").GetComponent<TMPro.TMP_Text>().text);
             var rows = window.GetComponentsInChildren<Casino.UI.Windows.LanguagesWindowItemView>();
             Assert.AreEqual(Enum.GetValues(typeof(GameLanguage)).Length, rows.Length);
 
@@ -421,8 +419,7 @@ namespace Tests.Windows
             FrameLoop.Run(120);
 
             var window = Find(start.gameObject, "WINDOW - SYSTEMREWARD(Clone)");
-            Assert.AreEqual(start.Context.Get<ITBLocalizationManager>().Localize("DefaultMessageFromSupport"),
-                window.GetComponent<Traveling.UI.Windows.SystemReward.SystemRewardWindowView>().MessageText.text);
+            Assert.AreEqual("A gift for you from our support team!", window.GetComponent<Traveling.UI.Windows.SystemReward.SystemRewardWindowView>().MessageText.text);
             Assert.AreEqual("40", window.GetComponentInChildren<Traveling.UI.Windows.Confirmation.ConfirmationItemWithText>().CountText.text);
 
             Click(Find(window, "closeButton"));
@@ -454,7 +451,7 @@ namespace Tests.Windows
             FrameLoop.Run(120);
             var window = Shown("WINDOW - LEVELCOMPLETE");
             Assert.AreEqual("1234", Find(window, "scoresText").GetComponent<TMPro.TMP_Text>().text);
-            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("LevelRewardPopUpScoresMessage"), Find(window, "yourScoresText").GetComponent<TMPro.TMP_Text>().text);
+            Assert.AreEqual("Your score", Find(window, "yourScoresText").GetComponent<TMPro.TMP_Text>().text);
 
             Click(Find(window, "button"));
             FrameLoop.Run(240);
@@ -490,10 +487,9 @@ namespace Tests.Windows
             Windows.Open(WindowId.WELCOME_MESSAGE, new DorbeRo.UI.Windows.WelcomeMessageData { doneCallback = () => done = true });
             FrameLoop.Run(600);
             var window = Shown("WINDOW - WELCOMEMESSAGE");
-            var greeting = _start.Context.Get<ITBLocalizationManager>().Localize("INFO_MESSAGE_EPISODE_GREATING");
-            var message = Find(window, "messageText").GetComponent<TMPro.TMP_Text>().text;
-            Assert.IsNotEmpty(message);
-            StringAssert.StartsWith(message, greeting);
+            // The greeting fits one page, typed out in full by now.
+            Assert.AreEqual("Welcome, traveller! Tap groups of one colour to clear them, meet each level's goals and travel on.",
+                Find(window, "messageText").GetComponent<TMPro.TMP_Text>().text);
 
             Click(Find(window, "continueButton"));
             FrameLoop.Run(120);
@@ -688,7 +684,7 @@ namespace Tests.Windows
             var arrow = Find(_start.gameObject, "TUTORIALARROWVIEW(Clone)");
             Assert.AreEqual(chest.transform.TransformPoint(new Vector3(-160f, 11f, 0)), arrow.transform.position);
             var popup = _start.GetComponentsInChildren<DorbeRo.UI.Tutorial.TutorialPopupView>().Single();
-            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("META_TUTORIAL_STAR_CHEST_1", LocalesCategory.Tutorial), popup.Text);
+            Assert.AreEqual("Earn stars on the levels to fill the star chest.", popup.Text);
 
             Click(chest.gameObject);
             FrameLoop.Run(120);
