@@ -74,8 +74,7 @@ namespace Tests.Map
 
             // A locked point in the left half: the right window tells at which level it opens.
             Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(100, MapInfoPointStates.Closed));
-            Wait(600);
-            Assert.AreEqual(WindowId.INFO_POINT_RIGHT, windows.CurrentPopupId);
+            Assert.IsTrue(RunUntil(() => windows.CurrentPopupId == WindowId.INFO_POINT_RIGHT), windows.CurrentPopupId.ToString());
             var right = Object.FindObjectOfType<InfoPointWindowRightSideView>();
             Assert.IsTrue(RunUntil(() => Message(right) == "This place opens at level 3."), Message(right));
             // Skip shows the whole text, then closes the window.
@@ -83,8 +82,7 @@ namespace Tests.Map
 
             // An opened point in the right half: the left window tells its fact.
             Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(900, MapInfoPointStates.Opened));
-            Wait(600);
-            Assert.AreEqual(WindowId.INFO_POINT_LEFT, windows.CurrentPopupId);
+            Assert.IsTrue(RunUntil(() => windows.CurrentPopupId == WindowId.INFO_POINT_LEFT), windows.CurrentPopupId.ToString());
             var left = Object.FindObjectOfType<InfoPointWindowLeftSideView>();
             var fact = localization.Localize("E1_FACT_1", LocalesCategory.InfoPoints);
             Assert.IsTrue(RunUntil(() => Message(left) == fact), Message(left));
