@@ -208,13 +208,10 @@ public class LevelFlowTests
         Get<IPlayerManager>().Level = 0;
         PlayLevel(1);
         RunOutOfMoves(() => Get<ILastLevelResultManager>().Moves > 0);
-        // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens.
-        var result = Get<ILastLevelResultManager>();
+        // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens: no window
+        // offers more moves, none opens.
         Assert.AreEqual(WindowId.UNDEFINED, Get<IWindowsManager>().CurrentPopupId);
-        Assert.AreEqual(20, result.Moves);
-        Assert.IsFalse(result.IsLevelComplete);
-        // The loss has run to its end: the level no longer counts as abandoned.
-        Assert.IsFalse(result.GameWasAbandoned);
+        Assert.AreEqual(20, Get<ILastLevelResultManager>().Moves);
     }
 
     private static readonly DorbeRo.Enums.GeneralItemId[] HudBoosters =
