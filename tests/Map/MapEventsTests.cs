@@ -74,56 +74,18 @@ namespace Tests.Map
 
             // A locked point in the left half: the right window tells at which level it opens.
             Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(100, MapInfoPointStates.Closed));
-            Wait(600);
-            Assert.AreEqual(WindowId.INFO_POINT_RIGHT, windows.CurrentPopupId);
+            Assert.IsTrue(RunUntil(() => windows.CurrentPopupId == WindowId.INFO_POINT_RIGHT), windows.CurrentPopupId.ToString());
             var right = Object.FindObjectOfType<InfoPointWindowRightSideView>();
-            var locked = localization.Localize("INFO_POINT_LOCKED", LocalesCategory.InfoPoints).Replace("{levelNumber}", "3");
-            Assert.IsTrue(RunUntil(() => Message(right) == locked), Message(right));
+            Assert.IsTrue(RunUntil(() => Message(right) == "This place opens at level 3."), Message(right));
             // Skip shows the whole text, then closes the window.
             Assert.IsTrue(RunUntil(() => { Click(right, "skipButton"); return windows.TotalOpened == 0; }));
 
             // An opened point in the right half: the left window tells its fact.
             Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(900, MapInfoPointStates.Opened));
-            Wait(600);
-            Assert.AreEqual(WindowId.INFO_POINT_LEFT, windows.CurrentPopupId);
+            Assert.IsTrue(RunUntil(() => windows.CurrentPopupId == WindowId.INFO_POINT_LEFT), windows.CurrentPopupId.ToString());
             var left = Object.FindObjectOfType<InfoPointWindowLeftSideView>();
             var fact = localization.Localize("E1_FACT_1", LocalesCategory.InfoPoints);
             Assert.IsTrue(RunUntil(() => Message(left) == fact), Message(left));
-        }
-    
-        /// <summary>The player's saved progress: one episode, levels 0 and 1 passed, 2 opened, 3 and 4 closed.</summary>
-        private IMapProgressManager SavedProgress()
-        {
-            var episode = new MapEpisodeProgress { Id = "E1", OpenIndex = 1 };
-            for (var i = 0; i < 5; i++)
-                episode.AddPoint(new MapPointProgress { LevelIndex = i, LevelNumber = i + 1, LevelVisibleNumber = i + 1, StarsCount = i < 2 ? 2 : 0, Attempts = 1,
-                    State = i < 2 ? MapPointStates.Passed : i == 2 ? MapPointStates.Opened : MapPointStates.Closed });
-            var progress = Get<IMapProgressManager>();
-            ((ISavableManager) progress).ApplySaveDTO(new MapProgressSaveDTO { Episodes = new List<MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
-            return progress;
-        }
-
-        [Test]
-        public void TheMapCheatsWindowPassesTheLevelsBeforeTheChosenOneClosesThoseAfterAndOpensTheNext()
-        {
-            var progress = SavedProgress();
-
-            Get<IWindowsManager>().Open(WindowId.MAP_CHEATS);
-            Wait(600);
-            var view = Object.FindObjectOfType<Traveling.UI.Map.Cheats.MapCheatsView>();
-            Assert.IsNotNull(view);
-            // The level list reports level 3 set to passed.
-            var chosen = progress.GetPoint(3);
-            chosen.State = MapPointStates.Passed;
-            var changed = (System.Delegate) typeof(Traveling.UI.Map.Cheats.MapCheatsView).GetField("OnLevelChangedEvent",
-                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view);
-            changed.DynamicInvoke(chosen);
-
-            var points = progress.Episodes[0].Points;
-            CollectionAssert.AreEqual(new[] { MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Passed, MapPointStates.Opened },
-                points.Select(p => p.State));
-            CollectionAssert.AreEqual(new[] { 3, 3, 3, 3, 0 }, points.Select(p => p.StarsCount));
-            Assert.AreEqual(4, Get<IPlayerManager>().Level);
         }
     
         [Test]

@@ -14,12 +14,15 @@ public class LevelFlowTests
 {
     private GameObject _root;
     private BaseStartBehaviour _start;
+    private bool _autoIncrement;
 
     private T Get<T>() where T : class => _start.Context.Get<T>();
 
     [SetUp]
     public void StartGame()
     {
+        BoardWaits.StartTest();
+        _autoIncrement = Match2Events.AutoIncrement;
         _root = Player.Program.MakeStartScene();
         _start = _root.GetComponent<BaseStartBehaviour>();
         FrameLoop.Run(60);
@@ -96,6 +99,8 @@ public class LevelFlowTests
         _start.Context.Dispose();
         Object.Destroy(_root);
         FrameLoop.Run(1);
+        Match2Events.AutoIncrement = _autoIncrement;
+        BoardWaits.ForgetLevelReader();
     }
 
     private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
@@ -104,13 +109,7 @@ public class LevelFlowTests
     private static System.Collections.Generic.IEnumerable<GameEntity> Board() =>
         Contexts.sharedInstance.game.GetEntities().Where(e => e.hasItemPosition);
 
-    /// <summary>Frames until done, for at most 30 seconds: the board's waits run on the clock, not on frames.</summary>
-    private static void RunUntil(System.Func<bool> done)
-    {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        do FrameLoop.Run(10); while (!done() && clock.ElapsedMilliseconds < 30000);
-        FrameLoop.Run(60);
-    }
+    private static void RunUntil(System.Func<bool> done) => BoardWaits.RunUntil(done);
 
     [Test]
     public void ABoosterChosenBeforeTheLevelIsPlacedOnTheBoardOnceTheGoalsWindowCloses()
@@ -207,8 +206,9 @@ public class LevelFlowTests
         Get<IPlayerManager>().Level = 1;
         PlayLevel(0);
         RunOutOfMoves(() => Get<ILastLevelResultManager>().Moves > 0);
-        // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens.
-        Assert.AreNotEqual(WindowId.NO_MORE_MOVES, Get<IWindowsManager>().CurrentPopupId);
+        // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens: no window
+        // offers more moves, none opens.
+        Assert.AreEqual(WindowId.UNDEFINED, Get<IWindowsManager>().CurrentPopupId);
         Assert.AreEqual(20, Get<ILastLevelResultManager>().Moves);
     }
 
