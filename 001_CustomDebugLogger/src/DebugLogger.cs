@@ -156,7 +156,10 @@ namespace CustomDebugLogger
         orange,
         red,
         PURPLE,
-        YELLOW
+        YELLOW,
+        None,
+        magenta,
+        emerald
     }
 
     /// <summary>
@@ -184,7 +187,8 @@ namespace CustomDebugLogger
         InAppBilling,
         NOTIFICATIONS_MANAGER,
         NoLog,
-        UI
+        UI,
+        CHEET
     }
 
     public enum LogTypes

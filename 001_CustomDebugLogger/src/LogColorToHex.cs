@@ -305,6 +305,7 @@ namespace CustomDebugLogger
                     return "#FFFFFF";
                 case LogColor.none:
                 case LogColor.Default:
+                case LogColor.None:
                     return "#000000";
                 case LogColor.orange:
                     return "#FFA500";
@@ -314,6 +315,10 @@ namespace CustomDebugLogger
                     return "#800080";
                 case LogColor.YELLOW:
                     return "#FFFF00";
+                case LogColor.magenta:
+                    return "#FF00FF";
+                case LogColor.emerald:
+                    return "#50C878";
                 // This branch is reached for a LogColor member with no case above, or for an
                 // integer cast to LogColor outside the defined range. The exception passes up to
                 // whoever made the log call.

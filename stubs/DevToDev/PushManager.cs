@@ -8,7 +8,11 @@ namespace DevToDev
     [Flags]
     public enum DTDNotificationOptions { None = 0, Popup = 1, Heads_Up = 2, Vibrate = 4, Sound = 8 }
 
-    public class PushMessage { }
+    public class PushMessage
+    {
+        public IDictionary<string, string> AdditionalData { get; set; }
+    }
+
     public class ActionButton { }
 
     public static class PushManager

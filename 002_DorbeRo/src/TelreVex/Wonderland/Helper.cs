@@ -17,5 +17,13 @@ namespace TelreVex.Wonderland
                 }
             }
         }
+
+        /// <summary>
+        /// A fill ratio from 0 to 1 as a whole percent, e.g. 0.456 gives "46%".
+        /// </summary>
+        public static string PercentToString(float progress)
+        {
+            return Mathf.RoundToInt(progress * 100) + "%";
+        }
     }
 }

@@ -40,7 +40,10 @@ namespace TelreVex.Wonderland
             return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
         }
 
-        public static void SaveData(string path, string data)
+        /// <summary>
+        /// useEncryption: its callers in the build write plain files and pass false.
+        /// </summary>
+        public static void SaveData(string path, string data, bool useEncryption = false)
         {
             if (string.IsNullOrEmpty(data))
             {
