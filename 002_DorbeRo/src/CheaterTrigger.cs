@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using MapCheats = Traveling.UI.Map.Cheats.MapCheatsView;
 
 public class CheaterTrigger : MonoBehaviour, IPointerClickHandler
 {

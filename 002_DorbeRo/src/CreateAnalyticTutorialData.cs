@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using TelreVex.Wonderland;
 
 using UnityEngine;
 /// <summary>

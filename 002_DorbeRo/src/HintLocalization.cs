@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DorbeRo.Managers;
 using ExtensionMethods;
 
 public static class HintLocalization
@@ -118,7 +119,7 @@ public static class HintLocalization
     {
         foreach (LocalizationEntry entry in hintMessages)
             if (entry.messageKey.Equals(targetMessageKey))
-                return entry.message.Localize(Localization.LocalesCategory.Hint);
+                return entry.message.Localize(LocalesCategory.Hint);
 
         throw new System.ArgumentOutOfRangeException(targetMessageKey);
     }

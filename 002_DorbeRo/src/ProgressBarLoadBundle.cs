@@ -1,3 +1,4 @@
+using TelreVex.Wonderland;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CustomDebugLogger;
 using Facebook.Unity;
+using TelreVex.Wonderland;
 using UnityEngine;
 
 

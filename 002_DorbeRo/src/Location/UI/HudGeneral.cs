@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Base.Utils.Tweens;
 using Base.UI;
 
 namespace Location.UI

@@ -1,5 +1,6 @@
 using System.IO;
 using serverEditor.model.VO;
+using TelreVex.Wonderland;
 
 namespace serverEditor.model
 {
