@@ -29,7 +29,21 @@ namespace Tests
             // As in a new process: the privacy checker's static accept event holds no handler of an earlier start's.
             typeof(DorbeRo.Traveling.Initialize.PrivacyPolicyChecker).GetField("OnAccept", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .SetValue(null, (System.Action)(() => { }));
+            // As in a new process: no store is set up yet for the purchasing manager (it keeps the store's controller statically).
+            foreach (var store in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+                typeof(DorbeRo.Managers.Purchasing.PurchasingManager).GetField(store, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             return Player.Program.MakeStartScene(root => { var configs = root.AddComponent<BinaryConfigs>(); configure?.Invoke(configs); }).GetComponent<BaseStartBehaviour>();
+        }
+
+        /// <summary>A new user's start, its privacy dialog accepted, run into the main state (the map).</summary>
+        public static BaseStartBehaviour StartIntoMain(System.Action<BinaryConfigs> configure = null)
+        {
+            var start = StartAsNewUser(configure);
+            FrameLoop.Run(60);
+            Player.Program.Click("PrivacyPolicy.Button.NewUser");
+            var flow = start.Context.Get<IInitializationStateFlowManager>();
+            NUnit.Framework.Assert.IsTrue(RunUntil(() => flow.State >= InitializationFlowStates.ChangeStateToMain));
+            return start;
         }
 
         /// <summary>Frames until done, for at most ten seconds of the clock (the game's server calls and its waits run on it).</summary>

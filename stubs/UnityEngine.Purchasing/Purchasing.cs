@@ -195,9 +195,10 @@ namespace UnityEngine.Purchasing
 
         /// <summary>
         /// FOR TESTS ONLY: settles the purchase the game is waiting on as paid, with a receipt of this store,
-        /// and hands it to the game's ProcessPurchase. Returns false when no purchase is pending.
+        /// and hands it to the game's ProcessPurchase (or with the receipt given, one this store did not issue).
+        /// Returns false when no purchase is pending.
         /// </summary>
-        public static bool CompletePendingPurchase()
+        public static bool CompletePendingPurchase(string receipt = null)
         {
             var store = Current;
             var product = store?._pending;
@@ -205,8 +206,8 @@ namespace UnityEngine.Purchasing
             FrameLoop.Updated -= store.DeclinePending;
             store._pending = null;
             product.transactionID = Guid.NewGuid().ToString("N");
-            product.receipt = "{\"Store\":\"TestStore\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"" + product.definition.storeSpecificId + "\"}";
-            _issued.Add(product.transactionID);
+            product.receipt = receipt ?? "{\"Store\":\"TestStore\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"" + product.definition.storeSpecificId + "\"}";
+            if (receipt == null) _issued.Add(product.transactionID);
             store._listener.ProcessPurchase(new PurchaseEventArgs(product));
             return true;
         }

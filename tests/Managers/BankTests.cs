@@ -1,12 +1,4 @@
-using Base.Managers;
-using Context;
-using DorbeRo.Hint;
 using DorbeRo.Managers;
-using DorbeRo.Managers.Purchasing;
-using DorbeRo.Traveling.Services;
-using DorbeRo.UI.WindowsBase;
-using MVC.Managers;
-using MVC.Unity;
 using NUnit.Framework;
 using Traveling.Managers.Purchasing.Common;
 using UnityEngine;
@@ -15,44 +7,6 @@ namespace Tests.Managers
 {
     public class BankTests
     {
-        /// <summary>Counts the failed-purchase windows the bank asks for.</summary>
-        private class ConfirmationWindows : IConfirmationWindowService
-        {
-            public int Failed;
-            public void OpenNoInternetConnectionWindow(ConfirmationWindowCallback callback) { }
-            public void OpenSuccessWindow(ConfirmationWindowCallback callback) { }
-            public void OpenFailedWindow(ConfirmationWindowCallback callback) => Failed++;
-            public void OpenForceUpdateWindow(ConfirmationWindowCallback callback) { }
-            public void OpenForceUpdateRewardWindow(ConfirmationWindowCallback callback) { }
-        }
-
-        [Test]
-        public void AnUnpaidPurchaseGrantsNothing()
-        {
-            var root = new GameObject("Start");
-            var start = root.AddComponent<UnityStartBehaviour>();
-            FrameLoop.Run(10);
-            var windows = new ConfirmationWindows();
-            // As the game's manager extension installs them.
-            start.Context.Install(new Link<Base.Managers.GameStateManager, IGameStateManager>(), new Link<AudioManager, IAudioManager>(), new Link<SoundManager, ISoundManager>(),
-                new Link<LoadPrefabHelpManager, ILoadPrefabHelpManager>(), new Link<HintManager, IHintManager>(),
-                new Link(windows, typeof(IConfirmationWindowService)), new Link<InventoryManager, IInventoryManager>(),
-                new PurchasingManager(), new Link<BankManager, IBankManager>());
-            var pack = new BankProductItem(BankProductItemDTO.GetSimplePack(1, 500, 0.99f), start.Context.Injector);
-
-            bool? paid = null;
-            start.Context.Get<PurchasingManager>().BuyProduct(pack, Locations.None, ok => paid = ok);
-            FrameLoop.Run(5);
-
-            Assert.AreEqual(false, paid);
-            Assert.AreEqual(1, windows.Failed);
-            Assert.AreEqual(0, start.Context.Get<IInventoryManager>().Coins);
-            Assert.AreEqual(0, start.Context.Get<IBankManager>().PurchaseSequenceNumber);
-
-            Object.Destroy(root);
-            start.Context.Dispose();
-        }
-
         [Test]
         public void ThePacksShownFollowTheBanksOrderRules()
         {
