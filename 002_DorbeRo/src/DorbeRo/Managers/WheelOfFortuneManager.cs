@@ -243,7 +243,7 @@ namespace DorbeRo.Managers
 
 			// During gameplay the reward goes straight to the inventory with the true flag.
 			// Elsewhere it is added with false and the reward window is opened.
-			if ((GameState) _gameStateManager.Current == GameState.Game)
+			if (_gameStateManager.Current == GameState.Game)
 			{
 				_inventoryManager.Add(rewardItem.Id, rewardItem.Quantity, true);
 			}
@@ -469,7 +469,9 @@ namespace DorbeRo.Managers
 				return;
 
 			_initializationStateFlowManager.OnStateChangedEvent -= AddFreeSpin;
-			_inventoryManager.Add(GeneralItemId.Spin, 1, false);
+			// As RecalculateCooldown: spins never stack (Init may have granted it already).
+			if (!_inventoryManager.IsContains(GeneralItemId.Spin))
+				_inventoryManager.Add(GeneralItemId.Spin, 1, false);
 		}
 
 		public object GetSaveDTO()
