@@ -29,6 +29,9 @@ namespace Tests
             // As in a new process: the privacy checker's static accept event holds no handler of an earlier start's.
             typeof(DorbeRo.Traveling.Initialize.PrivacyPolicyChecker).GetField("OnAccept", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .SetValue(null, (System.Action)(() => { }));
+            // and the store is not initialized yet (the purchasing manager keeps it in statics, and waits for it to init).
+            foreach (var store in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+                typeof(DorbeRo.Managers.Purchasing.PurchasingManager).GetField(store, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             return Player.Program.MakeStartScene(root => { var configs = root.AddComponent<BinaryConfigs>(); configure?.Invoke(configs); }).GetComponent<BaseStartBehaviour>();
         }
 

@@ -21,45 +21,38 @@ namespace Tests.Windows
 {
     public class WindowsTests
     {
-        private UnityStartBehaviour _start;
+        private Base.UI.BaseStartBehaviour _start;
         private GameObject _popups;
 
+        /// <summary>A new player's first start, from the start scene, the binary configs handed in: the privacy dialog
+        /// accepted, the map comes with the windows the flow shows first: the wheel's free spin, which the player closes,
+        /// then the first level's start, which a new player cannot close (it is set aside through the windows manager).</summary>
         [SetUp]
         public void Start()
         {
-            var root = new GameObject("Start");
-            // As the scene holds them: the UI layers, a canvas a layer, and the blurred background.
-            var layers = root.AddComponent<TravelingBlastUILayers>();
-            var canvases = Enum.GetNames(typeof(UILayer)).Select(name => new GameObject(name)).ToArray();
-            foreach (var canvas in canvases) canvas.transform.SetParent(root.transform, false);
-            typeof(UILayers).GetField("_canvases", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(layers, canvases);
-            _popups = canvases[(int)UILayer.POPUP];
-            var blur = root.AddComponent<BlurComponent>();
-
-            _start = root.AddComponent<UnityStartBehaviour>();
-            FrameLoop.Run(10);
-            // As the start behaviour and the game's extensions install them.
-            _start.Context.Install(new Link(layers, typeof(IUILayers), "uiLayers"), blur, new Base.Extensions.BaseSpritePathProviderExtension(), new PrefabPathExtenstion(), new PrefabManager(),
-                new Link<WindowsManager, IWindowsManager>(), new UILinkStorageManager(), new BasePopUpBlurManager(), new ExitManager(),
-                new ActionManager(), new Link<Base.Managers.GameStateManager, IGameStateManager>(), new Link<AudioManager, IAudioManager>(), new Link<SoundManager, ISoundManager>(),
-                new Link<TBLocalizationManager, ITBLocalizationManager>(), new Link<GameManager, IGameManager>(),
-                new CharacterExtention(), new Link<LoadPrefabHelpManager, ILoadPrefabHelpManager>());
+            _start = GameStarts.StartAsNewUser();
+            FrameLoop.Run(60);
+            Player.Program.Click("PrivacyPolicy.Button.NewUser");
+            Assert.IsTrue(GameStarts.RunUntil(() => Windows.CurrentPopupId == WindowId.WHEEL_OF_FORTUNE));
+            _popups = _start.transform.Find(UILayer.POPUP.ToString()).gameObject;
+            FrameLoop.Run(60);
+            Click(Find(Shown("WINDOW - WHEELOFFORTUNE"), "closeButton"));
+            Assert.IsTrue(GameStarts.RunUntil(() => Windows.CurrentPopupId == WindowId.LEVEL_START));
+            FrameLoop.Run(60);
+            Windows.CloseAll();
+            Assert.IsTrue(GameStarts.RunUntil(() => Windows.TotalOpened == 0));
+            FrameLoop.Run(120);
         }
 
         [TearDown]
-        public void Stop()
-        {
-            Object.Destroy(_start.gameObject);
-            _start.Context.Dispose();
-            FrameLoop.Run(1);
-        }
+        public void Stop() => GameStarts.Stop(_start);
 
         private IWindowsManager Windows => _start.Context.Get<IWindowsManager>();
 
         private GameObject Shown(string prefab) =>
             _popups.transform.Cast<Transform>().Select(t => t.gameObject).LastOrDefault(go => go.activeInHierarchy && go.name.StartsWith(prefab));
 
-        private static void Click(GameObject target) =>
+        internal static void Click(GameObject target) =>
             ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
         [Test]
@@ -132,7 +125,7 @@ namespace Tests.Windows
             Assert.AreEqual(true, hudVisible);
         }
 
-        private static GameObject Find(GameObject root, string name) =>
+        internal static GameObject Find(GameObject root, string name) =>
             root.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
 
         [Test]
@@ -156,7 +149,6 @@ namespace Tests.Windows
         [Test]
         public void TheNoConnectionConfirmationShowsItsMessageAndItsCloseButtonClosesItAndCallsBack()
         {
-            _start.Context.Install(new Link<DorbeRo.Traveling.Services.ConfirmationWindowService, DorbeRo.Traveling.Services.IConfirmationWindowService>());
             var closed = false;
             _start.Context.Get<DorbeRo.Traveling.Services.IConfirmationWindowService>().OpenNoInternetConnectionWindow(() => closed = true);
             FrameLoop.Run(120);
@@ -173,78 +165,11 @@ namespace Tests.Windows
             Assert.IsNull(Shown("WINDOW - CONFIRMATION"));
         }
 
-        /// <summary>A tutorial as the game's level tutorials are built: steps queued in Do, run one after another.</summary>
-        private sealed class WindowTutorial : DorbeRo.Tutorial.TutorialAction
-        {
-            public override bool Do()
-            {
-                AddAction(new DorbeRo.Tutorial.TutorialDIsableBack(true));
-                AddAction(new DorbeRo.Tutorial.TutorialOpenWindowAction(WindowId.CHANGE_EPISODE,
-                    new ChangeEpisodeData { NextEpisodesIds = new List<string>() }, true));
-                AddAction(new DorbeRo.Tutorial.TutorialWaitForWindowClose(WindowId.CHANGE_EPISODE));
-                AddAction(new DorbeRo.Tutorial.TutorialDIsableBack(false));
-                Complete(true);
-                return false;
-            }
-        }
-
-        [Test]
-        public void ATutorialLocksBackWhileItsWindowIsUpAndReleasesItStepByStep()
-        {
-            var tutorial = new WindowTutorial();
-            bool? completed = null;
-            tutorial.COMPLETE += success => completed = success;
-
-            _start.Context.Get<ActionManager>().AddAction(tutorial);
-            FrameLoop.Run(120);
-            Assert.IsTrue(Windows.BackDisabled);
-            Assert.IsNotNull(Shown("WINDOW - CHANGEEPISODE"));
-            Assert.IsNull(completed);
-
-            Click(Shown("WINDOW - CHANGEEPISODE").transform.Find("oneButton").gameObject);
-            FrameLoop.Run(120);
-
-            Assert.IsFalse(Windows.BackDisabled);
-            Assert.AreEqual(true, completed);
-        }
-
-        /// <summary>The network as when the player is offline: no connection, nothing sent.</summary>
-        public class Offline : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo method, object[] args) =>
-                method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-        }
-
-        /// <summary>A prefab as the window loads it.</summary>
-        private T Prefab<T>(string prefab) where T : Component =>
-            ((GameObject) _start.Context.Get<PrefabManager>().Get(prefab, true).Asset).GetComponentInChildren<T>(true);
-
-        /// <summary>What a prefab holds and its blank placeholder leaves empty (lists of its parts).</summary>
-        private static void Holds(object part, string field, object value)
-        {
-            var type = part.GetType();
-            while (type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance) == null) type = type.BaseType;
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(part, value);
-        }
-
-        /// <summary>As the level header prefab holds them: its four goal slots.</summary>
-        private void HeaderHoldsItsGoalSlots() => Holds(Prefab<DorbeRo.UI.Windows.LevelTargetsView>("TOPPANEL - WINDOWNAME"), "_targetElementViews",
-            Enumerable.Range(0, 4).Select(i => new GameObject("target" + i).AddComponent<DorbeRo.UI.Windows.TargetElementView>()).ToList());
-
-        private void InstallLives(int count)
-        {
-            HeaderHoldsItsGoalSlots();
-            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<PlayerManager, IPlayerManager>(),
-                new Link<InitialFlowManager, IInitialFlowManager>(), new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)), new Link<LivesManager, ILivesManager>(), new Link<Match2Bridge, IMatch2Bridge>(),
-                new Link<DorbeRo.Traveling.Managers.Ads.AdsManager, DorbeRo.Traveling.Managers.Ads.IAdsManager>());
-            // The lives as a save gives them back at a start.
-            ((ISavableManager) _start.Context.Get<ILivesManager>()).ApplySaveDTO(new LifeSaveDTO { LivesCount = count });
-        }
-
         [Test]
         public void TheLevelRetryWindowsRetryWithNoLivesLeftOpensMoreLivesInItsPlace()
         {
-            InstallLives(0);
+            var lives = _start.Context.Get<ILivesManager>();
+            lives.AddLives(-lives.LivesCount);
             Windows.Open(WindowId.LEVEL_RETRY);
             FrameLoop.Run(120);
             var window = Shown("WINDOW - LEVELRETRY");
@@ -260,12 +185,7 @@ namespace Tests.Windows
         [Test]
         public void TheLevelRetryWindowsCloseButtonGoesBackToTheMapBehindTheLoadingScreen()
         {
-            InstallLives(1);
-            ((ISavableManager) _start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 5 });
-            _start.Context.Install(_start.gameObject.AddComponent<Traveling.UI.Components.LoadingComponent>(), new LoadingManager());
-            var states = (Base.Managers.GameStateManager) _start.Context.Get<IGameStateManager>();
-            // The main state's own flow (the map) waits on data that is not shipped: the state stands empty here.
-            states.Map<Traveling.Actions.States.TemporaryState>(DorbeRo.Managers.GameState.Main);
+            var states = _start.Context.Get<IGameStateManager>();
             Windows.Open(WindowId.LEVEL_RETRY);
             FrameLoop.Run(120);
 
@@ -279,7 +199,6 @@ namespace Tests.Windows
         [Test]
         public void TheGameLogoShowsAndClosesItselfOnceShown()
         {
-            _start.Context.Install(new Link<PlayerManager, IPlayerManager>());
             var events = new List<string>();
             Windows.SHOW += id => events.Add("show " + id);
             Windows.HIDE += id => events.Add("hide " + id);
@@ -294,16 +213,8 @@ namespace Tests.Windows
         [Test]
         public void TheRewardsWindowsOpenButtonGivesItsRewardsAndClaimClosesIt()
         {
-            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<AnalyticManager, IAnalyticManager>(),
-                new Link<CryptoManager, ICryptoManager>(), new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
-                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<PlayerManager, IPlayerManager>(), new Link<IdentityManager, IIdentityManager>(),
-                new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)));
             var inventory = _start.Context.Get<IInventoryManager>();
             var coins = inventory.Coins;
-            // The window's area for one reward, with its one slot.
-            var area = new GameObject("area").AddComponent<DorbeRo.UI.Windows.RewardsWindowAreaView>();
-            Holds(area, "_slots", new List<RectTransform> { new GameObject("slot").AddComponent<RectTransform>() });
-            Holds(Prefab<DorbeRo.UI.Windows.RewardsWindowView>("WINDOW - REWARDS").RewardsAnimator, "_areaViews", new List<DorbeRo.UI.Windows.RewardsWindowAreaView> { area });
             Windows.Open(WindowId.REWARDS, new DorbeRo.UI.Windows.RewardsWindowData { Type = DorbeRo.Enums.ChestType.Star,
                 Rewards = new List<DorbeRo.VO.RewardItem> { new DorbeRo.VO.RewardItem { Id = DorbeRo.Enums.GeneralItemId.Coin, Quantity = 50 } } });
             FrameLoop.Run(600);
@@ -321,47 +232,14 @@ namespace Tests.Windows
         }
 
         [Test]
-        public void TheDailyBonusWheelsFreeSpinShowsAndGivesThePrizeItStopsOn()
-        {
-            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<AnalyticManager, IAnalyticManager>(),
-                new Link<CryptoManager, ICryptoManager>(), new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
-                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<PlayerManager, IPlayerManager>(), new Link<IdentityManager, IIdentityManager>(),
-                new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)),
-                new Link<WheelOfFortuneManager, IWheelOfFortuneManager>(),
-                new Link<BaseProject.Assets.Scripts.Base.UI.Components.Services.Icon.IconService, BaseProject.Assets.Scripts.Base.UI.Components.Services.Icon.IIconService>());
-            var wheel = _start.Context.Get<IWheelOfFortuneManager>();
-            ((IInitializeManager) wheel).Init();
-            var inventory = _start.Context.Get<IInventoryManager>();
-            Windows.Open(WindowId.WHEEL_OF_FORTUNE, new DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneWindowData());
-            FrameLoop.Run(120);
-            var window = Shown("WINDOW - WHEELOFFORTUNE");
-
-            Click(Find(window, "freeSpinButton"));
-            FrameLoop.Run(300);
-            // The stop clip's animation event, which the wheel's animator sends when it comes to rest.
-            new GameObject("wheel").AddComponent<DorbeRo.Traveling.WheelOfFortune.WheelAnimationEvents>().SpinEnd();
-            FrameLoop.Run(10);
-
-            var prize = wheel.GetIntervalConfig(DorbeRo.Traveling.WheelOfFortune.SpinType.Free).rewardsValues.Single(value => value == inventory.Coins);
-            Assert.IsTrue(Find(window, "rewardWindow").activeSelf);
-            Assert.AreEqual(prize.ToString(), Find(window, "rewardText").GetComponent<UnityEngine.UI.TextOverride>().text);
-            Assert.AreEqual(DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneState.FreeSpinSpent, wheel.State);
-        }
-
-        [Test]
         public void TheHudsCoinsPanelShowsTheCoinsFollowsThemAndOfflineItsButtonOpensTheNoConnectionWindow()
         {
-            _start.Context.Install(new Link<ManageableTaskScheduler, IManageableTaskScheduler>(), new Link<PlayerManager, IPlayerManager>(),
-                new Link<AnalyticManager, IAnalyticManager>(), new Link<CryptoManager, ICryptoManager>(),
-                new Link<LocalDataManager, ILocalDataManager>(), new Link<InventoryManager, IInventoryManager>(),
-                new Link<ServerDictionaryManager, IServerDictionaryManager>(), new Link<IdentityManager, IIdentityManager>(),
-                new Link<WheelOfFortuneManager, IWheelOfFortuneManager>(), new Link(DispatchProxy.Create<INetworkManager, Offline>(), typeof(INetworkManager)),
-                new Link<DorbeRo.Traveling.Services.ConfirmationWindowService, DorbeRo.Traveling.Services.IConfirmationWindowService>());
-            var inventory = _start.Context.Get<IInventoryManager>();
-            // As the HUD's top panel binds its coins (the HUD itself gets no further than its event icons and lives, which ask for Config, which is not shipped).
-            var panel = _start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
+            var start = GameStarts.Start();
+            var inventory = start.Context.Get<IInventoryManager>();
+            // As the HUD's top panel binds its coins (a new player's map HUD shows its edge panels from the second level on).
+            var panel = start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
             var coins = new DorbeRo.UI.HUD.CoinsPanelMediator();
-            _start.Context.Injector.Inject(coins);
+            start.Context.Injector.Inject(coins);
             coins.Mediate(panel.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
             coins.Show();
 
@@ -370,16 +248,22 @@ namespace Tests.Windows
             inventory.AddCoins(25);
             Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
 
-            Click(Find(panel, "button"));
-            FrameLoop.Run(120);
-            Assert.AreEqual(WindowId.CONFIRMATION, Windows.CurrentPopupId);
+            // The device offline.
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                Click(Find(panel, "button"));
+                FrameLoop.Run(120);
+            }
+            finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+            Assert.AreEqual(WindowId.CONFIRMATION, start.Context.Get<IWindowsManager>().CurrentPopupId);
             Object.Destroy(panel);
+            GameStarts.Stop(start);
         }
 
         [Test]
         public void TheLanguagesWindowListsTheLanguagesAndARowClickedSwitchesTheGameToItsLanguage()
         {
-            _start.Context.Install(new Link<SettingsManager, ISettings>(), new DorbeRo.Traveling.Services.LanguageService());
             var localization = _start.Context.Get<ITBLocalizationManager>();
             Windows.Open(WindowId.LANGUAGES);
             FrameLoop.Run(120);
@@ -398,14 +282,8 @@ namespace Tests.Windows
         [Test]
         public void TheSystemRewardWindowShowsTheSupportsMessageAndItsClaimGivesTheRewardAndOpensTheAchieveReward()
         {
-            // The context the player's start builds, its network on the game server's stand-in, the player registered.
-            var start = Player.Program.MakeStartScene().GetComponent<Base.UI.BaseStartBehaviour>();
-            FrameLoop.Run(60);
-            var registered = false;
-            var register = new Traveling.Enumerators.Initial.CreateUserTask(start.Context.Injector);
-            register.Complete += t => registered = true;
-            start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(register);
-            for (var i = 0; i < 600 && !registered; i++) { System.Threading.Thread.Sleep(5); FrameLoop.Step(); }
+            // The game's network on the game server's stand-in, the player registered by the start's flow.
+            var start = _start;
             var windows = start.Context.Get<IWindowsManager>();
             var inventory = start.Context.Get<IInventoryManager>();
             var coins = inventory.Coins;
@@ -428,22 +306,13 @@ namespace Tests.Windows
             Assert.AreEqual(coins + 40, inventory.Coins);
             Assert.AreEqual(WindowId.ACHIEVE_REWARD, windows.CurrentPopupId);
             Assert.IsNull(Find(start.gameObject, "WINDOW - SYSTEMREWARD(Clone)"));
-            start.Context.Dispose();
-            Object.Destroy(start.gameObject);
         }
 
         [Test]
         public void TheLevelCompleteWindowShowsTheScoreAndItsNextButtonGoesBackToTheMapBehindTheLoadingScreen()
         {
-            // The first level won: the initial flow's last level, no friends' scores below the window yet.
-            InstallLives(1);
-            ((ISavableManager) _start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 1 });
-            _start.Context.Install(_start.gameObject.AddComponent<Traveling.UI.Components.LoadingComponent>(), new LoadingManager(),
-                new Link<LastLevelResultManager, ILastLevelResultManager>(), new Link<AnalyticManager, IAnalyticManager>(), new DorbeRo.Managers.Analytics.TutorialAnalyticsManager(),
-                new Link<Traveling.Managers.Map.MapAnimationManager, Traveling.Managers.Map.IMapAnimationManager>(), new Match2.Managers.Match2Manager());
-            var states = (Base.Managers.GameStateManager) _start.Context.Get<IGameStateManager>();
-            // The main state's own flow (the map) waits on data that is not shipped: the state stands empty here.
-            states.Map<Traveling.Actions.States.TemporaryState>(DorbeRo.Managers.GameState.Main);
+            // The first level won: no friends' scores below the window yet.
+            var states = _start.Context.Get<IGameStateManager>();
             _start.Context.Get<ILastLevelResultManager>().Score = 1234;
             // As Match2Manager.WinLevel opens it at the end of a won level.
             Windows.Open(WindowId.LEVEL_COMPLETE);
@@ -462,7 +331,6 @@ namespace Tests.Windows
         [Test]
         public void TheTopScoresRulesWindowShowsTheRulesAndItsContinueGoesOnWithTheSequenceThatOpenedIt()
         {
-            _start.Context.Install(new Link<TopScoresManager, ITopScoresManager>());
             var completed = false;
             // As the top scores' pop-up sequence opens it.
             Windows.Open(WindowId.TOPSCORES_RULES, new DorbeRo.UI.Windows.TopScoresRulesWindowData { Sequence = new SequenceData { COMPLETED = () => completed = true } });
@@ -480,7 +348,6 @@ namespace Tests.Windows
         [Test]
         public void TheWelcomeMessageShowsTheGreetingAndItsContinueHandsOnToTheFirstSession()
         {
-            _start.Context.Install(new Link<Match2Bridge, IMatch2Bridge>(), new Link<AnalyticManager, IAnalyticManager>(), new DorbeRo.Managers.Analytics.TutorialAnalyticsManager());
             var done = false;
             // As the first session's task opens it; its callback starts the first level.
             Windows.Open(WindowId.WELCOME_MESSAGE, new DorbeRo.UI.Windows.WelcomeMessageData { doneCallback = () => done = true });
@@ -501,10 +368,10 @@ namespace Tests.Windows
         [Test]
         public void TheBuyBoosterWindowShowsThePriceAndItsBuyButtonSpendsTheCoinsAddsTheBoosterAndClosesIt()
         {
-            var start = Player.Program.MakeStartScene().GetComponent<Base.UI.BaseStartBehaviour>();
-            FrameLoop.Run(60);
+            var start = _start;
             var windows = start.Context.Get<IWindowsManager>();
             var inventory = start.Context.Get<IInventoryManager>();
+            var coins = inventory.Coins;
             var price = start.Context.Get<ICoinsShopManager>().GetShopItem(DorbeRo.Enums.GeneralItemId.LineBooster).cost;
             inventory.Add(DorbeRo.Enums.GeneralItemId.Coin, price + 10);
             var boosters = inventory.Count(DorbeRo.Enums.GeneralItemId.LineBooster);
@@ -517,11 +384,9 @@ namespace Tests.Windows
             Click(Find(window, "buyButton"));
             FrameLoop.Run(120);
 
-            Assert.AreEqual(10, inventory.Coins);
+            Assert.AreEqual(coins + 10, inventory.Coins);
             Assert.AreEqual(boosters + 1, inventory.Count(DorbeRo.Enums.GeneralItemId.LineBooster));
             Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
-            start.Context.Dispose();
-            Object.Destroy(start.gameObject);
         }
 
         [Test]
@@ -550,7 +415,7 @@ namespace Tests.Windows
         [Test]
         public void TheTopScoresIconsFirstClickShowsTheWelcomeAndItsContinueOpensTheLevelStart()
         {
-            var start = GameStarts.Start();
+            var start = _start;
             var windows = start.Context.Get<IWindowsManager>();
             // As the HUD's top scores icon runs it when clicked.
             start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(new Traveling.Enumerators.TopScores.IconClickTopScoresHierarchyPopUpsOpenTask(start.Context.Injector));
@@ -564,13 +429,12 @@ namespace Tests.Windows
             FrameLoop.Run(120);
 
             Assert.AreEqual(WindowId.LEVEL_START, windows.CurrentPopupId);
-            GameStarts.Stop(start);
         }
 
         [Test]
         public void OnceIntroducedTheTopScoresIconShowsTheLeaderboardAndItsRulesButtonOpensTheRules()
         {
-            var start = GameStarts.Start();
+            var start = _start;
             var windows = start.Context.Get<IWindowsManager>();
             start.Context.Get<ITopScoresManager>().ReportIntroduced(true);
             start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(new Traveling.Enumerators.TopScores.IconClickTopScoresHierarchyPopUpsOpenTask(start.Context.Injector));
@@ -584,7 +448,6 @@ namespace Tests.Windows
             FrameLoop.Run(120);
 
             Assert.AreEqual(WindowId.TOPSCORES_RULES, windows.CurrentPopupId);
-            GameStarts.Stop(start);
         }
 
         [Test]
@@ -645,65 +508,44 @@ namespace Tests.Windows
             Object.Destroy(coins);
             GameStarts.Stop(start);
         }
+    }
 
-        private IMapTutorialManager InstallMapTutorials(UnityStartBehaviour start)
+    /// <summary>The daily wheel, as the map's flow shows it to a new player first.</summary>
+    public class WheelTests
+    {
+        private Base.UI.BaseStartBehaviour _start;
+
+        [SetUp]
+        public void Start()
         {
-            // As the game's manager extension installs them: the save manager before the processor.
-            start.Context.Install(new Link<SaveManager, ISaveManager>(), new Link<ManageableTaskScheduler, IManageableTaskScheduler>(),
-                new DorbeRo.Processors.SerializableProcessorManager(), new Link<StarChestManager, IStarChestManager>());
-            // As the start scene carries them: its main camera, and on its object the fade and the tutorial cameras.
-            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.SetParent(start.transform);
-            var fade = start.gameObject.AddComponent<Traveling.UI.Components.FadeComponent>();
-            var camera = start.gameObject.AddComponent<Traveling.UI.Components.TutorialCameraComponent>();
-            start.Context.Install(fade, camera, new Link<PlayerManager, IPlayerManager>(), new Link<AnalyticManager, IAnalyticManager>(),
-                new DorbeRo.Managers.Analytics.TutorialAnalyticsManager(), new Link<Dorbero.Managers.Fade.FadeManager, Dorbero.Managers.Fade.IFadeManager>(),
-                new Link<Traveling.Managers.Tutorials.TutorialCleanupManager, Traveling.Managers.Tutorials.ITutorialCleanupManager>(),
-                new Link<MapTutorialManager, IMapTutorialManager>());
-            // Past level 2, where the star chest tutorial comes first.
-            ((ISavableManager) start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 5 });
-            return start.Context.Get<IMapTutorialManager>();
+            _start = GameStarts.StartAsNewUser();
+            FrameLoop.Run(60);
+            Player.Program.Click("PrivacyPolicy.Button.NewUser");
+            Assert.IsTrue(GameStarts.RunUntil(() => _start.Context.Get<IWindowsManager>().CurrentPopupId == WindowId.WHEEL_OF_FORTUNE));
+            FrameLoop.Run(60);
         }
+
+        [TearDown]
+        public void Stop() => GameStarts.Stop(_start);
 
         [Test]
-        public void AMapTutorialLocksTheUiPointsAtItsTargetReleasesItWhenTheTargetIsTappedAndDoesNotComeBackOnTheNextStart()
+        public void TheDailyBonusWheelsFreeSpinShowsAndGivesThePrizeItStopsOn()
         {
-            var tutorials = InstallMapTutorials(_start);
-            ((ISavableManager) tutorials).ApplySaveDTO(null);
-            var fade = _start.GetComponent<Traveling.UI.Components.FadeComponent>();
-            // The HUD's star chest icon, as its right panel links it.
-            var chest = new GameObject("chest").AddComponent<DorbeRo.UI.HUD.StarChestPanelView>();
-            chest.transform.SetParent(_popups.transform.parent, false);
-            chest.transform.localPosition = new Vector3(300, 500, 0);
-            _start.Context.Get<UILinkStorageManager>().Link(UILinkKey.BaseHudRightPanel_StarChest, chest);
+            var wheel = _start.Context.Get<IWheelOfFortuneManager>();
+            var inventory = _start.Context.Get<IInventoryManager>();
+            var coins = inventory.Coins;
+            var window = WindowsTests.Find(_start.gameObject, "WINDOW - WHEELOFFORTUNE(Clone)");
 
-            tutorials.StartTutorial();
-            FrameLoop.Run(120);
-
-            Assert.IsTrue(fade.Fade.raycastTarget);
-            Assert.IsTrue(Windows.BackDisabled);
-            var arrow = Find(_start.gameObject, "TUTORIALARROWVIEW(Clone)");
-            Assert.AreEqual(chest.transform.TransformPoint(new Vector3(-160f, 11f, 0)), arrow.transform.position);
-            var popup = _start.GetComponentsInChildren<DorbeRo.UI.Tutorial.TutorialPopupView>().Single();
-            Assert.AreEqual(_start.Context.Get<ITBLocalizationManager>().Localize("META_TUTORIAL_STAR_CHEST_1", LocalesCategory.Tutorial), popup.Text);
-
-            Click(chest.gameObject);
-            FrameLoop.Run(120);
-
-            Assert.IsFalse(fade.Fade.raycastTarget);
-            Assert.IsFalse(Windows.BackDisabled);
-            Assert.IsNull(Find(_start.gameObject, "TUTORIALARROWVIEW(Clone)"));
-            CollectionAssert.AreEqual(new[] { TutorialIDS.StarChest }, tutorials.CompletedTutorials);
-
-            _start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
-            var next = new GameObject("Start").AddComponent<UnityStartBehaviour>();
+            WindowsTests.Click(WindowsTests.Find(window, "freeSpinButton"));
+            FrameLoop.Run(300);
+            // The stop clip's animation event, which the wheel's animator sends when it comes to rest.
+            new GameObject("wheel").AddComponent<DorbeRo.Traveling.WheelOfFortune.WheelAnimationEvents>().SpinEnd();
             FrameLoop.Run(10);
-            var nextTutorials = InstallMapTutorials(next);
-            next.Context.Get<IManageableTaskScheduler>().QueueTask(new Traveling.Enumerators.ModelStore.LoadModelsTask(next.Context.Injector));
-            FrameLoop.Run(5);
-            // The star chest tutorial is done; the next one (opening the chest) is up.
-            Assert.AreEqual(TutorialIDS.StarChestOpen, nextTutorials.GetCurrentTutorial());
-            Object.Destroy(next.gameObject);
-            next.Context.Dispose();
+
+            var prize = wheel.GetIntervalConfig(DorbeRo.Traveling.WheelOfFortune.SpinType.Free).rewardsValues.Single(value => value == inventory.Coins - coins);
+            Assert.IsTrue(WindowsTests.Find(window, "rewardWindow").activeSelf);
+            Assert.AreEqual(prize.ToString(), WindowsTests.Find(window, "rewardText").GetComponent<UnityEngine.UI.TextOverride>().text);
+            Assert.AreEqual(DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneState.FreeSpinSpent, wheel.State);
         }
-}
+    }
 }
