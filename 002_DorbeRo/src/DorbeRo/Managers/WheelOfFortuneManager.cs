@@ -243,7 +243,7 @@ namespace DorbeRo.Managers
 
 			// During gameplay the reward goes straight to the inventory with the true flag.
 			// Elsewhere it is added with false and the reward window is opened.
-			if ((GameState) _gameStateManager.Current == GameState.Game)
+			if (_gameStateManager.Current == GameState.Game)
 			{
 				_inventoryManager.Add(rewardItem.Id, rewardItem.Quantity, true);
 			}
