@@ -534,6 +534,7 @@ namespace Tests.Windows
             var wheel = _start.Context.Get<IWheelOfFortuneManager>();
             var inventory = _start.Context.Get<IInventoryManager>();
             var coins = inventory.Coins;
+            var spins = inventory.Count(DorbeRo.Enums.GeneralItemId.Spin);
             var window = WindowsTests.Find(_start.gameObject, "WINDOW - WHEELOFFORTUNE(Clone)");
 
             WindowsTests.Click(WindowsTests.Find(window, "freeSpinButton"));
@@ -545,7 +546,7 @@ namespace Tests.Windows
             var prize = wheel.GetIntervalConfig(DorbeRo.Traveling.WheelOfFortune.SpinType.Free).rewardsValues.Single(value => value == inventory.Coins - coins);
             Assert.IsTrue(WindowsTests.Find(window, "rewardWindow").activeSelf);
             Assert.AreEqual(prize.ToString(), WindowsTests.Find(window, "rewardText").GetComponent<UnityEngine.UI.TextOverride>().text);
-            Assert.AreEqual(DorbeRo.Traveling.WheelOfFortune.WheelOfFortuneState.FreeSpinSpent, wheel.State);
+            Assert.AreEqual(spins - 1, inventory.Count(DorbeRo.Enums.GeneralItemId.Spin));
         }
     }
 }
