@@ -42,7 +42,22 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(methodName, value, options);
 
-        internal virtual Component CloneComponent() => (Component)MemberwiseClone();
+        /// <summary>
+        /// A copy, as Unity's, is a new instance given the original's serialized fields: the game's fields that Unity does not
+        /// serialize (its listeners, caches, state) hold what the class's initializers give them, not the original's objects.
+        /// </summary>
+        internal virtual Component CloneComponent()
+        {
+            var copy = (Component)MemberwiseClone();
+            if (GetType().Assembly == typeof(Component).Assembly || GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                return copy;
+            var fresh = Activator.CreateInstance(GetType(), true);
+            var serialized = SerializedFields(GetType());
+            for (var t = GetType(); t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (Array.IndexOf(serialized, f) < 0) f.SetValue(copy, f.GetValue(fresh));
+            return copy;
+        }
 
         /// <summary>After a deep copy, points the copied fields at the copies of the objects they named.</summary>
         internal void RemapReferences(Dictionary<Object, Object> map)
