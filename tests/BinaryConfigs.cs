@@ -55,13 +55,14 @@ namespace Tests
             };
             Files["AdsConfig"] = new DorbeRo.Traveling.Managers.Ads.AdsConfig { placementsConfigs = new List<DorbeRo.Traveling.Managers.Ads.AdsPlacementConfig>() };
             Files[Path.Combine("HillClimb", "HillClimbConfig")] = new HillClimbConfigDTO { levelsCount = 5, reward = Rewards(GeneralItemId.Coin, 100) };
-            Files[episodes + "EpisodesManifest"] = new List<string> { "Episode_1" };
+            // The episode the map opens for a new player (MapProgressManager.CheckEmbeddedEpisodes), its points numbered from 1.
+            Files[episodes + "EpisodesManifest"] = new List<string> { "Amsterdam" };
             var points = new List<MapPointMeta>();
             for (var level = 0; level < 12; level++)
-                points.Add(new MapPointMeta(level) { Bounds = new MapBoundsMeta(new Vector3(0, level * 2, 0), Vector3.one) });
-            Files[episodes + "Episode_1"] = new MapEpisodeMeta
+                points.Add(new MapPointMeta(level + 1) { Bounds = new MapBoundsMeta(new Vector3(0, level * 2, 0), Vector3.one) });
+            Files[episodes + "Amsterdam"] = new MapEpisodeMeta
             {
-                Id = "Episode_1", AssetName = "episode_1", OpenOrder = 0, CactusPostfix = "1", Points = points,
+                Id = "Amsterdam", AssetName = "episode_1", OpenOrder = 0, CactusPostfix = "1", Points = points,
                 InfoPoints = new List<MapInfoPointMeta>(), Bounds = new MapBoundsMeta(new Vector3(0, 11, 0), new Vector3(10, 24, 1)),
             };
             Files[episodes + "EpisodesPostcardsManifest"] = new List<string>();

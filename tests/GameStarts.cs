@@ -1,3 +1,4 @@
+using System.Linq;
 using Base.UI;
 using DorbeRo.Managers;
 using MVC.Unity;
@@ -29,6 +30,9 @@ namespace Tests
             // As in a new process: the privacy checker's static accept event holds no handler of an earlier start's.
             typeof(DorbeRo.Traveling.Initialize.PrivacyPolicyChecker).GetField("OnAccept", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .SetValue(null, (System.Action)(() => { }));
+            // and the store is not initialized yet (the purchasing manager keeps it in statics, and waits for it to init).
+            foreach (var store in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+                typeof(DorbeRo.Managers.Purchasing.PurchasingManager).GetField(store, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             return Player.Program.MakeStartScene(root => { var configs = root.AddComponent<BinaryConfigs>(); configure?.Invoke(configs); }).GetComponent<BaseStartBehaviour>();
         }
 
@@ -44,7 +48,8 @@ namespace Tests
         {
             start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
             start.Context.Dispose();
-            Object.Destroy(start.gameObject);
+            // As the process's end: every root object goes, the start's and those the game made (the board's, the map's, its pools).
+            foreach (var transform in Object.FindObjectsOfType<Transform>(true).Where(t => t.parent == null)) Object.Destroy(transform.gameObject);
             FrameLoop.Step();
         }
     }

@@ -1,0 +1,159 @@
+using System.Linq;
+using Base.Managers;
+using Base.UI;
+using DorbeRo.Managers;
+using Match2;
+using NUnit.Framework;
+using Traveling.UI.Map;
+using UnityEngine;
+
+namespace Tests.Flow
+{
+    /// <summary>A new user's first level, from the game's start scene and flow: the map, the level windows and the board.</summary>
+    public class FirstLevelTests
+    {
+        private BaseStartBehaviour _start;
+
+        private T Get<T>() where T : class => _start.Context.Get<T>();
+
+        [TearDown]
+        public void Stop()
+        {
+            // A level still on is unloaded as leaving it does: its board's systems hold on to the shared board events.
+            if (Get<IGameStateManager>().Current == DorbeRo.Managers.GameState.Game) Get<IGameStateFlowManager>().UnLoad();
+            GameStarts.Stop(_start);
+        }
+
+        /// <summary>A new user's start, the privacy dialog accepted, until the map's flow opens its pop-ups.</summary>
+        private void StartOnTheMap()
+        {
+            _start = GameStarts.StartAsNewUser();
+            FrameLoop.Run(60);
+            Player.Program.Click("PrivacyPolicy.Button.NewUser");
+            Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
+        }
+
+        /// <summary>The point views the map shows: bound to their points, not parked in the pool.</summary>
+        private static string[] PointsShown() => Object.FindObjectsOfType<MapPointView>()
+            .Where(p => p.Bounds.center.x > -10000).Select(p => p.GetComponentInChildren<TMPro.TextMeshPro>().text).ToArray();
+
+        [Test]
+        public void TheMapShowsTheFirstEpisodesPoints()
+        {
+            StartOnTheMap();
+
+            CollectionAssert.AreEquivalent(Enumerable.Range(1, 12).Select(n => n.ToString()), PointsShown());
+            Assert.AreEqual(1, Object.FindObjectsOfType<MapEpisodeView>().Count(e => e.Bounds.center.x > -10000));
+        }
+
+        private bool Shows(WindowId id) => Get<IWindowsManager>().CurrentPopupId == id || Get<IWindowsManager>().CurrentWindowId == id;
+
+        /// <summary>Frames until the pop-up shows and its show animation has ended, so that it takes clicks.</summary>
+        private bool Shown(WindowId id) => GameStarts.RunUntil(() => Shows(id) && !Get<IWindowsManager>().PopupController.IsAnimationPlay);
+
+        /// <summary>The first pop-ups of a new user's map: the free wheel spin, closed, then the level start window.</summary>
+        private void OpenTheFirstLevelsStart()
+        {
+            StartOnTheMap();
+            Assert.IsTrue(Shown(WindowId.WHEEL_OF_FORTUNE));
+            Player.Program.Click("WINDOW - WHEELOFFORTUNE(Clone)/closeButton");
+            Assert.IsTrue(Shown(WindowId.LEVEL_START));
+        }
+
+        [Test]
+        public void MeetingTheGoalsCompletesTheLevelAndOpensTheNextLevelsStart()
+        {
+            OpenTheFirstLevelsStart();
+            Play();
+            var goal = Match2Events.LevelGoal.Single();
+            // First the red pair that the first level's tutorial has the player match, and its goals' explanation, continued.
+            Tap(At(4, 4));
+            Assert.IsTrue(GameStarts.RunUntil(() => GameObject.Find("Tutorial - Popup - Small(Clone)") != null));
+            Assert.IsTrue(GameStarts.RunUntil(() =>
+            {
+                Player.Program.Click("Tutorial - Popup - Small(Clone)/button");
+                FrameLoop.Run(30);
+                return GameObject.Find("Tutorial - Popup - Small(Clone)") == null;
+            }));
+            MeetTheGoal(goal);
+            Assert.IsTrue(Shown(WindowId.LEVEL_COMPLETE));
+            Player.Program.Click("LevelCompleted - Popup(Clone)/button");
+
+            Assert.IsTrue(Shown(WindowId.LEVEL_START));
+            Assert.AreEqual(1, Get<IPlayerManager>().Level);
+            Assert.AreEqual(1, Get<IMatch2Bridge>().Match2SelectedIndex);
+        }
+
+        [Test]
+        public void TheFirstLevelsStartWindowOpensAndItsPlayButtonStartsTheBoard()
+        {
+            OpenTheFirstLevelsStart();
+            Assert.AreEqual(0, Get<IMatch2Bridge>().Match2SelectedIndex);
+
+            Play();
+
+            // The first level's own moves and goal: ten reds in twenty moves.
+            Assert.AreEqual(20, Match2Events.CountMove);
+            Assert.AreEqual(10, Match2Events.LevelGoal.Single().CountGoal);
+        }
+
+        /// <summary>The level start window's play button, then frames until the board is set and the goals window has shown and gone.</summary>
+        private void Play()
+        {
+            var goalsShown = false;
+            Get<IWindowsManager>().CLOSE += id => goalsShown |= id == WindowId.LEVEL_GOAL;
+            Player.Program.Click("WINDOW - LEVELSTART(Clone)/body/playButton");
+            Assert.IsTrue(GameStarts.RunUntil(() => Get<IGameStateManager>().Current == DorbeRo.Managers.GameState.Game && Board().Any() && goalsShown));
+        }
+
+        private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
+
+        private static bool Same(GameEntity a, GameEntity b) => a != null && b != null && a.hasColor && b.hasColor && a.color.Value == b.color.Value
+            && a.elementType.Value == global::Match2.Data.ElementTypes.Cell && b.elementType.Value == global::Match2.Data.ElementTypes.Cell;
+
+        /// <summary>A cell of a pair on the board whose colour the filter takes, as the tutorial's hand shows first if it shows.</summary>
+        private static GameEntity Pair(System.Func<GameEntity, bool> colour) =>
+            (from y in Enumerable.Range(0, 9) from x in Enumerable.Range(0, 9) let e = At(x, y)
+             where e != null && colour(e) && (Same(e, At(x + 1, y)) || Same(e, At(x, y + 1))) select e).FirstOrDefault();
+
+        /// <summary>A board cell's point in the world, as the board places its pieces.</summary>
+        private static Vector3 Cell(Vector2Int cell)
+        {
+            var board = Contexts.sharedInstance.game.gameBoard;
+            return new Vector3(cell.x * board.WidthItem + board.LeftUpPosField.x, -cell.y * board.HeightItem + board.LeftUpPosField.y);
+        }
+
+        /// <summary>Every piece shown stands on its cell: nothing falls or flies.</summary>
+        private static bool Settled() => Object.FindObjectsOfType<Entitas.Unity.EntityLink>()
+            .All(l => !(l.entity is GameEntity e) || !e.hasItemPosition || Vector3.Distance(l.transform.position, Cell(e.itemPosition.Value)) < 0.01f);
+
+        /// <summary>Taps at the screen point of the piece's cell once the board has settled, until the board takes it as a move (it
+        /// takes none before a tutorial lets the piece through).</summary>
+        private static void Tap(GameEntity piece)
+        {
+            var moves = Match2Events.CountMove;
+            var screen = Camera.main.WorldToScreenPoint(Cell(piece.itemPosition.Value));
+            Assert.IsTrue(GameStarts.RunUntil(() =>
+            {
+                if (Match2Events.CountMove == moves && Settled()) Input.Tap(new Vector2(screen.x, screen.y));
+                FrameLoop.Run(10);
+                return Match2Events.CountMove < moves;
+            }));
+        }
+
+        /// <summary>Taps pairs of the goal's colour until the goal is met, as long as moves are left.</summary>
+        private static void MeetTheGoal(LevelGoalInfo goal)
+        {
+            for (var moves = Match2Events.CountMove; moves > 0; moves--)
+            {
+                GameStarts.RunUntil(() => goal.CountGoal == 0 || Settled());
+                if (goal.CountGoal == 0) return;
+                // Any other pair when none of the goal's colour stands.
+                Tap(Pair(e => e.color.Value == goal.Color) ?? Pair(e => true));
+            }
+        }
+
+        /// <summary>What stands on the field.</summary>
+        private static System.Collections.Generic.IEnumerable<GameEntity> Board() => Contexts.sharedInstance.game.GetEntities().Where(e => e.hasItemPosition);
+    }
+}
