@@ -25,9 +25,9 @@ namespace Tests.Flow
         }
 
         /// <summary>A new user's start, the privacy dialog accepted, until the map's flow opens its pop-ups.</summary>
-        private void StartOnTheMap()
+        private void StartOnTheMap(System.Action<BinaryConfigs> configure = null)
         {
-            _start = GameStarts.StartAsNewUser();
+            _start = GameStarts.StartAsNewUser(configure);
             FrameLoop.Run(60);
             Player.Program.Click("PrivacyPolicy.Button.NewUser");
             Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
@@ -60,8 +60,8 @@ namespace Tests.Flow
             Assert.IsTrue(Shown(WindowId.LEVEL_START));
         }
 
-        [Test]
-        public void MeetingTheGoalsCompletesTheLevelAndOpensTheNextLevelsStart()
+        /// <summary>The first level played from the map until its goals are met and the level complete window shows.</summary>
+        private void WinTheFirstLevel()
         {
             OpenTheFirstLevelsStart();
             Play();
@@ -77,11 +77,50 @@ namespace Tests.Flow
             }));
             MeetTheGoal(goal);
             Assert.IsTrue(Shown(WindowId.LEVEL_COMPLETE));
+        }
+
+        [Test]
+        public void MeetingTheGoalsCompletesTheLevelAndOpensTheNextLevelsStart()
+        {
+            WinTheFirstLevel();
             Player.Program.Click("LevelCompleted - Popup(Clone)/button");
 
             Assert.IsTrue(Shown(WindowId.LEVEL_START));
             Assert.AreEqual(1, Get<IPlayerManager>().Level);
             Assert.AreEqual(1, Get<IMatch2Bridge>().Match2SelectedIndex);
+        }
+
+        /// <summary>A player past the initial flow's levels (where a lost level takes a life) plays the first level until no move is
+        /// left, on pairs that are not the goal's colour, then gives up in the no more moves window.</summary>
+        private ILivesManager LoseALevel(System.Action<BinaryConfigs> configure = null)
+        {
+            StartOnTheMap(configure);
+            Get<IPlayerManager>().Level = 2;
+            Assert.IsTrue(Shown(WindowId.WHEEL_OF_FORTUNE));
+            Player.Program.Click("WINDOW - WHEELOFFORTUNE(Clone)/closeButton");
+            Assert.IsTrue(Shown(WindowId.LEVEL_START));
+            Play();
+            var lives = Get<ILivesManager>();
+            Assert.AreEqual(5, lives.LivesCount);
+            var goal = Match2Events.LevelGoal.Single();
+            while (Match2Events.CountMove > 0)
+            {
+                GameStarts.RunUntil(Settled);
+                Tap(Pair(e => e.color.Value != goal.Color));
+            }
+            Assert.IsTrue(Shown(WindowId.NO_MORE_MOVES));
+            Player.Program.Click("WINDOW - NOMOREMOVES(Clone)/headContainer/TopPanel - WindowName(Clone)/closeButton");
+            Assert.IsTrue(Shown(WindowId.LEVEL_RETRY));
+            return lives;
+        }
+
+        [Test]
+        public void RunningOutOfMovesLosesTheLevelAndALifeWhichRefillsOnItsTimer()
+        {
+            var lives = LoseALevel(configs => configs.Config.singleLifeTimeRegeneration = System.TimeSpan.FromSeconds(2));
+
+            Assert.AreEqual(4, lives.LivesCount);
+            Assert.IsTrue(GameStarts.RunUntil(() => lives.LivesCount == 5));
         }
 
         [Test]
@@ -111,10 +150,10 @@ namespace Tests.Flow
         private static bool Same(GameEntity a, GameEntity b) => a != null && b != null && a.hasColor && b.hasColor && a.color.Value == b.color.Value
             && a.elementType.Value == global::Match2.Data.ElementTypes.Cell && b.elementType.Value == global::Match2.Data.ElementTypes.Cell;
 
-        /// <summary>A cell of a pair on the board whose colour the filter takes, as the tutorial's hand shows first if it shows.</summary>
+        /// <summary>A cell of the first pair on the board, row by row, whose colour the filter takes.</summary>
         private static GameEntity Pair(System.Func<GameEntity, bool> colour) =>
             (from y in Enumerable.Range(0, 9) from x in Enumerable.Range(0, 9) let e = At(x, y)
-             where e != null && colour(e) && (Same(e, At(x + 1, y)) || Same(e, At(x, y + 1))) select e).FirstOrDefault();
+             where e != null && e.hasColor && colour(e) && (Same(e, At(x + 1, y)) || Same(e, At(x, y + 1))) select e).FirstOrDefault();
 
         /// <summary>A board cell's point in the world, as the board places its pieces.</summary>
         private static Vector3 Cell(Vector2Int cell)
