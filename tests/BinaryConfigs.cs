@@ -55,6 +55,7 @@ namespace Tests
             };
             Files["AdsConfig"] = new DorbeRo.Traveling.Managers.Ads.AdsConfig { placementsConfigs = new List<DorbeRo.Traveling.Managers.Ads.AdsPlacementConfig>() };
             Files[Path.Combine("HillClimb", "HillClimbConfig")] = new HillClimbConfigDTO { levelsCount = 5, reward = Rewards(GeneralItemId.Coin, 100) };
+            // The episode the map opens for a new player (MapProgressManager.CheckEmbeddedEpisodes), its points numbered from 1.
             Files[episodes + "EpisodesManifest"] = new List<string> { "Amsterdam" };
             var points = new List<MapPointMeta>();
             for (var level = 0; level < 12; level++)

@@ -1,3 +1,4 @@
+using System.Linq;
 using Base.UI;
 using DorbeRo.Managers;
 using MVC.Unity;
@@ -58,7 +59,8 @@ namespace Tests
         {
             start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
             start.Context.Dispose();
-            Object.Destroy(start.gameObject);
+            // As the process's end: every root object goes, the start's and those the game made (the board's, the map's, its pools).
+            foreach (var transform in Object.FindObjectsOfType<Transform>(true).Where(t => t.parent == null)) Object.Destroy(transform.gameObject);
             FrameLoop.Step();
         }
 
