@@ -234,36 +234,6 @@ namespace Tests.Windows
         }
 
         [Test]
-        public void TheHudsCoinsPanelShowsTheCoinsFollowsThemAndOfflineItsButtonOpensTheNoConnectionWindow()
-        {
-            var start = GameStarts.Start();
-            var inventory = start.Context.Get<IInventoryManager>();
-            // As the HUD's top panel binds its coins (a new player's map HUD shows its edge panels from the second level on).
-            var panel = start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
-            var coins = new DorbeRo.UI.HUD.CoinsPanelMediator();
-            start.Context.Injector.Inject(coins);
-            coins.Mediate(panel.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
-            coins.Show();
-
-            var text = Find(panel, "coinsText").GetComponent<TMPro.TMP_Text>();
-            Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
-            inventory.AddCoins(25);
-            Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
-
-            // The device offline.
-            Application.internetReachability = NetworkReachability.NotReachable;
-            try
-            {
-                Click(Find(panel, "button"));
-                FrameLoop.Run(120);
-            }
-            finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
-            Assert.AreEqual(WindowId.CONFIRMATION, start.Context.Get<IWindowsManager>().CurrentPopupId);
-            Object.Destroy(panel);
-            GameStarts.Stop(start);
-        }
-
-        [Test]
         public void TheLanguagesWindowListsTheLanguagesAndARowClickedSwitchesTheGameToItsLanguage()
         {
             var localization = _start.Context.Get<ITBLocalizationManager>();
@@ -390,29 +360,6 @@ namespace Tests.Windows
         }
 
         [Test]
-        public void TheBackKeyOverTheHudAsksToQuitAndPressedAgainClosesTheQuitWindow()
-        {
-            var start = GameStarts.Start();
-            var windows = start.Context.Get<IWindowsManager>();
-            // The main HUD of a first session (its edge panels come with the initial flow's last level).
-            ((ISavableManager) start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 0 });
-            var hud = new DorbeRo.UI.HUD.MainHUDMediator();
-            start.Context.Injector.Inject(hud);
-            hud.Mediate(new GameObject("hud").AddComponent<DorbeRo.UI.HUD.MainHUDView>());
-            var back = start.Context.Get<ExitManager>();
-
-            back.Press();
-            FrameLoop.Run(120);
-            Assert.AreEqual(WindowId.QUIT, windows.CurrentPopupId);
-
-            back.Press();
-            FrameLoop.Run(120);
-            Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
-            hud.UnMediate();
-            GameStarts.Stop(start);
-        }
-
-        [Test]
         public void TheTopScoresIconsFirstClickShowsTheWelcomeAndItsContinueOpensTheLevelStart()
         {
             var start = _start;
@@ -448,6 +395,72 @@ namespace Tests.Windows
             FrameLoop.Run(120);
 
             Assert.AreEqual(WindowId.TOPSCORES_RULES, windows.CurrentPopupId);
+        }
+
+    }
+
+    /// <summary>The daily wheel, as the map's flow shows it to a new player first.</summary>
+    /// <summary>The HUD's parts on a start of their own.</summary>
+    public class HudTests
+    {
+        private static GameObject Find(GameObject root, string name) => WindowsTests.Find(root, name);
+        private static void Click(GameObject target) => WindowsTests.Click(target);
+
+        /// <summary>What the tests' quits saved stays out of the next test.</summary>
+        [TearDown]
+        public void ForgetSaves() => GameStarts.ForgetSaves();
+
+        [Test]
+        public void TheHudsCoinsPanelShowsTheCoinsFollowsThemAndOfflineItsButtonOpensTheNoConnectionWindow()
+        {
+            var start = GameStarts.Start();
+            var inventory = start.Context.Get<IInventoryManager>();
+            // As the HUD's top panel binds its coins (a new player's map HUD shows its edge panels from the second level on).
+            var panel = start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
+            var coins = new DorbeRo.UI.HUD.CoinsPanelMediator();
+            start.Context.Injector.Inject(coins);
+            coins.Mediate(panel.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
+            coins.Show();
+
+            var text = Find(panel, "coinsText").GetComponent<TMPro.TMP_Text>();
+            Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
+            inventory.AddCoins(25);
+            Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
+
+            // The device offline.
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                Click(Find(panel, "button"));
+                FrameLoop.Run(120);
+            }
+            finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+            Assert.AreEqual(WindowId.CONFIRMATION, start.Context.Get<IWindowsManager>().CurrentPopupId);
+            Object.Destroy(panel);
+            GameStarts.Stop(start);
+        }
+
+        [Test]
+        public void TheBackKeyOverTheHudAsksToQuitAndPressedAgainClosesTheQuitWindow()
+        {
+            var start = GameStarts.Start();
+            var windows = start.Context.Get<IWindowsManager>();
+            // The main HUD of a first session (its edge panels come with the initial flow's last level).
+            ((ISavableManager) start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 0 });
+            var hud = new DorbeRo.UI.HUD.MainHUDMediator();
+            start.Context.Injector.Inject(hud);
+            hud.Mediate(new GameObject("hud").AddComponent<DorbeRo.UI.HUD.MainHUDView>());
+            var back = start.Context.Get<ExitManager>();
+
+            back.Press();
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.QUIT, windows.CurrentPopupId);
+
+            back.Press();
+            FrameLoop.Run(120);
+            Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
+            hud.UnMediate();
+            GameStarts.Stop(start);
         }
 
         [Test]
@@ -510,7 +523,6 @@ namespace Tests.Windows
         }
     }
 
-    /// <summary>The daily wheel, as the map's flow shows it to a new player first.</summary>
     public class WheelTests
     {
         private Base.UI.BaseStartBehaviour _start;
