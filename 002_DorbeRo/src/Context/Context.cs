@@ -248,12 +248,11 @@ namespace Context
 
         public virtual void Dispose ()
         {
-            // The injector is disposed first, then extensions, links and processors, in that
-            // order.
-            _injector.Dispose ();
-
+            // Extensions and links are disposed while the injector still resolves (a mediator's
+            // UnMediate asks it for its managers), then the injector and processors.
             _extensionManager.Dispose ();
             _linkManager.Dispose ();
+            _injector.Dispose ();
             _processorManager.Dispose ();
         }
 
