@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries, how many stages a serialized list of them holds (on its root, or as View.field on a component of its children) and the value of a serialized enum or int field.
+// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries, how many stages a serialized list of them holds (on its root, or as View.field on a component of its children) and the value of a serialized enum or int field; its components get OnValidate, as the editor sends on a save.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -90,6 +90,9 @@ namespace UnityEngine
                             for (var i = 0; i < items.Count; i++) if (list.IsFixedSize) list[i] = items[i]; else list.Add(items[i]);
                             f.SetValue(c, list);
                         }
+                // As the editor does when a prefab is saved: its components' OnValidate (a view that collects its sub-views).
+                if (file != null && file.EndsWith(".prefab"))
+                    foreach (var c in go.GetComponentsInChildren<MonoBehaviour>(true)) FrameLoop.Send(c, "OnValidate");
                 placeholder = go;
             }
             else if (typeof(Component).IsAssignableFrom(type))
