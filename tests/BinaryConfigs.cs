@@ -35,7 +35,7 @@ namespace Tests
                 maxLives = 5, singleLifeTimeRegeneration = TimeSpan.FromMinutes(30), maxUnlimLivesDurationDays = 7,
                 coinsCreateUser = 500, coinLogInFB = 300, forceUpdateReward = new List<DorbeRo.VO.RewardItem>(),
                 levelAbilityTutorial = 100, powerUpTutorial = 100, eraserTutorial = 100, colorMagnetTutorial = 100,
-                rollingPinTutorial = 100, boxOfSodaTutorial = 100, postcardTutorial = 100, teamTutorial = 100, starChestOpen = 100,
+                rollingPinTutorial = 100, boxOfSodaTutorial = 100, postcardTutorial = 100, teamTutorial = 100, starChestOpen = 1,
             };
             Files["CrownRush"] = new CrownRushJson { Enabled = false, StartLevel = 100, AllLevels = new List<CrownRushLevelVO>() };
             Files["StarChests"] = new DorbeRo.VO.StarChestsJson

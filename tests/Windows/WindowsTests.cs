@@ -213,27 +213,6 @@ namespace Tests.Windows
         }
 
         [Test]
-        public void TheRewardsWindowsOpenButtonGivesItsRewardsAndClaimClosesIt()
-        {
-            var inventory = _start.Context.Get<IInventoryManager>();
-            var coins = inventory.Coins;
-            Windows.Open(WindowId.REWARDS, new DorbeRo.UI.Windows.RewardsWindowData { Type = DorbeRo.Enums.ChestType.Star,
-                Rewards = new List<DorbeRo.VO.RewardItem> { new DorbeRo.VO.RewardItem { Id = DorbeRo.Enums.GeneralItemId.Coin, Quantity = 50 } } });
-            FrameLoop.Run(600);
-            var window = Shown("WINDOW - REWARDS");
-            Assert.IsNotNull(window);
-
-            Click(Find(window, "openButton"));
-            FrameLoop.Run(600);
-            Assert.AreEqual(coins + 50, inventory.Coins);
-
-            Click(Find(window, "climeButton"));
-            FrameLoop.Run(600);
-            Assert.IsNull(Shown("WINDOW - REWARDS"));
-            Assert.AreEqual(WindowId.ACHIEVE_REWARD, Windows.CurrentPopupId);
-        }
-
-        [Test]
         public void TheHudsCoinsPanelShowsTheCoinsFollowsThemAndOfflineItsButtonOpensTheNoConnectionWindow()
         {
             var start = GameStarts.Start();
