@@ -12,7 +12,7 @@ namespace DorbeRo.Traveling.TreasureChest
     /// Base for timed events kept in sync with the server. The event id is held twice: LocalEventId
     /// comes from the local save, ServerEventId from the shared server dictionary under EventIdKey.
     /// </summary>
-    public abstract class SemiOnlineEventManager: IEventManager
+    public abstract class SemiOnlineEventManager: IEventManager, IInitializeManager, ISavableManager, IServerSavableManager
     {
         #region Inject
 
