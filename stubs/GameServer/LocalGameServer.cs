@@ -131,6 +131,19 @@ namespace GameServer
                     return progress;
                 case "dm/group":
                     return new JObject {["s"] = 0, ["r"] = new JArray(((JArray)_store["rules"]).Select(r => Group(r, (long)user["did"])))};
+                // The treasure chest is a weekly event: the week of this server's clock, the seconds left in it, and the chests
+                // the player reported received in it.
+                case "reward/treasurechest/userlevel/set":
+                    request["wn"] = Week(out _);
+                    user[route] = request;
+                    return new JObject {["s"] = 0};
+                case "reward/treasurechest/get":
+                    var week = Week(out var start);
+                    var received = user["reward/treasurechest/userlevel/set"];
+                    return new JObject {["s"] = 0, ["tc"] = new JObject {
+                        ["cl"] = (int?)received?["wn"] == week ? received["cl"] : 0, ["wn"] = week,
+                        ["et"] = (int)(start.AddDays(7) - DateTime.UtcNow).TotalSeconds,
+                        ["cr"] = new JArray(Enumerable.Range(0, 7).Select(d => start.AddDays(d).Day))}};
                 // No payment reaches this server: a purchase is never confirmed.
                 case "purchase/realbuy":
                     return new JObject {["s"] = 1, ["m"] = "unpaid"};
@@ -138,6 +151,14 @@ namespace GameServer
                     user[route] = request;
                     return new JObject {["s"] = 0};
             }
+        }
+
+        /// <summary>The ISO week of today, and its Monday.</summary>
+        private static int Week(out DateTime monday)
+        {
+            var today = DateTime.UtcNow.Date;
+            monday = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
+            return System.Globalization.ISOWeek.GetWeekOfYear(today);
         }
 
         /// <summary>A user falls in one group of each rule, by device id.</summary>
