@@ -45,8 +45,9 @@ namespace Tests
             };
             Files["TreasureChest"] = new TreasureChestJson
             {
-                Enabled = true, StartLevel = 100,
-                ChestsVO = new List<TreasureChestVO> { new TreasureChestVO { Id = 0, LevelsDelta = 3, Reward = Rewards(GeneralItemId.Coin, 100) } },
+                Enabled = true, StartLevel = 1,
+                ChestsVO = new List<TreasureChestVO> { new TreasureChestVO { Id = 1, LevelsDelta = 0, Reward = Rewards(GeneralItemId.Coin, 100) },
+                    new TreasureChestVO { Id = 2, LevelsDelta = 1, Reward = Rewards(GeneralItemId.Coin, 200) }, new TreasureChestVO { Id = 3, LevelsDelta = 2, Reward = Rewards(GeneralItemId.Coin, 300) } },
             };
             Files["BankProductConfig"] = new BankProductConfig
             {

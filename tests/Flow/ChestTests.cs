@@ -64,5 +64,28 @@ namespace Tests.Flow
             Assert.AreEqual(coins + 50, Inventory.Coins);
             Assert.AreEqual(1, _start.Context.Get<IStarChestManager>().StarChestsOpen);
         }
+
+        /// <summary>The treasure chest event of the server's week (its end the server's answer) starts for a new player at the level up
+        /// of the first level won (the TreasureChest config's StartLevel 1), and its first chest (LevelsDelta 0) opens at the next level
+        /// won: its coins given, its reward waiting to be shown.</summary>
+        [Test]
+        public void TheTreasureChestsFirstChestOpensAtTheLevelWonAfterTheEventStartsAndGivesItsReward()
+        {
+            _start = GameStarts.StartIntoMain();
+            var chest = _start.Context.Get<DorbeRo.Traveling.TreasureChest.ITreasureChestManager>();
+            var player = _start.Context.Get<IPlayerManager>();
+            Assert.IsTrue(GameStarts.RunUntil(() => chest.ExpireTimeStamp > 0));
+            Assert.IsFalse(chest.IsActive);
+
+            // The level ups of the levels won.
+            player.Level = 1;
+            Assert.IsTrue(GameStarts.RunUntil(() => chest.IsActive));
+            var coins = Inventory.Coins;
+            player.Level = 2;
+
+            Assert.AreEqual(1, chest.ReceivedChests);
+            Assert.AreEqual(coins + 100, Inventory.Coins);
+            Assert.AreEqual(DorbeRo.Enums.ChestType.TreasureWood, chest.PendingRewards.Keys.Single());
+        }
     }
 }
