@@ -35,7 +35,7 @@ namespace Tests
                 maxLives = 5, singleLifeTimeRegeneration = TimeSpan.FromMinutes(30), maxUnlimLivesDurationDays = 7,
                 coinsCreateUser = 500, coinLogInFB = 300, forceUpdateReward = new List<DorbeRo.VO.RewardItem>(),
                 levelAbilityTutorial = 100, powerUpTutorial = 100, eraserTutorial = 100, colorMagnetTutorial = 100,
-                rollingPinTutorial = 100, boxOfSodaTutorial = 100, postcardTutorial = 100, teamTutorial = 100, starChestOpen = 100,
+                rollingPinTutorial = 100, boxOfSodaTutorial = 100, postcardTutorial = 100, teamTutorial = 100, starChestOpen = 1,
             };
             Files["CrownRush"] = new CrownRushJson { Enabled = false, StartLevel = 100, AllLevels = new List<CrownRushLevelVO>() };
             Files["StarChests"] = new DorbeRo.VO.StarChestsJson
@@ -45,8 +45,9 @@ namespace Tests
             };
             Files["TreasureChest"] = new TreasureChestJson
             {
-                Enabled = true, StartLevel = 100,
-                ChestsVO = new List<TreasureChestVO> { new TreasureChestVO { Id = 0, LevelsDelta = 3, Reward = Rewards(GeneralItemId.Coin, 100) } },
+                Enabled = true, StartLevel = 1,
+                ChestsVO = new List<TreasureChestVO> { new TreasureChestVO { Id = 1, LevelsDelta = 0, Reward = Rewards(GeneralItemId.Coin, 100) },
+                    new TreasureChestVO { Id = 2, LevelsDelta = 1, Reward = Rewards(GeneralItemId.Coin, 200) }, new TreasureChestVO { Id = 3, LevelsDelta = 2, Reward = Rewards(GeneralItemId.Coin, 300) } },
             };
             Files["BankProductConfig"] = new BankProductConfig
             {
