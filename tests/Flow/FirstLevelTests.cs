@@ -22,6 +22,8 @@ namespace Tests.Flow
             // A level still on is unloaded as leaving it does: its board's systems hold on to the shared board events.
             if (Get<IGameStateManager>().Current == DorbeRo.Managers.GameState.Game) Get<IGameStateFlowManager>().UnLoad();
             GameStarts.Stop(_start);
+            // The level's start set its episode's drop element skins, a static of the board's Config that outlives the start here.
+            Config.ClearConfig();
         }
 
         /// <summary>A new user's start, the privacy dialog accepted, until the map's flow opens its pop-ups.</summary>

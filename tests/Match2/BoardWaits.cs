@@ -29,12 +29,14 @@ public static class BoardWaits
     }
 
     /// <summary>LevelConfigService.Instance is made once, of the type that Config names when it is first asked for: a fixture that makes it
-    /// leaves it unmade again, of the board's own type, so the next fixture's level is read by the reader that it names.</summary>
+    /// leaves it unmade again, of the board's own type, so the next fixture's level is read by the reader that it names. The bridge's static
+    /// note of the level last loaded goes with it, as in a new process: else a next start that selects that level loads none into the new reader.</summary>
     public static void ForgetLevelReader()
     {
         global::Match2.Config.SetLevelConfigServiceType<global::Match2.Services.LevelConfigService>();
         typeof(global::Match2.Services.LevelConfigService).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
             .SetValue(null, null);
+        typeof(DorbeRo.Managers.Match2Bridge).GetField("_localConfig", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1);
     }
 }
 }
