@@ -35,7 +35,7 @@ namespace Tests
                 maxLives = 5, singleLifeTimeRegeneration = TimeSpan.FromMinutes(30), maxUnlimLivesDurationDays = 7,
                 coinsCreateUser = 500, coinLogInFB = 300, forceUpdateReward = new List<DorbeRo.VO.RewardItem>(),
                 levelAbilityTutorial = 100, powerUpTutorial = 100, eraserTutorial = 100, colorMagnetTutorial = 100,
-                rollingPinTutorial = 100, boxOfSodaTutorial = 100, postcardTutorial = 100, teamTutorial = 100, starChestOpen = 1,
+                rollingPinTutorial = 100, boxOfSodaTutorial = 100, postcardTutorial = 100, teamTutorial = 100, starChestOpen = 100,
             };
             Files["CrownRush"] = new CrownRushJson { Enabled = false, StartLevel = 100, AllLevels = new List<CrownRushLevelVO>() };
             Files["StarChests"] = new DorbeRo.VO.StarChestsJson
@@ -45,7 +45,7 @@ namespace Tests
             };
             Files["TreasureChest"] = new TreasureChestJson
             {
-                Enabled = true, StartLevel = 1,
+                Enabled = true, StartLevel = 100,
                 ChestsVO = new List<TreasureChestVO> { new TreasureChestVO { Id = 1, LevelsDelta = 0, Reward = Rewards(GeneralItemId.Coin, 100) },
                     new TreasureChestVO { Id = 2, LevelsDelta = 1, Reward = Rewards(GeneralItemId.Coin, 200) }, new TreasureChestVO { Id = 3, LevelsDelta = 2, Reward = Rewards(GeneralItemId.Coin, 300) } },
             };
@@ -63,7 +63,7 @@ namespace Tests
                 points.Add(new MapPointMeta(level + 1) { Bounds = new MapBoundsMeta(new Vector3(0, level * 2, 0), Vector3.one) });
             Files[episodes + "Amsterdam"] = new MapEpisodeMeta
             {
-                Id = "Amsterdam", AssetName = "episode_1", OpenOrder = 0, CactusPostfix = "1", Points = points,
+                Id = "Amsterdam", AssetName = "episode_1", OpenOrder = 0, CactusPostfix = "amsterdam", Points = points,
                 InfoPoints = new List<MapInfoPointMeta>(), Bounds = new MapBoundsMeta(new Vector3(0, 11, 0), new Vector3(10, 24, 1)),
             };
             Files[episodes + "EpisodesPostcardsManifest"] = new List<string>();

@@ -23,6 +23,13 @@ namespace Tests.Flow
             PlayerPrefs.DeleteAll();
         }
 
+        /// <summary>The star chest's tutorial and the treasure chest's event from the second level on.</summary>
+        private static void FromTheSecondLevel(BinaryConfigs configs)
+        {
+            configs.Config.starChestOpen = 1;
+            ((DorbeRo.VO.TreasureChestJson)configs.Files["TreasureChest"]).StartLevel = 1;
+        }
+
         private static void Click(GameObject target) =>
             ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
@@ -34,7 +41,7 @@ namespace Tests.Flow
         [Test]
         public void TheStarChestOpensWithTheStarsItNeedsAndGivesItsRewards()
         {
-            _start = GameStarts.StartIntoMain();
+            _start = GameStarts.StartIntoMain(FromTheSecondLevel);
             // As the first level's win leaves it: its point passed with three stars, the next one open, the player on it.
             var map = _start.Context.Get<Traveling.Managers.Map.IMapProgressManager>();
             var first = map.GetPoint(0);
@@ -47,7 +54,7 @@ namespace Tests.Flow
             _start.Context.Get<IPlayerManager>().Level = 1;
             _start.Context.Get<IStarChestManager>().TotalStars = 3;
             GameStarts.Stop(_start);
-            _start = GameStarts.StartWithSaves();
+            _start = GameStarts.StartWithSaves(FromTheSecondLevel);
             var flow = _start.Context.Get<IInitializationStateFlowManager>();
             Assert.IsTrue(GameStarts.RunUntil(() => flow.State >= InitializationFlowStates.ChangeStateToMain));
             FrameLoop.Run(300);
@@ -71,7 +78,7 @@ namespace Tests.Flow
         [Test]
         public void TheTreasureChestsFirstChestOpensAtTheLevelWonAfterTheEventStartsAndGivesItsReward()
         {
-            _start = GameStarts.StartIntoMain();
+            _start = GameStarts.StartIntoMain(FromTheSecondLevel);
             var chest = _start.Context.Get<DorbeRo.Traveling.TreasureChest.ITreasureChestManager>();
             var player = _start.Context.Get<IPlayerManager>();
             Assert.IsTrue(GameStarts.RunUntil(() => chest.ExpireTimeStamp > 0));
