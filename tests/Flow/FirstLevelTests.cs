@@ -117,6 +117,17 @@ namespace Tests.Flow
         }
 
         [Test]
+        public void BackOnTheMapAfterALostLevelTheMapShowsItsPointsAgain()
+        {
+            LoseALevel();
+            Player.Program.Click("WINDOW - LEVELRETRY(Clone)/closeButton");
+
+            Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State >= MainFlowStates.HierarchyPopUpsOpen));
+            Assert.IsTrue(GameStarts.RunUntil(() => PointsShown().Length == 12));
+            CollectionAssert.AreEquivalent(Enumerable.Range(1, 12).Select(n => n.ToString()), PointsShown());
+        }
+
+        [Test]
         public void RunningOutOfMovesLosesTheLevelAndALifeWhichRefillsOnItsTimer()
         {
             var lives = LoseALevel(configs => configs.Config.singleLifeTimeRegeneration = System.TimeSpan.FromSeconds(2));

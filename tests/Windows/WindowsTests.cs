@@ -185,20 +185,6 @@ namespace Tests.Windows
         }
 
         [Test]
-        public void TheLevelRetryWindowsCloseButtonGoesBackToTheMapBehindTheLoadingScreen()
-        {
-            var states = _start.Context.Get<IGameStateManager>();
-            Windows.Open(WindowId.LEVEL_RETRY);
-            FrameLoop.Run(120);
-
-            Click(Find(Shown("WINDOW - LEVELRETRY"), "closeButton"));
-            FrameLoop.Run(240);
-
-            Assert.IsNull(Shown("WINDOW - LEVELRETRY"));
-            Assert.AreEqual(DorbeRo.Managers.GameState.Main, states.Current);
-        }
-
-        [Test]
         public void TheGameLogoShowsAndClosesItselfOnceShown()
         {
             var events = new List<string>();
