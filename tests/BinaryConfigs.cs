@@ -61,7 +61,7 @@ namespace Tests
                 points.Add(new MapPointMeta(level + 1) { Bounds = new MapBoundsMeta(new Vector3(0, level * 2, 0), Vector3.one) });
             Files[episodes + "Amsterdam"] = new MapEpisodeMeta
             {
-                Id = "Amsterdam", AssetName = "episode_1", OpenOrder = 0, CactusPostfix = "1", Points = points,
+                Id = "Amsterdam", AssetName = "episode_1", OpenOrder = 0, CactusPostfix = "Amsterdam", Points = points,
                 InfoPoints = new List<MapInfoPointMeta>(), Bounds = new MapBoundsMeta(new Vector3(0, 11, 0), new Vector3(10, 24, 1)),
             };
             Files[episodes + "EpisodesPostcardsManifest"] = new List<string>();

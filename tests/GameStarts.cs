@@ -26,6 +26,12 @@ namespace Tests
             if (System.IO.Directory.Exists(DorbeRo.Constants.CommonConstants.ModelsStoreFolder))
                 System.IO.Directory.Delete(DorbeRo.Constants.CommonConstants.ModelsStoreFolder, true);
             PlayerPrefs.DeleteAll();
+            return StartWithSaves(configure);
+        }
+
+        /// <summary>A start of a player back (the saves of an earlier start's quit kept), the binary configs handed in as objects.</summary>
+        public static BaseStartBehaviour StartWithSaves(System.Action<BinaryConfigs> configure = null)
+        {
             // As in a new process: the privacy checker's static accept event holds no handler of an earlier start's.
             typeof(DorbeRo.Traveling.Initialize.PrivacyPolicyChecker).GetField("OnAccept", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .SetValue(null, (System.Action)(() => { }));

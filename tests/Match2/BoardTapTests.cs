@@ -4,51 +4,76 @@ using Match2;
 using Match2.Data;
 using Match2.Services;
 using Match2.Views;
+using DorbeRo.Managers;
+using Traveling.Actions.Map;
 using NUnit.Framework;
 using UnityEngine;
 
 namespace Tests.Match2Board
 {
-/// <summary>A level on the board as the game sets it up (Match2Manager's setup, the HUD's goals), played by taps.</summary>
+/// <summary>A level on the board as a player reaches it: from the game's start scene, a player back whose saved progress is past the
+/// level picks its point on the map, then the level start window's play button; the board is played by taps on the screen.</summary>
 public abstract class BoardLevel
 {
-    private GameObject _camera, _events, _container, _hud, _root;
-    private MVC.Unity.UnityStartBehaviour _start;
-    private Traveling.TravelingMatch2StartBehaviour _board;
+    private const string Episodes = "UIElements/Map/Episodes/Meta/";
+    protected Base.UI.BaseStartBehaviour Game;
 
+    protected T Get<T>() where T : class => Game.Context.Get<T>();
+
+    /// <summary>The first episode's points within its bounds (from 2 to 24 of 0 to 24 on the map), so that the camera, which stays in the
+    /// episode, shows the point of the player's level and those next to it.</summary>
+    private static void PointsInTheEpisode(BinaryConfigs configs)
+    {
+        var points = ((Traveling.Managers.Map.MapEpisodeMeta)configs.Files[Episodes + "Amsterdam"]).Points;
+        for (var i = 0; i < points.Count; i++)
+            points[i].Bounds = new Traveling.Managers.Map.MapBoundsMeta(new Vector3(0, 2 * i - 10, 0), Vector3.one);
+    }
+
+    /// <summary>The level played by a player whose saved progress stands at the level after it (a player's own level runs its tutorial;
+    /// the last shipped level, 11, has none and is played as the player's own). A first start
+    /// sets that progress through the game's managers and quits, which saves it; the player's next start closes the daily wheel, picks the
+    /// level on the map unless the flow has opened it (the player's own), and plays it.</summary>
     protected void StartLevel(int level)
     {
-        _camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        // Sized as the start scene's camera: the whole board on the screen.
-        _camera.AddComponent<Camera>().orthographicSize = Player.Program.BoardViewSize;
-        _events = new GameObject("EventSystem");
-        _events.AddComponent<UnityEngine.EventSystems.EventSystem>();
-        Config.PrefabPaths = new PrefabPathLibrary();
-        Config.SetLeftUpPosField(new Vector2(-5.1f, 3.7f));
-        Config.DeltaPosField = new Vector2(0, Config.HeightCell);
-        LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", DirectoryLoad.StreamingAssets);
-        Match2Events.SetLevel(level);
-        _container = new GameObject("Match2Container");
-        _board = _container.AddComponent<Traveling.TravelingMatch2StartBehaviour>();
-        _board.InitializedMatch2();
-        // As Match2Manager.InitializeMatch2: the animation preferences from the animation settings manager.
-        _root = new GameObject("Start");
-        _start = _root.AddComponent<MVC.Unity.UnityStartBehaviour>();
-        FrameLoop.Run(10);
-        _start.Context.Install(new MVC.MVCBundle());
-        _start.Context.Install(new Context.Link<DorbeRo.Managers.ManageableTaskScheduler, DorbeRo.Managers.IManageableTaskScheduler>(),
-            new Context.Link<DorbeRo.Managers.AnimationSettingsManager, DorbeRo.Managers.IAnimationSettingsManager>());
-        FrameLoop.Run(5);
-        var animations = _start.Context.Get<DorbeRo.Managers.IAnimationSettingsManager>();
-        _board.SetLevelAbilityAnimationPreferences(animations.GetSettings<Traveling.LevelAbilityAnimationPreferences>());
-        _board.SetGoalAnimationPreferences(animations.GetSettings<Traveling.GoalAnimationPreferences>());
-        _hud = new GameObject("Hud");
-        var view = _hud.AddComponent<ViewHud>();
-        _board.SetMatch2FinalizationView(view);
-        view.Initialized();
-        view.ListTarget = Match2Events.LevelGoal.Select(g => new GoalInfo { LevelGoalInfo = g, obj = new GameObject("Goal") }).ToList();
+        var player = System.Math.Min(level + 1, 11);
+        Game = GameStarts.StartAsNewUser(PointsInTheEpisode);
         FrameLoop.Run(60);
-        Match2Events.IsInputBlock = false;
+        Player.Program.Click("PrivacyPolicy.Button.NewUser");
+        Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
+        var progress = Get<Traveling.Managers.Map.IMapProgressManager>();
+        foreach (var point in progress.Episodes.SelectMany(e => e.Points).Where(p => p.LevelIndex <= player))
+        {
+            point.State = point.LevelIndex < player ? Traveling.Managers.Map.MapPointStates.Passed : Traveling.Managers.Map.MapPointStates.Opened;
+            progress.ReportPoint(point);
+        }
+        Get<IPlayerManager>().Level = player;
+        // Shown on the map once a player reaches level 2.
+        Get<IMapTutorialManager>().CompleteTutorial(TutorialIDS.StarChest);
+        GameStarts.Stop(Game);
+
+        Game = GameStarts.StartWithSaves(PointsInTheEpisode);
+        var windows = Get<Base.Managers.IWindowsManager>();
+        Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
+        Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == Base.Managers.WindowId.WHEEL_OF_FORTUNE));
+        FrameLoop.Run(60);
+        Player.Program.Click("WINDOW - WHEELOFFORTUNE(Clone)/closeButton");
+        Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == Base.Managers.WindowId.LEVEL_START));
+        if (level != player)
+        {
+            FrameLoop.Run(60);
+            Player.Program.Click("WINDOW - LEVELSTART(Clone)/closeButton");
+            Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.Idle && windows.TotalOpened == 0));
+            var point = Get<Traveling.Managers.Map.IMapNodeManager>().FindPoint(level);
+            var screen = Get<ICamerasManager>().MapCamera.WorldToScreenPoint(point.Bounds.center);
+            Input.Tap(new Vector2(screen.x, screen.y));
+            Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == Base.Managers.WindowId.LEVEL_START));
+        }
+        Assert.AreEqual(level, Get<IMatch2Bridge>().Match2SelectedIndex);
+        FrameLoop.Run(60);
+        var goalsShown = false;
+        windows.CLOSE += id => goalsShown |= id == Base.Managers.WindowId.LEVEL_GOAL;
+        Player.Program.Click("WINDOW - LEVELSTART(Clone)/body/playButton");
+        RunUntil(() => goalsShown && !Match2Events.IsInputBlock);
     }
 
     [SetUp]
@@ -57,10 +82,10 @@ public abstract class BoardLevel
     [TearDown]
     public void EndLevel()
     {
-        _board.Dispose();
-        foreach (var go in new[] { _camera, _events, _container, _hud, _root }) Object.Destroy(go);
-        _start.Context.Dispose();
-        FrameLoop.Run(1);
+        // The board goes as the game state's flow unloads it: what it keeps statically is left for the next level.
+        Get<IGameStateFlowManager>().UnLoad();
+        GameStarts.Stop(Game);
+        GameStarts.ForgetSaves();
         BoardWaits.ForgetLevelReader();
     }
 
@@ -74,11 +99,8 @@ public abstract class BoardLevel
         RunUntil(settled ?? (() => true));
     }
 
-    protected BaseItemView View(int column, int row)
-    {
-        var services = (ServicesContext)typeof(Match2StartBehaviour).GetProperty("Services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_board);
-        return services.ItemViews.Pool.Get(At(column, row));
-    }
+    /// <summary>The view that shows the element on a board cell.</summary>
+    protected static BaseItemView View(int column, int row) => Object.FindObjectsOfType<BaseItemView>().First(v => v.gameObject.activeInHierarchy && v.Entity == At(column, row));
 
     protected static long RunUntil(System.Func<bool> done) => BoardWaits.RunUntil(done);
 
@@ -120,8 +142,6 @@ public class BoardTapTests : BoardLevel
     {
         StartLevel(0);
         var board = (from x in Enumerable.Range(0, Config.Columns) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
-        // As Match2Manager does once the level's intro is over.
-        Match2Events.IsRehafl = true;
         var idle = RunUntil(() => board.Any(c => ((ItemView)View(c.x, c.y)).ParticleMoveTip.isPlaying));
         var shown = board.Where(c => ((ItemView)View(c.x, c.y)).ParticleMoveTip.isPlaying).Select(c => At(c.x, c.y).color.Value).ToList();
         Assert.GreaterOrEqual(idle, CubePossibleMatchesService.MOVE_TIP_DELAY * 1000);

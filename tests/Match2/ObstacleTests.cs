@@ -37,8 +37,6 @@ public class ObstacleTests : BoardLevel
     public void AMatchNextToAGeneratorCountsAGoalAndLeavesIt()
     {
         StartLevel(3);
-        // As the start flow sets the cameras (InitializationStateFlowManager): the goal flies in the UI camera's space.
-        global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
         // The green pair left of the generator at (4, 6).
         Tap(3, 6, () => Goal(ElementTypes.Generator).CountGoal == 4);
         Assert.AreEqual(4, Goal(ElementTypes.Generator).CountGoal);

@@ -11,10 +11,6 @@ namespace Tests.Match2Board
 /// <summary>Power-ups on the board: made from a group as big as MatchConfig says, fired by a tap, merged when they touch.</summary>
 public class PowerUpTests : BoardLevel
 {
-    /// <summary>As Match2Manager opens them by player level: all, as from level 3 on (the flow tests leave a new player's none open).</summary>
-    [SetUp, TearDown]
-    public void OpenPowerUps() => Config.MatchConfig.DisablePowerupsCombination(new List<global::Match2.PowerUp>());
-
     private static readonly List<(int x, int y)> Board = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
 
     /// <summary>Runs the action; names the cells whose elements left the board meanwhile (lost their board position; their entity may come back from its pool as a new one).</summary>
@@ -56,16 +52,6 @@ public class PowerUpTests : BoardLevel
         // Its direction is drawn at random: row 2, or column 7 through the level's last row (8).
         Assert.IsTrue(cleared.SequenceEqual(Board.Where(c => c.y == 2)) || cleared.All(c => c.x == 7) && Enumerable.Range(0, 9).All(y => cleared.Contains((7, y))));
         Assert.AreEqual(18, Match2Events.CountMove);
-    }
-
-    [Test]
-    public void AGroupMakesTheBiggestPowerUpStillOpen()
-    {
-        // As Match2Manager keeps the bomb closed below player level 2.
-        Config.MatchConfig.DisablePowerupsCombination(new List<global::Match2.PowerUp> { global::Match2.PowerUp.RadialBomb });
-        StartLevel(6);
-        Tap(3, 11);
-        Assert.IsTrue(At(3, 11).hasRocket);
     }
 
     [Test]

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries, how many stages a serialized list of them holds (on its root, or as View.field on a component of its children) and the value of a serialized enum or int field.
+// Stand-in for UnityEngine.Resources (Unity engine): text data is read from the Resources folder copied beside the program; any other asset is a blank placeholder (a prefab grows the components asked of it). A ScriptableObject asset (.asset) is made as the class its m_Script names; a prefab file (.prefab) names the components its object carries, how many stages a serialized list of them holds (on its root, or as View.field on a component of its children) and the value of a serialized enum or int field; its components get OnValidate, as the editor sends on a save.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,12 +75,14 @@ namespace UnityEngine
                 // "field": N gives a serialized list or array of the object's components N blank placeholders (the damage stages a view switches);
                 // "View.field": N does so for every component of class View in the prefab, its child objects included.
                 if (file != null && file.EndsWith(".prefab"))
-                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "\"(?:(\\w+)\\.)?(\\w+)\"\\s*:\\s*(\\d+)"))
+                    foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "\"(?:(\\w+)\\.)?(\\w+)\"\\s*:\\s*(\\d+(?:\\.\\d+)?)"))
                         foreach (var c in m.Groups[1].Success ? go.GetComponentsInChildren<Component>(true).Where(x => x.GetType().Name == m.Groups[1].Value) : go.GetComponents<Component>())
                         {
                             var f = Component.SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == m.Groups[2].Value);
                             // "field": N on a serialized enum or int field sets it (the pooled prefab's own type).
                             if (f != null && (f.FieldType.IsEnum || f.FieldType == typeof(int))) { f.SetValue(c, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, int.Parse(m.Groups[3].Value)) : int.Parse(m.Groups[3].Value)); continue; }
+                            // On a serialized float field it sets it (the map camera's target aspect).
+                            if (f != null && f.FieldType == typeof(float)) { f.SetValue(c, float.Parse(m.Groups[3].Value, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                             var et = f == null ? null : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
                             if (et == null || !typeof(Object).IsAssignableFrom(et) && !Component.IsPlainSerializable(et)) continue;
                             // Each item is a child object of the component's own; a plain [Serializable] item (a star's parts) gets its fields filled there.
@@ -90,6 +92,9 @@ namespace UnityEngine
                             for (var i = 0; i < items.Count; i++) if (list.IsFixedSize) list[i] = items[i]; else list.Add(items[i]);
                             f.SetValue(c, list);
                         }
+                // As the editor does when a prefab is saved: its components' OnValidate (a view that collects its sub-views).
+                if (file != null && file.EndsWith(".prefab"))
+                    foreach (var c in go.GetComponentsInChildren<MonoBehaviour>(true)) FrameLoop.Send(c, "OnValidate");
                 placeholder = go;
             }
             else if (typeof(Component).IsAssignableFrom(type))
