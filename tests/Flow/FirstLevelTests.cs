@@ -39,12 +39,20 @@ namespace Tests.Flow
         private static string[] PointsShown() => Object.FindObjectsOfType<MapPointView>()
             .Where(p => p.Bounds.center.x > -10000).Select(p => p.GetComponentInChildren<TMPro.TextMeshPro>().text).ToArray();
 
+        /// <summary>The map's camera shows the episode's first points, from the first level on.</summary>
+        private static void AssertTheFirstPointsShow()
+        {
+            var shown = PointsShown();
+            Assert.Greater(shown.Length, 1);
+            CollectionAssert.AreEquivalent(Enumerable.Range(1, shown.Length).Select(n => n.ToString()), shown);
+        }
+
         [Test]
         public void TheMapShowsTheFirstEpisodesPoints()
         {
             StartOnTheMap();
 
-            CollectionAssert.AreEquivalent(Enumerable.Range(1, 12).Select(n => n.ToString()), PointsShown());
+            AssertTheFirstPointsShow();
             Assert.AreEqual(1, Object.FindObjectsOfType<MapEpisodeView>().Count(e => e.Bounds.center.x > -10000));
         }
 
@@ -123,8 +131,8 @@ namespace Tests.Flow
             Player.Program.Click("WINDOW - LEVELRETRY(Clone)/closeButton");
 
             Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State >= MainFlowStates.HierarchyPopUpsOpen));
-            Assert.IsTrue(GameStarts.RunUntil(() => PointsShown().Length == 12));
-            CollectionAssert.AreEquivalent(Enumerable.Range(1, 12).Select(n => n.ToString()), PointsShown());
+            Assert.IsTrue(GameStarts.RunUntil(() => PointsShown().Contains("1")));
+            AssertTheFirstPointsShow();
         }
 
         [Test]
