@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Base.Constants;
 using Base.UI;
 using DorbeRo.Managers;
-using DorbeRo.Processors;
 using DorbeRo.Traveling.Initialize;
 using MVC.Applications;
 using NUnit.Framework;
@@ -67,36 +66,24 @@ namespace Tests.Framework
         [Test]
         public void TheSettingsSavedOnQuitAreLoadedByTheInitializationFlowAndReachTheSoundManager()
         {
-            var root = Player.Program.MakeStartScene();
-            FrameLoop.Run(60);
-            var settings = root.GetComponent<BaseStartBehaviour>().Context.Get<ISettings>();
+            var start = GameStarts.StartIntoMain();
+            var settings = start.Context.Get<ISettings>();
             settings.SetLanguage(GameLanguage.RU);
             settings.SetMusic(false);
             settings.SetSound(false);
-            Player.Program.Quit();
-            Object.Destroy(root);
-            FrameLoop.Step();
+            GameStarts.Stop(start);
 
-            PrivacyPolicyChecker.IsPrivacyPolicyAccepted = true;
-            root = Player.Program.MakeStartScene();
-            var start = root.GetComponent<BaseStartBehaviour>();
-            // The early managers read the binary data the project doesn't ship (Config, chests, ...):
-            // left out here, once the flow shows its loading, so it goes on to the step after them.
-            for (var i = 0; i < 60 && start.Context.Get<IInitializationStateFlowManager>()?.State != InitializationFlowStates.ShowLoading; i++)
-                FrameLoop.Step();
-            start.Context.Get<EarlyInitializeManagersProcessor>().Managers.Clear();
-            FrameLoop.Run(60);
-
-            // The flow's InitManagers stops at its first manager, the purchasing manager, which reads the bank's product list (not shipped):
-            // the settings' Init, further on in that step, as it would run.
-            start.Context.Get<ISettings>().Init();
-            Assert.AreEqual(GameLanguage.RU, start.Context.Get<ISettings>().Language);
-            Assert.IsFalse(start.Context.Get<ISettings>().Music);
-            Assert.IsFalse(start.Context.Get<ISoundManager>().IsMusicEnabled);
-            Assert.IsFalse(start.Context.Get<ISoundManager>().IsSoundEnabled);
-            start.Context.Dispose();
-            Object.Destroy(root);
-            FrameLoop.Step();
+            start = GameStarts.StartWithSaves();
+            try
+            {
+                var flow = start.Context.Get<IInitializationStateFlowManager>();
+                Assert.IsTrue(GameStarts.RunUntil(() => flow.State >= InitializationFlowStates.ChangeStateToMain));
+                Assert.AreEqual(GameLanguage.RU, start.Context.Get<ISettings>().Language);
+                Assert.IsFalse(start.Context.Get<ISettings>().Music);
+                Assert.IsFalse(start.Context.Get<ISoundManager>().IsMusicEnabled);
+                Assert.IsFalse(start.Context.Get<ISoundManager>().IsSoundEnabled);
+            }
+            finally { GameStarts.Stop(start); }
         }
     }
 }
