@@ -364,8 +364,7 @@ namespace Tests.Windows
 
     }
 
-    /// <summary>The daily wheel, as the map's flow shows it to a new player first.</summary>
-    /// <summary>The HUD's parts on a start of their own.</summary>
+    /// <summary>The map HUD's parts, as a returning player finds them on the running game's map.</summary>
     public class HudTests
     {
         private static GameObject Find(GameObject root, string name) => WindowsTests.Find(root, name);
@@ -375,17 +374,48 @@ namespace Tests.Windows
         [TearDown]
         public void ForgetSaves() => GameStarts.ForgetSaves();
 
+        /// <summary>A returning player past the first level (a new player's map HUD shows its edge panels from the second level on): a first
+        /// start sets that progress through the game's managers and quits, which saves it; the next start's flow shows the wheel, then the
+        /// level's start window, which the player closes, and leaves the map with its HUD.</summary>
+        private static Base.UI.BaseStartBehaviour OnTheMap()
+        {
+            var start = GameStarts.StartAsNewUser();
+            FrameLoop.Run(60);
+            Player.Program.Click("PrivacyPolicy.Button.NewUser");
+            Assert.IsTrue(GameStarts.RunUntil(() => start.Context.Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
+            var progress = start.Context.Get<Traveling.Managers.Map.IMapProgressManager>();
+            foreach (var point in progress.Episodes.SelectMany(e => e.Points).Where(p => p.LevelIndex <= 1))
+            {
+                point.State = point.LevelIndex < 1 ? Traveling.Managers.Map.MapPointStates.Passed : Traveling.Managers.Map.MapPointStates.Opened;
+                progress.ReportPoint(point);
+            }
+            start.Context.Get<IPlayerManager>().Level = 1;
+            // Shown on the map once a player reaches level 2.
+            start.Context.Get<IMapTutorialManager>().CompleteTutorial(TutorialIDS.StarChest);
+            GameStarts.Stop(start);
+
+            start = GameStarts.StartWithSaves();
+            var windows = start.Context.Get<IWindowsManager>();
+            Assert.IsTrue(GameStarts.RunUntil(() => start.Context.Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
+            Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == WindowId.WHEEL_OF_FORTUNE));
+            FrameLoop.Run(60);
+            Player.Program.Click("WINDOW - WHEELOFFORTUNE(Clone)/closeButton");
+            Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == WindowId.LEVEL_START));
+            FrameLoop.Run(60);
+            Player.Program.Click("WINDOW - LEVELSTART(Clone)/closeButton");
+            Assert.IsTrue(GameStarts.RunUntil(() => start.Context.Get<IMainStateFlowManager>().State == MainFlowStates.Idle && windows.TotalOpened == 0));
+            FrameLoop.Run(60);
+            return start;
+        }
+
+        private static GameObject Hud<T>(Base.UI.BaseStartBehaviour start) where T : Component => start.GetComponentInChildren<T>().gameObject;
+
         [Test]
         public void TheHudsCoinsPanelShowsTheCoinsFollowsThemAndOfflineItsButtonOpensTheNoConnectionWindow()
         {
-            var start = GameStarts.Start();
+            var start = OnTheMap();
             var inventory = start.Context.Get<IInventoryManager>();
-            // As the HUD's top panel binds its coins (a new player's map HUD shows its edge panels from the second level on).
-            var panel = start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
-            var coins = new DorbeRo.UI.HUD.CoinsPanelMediator();
-            start.Context.Injector.Inject(coins);
-            coins.Mediate(panel.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
-            coins.Show();
+            var panel = Hud<DorbeRo.UI.HUD.CoinsPanelView>(start);
 
             var text = Find(panel, "coinsText").GetComponent<TMPro.TMP_Text>();
             Assert.AreEqual(inventory.VisibleCoins.ToString(), text.text);
@@ -401,20 +431,14 @@ namespace Tests.Windows
             }
             finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
             Assert.AreEqual(WindowId.CONFIRMATION, start.Context.Get<IWindowsManager>().CurrentPopupId);
-            Object.Destroy(panel);
             GameStarts.Stop(start);
         }
 
         [Test]
         public void TheBackKeyOverTheHudAsksToQuitAndPressedAgainClosesTheQuitWindow()
         {
-            var start = GameStarts.Start();
+            var start = OnTheMap();
             var windows = start.Context.Get<IWindowsManager>();
-            // The main HUD of a first session (its edge panels come with the initial flow's last level).
-            ((ISavableManager) start.Context.Get<IPlayerManager>()).ApplySaveDTO(new PlayerSaveDTO { Level = 0 });
-            var hud = new DorbeRo.UI.HUD.MainHUDMediator();
-            start.Context.Injector.Inject(hud);
-            hud.Mediate(new GameObject("hud").AddComponent<DorbeRo.UI.HUD.MainHUDView>());
             var back = start.Context.Get<ExitManager>();
 
             back.Press();
@@ -424,24 +448,16 @@ namespace Tests.Windows
             back.Press();
             FrameLoop.Run(120);
             Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
-            hud.UnMediate();
             GameStarts.Stop(start);
         }
 
         [Test]
         public void TheHudsTeamButtonOpensTheClansWindowWithItsClanPagesAndItsCloseButtonClosesIt()
         {
-            var start = GameStarts.Start();
+            var start = OnTheMap();
             var windows = start.Context.Get<IWindowsManager>();
-            // The HUD's bottom panel, as the main HUD binds it.
-            var panel = new GameObject("bottom").AddComponent<DorbeRo.UI.HUD.MainHUDBottomPanelView>();
-            var bottom = new DorbeRo.UI.HUD.MainHUDBottomPanelMediator();
-            start.Context.Injector.Inject(bottom);
-            bottom.Mediate(panel);
-            bottom.Show();
-            FrameLoop.Run(10);
 
-            Click(Find(Find(panel.gameObject, "Button - Team(Clone)"), "button"));
+            Click(Find(Hud<DorbeRo.UI.HUD.TeamPanelView>(start), "button"));
             FrameLoop.Run(120);
             var window = Find(start.gameObject, "WINDOW - CLANS(Clone)");
             Assert.AreEqual(WindowId.CLANS, windows.CurrentPopupId);
@@ -451,27 +467,17 @@ namespace Tests.Windows
             FrameLoop.Run(120);
 
             Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
-            Object.Destroy(panel.gameObject);
             GameStarts.Stop(start);
         }
 
         [Test]
         public void TheAchieveRewardWindowFliesTheNewCoinsToTheHudsCoinsThenCallsBackAndCloses()
         {
-            var start = GameStarts.Start();
+            var start = OnTheMap();
             var windows = start.Context.Get<IWindowsManager>();
             var inventory = start.Context.Get<IInventoryManager>();
-            // As the initialization flow's cameras step registers it, and the HUD's top panel links its coins.
-            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.SetParent(start.transform);
-            start.Context.Get<ICamerasManager>().RegisterUICamera(Camera.main);
-            var coins = start.Context.Get<PrefabManager>().Get("COINS - PANEL", true).Instantiate();
-            var hud = new DorbeRo.UI.HUD.CoinsPanelMediator();
-            start.Context.Injector.Inject(hud);
-            hud.Mediate(coins.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
-            hud.Show();
-            start.Context.Get<UILinkStorageManager>().Link(UILinkKey.BaseHudTopPanel_Coins, coins.GetComponent<DorbeRo.UI.HUD.CoinsPanelView>());
             inventory.Add(DorbeRo.Enums.GeneralItemId.Coin, 40);
-            var text = Find(coins, "coinsText").GetComponent<TMPro.TMP_Text>();
+            var text = Find(Hud<DorbeRo.UI.HUD.CoinsPanelView>(start), "coinsText").GetComponent<TMPro.TMP_Text>();
             Assert.AreNotEqual(inventory.Coins.ToString(), text.text);
             var called = false;
             // As the bank opens it once a purchase is granted.
@@ -483,11 +489,11 @@ namespace Tests.Windows
             Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
             Assert.AreEqual(inventory.Coins, inventory.VisibleCoins);
             Assert.AreEqual(inventory.Coins.ToString(), text.text);
-            Object.Destroy(coins);
             GameStarts.Stop(start);
         }
     }
 
+    /// <summary>The daily wheel, as the map's flow shows it to a new player first.</summary>
     public class WheelTests
     {
         private Base.UI.BaseStartBehaviour _start;
