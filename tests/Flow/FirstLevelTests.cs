@@ -93,6 +93,8 @@ namespace Tests.Flow
         public void MeetingTheGoalsCompletesTheLevelAndOpensTheNextLevelsStart()
         {
             WinTheFirstLevel();
+            // The moves left were played out as bonuses before the window.
+            Assert.AreEqual(0, Match2Events.CountMove);
             Player.Program.Click("LevelCompleted - Popup(Clone)/button");
 
             Assert.IsTrue(Shown(WindowId.LEVEL_START));

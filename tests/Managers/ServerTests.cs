@@ -3,7 +3,6 @@ using Base.UI;
 using DorbeRo.Managers;
 using Newtonsoft.Json.Linq;
 using NUnit.Framework;
-using Traveling.Enumerators.Initial;
 using UnityEngine;
 
 namespace Tests.Managers
@@ -36,21 +35,20 @@ namespace Tests.Managers
             return File.Exists(kept) ? (JObject)JObject.Parse(File.ReadAllText(kept))["users"] : new JObject();
         }
 
-        /// <summary>As the initialization flow's CreateUser state runs it.</summary>
+        /// <summary>The privacy dialog accepted, as a new user does: the initialization flow's CreateUser state registers the player.</summary>
         private static void Register(BaseStartBehaviour start)
         {
-            var done = false;
-            var task = new CreateUserTask(start.Context.Injector);
-            task.Complete += t => done = true;
-            start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(task);
-            for (var i = 0; i < 600 && !done; i++) { System.Threading.Thread.Sleep(5); FrameLoop.Step(); }
-            Assert.IsTrue(done);
+            FrameLoop.Run(60);
+            Player.Program.Click("PrivacyPolicy.Button.NewUser");
+            var flow = start.Context.Get<IInitializationStateFlowManager>();
+            Assert.IsTrue(GameStarts.RunUntil(() => flow.State >= InitializationFlowStates.ChangeStateToMain));
         }
 
         [Test]
         public void AFirstStartRegistersANewPlayerAndAReinstallOnTheSameDeviceGetsItsRegistrationBack()
         {
-            var first = GameStarts.Start();
+            var first = GameStarts.StartAsNewUser();
+            FrameLoop.Run(60);
             var identity = first.Context.Get<IIdentityManager>();
             Assert.IsTrue(first.Context.Get<INetworkManager>().IsInternetAvailable);
             var players = ServerUsers().Count;
@@ -65,8 +63,7 @@ namespace Tests.Managers
             GameStarts.Stop(first);
 
             // Reinstalled: nothing saved, the same device.
-            GameStarts.ForgetSaves();
-            var second = GameStarts.Start();
+            var second = GameStarts.StartAsNewUser();
             Assert.AreNotEqual(deviceId, second.Context.Get<IIdentityManager>().DeviceId);
             Register(second);
 

@@ -29,13 +29,14 @@ public abstract class BoardLevel
             points[i].Bounds = new Traveling.Managers.Map.MapBoundsMeta(new Vector3(0, 2 * i - 10, 0), Vector3.one);
     }
 
-    /// <summary>The level played by a player whose saved progress stands at the level after it (a player's own level runs its tutorial;
-    /// the last shipped level, 11, has none and is played as the player's own). A first start
-    /// sets that progress through the game's managers and quits, which saves it; the player's next start closes the daily wheel, picks the
-    /// level on the map unless the flow has opened it (the player's own), and plays it.</summary>
-    protected void StartLevel(int level)
+    /// <summary>The level played by a player whose saved progress stands at the level after it, or at the level given (a player's own level
+    /// runs its tutorial; the last shipped level, 11, has none and is played as the player's own). A first start
+    /// sets that progress through the game's managers, and what saved sets, and quits, which saves it; the player's next start closes the
+    /// daily wheel, picks the level on the map unless the flow has opened it (the player's own), makes the level start window's choices and
+    /// plays it.</summary>
+    protected void StartLevel(int level, int? own = null, System.Action saved = null, System.Action chosen = null)
     {
-        var player = System.Math.Min(level + 1, 11);
+        var player = own ?? System.Math.Min(level + 1, 11);
         Game = GameStarts.StartAsNewUser(PointsInTheEpisode);
         FrameLoop.Run(60);
         Player.Program.Click("PrivacyPolicy.Button.NewUser");
@@ -49,6 +50,7 @@ public abstract class BoardLevel
         Get<IPlayerManager>().Level = player;
         // Shown on the map once a player reaches level 2.
         Get<IMapTutorialManager>().CompleteTutorial(TutorialIDS.StarChest);
+        saved?.Invoke();
         GameStarts.Stop(Game);
 
         Game = GameStarts.StartWithSaves(PointsInTheEpisode);
@@ -70,6 +72,7 @@ public abstract class BoardLevel
         }
         Assert.AreEqual(level, Get<IMatch2Bridge>().Match2SelectedIndex);
         FrameLoop.Run(60);
+        chosen?.Invoke();
         var goalsShown = false;
         windows.CLOSE += id => goalsShown |= id == Base.Managers.WindowId.LEVEL_GOAL;
         Player.Program.Click("WINDOW - LEVELSTART(Clone)/body/playButton");

@@ -1,75 +1,30 @@
 using System.Linq;
-using Base.UI;
 using DorbeRo.Managers;
 using Match2;
-using Match2.Managers;
 using Base.Managers;
 using NUnit.Framework;
 using UnityEngine;
 
 namespace Tests.Match2Board
 {
-/// <summary>A level played in the game's own context, as the start builds it: Match2Manager sets the board up and opens the windows.</summary>
-public class LevelFlowTests
+/// <summary>A level played as a player reaches it from the game's start scene (BoardLevel): Match2Manager sets the board up and opens the windows.</summary>
+public class LevelFlowTests : BoardLevel
 {
-    private GameObject _root;
-    private BaseStartBehaviour _start;
-    private bool _autoIncrement;
-
-    private T Get<T>() where T : class => _start.Context.Get<T>();
-
-    [SetUp]
-    public void StartGame()
-    {
-        BoardWaits.StartTest();
-        _autoIncrement = Match2Events.AutoIncrement;
-        _root = Player.Program.MakeStartScene();
-        _start = _root.GetComponent<BaseStartBehaviour>();
-        FrameLoop.Run(60);
-        // The initialization flow stops before it loads the models (no Config ships): load them as it would.
-        Get<IManageableTaskScheduler>().QueueTask(new Traveling.Enumerators.ModelStore.LoadModelsTask(_start.Context.Injector));
-        FrameLoop.Run(5);
-        // A player past the first level, which the tests play again: its tutorial (GameTutorialManager's case 0) does not run.
-        Get<IPlayerManager>().Level = 1;
-    }
-
-    /// <summary>The game state flow of a level: Match2Manager sets the board up, the goals window opens; closing it starts play.</summary>
-    private void StartLevel(int level, bool inGameState = false)
-    {
-        // As the initialization flow's cameras and PreloadMatch2 steps do (the flow stops before them: no Config ships).
-        global::Match2.Utilities.CameraHelper.SetUICamera(Camera.main);
-        global::Match2.Utilities.CameraHelper.SetWorldCamera(Camera.main);
-        Match2Events.AutoIncrement = false;
-        Config.PrefabPaths = new PrefabPathLibrary();
-        Config.SetLevelConfigServiceType<Traveling.Match2.Services.TravelingLevelConfigService>();
-        global::Match2.Services.LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", global::Match2.Services.DirectoryLoad.Resources);
-        Get<IMatch2Bridge>().Match2SelectedIndex = level;
-        if (inGameState)
-        {
-            // As StartRegularGameTask ends: the Game state loads the level and shows the field HUD, which hands Match2Manager its goals.
-            Get<IGameStateManager>().Current = DorbeRo.Managers.GameState.Game;
-            FrameLoop.Run(120);
-            return;
-        }
-        Get<IGameStateFlowManager>().Load();
-        // As the game HUD hands Match2Manager its goals view.
-        var hud = new GameObject("Hud").AddComponent<global::Match2.Views.ViewHud>();
-        Get<Match2Manager>().SetupGoals(hud, Match2Events.LevelGoal.Select(g => new global::Match2.Services.GoalInfo { LevelGoalInfo = g, obj = new GameObject("Goal") }).ToList());
-        FrameLoop.Run(120);
-    }
-
     private static void Click(GameObject target) => UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(target,
         new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
 
-    /// <summary>The level in the Game state with its field HUD; the boosters given are open, the last one also held once.</summary>
+    /// <summary>The level in the Game state with its field HUD; the boosters given are open, the last one also held once, as the player's
+    /// saved inventory.</summary>
     private DorbeRo.UI.HUD.GameFooterPanelView StartLevelWithHud(int level, params DorbeRo.Enums.GeneralItemId[] open)
     {
         // As a won tutorial level opens the boosters; one of them is held.
-        var inventory = Get<IInventoryManager>();
-        inventory.OpenBoosters.AddRange(open);
-        inventory.Add(open.Last(), 1, true);
-        StartLevel(level, inGameState: true);
-        return _root.GetComponentInChildren<DorbeRo.UI.HUD.GameFooterPanelView>(true);
+        StartLevel(level, saved: () =>
+        {
+            var inventory = Get<IInventoryManager>();
+            inventory.OpenBoosters.AddRange(open);
+            inventory.Add(open.Last(), 1, true);
+        });
+        return Object.FindObjectOfType<DorbeRo.UI.HUD.GameFooterPanelView>();
     }
 
     [Test]
@@ -92,35 +47,26 @@ public class LevelFlowTests
         Assert.AreEqual(DorbeRo.Enums.GeneralItemId.ColorMagnet, Get<IMatch2Bridge>().SelectedAbility);
     }
 
-    [TearDown]
-    public void Stop()
-    {
-        Get<IGameStateFlowManager>().UnLoad();
-        _start.Context.Dispose();
-        Object.Destroy(_root);
-        FrameLoop.Run(1);
-        Match2Events.AutoIncrement = _autoIncrement;
-        BoardWaits.ForgetLevelReader();
-    }
-
-    private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
-
     /// <summary>What stands on the field, all its rows.</summary>
     private static System.Collections.Generic.IEnumerable<GameEntity> Board() =>
         Contexts.sharedInstance.game.GetEntities().Where(e => e.hasItemPosition);
 
-    private static void RunUntil(System.Func<bool> done) => BoardWaits.RunUntil(done);
-
     [Test]
     public void ABoosterChosenBeforeTheLevelIsPlacedOnTheBoardOnceTheGoalsWindowCloses()
     {
-        StartLevel(0);
-        // As AddBoostersToSpawnTask ends (Match2Manager queues it; it stops before, at the crown rush's config, which is not shipped).
-        Get<IMatch2Bridge>().SetBonusPowerUps(new System.Collections.Generic.List<global::Match2.PowerUp> { global::Match2.PowerUp.LinePowerUp });
-        FrameLoop.Run(60);
-        Assert.IsFalse(Board().Any(e => e.hasPowerUp));
-
-        Get<IWindowsManager>().Close(WindowId.LEVEL_GOAL);
+        var placedBefore = true;
+        StartLevel(0, saved: () =>
+        {
+            var inventory = Get<IInventoryManager>();
+            inventory.OpenBoosters.Add(DorbeRo.Enums.GeneralItemId.LineBooster);
+            inventory.Add(DorbeRo.Enums.GeneralItemId.LineBooster, 1, true);
+        }, chosen: () =>
+        {
+            // The level start window's first booster, the line booster, chosen; AddBoostersToSpawnTask hands it to the board.
+            Click(GameObject.Find("WINDOW - LEVELSTART(Clone)").GetComponentsInChildren<DorbeRo.UI.Windows.BoosterItemView>(true)[0].transform.Find("actibeButton").gameObject);
+            Get<IWindowsManager>().CLOSE += id => placedBefore &= id != WindowId.LEVEL_GOAL || Board().Any(e => e.hasPowerUp);
+        });
+        Assert.IsFalse(placedBefore);
         // Until it is placed and taken off the list (after its 0.3 s on the clock): the list outlives the level.
         RunUntil(() => Board().Any(e => e.hasPowerUp) && !Services().GameBoard.LockTouch);
 
@@ -131,52 +77,19 @@ public class LevelFlowTests
     private static global::Match2.Services.ServicesContext Services() => (global::Match2.Services.ServicesContext)typeof(Match2StartBehaviour)
         .GetProperty("Services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameObject.Find("Match2Container").GetComponent<Match2StartBehaviour>());
 
-    /// <summary>A tap at the screen point of a board cell's view, then frames until the board settles.</summary>
-    private void Tap(int column, int row, System.Func<bool> settled)
-    {
-        var screen = Camera.main.WorldToScreenPoint(Services().ItemViews.Pool.Get(At(column, row)).transform.position);
-        Input.Tap(new Vector2(screen.x, screen.y));
-        RunUntil(settled);
-    }
-
-    /// <summary>A level from the goals window on; the windows closed from then on are listed.</summary>
-    private System.Collections.Generic.List<WindowId> PlayLevel(int level)
-    {
-        StartLevel(level);
-        Get<IWindowsManager>().Close(WindowId.LEVEL_GOAL);
-        RunUntil(() => !Match2Events.IsInputBlock);
-        var closed = new System.Collections.Generic.List<WindowId>();
-        Get<IWindowsManager>().CLOSE += closed.Add;
-        return closed;
-    }
-
     [Test]
-    public void MeetingTheGoalsShowsTheLogoThenFinishesTheLevelWithTheMovesLeftAsBonuses()
+    public void RunningOutOfMovesInTheFirstLevelsLosesAtOnce()
     {
-        var finished = 0;
-        System.Action onFinish = () => finished++;
-        Match2Events.OnFinishGame += onFinish;
-        var closed = PlayLevel(0);
-        var goal = Match2Events.LevelGoal[0];
-        // Five red pairs, each with no red next to it: ten reds.
-        foreach (var (column, row) in new[] { (0, 0), (4, 0), (2, 4), (4, 4), (1, 6) })
+        // A player on the first level, the initial flow's levels not done yet, plays it: first the red pair that its tutorial has the
+        // player match, and its goals' explanation, continued.
+        StartLevel(0, own: 0);
+        Tap(4, 4, () => GameObject.Find("Tutorial - Popup - Small(Clone)") != null);
+        RunUntil(() =>
         {
-            var left = goal.CountGoal - 2;
-            // The board takes touches once its own start (timed on the clock) lets them through.
-            RunUntil(() => !Services().GameBoard.LockTouch);
-            Tap(column, row, () => goal.CountGoal == left);
-        }
-        RunUntil(() => finished > 0);
-        Match2Events.OnFinishGame -= onFinish;
-        // Then Match2Manager.WinLevel's action stops at the crown rush's config (not shipped) before LEVEL_COMPLETE opens.
-        Assert.AreEqual(new[] { WindowId.GAME_LOGO }, closed);
-        Assert.AreEqual(1, finished);
-        Assert.AreEqual(0, Match2Events.CountMove);
-    }
-
-    /// <summary>Taps on pairs of any colour but the goal's until no move is left.</summary>
-    private void RunOutOfMoves(System.Func<bool> ended)
-    {
+            Player.Program.Click("Tutorial - Popup - Small(Clone)/button");
+            return GameObject.Find("Tutorial - Popup - Small(Clone)") == null;
+        });
+        // Then pairs of any colour but the goal's until no move is left.
         for (var moves = Match2Events.CountMove; moves > 0; moves--)
         {
             var pair = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, 9)
@@ -187,28 +100,9 @@ public class LevelFlowTests
             RunUntil(() => !Services().GameBoard.LockTouch);
             Tap(pair.x, pair.y, () => Match2Events.CountMove == moves - 1);
         }
-        RunUntil(ended);
-    }
-
-    [Test]
-    public void RunningOutOfMovesPastTheFirstLevelsOpensNoMoreMoves()
-    {
-        Get<IPlayerManager>().Level = 2;
-        PlayLevel(0);
-        RunOutOfMoves(() => Get<IWindowsManager>().CurrentPopupId != WindowId.UNDEFINED);
-        Assert.AreEqual(WindowId.NO_MORE_MOVES, Get<IWindowsManager>().CurrentPopupId);
-    }
-
-    [Test]
-    public void RunningOutOfMovesInTheFirstLevelsLosesAtOnce()
-    {
-        // A player on the second level: the initial flow's levels are not done yet.
-        Get<IPlayerManager>().Level = 1;
-        PlayLevel(0);
-        RunOutOfMoves(() => Get<ILastLevelResultManager>().Moves > 0);
-        // LoseLevelAction reports the loss, then stops at the crown rush's config (not shipped) before LEVEL_RETRY opens: no window
-        // offers more moves, none opens.
-        Assert.AreEqual(WindowId.UNDEFINED, Get<IWindowsManager>().CurrentPopupId);
+        RunUntil(() => Get<ILastLevelResultManager>().Moves > 0 && Get<IWindowsManager>().CurrentPopupId != WindowId.UNDEFINED);
+        // LoseLevelAction reports the loss and the retry window opens: no window offers more moves.
+        Assert.AreEqual(WindowId.LEVEL_RETRY, Get<IWindowsManager>().CurrentPopupId);
         Assert.AreEqual(20, Get<ILastLevelResultManager>().Moves);
     }
 
