@@ -2,8 +2,6 @@ using System.Linq;
 using Base.UI;
 using DorbeRo.Managers;
 using MVC.Unity;
-using Tasks;
-using Traveling.Enumerators.ModelStore;
 using UnityEngine;
 
 namespace Tests
@@ -11,16 +9,6 @@ namespace Tests
     /// <summary>A start of the game as the player makes it, and its quit, for tests that start it more than once.</summary>
     public static class GameStarts
     {
-        /// <summary>The context the player's start builds, its saved models loaded as the initialization flow does.</summary>
-        public static BaseStartBehaviour Start()
-        {
-            var start = Player.Program.MakeStartScene().GetComponent<BaseStartBehaviour>();
-            FrameLoop.Run(60);
-            start.Context.Get<IManageableTaskScheduler>().QueueTask(new LoadModelsTask(start.Context.Injector));
-            FrameLoop.Run(5);
-            return start;
-        }
-
         /// <summary>A new user's start (no saves), the binary configs handed in as objects that configure may change first.</summary>
         public static BaseStartBehaviour StartAsNewUser(System.Action<BinaryConfigs> configure = null)
         {
