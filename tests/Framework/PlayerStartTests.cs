@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Base.Constants;
 using Base.UI;
 using DorbeRo.Managers;
@@ -42,6 +43,7 @@ namespace Tests.Framework
             FrameLoop.Run(60);
             var quit = false;
             start.Context.Get<IApplication>().QUIT += () => quit = true;
+            var links = start.Context.Links;
             var errors = new List<string>();
             Application.LogCallback log = (message, trace, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
             Application.logMessageReceived += log;
@@ -58,7 +60,7 @@ namespace Tests.Framework
             }
             Assert.IsTrue(quit);
             CollectionAssert.IsEmpty(errors);
-            Assert.IsNull(start.Context.Get<IApplication>());
+            Assert.IsTrue(links.All(link => link.Instance == null));
             Object.Destroy(root);
             FrameLoop.Step();
         }

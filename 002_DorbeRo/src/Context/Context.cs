@@ -248,11 +248,12 @@ namespace Context
 
         public virtual void Dispose ()
         {
-            // Extensions and links are disposed while the injector still resolves (a mediator's
-            // UnMediate asks it for its managers), then the injector and processors.
+            // The injector is disposed first, then extensions, links and processors, in that
+            // order.
+            _injector.Dispose ();
+
             _extensionManager.Dispose ();
             _linkManager.Dispose ();
-            _injector.Dispose ();
             _processorManager.Dispose ();
         }
 

@@ -173,14 +173,12 @@ namespace Injection
         }
 
         /// <summary>
-        /// Disposes the providers that are IDisposable and drops every mapping.
+        /// Disposes the providers that are IDisposable; the mappings stay, so what is disposed
+        /// after the injector (a context's links) still resolves.
         /// </summary>
         public void Dispose()
         {
-            var providers = _providers.Values.Distinct().ToArray();
-            _providers.Clear();
-            _shared.Clear();
-            foreach (var provider in providers)
+            foreach (var provider in _providers.Values.Distinct().ToArray())
             {
                 var disposable = provider as IDisposable;
                 if (disposable != null)
