@@ -56,11 +56,12 @@ namespace Tests
             };
             Files["AdsConfig"] = new DorbeRo.Traveling.Managers.Ads.AdsConfig { placementsConfigs = new List<DorbeRo.Traveling.Managers.Ads.AdsPlacementConfig>() };
             Files[Path.Combine("HillClimb", "HillClimbConfig")] = new HillClimbConfigDTO { levelsCount = 5, reward = Rewards(GeneralItemId.Coin, 100) };
-            // The episode the map opens for a new player (MapProgressManager.CheckEmbeddedEpisodes), its points numbered from 1.
+            // The episode the map opens for a new player (MapProgressManager.CheckEmbeddedEpisodes), its points numbered from 1 and placed from
+            // its centre (11): at 1 to 23 on the map, in its bounds (-1 to 23), where the map's camera, which stays in the episode, shows them.
             Files[episodes + "EpisodesManifest"] = new List<string> { "Amsterdam" };
             var points = new List<MapPointMeta>();
             for (var level = 0; level < 12; level++)
-                points.Add(new MapPointMeta(level + 1) { Bounds = new MapBoundsMeta(new Vector3(0, level * 2, 0), Vector3.one) });
+                points.Add(new MapPointMeta(level + 1) { Bounds = new MapBoundsMeta(new Vector3(0, level * 2 - 10, 0), Vector3.one) });
             Files[episodes + "Amsterdam"] = new MapEpisodeMeta
             {
                 Id = "Amsterdam", AssetName = "episode_1", OpenOrder = 0, CactusPostfix = "amsterdam", Points = points,

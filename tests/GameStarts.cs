@@ -49,13 +49,20 @@ namespace Tests
             return done();
         }
 
+        /// <summary>The start quits (none when a start broke off before its start object was made), then, even when its quit throws, every
+        /// root object goes, as at the process's end: the start's and those the game made (the board's, the map's, its pools).</summary>
         public static void Stop(BaseStartBehaviour start)
         {
-            start.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
-            start.Context.Dispose();
-            // As the process's end: every root object goes, the start's and those the game made (the board's, the map's, its pools).
-            foreach (var transform in Object.FindObjectsOfType<Transform>(true).Where(t => t.parent == null)) Object.Destroy(transform.gameObject);
-            FrameLoop.Step();
+            try
+            {
+                start?.GetComponent<UnityApplicationBehaviour>().FireApplicationQuit();
+                start?.Context.Dispose();
+            }
+            finally
+            {
+                foreach (var transform in Object.FindObjectsOfType<Transform>(true).Where(t => t.parent == null)) Object.Destroy(transform.gameObject);
+                FrameLoop.Step();
+            }
         }
 
         /// <summary>As a new install: what a quit leaves for the next start (the saved models, the privacy policy's consent) gone, and the

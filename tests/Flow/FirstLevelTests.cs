@@ -6,6 +6,7 @@ using Match2;
 using NUnit.Framework;
 using Traveling.UI.Map;
 using UnityEngine;
+using static Tests.Match2Board.BoardWaits;
 
 namespace Tests.Flow
 {
@@ -177,17 +178,6 @@ namespace Tests.Flow
         private static GameEntity Pair(System.Func<GameEntity, bool> colour) =>
             (from y in Enumerable.Range(0, 9) from x in Enumerable.Range(0, 9) let e = At(x, y)
              where e != null && e.hasColor && colour(e) && (Same(e, At(x + 1, y)) || Same(e, At(x, y + 1))) select e).FirstOrDefault();
-
-        /// <summary>A board cell's point in the world, as the board places its pieces.</summary>
-        private static Vector3 Cell(Vector2Int cell)
-        {
-            var board = Contexts.sharedInstance.game.gameBoard;
-            return new Vector3(cell.x * board.WidthItem + board.LeftUpPosField.x, -cell.y * board.HeightItem + board.LeftUpPosField.y);
-        }
-
-        /// <summary>Every piece shown stands on its cell: nothing falls or flies.</summary>
-        private static bool Settled() => Object.FindObjectsOfType<Entitas.Unity.EntityLink>()
-            .All(l => !(l.entity is GameEntity e) || !e.hasItemPosition || Vector3.Distance(l.transform.position, Cell(e.itemPosition.Value)) < 0.01f);
 
         /// <summary>Taps at the screen point of the piece's cell once the board has settled, until the board takes it as a move (it
         /// takes none before a tutorial lets the piece through).</summary>

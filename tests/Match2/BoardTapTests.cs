@@ -15,19 +15,9 @@ namespace Tests.Match2Board
 /// level picks its point on the map, then the level start window's play button; the board is played by taps on the screen.</summary>
 public abstract class BoardLevel
 {
-    private const string Episodes = "UIElements/Map/Episodes/Meta/";
     protected Base.UI.BaseStartBehaviour Game;
 
     protected T Get<T>() where T : class => Game.Context.Get<T>();
-
-    /// <summary>The first episode's points within its bounds (from 2 to 24 of 0 to 24 on the map), so that the camera, which stays in the
-    /// episode, shows the point of the player's level and those next to it.</summary>
-    private static void PointsInTheEpisode(BinaryConfigs configs)
-    {
-        var points = ((Traveling.Managers.Map.MapEpisodeMeta)configs.Files[Episodes + "Amsterdam"]).Points;
-        for (var i = 0; i < points.Count; i++)
-            points[i].Bounds = new Traveling.Managers.Map.MapBoundsMeta(new Vector3(0, 2 * i - 10, 0), Vector3.one);
-    }
 
     /// <summary>The level played by a player whose saved progress stands at the level after it, or at the level given (a player's own level
     /// runs its tutorial; the last shipped level, 11, has none and is played as the player's own). A first start
@@ -37,7 +27,7 @@ public abstract class BoardLevel
     protected void StartLevel(int level, int? own = null, System.Action saved = null, System.Action chosen = null)
     {
         var player = own ?? System.Math.Min(level + 1, 11);
-        Game = GameStarts.StartAsNewUser(PointsInTheEpisode);
+        Game = GameStarts.StartAsNewUser();
         FrameLoop.Run(60);
         Player.Program.Click("PrivacyPolicy.Button.NewUser");
         Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
@@ -53,7 +43,7 @@ public abstract class BoardLevel
         saved?.Invoke();
         GameStarts.Stop(Game);
 
-        Game = GameStarts.StartWithSaves(PointsInTheEpisode);
+        Game = GameStarts.StartWithSaves();
         var windows = Get<Base.Managers.IWindowsManager>();
         Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
         Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == Base.Managers.WindowId.WHEEL_OF_FORTUNE));
@@ -85,11 +75,19 @@ public abstract class BoardLevel
     [TearDown]
     public void EndLevel()
     {
+        // The game on, even when the test failed midway: Game, or a next start that broke off before it took Game's place, or none.
+        var game = Object.FindObjectOfType<Base.UI.BaseStartBehaviour>();
         // The board goes as the game state's flow unloads it: what it keeps statically is left for the next level.
-        Get<IGameStateFlowManager>().UnLoad();
-        GameStarts.Stop(Game);
-        GameStarts.ForgetSaves();
-        BoardWaits.ForgetLevelReader();
+        try { game?.Context.Get<IGameStateFlowManager>().UnLoad(); }
+        finally
+        {
+            try { GameStarts.Stop(game); }
+            finally
+            {
+                GameStarts.ForgetSaves();
+                BoardWaits.ForgetLevelReader();
+            }
+        }
     }
 
     protected static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));

@@ -1,9 +1,11 @@
+using System.Linq;
 using UnityEngine;
 using NUnit.Framework;
 
 namespace Tests.Match2Board
 {
-/// <summary>What the board's fixtures share: the waits of a test, under one bound, and the board's level reader, a static.</summary>
+/// <summary>What the board's fixtures share: the waits of a test, under one bound, whether the board has settled, and the board's level
+/// reader, a static.</summary>
 public static class BoardWaits
 {
     /// <summary>All the waits of one test together, from its start.</summary>
@@ -27,6 +29,19 @@ public static class BoardWaits
         FrameLoop.Run(60);
         return clock.ElapsedMilliseconds;
     }
+
+    /// <summary>A board cell's point in the world, as the board places its pieces.</summary>
+    public static Vector3 Cell(Vector2Int cell)
+    {
+        var board = Contexts.sharedInstance.game.gameBoard;
+        return new Vector3(cell.x * board.WidthItem + board.LeftUpPosField.x, -cell.y * board.HeightItem + board.LeftUpPosField.y);
+    }
+
+    /// <summary>Nothing falls or flies: every piece shown stands on its cell, and no power-up is active (the flag from which the board's
+    /// PowerUpControllSystem tells that a power-up plays).</summary>
+    public static bool Settled() => Object.FindObjectsOfType<Entitas.Unity.EntityLink>()
+            .All(l => !(l.entity is GameEntity e) || !e.hasItemPosition || Vector3.Distance(l.transform.position, Cell(e.itemPosition.Value)) < 0.01f)
+        && !Contexts.sharedInstance.game.GetGroup(GameMatcher.PowerUp).GetEntities().Any(e => e.powerUp.IsActive);
 
     /// <summary>LevelConfigService.Instance is made once, of the type that Config names when it is first asked for: a fixture that makes it
     /// leaves it unmade again, of the board's own type, so the next fixture's level is read by the reader that it names. The bridge's static

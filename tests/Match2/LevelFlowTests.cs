@@ -68,14 +68,15 @@ public class LevelFlowTests : BoardLevel
         });
         Assert.IsFalse(placedBefore);
         // Until it is placed and taken off the list (after its 0.3 s on the clock): the list outlives the level.
-        RunUntil(() => Board().Any(e => e.hasPowerUp) && !Services().GameBoard.LockTouch);
+        RunUntil(() => Board().Any(e => e.hasPowerUp) && TakesTaps());
 
         var placed = Board().Single(e => e.hasPowerUp);
         Assert.IsTrue(placed.elementType.Value == global::Match2.Data.ElementTypes.LineHor || placed.elementType.Value == global::Match2.Data.ElementTypes.LineVert);
     }
 
-    private static global::Match2.Services.ServicesContext Services() => (global::Match2.Services.ServicesContext)typeof(Match2StartBehaviour)
-        .GetProperty("Services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameObject.Find("Match2Container").GetComponent<Match2StartBehaviour>());
+    /// <summary>The board has settled and takes a tap: its touch lock is off, which it writes to the input context's touch-began flag,
+    /// the one the touch system reads before it takes a tap.</summary>
+    private static bool TakesTaps() => BoardWaits.Settled() && Contexts.sharedInstance.input.isTouchBegan;
 
     [Test]
     public void RunningOutOfMovesInTheFirstLevelsLosesAtOnce()
@@ -97,7 +98,7 @@ public class LevelFlowTests : BoardLevel
                         where e.hasColor && e.color.Value != global::Match2.Data.ElementColors.Red && e.elementType.Value == global::Match2.Data.ElementTypes.Cell
                               && (x < 8 && At(x + 1, y).hasColor && At(x + 1, y).color.Value == e.color.Value || y < 8 && At(x, y + 1).hasColor && At(x, y + 1).color.Value == e.color.Value)
                         select (x, y)).First();
-            RunUntil(() => !Services().GameBoard.LockTouch);
+            RunUntil(TakesTaps);
             Tap(pair.x, pair.y, () => Match2Events.CountMove == moves - 1);
         }
         RunUntil(() => Get<ILastLevelResultManager>().Moves > 0 && Get<IWindowsManager>().CurrentPopupId != WindowId.UNDEFINED);
@@ -114,11 +115,11 @@ public class LevelFlowTests : BoardLevel
     private void UseBooster(DorbeRo.UI.HUD.GameFooterPanelView footer, DorbeRo.Enums.GeneralItemId item, System.Func<GameEntity, bool> target, System.Action seen = null)
     {
         Get<IWindowsManager>().CloseAll();
-        RunUntil(() => footer.gameObject.activeInHierarchy && !Services().GameBoard.LockTouch);
+        RunUntil(() => footer.gameObject.activeInHierarchy && TakesTaps());
         Click(footer.BoostersContainer.GetComponentsInChildren<DorbeRo.UI.Windows.HudBoosterItemView>(true)[System.Array.IndexOf(HudBoosters, item)].transform.Find("actibeButton").gameObject);
-        var (board, moves) = (Services().GameBoardEvents, Match2Events.CountMove);
+        var moves = Match2Events.CountMove;
         var (column, row) = (from y in Enumerable.Range(0, 9) from x in Enumerable.Range(0, 9) where target(At(x, y)) select (x, y)).First();
-        Tap(column, row, () => { seen?.Invoke(); return !Match2Events.IsAbilitySelect && !Match2Events.IsAbilityActive && !board.IsMovingItems && !board.IsPlayPowerUp; });
+        Tap(column, row, () => { seen?.Invoke(); return !Match2Events.IsAbilitySelect && !Match2Events.IsAbilityActive && BoardWaits.Settled(); });
         Assert.AreEqual(0, Get<IInventoryManager>().Inventory[item].Count);
         Assert.AreEqual(moves, Match2Events.CountMove);
         Assert.AreEqual(DorbeRo.Enums.GeneralItemId.None, Get<IMatch2Bridge>().SelectedAbility);
