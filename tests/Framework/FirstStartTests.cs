@@ -9,8 +9,13 @@ namespace Tests.Framework
     {
         private BaseStartBehaviour _start;
 
+        /// <summary>What the quit saved (the models, the privacy consent) stays out of the next test.</summary>
         [TearDown]
-        public void Stop() => GameStarts.Stop(_start);
+        public void Stop()
+        {
+            GameStarts.Stop(_start);
+            GameStarts.ForgetSaves();
+        }
 
         [Test]
         public void AFirstStartShowsThePrivacyDialogAndItsAcceptLetsTheFlowGoOn()

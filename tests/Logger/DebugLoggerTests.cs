@@ -29,6 +29,13 @@ namespace Tests.Logger
             DebugLogger.RemoveTag(LogTags.Camera);
             Assert.AreEqual("", Capture(() => DebugLogger.D("hidden", tag: LogTags.Camera)));
             StringAssert.DoesNotContain("12", PlayerPrefs.GetString("LoggerTags"), "the removed tag is saved as off");
+        }
+
+        /// <summary>The logger's switches and the tag, statics, back as a new process has them.</summary>
+        [TearDown]
+        public void LoggerAsBefore()
+        {
+            DebugLogger.IsLoggerEnabled = DebugLogger.IsColorEnabled = false;
             DebugLogger.AddTag(LogTags.Camera);
         }
     }

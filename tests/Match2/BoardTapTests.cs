@@ -147,7 +147,8 @@ public class BoardTapTests : BoardLevel
         var board = (from x in Enumerable.Range(0, Config.Columns) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
         var idle = RunUntil(() => board.Any(c => ((ItemView)View(c.x, c.y)).ParticleMoveTip.isPlaying));
         var shown = board.Where(c => ((ItemView)View(c.x, c.y)).ParticleMoveTip.isPlaying).Select(c => At(c.x, c.y).color.Value).ToList();
-        Assert.GreaterOrEqual(idle, CubePossibleMatchesService.MOVE_TIP_DELAY * 1000);
+        // The idle time runs on the clock from the board's settling, within the start's wait, whose last second of frames comes before this one.
+        Assert.GreaterOrEqual(idle, (CubePossibleMatchesService.MOVE_TIP_DELAY - 1) * 1000);
         Assert.GreaterOrEqual(shown.Count, 2);
         Assert.AreEqual(1, shown.Distinct().Count());
     }

@@ -509,7 +509,11 @@ namespace Tests.Windows
         }
 
         [TearDown]
-        public void Stop() => GameStarts.Stop(_start);
+        public void Stop()
+        {
+            GameStarts.Stop(_start);
+            GameStarts.ForgetSaves();
+        }
 
         [Test]
         public void TheDailyBonusWheelsFreeSpinShowsAndGivesThePrizeItStopsOn()
