@@ -165,19 +165,9 @@ namespace Tests.Editor
         [Test]
         public void PlayStartsTheEditedLevelOnTheBoard()
         {
-            var game = Player.Program.MakeStartScene();
-            FrameLoop.Run(60);
-            var context = game.GetComponent<Base.UI.BaseStartBehaviour>().Context;
-            // As the game's start sets up the board (InitializationStateFlowManager.PreloadMatch2), which the flow
-            // does not reach here: it stops before, on the binary config that is not shipped.
-            Match2.Config.PrefabPaths = new Match2.PrefabPathLibrary();
-            Match2.Config.SetLevelConfigServiceType<Traveling.Match2.Services.TravelingLevelConfigService>();
-            Match2.Services.LevelConfigService.Instance.SetLevelConfigDirectoryPath("Json", Match2.Services.DirectoryLoad.Resources);
-            // The player's map progress as a save gives it, the first level (index 0) open: Match2Manager.Start reads the level's point.
-            var episode = new Traveling.Managers.Map.MapEpisodeProgress { Id = "Amsterdam" };
-            episode.AddPoint(new Traveling.Managers.Map.MapPointProgress(Traveling.Managers.Map.MapPointStates.Opened, 1, 1, 0, 0, 0, 0, 0, 0));
-            context.Get<Traveling.Managers.Map.IMapProgressManager>().ApplySaveDTO(new Traveling.Managers.Map.MapProgressSaveDTO
-                { Episodes = new List<Traveling.Managers.Map.MapEpisodeProgress> { episode }, NextEpisodesIds = new List<string>() });
+            // A new user's game in the main state, the first level (index 0) open on its map: the level the editor plays is read there.
+            var game = GameStarts.StartIntoMain();
+            var context = game.Context;
 
             var levels = OpenEditor();
             levels[0].SetActive();
@@ -206,9 +196,8 @@ namespace Tests.Editor
             // Each column has its drop entry, which the board's refill reads.
             Assert.AreEqual(9, Match2.Services.LevelConfigService.Instance.LevelOptions().DynamicOption.Count);
             context.Get<Match2.Managers.Match2Manager>().DisposeMatch2();
-            Object.Destroy(game);
-            context.Dispose();
-            FrameLoop.Run(1);
+            GameStarts.Stop(game);
+            GameStarts.ForgetSaves();
         }
     }
 }

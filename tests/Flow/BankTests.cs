@@ -8,19 +8,19 @@ using UnityEngine.Purchasing;
 
 namespace Tests.Flow
 {
-    /// <summary>The bank of a new user's game, its products the BankProductConfig's (two coin packs, 1 000 and 5 000 coins).</summary>
+    /// <summary>The bank of a returning player's game, its products the BankProductConfig's (two coin packs, 1 000 and 5 000 coins).</summary>
     public class BankTests
     {
         private BaseStartBehaviour _start;
         private IInventoryManager Inventory => _start.Context.Get<IInventoryManager>();
         private IWindowsManager Windows => _start.Context.Get<IWindowsManager>();
 
-        /// <summary>The bank as the map HUD's coins panel opens it (the map does not load yet, so the panel's click waits on it).</summary>
+        /// <summary>The bank as a player opens it: a click on the coins panel of the map's HUD.</summary>
         [SetUp]
         public void OpenTheBank()
         {
-            _start = GameStarts.StartIntoMain();
-            Windows.Open(WindowId.BANK, new DorbeRo.UI.Windows.BankWindowData(Locations.Map));
+            _start = Tests.Windows.HudTests.OnTheMap();
+            Tests.Windows.WindowsTests.Click(Tests.Windows.WindowsTests.Find(_start.GetComponentInChildren<DorbeRo.UI.HUD.CoinsPanelView>().gameObject, "button"));
             FrameLoop.Run(120);
         }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Base.Constants;
 using Base.UI;
 using DorbeRo.Managers;
-using DorbeRo.Traveling.Initialize;
 using MVC.Applications;
 using NUnit.Framework;
 using UnityEngine;
@@ -17,8 +16,7 @@ namespace Tests.Framework
         [Test]
         public void ThePlayersStartSceneInitializesTheGameContext()
         {
-            var root = Player.Program.MakeStartScene();
-            var start = root.GetComponent<BaseStartBehaviour>();
+            var start = GameStarts.StartAsNewUser();
             // A quick initialization ends within the start's Awake, before a listener can be added.
             var fired = start.Initialized;
             start.INITIALIZED += () => fired = true;
@@ -27,19 +25,14 @@ namespace Tests.Framework
 
             Assert.IsTrue(fired);
             Assert.IsTrue(start.Context.Initialized);
-            start.Context.Dispose();
-            Object.Destroy(root);
-            FrameLoop.Step();
+            GameStarts.Stop(start);
         }
 
         [Test]
         public void ThePlayersQuitFiresQuitAndDisposesTheContext()
         {
-            // Accepted, so the flow runs as far as it goes before the quit.
-            PrivacyPolicyChecker.IsPrivacyPolicyAccepted = true;
-            var root = Player.Program.MakeStartScene();
-            var start = root.GetComponent<BaseStartBehaviour>();
-            FrameLoop.Run(60);
+            // A new user's game, its privacy dialog accepted, in the main state when the player quits.
+            var start = GameStarts.StartIntoMain();
             var quit = false;
             start.Context.Get<IApplication>().QUIT += () => quit = true;
             var errors = new List<string>();
@@ -59,8 +52,7 @@ namespace Tests.Framework
             Assert.IsTrue(quit);
             CollectionAssert.IsEmpty(errors);
             Assert.IsNull(start.Context.Get<IApplication>());
-            Object.Destroy(root);
-            FrameLoop.Step();
+            GameStarts.Stop(start);
         }
 
         [Test]

@@ -62,9 +62,9 @@ namespace Tests.Managers
             var deviceId = identity.DeviceId;
             GameStarts.Stop(first);
 
-            // Reinstalled: nothing saved, the same device.
+            // Reinstalled: nothing saved (no device id yet), the same device.
             var second = GameStarts.StartAsNewUser();
-            Assert.AreNotEqual(deviceId, second.Context.Get<IIdentityManager>().DeviceId);
+            Assert.AreEqual(-1, second.Context.Get<IIdentityManager>().DeviceId);
             Register(second);
 
             Assert.AreEqual(players + 1, ServerUsers().Count);

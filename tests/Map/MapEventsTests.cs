@@ -14,23 +14,28 @@ namespace Tests.Map
     /// <summary>The map's events through the context the player's start builds.</summary>
     public class MapEventsTests
     {
-        private GameObject _root;
         private BaseStartBehaviour _start;
 
+        /// <summary>A returning player on the map (as the HUD tests start), the episode's points within its bounds and two info points
+        /// beside the second level's, left and right of the episode's middle, that open at levels 3 and 4.</summary>
         [SetUp]
-        public void Start()
+        public void Start() => _start = Tests.Windows.HudTests.OnTheMap(configs =>
         {
-            _root = Player.Program.MakeStartScene();
-            _start = _root.GetComponent<BaseStartBehaviour>();
-            FrameLoop.Run(60);
-        }
+            var episode = (MapEpisodeMeta)configs.Files["UIElements/Map/Episodes/Meta/Amsterdam"];
+            for (var i = 0; i < episode.Points.Count; i++)
+                episode.Points[i].Bounds = new MapBoundsMeta(new Vector3(0, 2 * i - 10, 0), Vector3.one);
+            episode.InfoPoints = new List<MapInfoPointMeta>
+            {
+                new MapInfoPointMeta { Id = "E1_1", OpenLevelNumber = 3, Facts = new List<string> { "E1_FACT_1" }, Bounds = new MapBoundsMeta(new Vector3(-2, -8, 0), Vector3.one) },
+                new MapInfoPointMeta { Id = "E1_2", OpenLevelNumber = 4, Facts = new List<string> { "E1_FACT_2" }, Bounds = new MapBoundsMeta(new Vector3(2, -8, 0), Vector3.one) },
+            };
+        });
 
         [TearDown]
         public void Stop()
         {
-            _start.Context.Dispose();
-            Object.Destroy(_root);
-            FrameLoop.Step();
+            GameStarts.Stop(_start);
+            GameStarts.ForgetSaves();
         }
 
         private T Get<T>() where T : class => _start.Context.Get<T>();
@@ -61,31 +66,34 @@ namespace Tests.Map
         private static string Message(Component view) =>
             view.GetComponentsInChildren<TMPro.TMP_Text>().First(t => t.name == "messageText").text;
 
-        private static MapNode InfoPoint(float x, MapInfoPointStates state) =>
-            new MapNode("Node_E1_1", new Bounds(new Vector3(x, 500, 0), Vector3.one),
-                new MapInfoPoint(new MapInfoPointMeta { Id = "E1_1", Facts = new List<string> { "E1_FACT_1" } },
-                    new MapInfoPointProgress { Id = "E1_1", State = state, VisibleOpenLevelNumber = 3 }) { EpisodeOffset = new Vector3(540, 0, 0) });
+        /// <summary>A tap on the info point's place on the map, as the player's finger makes it.</summary>
+        private void TapInfoPoint(string id)
+        {
+            var nodes = new List<MapNode>();
+            Get<IMapNodeManager>().RootNode.FindChildrenWideRecursive(n => n.Model is MapInfoPoint point && point.Meta.Id == id, 0, nodes);
+            var screen = Get<ICamerasManager>().MapCamera.WorldToScreenPoint(nodes.Single().Bounds.center);
+            Input.Tap(new Vector2(screen.x, screen.y));
+        }
 
         [Test]
         public void AnInfoPointTappedOnTheMapOpensItsWindowOnTheSideAwayFromIt()
         {
             var windows = Get<IWindowsManager>();
-            var localization = Get<ITBLocalizationManager>();
 
-            // A locked point in the left half: the right window tells at which level it opens.
-            Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(100, MapInfoPointStates.Closed));
+            // The point in the left half: the right window tells at which level it opens.
+            TapInfoPoint("E1_1");
             Assert.IsTrue(RunUntil(() => windows.CurrentPopupId == WindowId.INFO_POINT_RIGHT), windows.CurrentPopupId.ToString());
             var right = Object.FindObjectOfType<InfoPointWindowRightSideView>();
             Assert.IsTrue(RunUntil(() => Message(right) == "This place opens at level 3."), Message(right));
             // Skip shows the whole text, then closes the window.
             Assert.IsTrue(RunUntil(() => { Click(right, "skipButton"); return windows.TotalOpened == 0; }));
 
-            // An opened point in the right half: the left window tells its fact.
-            Get<IMapManager>().RaiseOnInfoPointClicked(InfoPoint(900, MapInfoPointStates.Opened));
+            // The point in the right half, tapped once the closed window's fade has played out: the left window.
+            Wait(600);
+            TapInfoPoint("E1_2");
             Assert.IsTrue(RunUntil(() => windows.CurrentPopupId == WindowId.INFO_POINT_LEFT), windows.CurrentPopupId.ToString());
             var left = Object.FindObjectOfType<InfoPointWindowLeftSideView>();
-            var fact = localization.Localize("E1_FACT_1", LocalesCategory.InfoPoints);
-            Assert.IsTrue(RunUntil(() => Message(left) == fact), Message(left));
+            Assert.IsTrue(RunUntil(() => Message(left) == "This place opens at level 4."), Message(left));
         }
     
         [Test]
@@ -94,7 +102,7 @@ namespace Tests.Map
             var settings = Get<ISettings>();
             var music = settings.Music;
             // A player past the first levels: the window offers quit.
-            Get<IPlayerManager>().CheatSetLevel(2);
+            Get<IPlayerManager>().Level = 2;
             Get<IWindowsManager>().Open(WindowId.LEVEL_SETTINGS);
             Wait(600);
             var view = Object.FindObjectOfType<Traveling.UI.Windows.LevelSettings.LevelSettingsWindowView>();

@@ -377,9 +377,9 @@ namespace Tests.Windows
         /// <summary>A returning player past the first level (a new player's map HUD shows its edge panels from the second level on): a first
         /// start sets that progress through the game's managers and quits, which saves it; the next start's flow shows the wheel, then the
         /// level's start window, which the player closes, and leaves the map with its HUD.</summary>
-        private static Base.UI.BaseStartBehaviour OnTheMap()
+        internal static Base.UI.BaseStartBehaviour OnTheMap(System.Action<BinaryConfigs> configure = null)
         {
-            var start = GameStarts.StartAsNewUser();
+            var start = GameStarts.StartAsNewUser(configure);
             FrameLoop.Run(60);
             Player.Program.Click("PrivacyPolicy.Button.NewUser");
             Assert.IsTrue(GameStarts.RunUntil(() => start.Context.Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
@@ -394,7 +394,7 @@ namespace Tests.Windows
             start.Context.Get<IMapTutorialManager>().CompleteTutorial(TutorialIDS.StarChest);
             GameStarts.Stop(start);
 
-            start = GameStarts.StartWithSaves();
+            start = GameStarts.StartWithSaves(configure);
             var windows = start.Context.Get<IWindowsManager>();
             Assert.IsTrue(GameStarts.RunUntil(() => start.Context.Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
             Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == WindowId.WHEEL_OF_FORTUNE));
