@@ -30,7 +30,8 @@ namespace UnityEngine
             var dir = Path.GetDirectoryName(full);
             if (!Directory.Exists(dir)) return null;
             var name = Path.GetFileName(full);
-            return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name || Path.GetFileName(f) == name);
+            // Unity's Resources paths ignore case (the board's sprites are asked for in upper case).
+            return Directory.GetFiles(dir).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileName(f), name, StringComparison.OrdinalIgnoreCase));
         }
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));

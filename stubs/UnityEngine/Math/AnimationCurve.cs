@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AnimationCurve (Unity engine): keyed curve evaluated by cubic Hermite interpolation.
+// Stand-in for UnityEngine.AnimationCurve (Unity engine): keyed curve evaluated by cubic Hermite interpolation; an asset holds its keys.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve : IEquatable<AnimationCurve>
     {
-        private readonly List<Keyframe> m_Keys = new List<Keyframe>();
+        [SerializeField] private readonly List<Keyframe> m_Keys = new List<Keyframe>();
 
         public AnimationCurve(params Keyframe[] keys)
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Keyframe (Unity engine): one key of an AnimationCurve (time, value, tangents).
+// Stand-in for UnityEngine.Keyframe (Unity engine): one key of an AnimationCurve (time, value, tangents), serialized as an asset holds it.
 using System;
 
 namespace UnityEngine
@@ -6,10 +6,10 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        private float m_Time;
-        private float m_Value;
-        private float m_InTangent;
-        private float m_OutTangent;
+        [SerializeField] private float m_Time;
+        [SerializeField] private float m_Value;
+        [SerializeField] private float m_InTangent;
+        [SerializeField] private float m_OutTangent;
 
         public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 
