@@ -141,7 +141,8 @@ namespace Tests.Flow
         [Test]
         public void RunningOutOfMovesLosesTheLevelAndALifeWhichRefillsOnItsTimer()
         {
-            var lives = LoseALevel(configs => configs.Config.singleLifeTimeRegeneration = System.TimeSpan.FromSeconds(2));
+            // A refill time longer than the loss takes to show on a busy machine, shorter than a wait's ten seconds.
+            var lives = LoseALevel(configs => configs.Config.singleLifeTimeRegeneration = System.TimeSpan.FromSeconds(6));
 
             Assert.AreEqual(4, lives.LivesCount);
             Assert.IsTrue(GameStarts.RunUntil(() => lives.LivesCount == 5));
