@@ -1,4 +1,4 @@
-// Stand-in for the game's servers (game server and A/B back office): a plain HTTP server on 127.0.0.1 that keeps what the game sends, per user, in a file, and answers from it.
+// Stand-in for the game's servers (game server and A/B back office): a plain HTTP server on 127.0.0.1 that keeps what the game sends, per user, in a file, and answers from it; only a test's own call (AddPersonalReward) puts a personal reward on it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +24,9 @@ namespace GameServer
         private readonly HttpListener _listener = new HttpListener();
         private JObject _store;
 
+        /// <summary>The server the player or the test run started.</summary>
+        internal static LocalGameServer Current;
+
         public string Host { get; private set; }
 
         public LocalGameServer(string dataFolder)
@@ -47,6 +50,7 @@ namespace GameServer
             _listener.Start();
             new Thread(Serve) {IsBackground = true, Name = "LocalGameServer"}.Start();
             Environment.SetEnvironmentVariable(HostVariable, Host);
+            Current = this;
             Console.WriteLine($"[GameServer] listening on {Host}");
             return Host;
         }
@@ -144,12 +148,37 @@ namespace GameServer
                         ["cl"] = (int?)received?["wn"] == week ? received["cl"] : 0, ["wn"] = week,
                         ["et"] = (int)(start.AddDays(7) - DateTime.UtcNow).TotalSeconds,
                         ["cr"] = new JArray(Enumerable.Range(0, 7).Select(d => start.AddDays(d).Day))}};
+                // Personal rewards that support put on the server for the player: the game asks for them and claims one by its id ("ser"),
+                // which takes it off.
+                case "reward/event/personal/get":
+                    return new JObject {["s"] = 0, ["r"] = user["personal"] ?? new JArray()};
+                case "reward/event/personal/set":
+                    var reward = user["personal"]?.FirstOrDefault(r => (string)r["id"] == (string)request["ser"]);
+                    if (reward == null) return new JObject {["s"] = 1, ["m"] = "unknown reward"};
+                    reward.Remove();
+                    return new JObject {["s"] = 0};
                 // No payment reaches this server: a purchase is never confirmed.
                 case "purchase/realbuy":
                     return new JObject {["s"] = 1, ["m"] = "unpaid"};
                 default:
                     user[route] = request;
                     return new JObject {["s"] = 0};
+            }
+        }
+
+        /// <summary>
+        /// FOR TESTS ONLY: puts a personal reward (its id, and the count of each item it gives by item id) on the running server for a
+        /// player it knows, as support would. The game never calls this.
+        /// </summary>
+        public static void AddPersonalReward(string playerId, string rewardId, IDictionary<int, int> items)
+        {
+            var store = Current._store;
+            lock (store)
+            {
+                var user = (JObject)store["users"][playerId];
+                var rewards = user["personal"] ?? (user["personal"] = new JArray());
+                ((JArray)rewards).Add(new JObject {["id"] = rewardId, ["b"] = JObject.FromObject(items)});
+                File.WriteAllText(Current._storePath, store.ToString(Formatting.None));
             }
         }
 

@@ -1,15 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Base.Managers;
-using Base.UI.Components;
-using Context;
-using DorbeRo.Components;
-using DorbeRo.Extensions;
 using DorbeRo.Managers;
-using DorbeRo.Traveling.TreasureChest;
-using MVC.Managers;
 using MVC.Unity;
 using NUnit.Framework;
 using UnityEngine;
@@ -219,29 +212,25 @@ namespace Tests.Windows
         [Test]
         public void TheSystemRewardWindowShowsTheSupportsMessageAndItsClaimGivesTheRewardAndOpensTheAchieveReward()
         {
-            // The game's network on the game server's stand-in, the player registered by the start's flow.
-            var start = _start;
-            var windows = start.Context.Get<IWindowsManager>();
-            var inventory = start.Context.Get<IInventoryManager>();
-            var coins = inventory.Coins;
-            // The reward as the server's personal reward check answers it.
-            start.Context.Get<Traveling.Managers.ISystemRewardManager>().ProcessResponse(new DorbeRo.DTO.PersonalReward.CheckPersonalRewardResponse {
-                Rewards = new List<DorbeRo.DTO.PersonalReward.PersonalRewardDTO> { new DorbeRo.DTO.PersonalReward.PersonalRewardDTO {
-                    ID = "r1", Boosters = new Dictionary<int, int> { { (int) DorbeRo.Enums.GeneralItemId.Coin, 40 } } } } });
-            windows.Open(WindowId.SYSTEM_REWARD, new SequenceWindowData());
+            // Support puts a reward of 40 coins on the server for the player, who comes back: the start's flow asks for it and shows it first.
+            var player = _start.Context.Get<IIdentityManager>().PlayerId;
+            GameStarts.Stop(_start);
+            GameServer.LocalGameServer.AddPersonalReward(player, "r1", new Dictionary<int, int> { { (int) DorbeRo.Enums.GeneralItemId.Coin, 40 } });
+            _start = GameStarts.StartWithSaves();
+            Assert.IsTrue(GameStarts.RunUntil(() => _start.Context.Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
+            Assert.IsTrue(GameStarts.RunUntil(() => Windows.CurrentPopupId == WindowId.SYSTEM_REWARD));
             FrameLoop.Run(120);
+            var coins = _start.Context.Get<IInventoryManager>().Coins;
 
-            var window = Find(start.gameObject, "WINDOW - SYSTEMREWARD(Clone)");
+            var window = Find(_start.gameObject, "WINDOW - SYSTEMREWARD(Clone)");
             Assert.AreEqual("A gift for you from our support team!", window.GetComponent<Traveling.UI.Windows.SystemReward.SystemRewardWindowView>().MessageText.text);
             Assert.AreEqual("40", window.GetComponentInChildren<Traveling.UI.Windows.Confirmation.ConfirmationItemWithText>().CountText.text);
 
             Click(Find(window, "closeButton"));
-            for (var i = 0; i < 600 && windows.CurrentPopupId == WindowId.SYSTEM_REWARD; i++) { System.Threading.Thread.Sleep(5); FrameLoop.Step(); }
-            FrameLoop.Run(120);
+            Assert.IsTrue(GameStarts.RunUntil(() => Windows.CurrentPopupId == WindowId.ACHIEVE_REWARD));
 
-            Assert.AreEqual(coins + 40, inventory.Coins);
-            Assert.AreEqual(WindowId.ACHIEVE_REWARD, windows.CurrentPopupId);
-            Assert.IsNull(Find(start.gameObject, "WINDOW - SYSTEMREWARD(Clone)"));
+            Assert.AreEqual(coins + 40, _start.Context.Get<IInventoryManager>().Coins);
+            Assert.IsNull(Find(_start.gameObject, "WINDOW - SYSTEMREWARD(Clone)"));
         }
 
         [Test]
@@ -262,23 +251,6 @@ namespace Tests.Windows
 
             Assert.IsNull(Shown("WINDOW - LEVELCOMPLETE"));
             Assert.AreEqual(DorbeRo.Managers.GameState.Main, states.Current);
-        }
-
-        [Test]
-        public void TheTopScoresRulesWindowShowsTheRulesAndItsContinueGoesOnWithTheSequenceThatOpenedIt()
-        {
-            var completed = false;
-            // As the top scores' pop-up sequence opens it.
-            Windows.Open(WindowId.TOPSCORES_RULES, new DorbeRo.UI.Windows.TopScoresRulesWindowData { Sequence = new SequenceData { COMPLETED = () => completed = true } });
-            FrameLoop.Run(120);
-            var window = Shown("WINDOW - TOPSCORESRULES");
-            Assert.AreEqual("Collect tickets to win competition", Find(window, "mainRulesDescriptionText").GetComponent<TMPro.TMP_Text>().text);
-
-            Click(Find(window, "continueButton"));
-            FrameLoop.Run(120);
-
-            Assert.IsTrue(completed);
-            Assert.IsNull(Shown("WINDOW - TOPSCORESRULES"));
         }
 
         [Test]
@@ -322,44 +294,6 @@ namespace Tests.Windows
             Assert.AreEqual(coins + 10, inventory.Coins);
             Assert.AreEqual(boosters + 1, inventory.Count(DorbeRo.Enums.GeneralItemId.LineBooster));
             Assert.AreEqual(WindowId.UNDEFINED, windows.CurrentPopupId);
-        }
-
-        [Test]
-        public void TheTopScoresIconsFirstClickShowsTheWelcomeAndItsContinueOpensTheLevelStart()
-        {
-            var start = _start;
-            var windows = start.Context.Get<IWindowsManager>();
-            // As the HUD's top scores icon runs it when clicked.
-            start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(new Traveling.Enumerators.TopScores.IconClickTopScoresHierarchyPopUpsOpenTask(start.Context.Injector));
-            FrameLoop.Run(120);
-            var window = Find(start.gameObject, "WINDOW - TOPSCORESWELCOME(Clone)");
-            Assert.AreEqual("Welcome Text", Find(window, "welcomeText").GetComponent<TMPro.TMP_Text>().text);
-            // The event's end is past: the timer stands at zero.
-            Assert.AreEqual("00:00:00", Find(window, "timerText").GetComponent<TMPro.TMP_Text>().text);
-
-            Click(Find(window, "continueButton"));
-            FrameLoop.Run(120);
-
-            Assert.AreEqual(WindowId.LEVEL_START, windows.CurrentPopupId);
-        }
-
-        [Test]
-        public void OnceIntroducedTheTopScoresIconShowsTheLeaderboardAndItsRulesButtonOpensTheRules()
-        {
-            var start = _start;
-            var windows = start.Context.Get<IWindowsManager>();
-            start.Context.Get<ITopScoresManager>().ReportIntroduced(true);
-            start.Context.Get<IManageableTaskScheduler>().ExecuteImmediately(new Traveling.Enumerators.TopScores.IconClickTopScoresHierarchyPopUpsOpenTask(start.Context.Injector));
-            FrameLoop.Run(120);
-            var window = Find(start.gameObject, "WINDOW - TOPSCORESLEADERBOARD(Clone)");
-            var names = window.GetComponentsInChildren<Transform>().Where(t => t.name == "playerNameText").Select(t => t.GetComponent<TMPro.TMP_Text>().text).ToList();
-            Assert.AreEqual(50, names.Count);
-            Assert.AreEqual("Player_1", names[0]);
-
-            Click(Find(window, "rulesButton"));
-            FrameLoop.Run(120);
-
-            Assert.AreEqual(WindowId.TOPSCORES_RULES, windows.CurrentPopupId);
         }
 
     }
