@@ -16,14 +16,12 @@ namespace Tests.Map
     {
         private BaseStartBehaviour _start;
 
-        /// <summary>A returning player on the map (as the HUD tests start), the episode's points within its bounds and two info points
-        /// beside the second level's, left and right of the episode's middle, that open at levels 3 and 4.</summary>
+        /// <summary>A returning player on the map (as the HUD tests start) and two info points beside the second level's, left and right
+        /// of the episode's middle, that open at levels 3 and 4.</summary>
         [SetUp]
         public void Start() => _start = Tests.Windows.HudTests.OnTheMap(configs =>
         {
             var episode = (MapEpisodeMeta)configs.Files["UIElements/Map/Episodes/Meta/Amsterdam"];
-            for (var i = 0; i < episode.Points.Count; i++)
-                episode.Points[i].Bounds = new MapBoundsMeta(new Vector3(0, 2 * i - 10, 0), Vector3.one);
             episode.InfoPoints = new List<MapInfoPointMeta>
             {
                 new MapInfoPointMeta { Id = "E1_1", OpenLevelNumber = 3, Facts = new List<string> { "E1_FACT_1" }, Bounds = new MapBoundsMeta(new Vector3(-2, -8, 0), Vector3.one) },
@@ -94,26 +92,6 @@ namespace Tests.Map
             Assert.IsTrue(RunUntil(() => windows.CurrentPopupId == WindowId.INFO_POINT_LEFT), windows.CurrentPopupId.ToString());
             var left = Object.FindObjectOfType<InfoPointWindowLeftSideView>();
             Assert.IsTrue(RunUntil(() => Message(left) == "This place opens at level 4."), Message(left));
-        }
-    
-        [Test]
-        public void TheLevelSettingsWindowShowsTheMuteIconOfWhatItTurnsOffAndItsQuitOpensTheLevelQuitWindow()
-        {
-            var settings = Get<ISettings>();
-            var music = settings.Music;
-            // A player past the first levels: the window offers quit.
-            Get<IPlayerManager>().Level = 2;
-            Get<IWindowsManager>().Open(WindowId.LEVEL_SETTINGS);
-            Wait(600);
-            var view = Object.FindObjectOfType<Traveling.UI.Windows.LevelSettings.LevelSettingsWindowView>();
-            Assert.AreEqual(!music, view.MuteMusic.gameObject.activeSelf);
-
-            Click(view, "musicButton");
-            Assert.AreEqual(!music, settings.Music);
-            Assert.AreEqual(music, view.MuteMusic.gameObject.activeSelf);
-
-            Click(view, "quitButton");
-            Assert.IsTrue(RunUntil(() => Get<IWindowsManager>().CurrentPopupId == WindowId.LEVEL_QUIT));
         }
     
         [Test]

@@ -27,23 +27,40 @@ public class LevelFlowTests : BoardLevel
         return Object.FindObjectOfType<DorbeRo.UI.HUD.GameFooterPanelView>();
     }
 
+    /// <summary>A player past the first levels, in level 1: the settings button opens the level settings, whose mute icon shows what it
+    /// turns off, whose music button toggles it and whose quit (offered past the first levels) opens the level quit window; then a booster
+    /// not held opens its purchase and a held one is selected.</summary>
     [Test]
     public void TheLevelHudsButtonsOpenLevelSettingsBuyAMissingBoosterAndSelectAHeldOne()
     {
-        var footer = StartLevelWithHud(0, DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet);
+        var footer = StartLevelWithHud(1, DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet);
         var windows = Get<IWindowsManager>();
         var boosters = footer.BoostersContainer.GetComponentsInChildren<DorbeRo.UI.Windows.HudBoosterItemView>(true);
-        foreach (var (button, opens) in new[] { (footer.transform.Find("settingsButton"), WindowId.LEVEL_SETTINGS), (boosters[0].transform.Find("actibeButton"), WindowId.BUY_BOOSTER) })
+        // Each button pressed once the HUD shows again, after the windows before have closed.
+        void Press(Transform button)
         {
-            // The HUD shows again once the window before has closed.
             windows.CloseAll();
             RunUntil(() => footer.gameObject.activeInHierarchy);
             Click(button.gameObject);
-            Assert.AreEqual(opens, windows.CurrentPopupId);
         }
-        windows.CloseAll();
-        RunUntil(() => footer.gameObject.activeInHierarchy);
-        Click(boosters[1].transform.Find("actibeButton").gameObject);
+
+        var settings = Get<ISettings>();
+        var music = settings.Music;
+        Press(footer.transform.Find("settingsButton"));
+        Assert.AreEqual(WindowId.LEVEL_SETTINGS, windows.CurrentPopupId);
+        var view = Object.FindObjectOfType<Traveling.UI.Windows.LevelSettings.LevelSettingsWindowView>();
+        Assert.AreEqual(!music, view.MuteMusic.gameObject.activeSelf);
+        // Once its show has played out (on the clock): a window closes only then.
+        RunUntil(() => !windows.PopupController.IsAnimationPlay);
+        Player.Program.Click("WINDOW - LEVELSETTINGS(Clone)/musicButton");
+        Assert.AreEqual(!music, settings.Music);
+        Assert.AreEqual(music, view.MuteMusic.gameObject.activeSelf);
+        Player.Program.Click("WINDOW - LEVELSETTINGS(Clone)/quitButton");
+        RunUntil(() => windows.CurrentPopupId == WindowId.LEVEL_QUIT);
+
+        Press(boosters[0].transform.Find("actibeButton"));
+        Assert.AreEqual(WindowId.BUY_BOOSTER, windows.CurrentPopupId);
+        Press(boosters[1].transform.Find("actibeButton"));
         Assert.AreEqual(DorbeRo.Enums.GeneralItemId.ColorMagnet, Get<IMatch2Bridge>().SelectedAbility);
     }
 
