@@ -1,4 +1,4 @@
-// Stand-in for the game's servers (game server and A/B back office): a plain HTTP server on 127.0.0.1 that keeps what the game sends, per user, in a file, and answers from it; only a test's own call (AddPersonalReward) puts a personal reward on it.
+// Stand-in for the game's servers (game server and A/B back office): a plain HTTP server on 127.0.0.1 that keeps what the game sends, per user, in a file, and answers from it; only a test's own calls (AddPersonalReward, AddHillClimbEvent) put a personal reward or a hill climb event on it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -157,6 +157,14 @@ namespace GameServer
                     if (reward == null) return new JObject {["s"] = 1, ["m"] = "unknown reward"};
                     reward.Remove();
                     return new JObject {["s"] = 0};
+                // The hill climb event a test put on the server for the player, while it runs: its id, episode and start level, and the
+                // seconds left of it.
+                case "hcevent/active/get":
+                    var hillClimb = (JObject)user["hillclimb"]?.DeepClone();
+                    var left = (long?)hillClimb?["end"] - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                    if ((left ?? 0) <= 0) return new JObject {["s"] = 0};
+                    hillClimb["et"] = left;
+                    return new JObject {["s"] = 0, ["r"] = new JArray(hillClimb)};
                 // No payment reaches this server: a purchase is never confirmed.
                 case "purchase/realbuy":
                     return new JObject {["s"] = 1, ["m"] = "unpaid"};
@@ -178,6 +186,21 @@ namespace GameServer
                 var user = (JObject)store["users"][playerId];
                 var rewards = user["personal"] ?? (user["personal"] = new JArray());
                 ((JArray)rewards).Add(new JObject {["id"] = rewardId, ["b"] = JObject.FromObject(items)});
+                File.WriteAllText(Current._storePath, store.ToString(Formatting.None));
+            }
+        }
+
+        /// <summary>
+        /// FOR TESTS ONLY: puts a hill climb event (its id, episode, the player level it starts at, and how long it runs from now: zero ends it)
+        /// on the running server for a player it knows. The game never calls this.
+        /// </summary>
+        public static void AddHillClimbEvent(string playerId, string eventId, int episode, int startLevel, TimeSpan left)
+        {
+            var store = Current._store;
+            lock (store)
+            {
+                store["users"][playerId]["hillclimb"] = new JObject {["id"] = eventId, ["epid"] = episode, ["stl"] = startLevel,
+                    ["end"] = DateTimeOffset.UtcNow.Add(left).ToUnixTimeSeconds()};
                 File.WriteAllText(Current._storePath, store.ToString(Formatting.None));
             }
         }

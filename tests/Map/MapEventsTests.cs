@@ -95,18 +95,30 @@ namespace Tests.Map
         }
     
         [Test]
-        public void TheHillClimbRulesWindowOpensAndClosingItMarksTheEventIntroduced()
+        public void AHillClimbEventOnTheServerOpensItsRulesAtTheStartAndClosingThemMarksTheEventIntroduced()
         {
-            var hillClimb = Get<Traveling.HillClimb.IHillClimbManager>();
-            Assert.IsFalse(hillClimb.IsEventIntroduced);
-            Get<IWindowsManager>().Open(WindowId.HILL_CLIMB_RULES);
-            Wait(600);
-            var view = Object.FindObjectOfType<Traveling.HillClimb.HillClimbRulesWindowView>();
-            Assert.AreEqual(WindowId.HILL_CLIMB_RULES, Get<IWindowsManager>().CurrentPopupId);
+            // The server has a hill climb event for the player, who comes back: after the wheel, the start's popups show its rules.
+            var player = Get<IIdentityManager>().PlayerId;
+            GameStarts.Stop(_start);
+            GameServer.LocalGameServer.AddHillClimbEvent(player, "hc1", 1, 0, System.TimeSpan.FromDays(1));
+            try
+            {
+                _start = GameStarts.StartWithSaves();
+                var windows = Get<IWindowsManager>();
+                Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == WindowId.WHEEL_OF_FORTUNE));
+                Wait(600);
+                Player.Program.Click("WINDOW - WHEELOFFORTUNE(Clone)/closeButton");
+                Assert.IsTrue(RunUntil(() => windows.CurrentPopupId == WindowId.HILL_CLIMB_RULES), windows.CurrentPopupId.ToString());
+                var hillClimb = Get<Traveling.HillClimb.IHillClimbManager>();
+                Assert.IsFalse(hillClimb.IsEventIntroduced);
 
-            Click(view, "closeButton");
-            Assert.IsTrue(RunUntil(() => Get<IWindowsManager>().TotalOpened == 0));
-            Assert.IsTrue(hillClimb.IsEventIntroduced);
+                Wait(600);
+                Click(Object.FindObjectOfType<Traveling.HillClimb.HillClimbRulesWindowView>(), "closeButton");
+                Assert.IsTrue(RunUntil(() => windows.TotalOpened == 0));
+                Assert.IsTrue(hillClimb.IsEventIntroduced);
+            }
+            // The event ends: the next tests' player, on this device, has the same id.
+            finally { GameServer.LocalGameServer.AddHillClimbEvent(player, "hc1", 1, 0, System.TimeSpan.Zero); }
         }
     }
 }
