@@ -170,42 +170,6 @@ namespace Tests.Flow
             Assert.IsTrue(GameStarts.RunUntil(() => Get<IGameStateManager>().Current == DorbeRo.Managers.GameState.Game && Board().Any() && goalsShown));
         }
 
-        private static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
-
-        private static bool Same(GameEntity a, GameEntity b) => a != null && b != null && a.hasColor && b.hasColor && a.color.Value == b.color.Value
-            && a.elementType.Value == global::Match2.Data.ElementTypes.Cell && b.elementType.Value == global::Match2.Data.ElementTypes.Cell;
-
-        /// <summary>A cell of the first pair on the board, row by row, whose colour the filter takes.</summary>
-        private static GameEntity Pair(System.Func<GameEntity, bool> colour) =>
-            (from y in Enumerable.Range(0, 9) from x in Enumerable.Range(0, 9) let e = At(x, y)
-             where e != null && e.hasColor && colour(e) && (Same(e, At(x + 1, y)) || Same(e, At(x, y + 1))) select e).FirstOrDefault();
-
-        /// <summary>Taps at the screen point of the piece's cell once the board has settled, until the board takes it as a move (it
-        /// takes none before a tutorial lets the piece through).</summary>
-        private static void Tap(GameEntity piece)
-        {
-            var moves = Match2Events.CountMove;
-            var screen = Camera.main.WorldToScreenPoint(Cell(piece.itemPosition.Value));
-            Assert.IsTrue(GameStarts.RunUntil(() =>
-            {
-                if (Match2Events.CountMove == moves && Settled()) Input.Tap(new Vector2(screen.x, screen.y));
-                FrameLoop.Run(10);
-                return Match2Events.CountMove < moves;
-            }));
-        }
-
-        /// <summary>Taps pairs of the goal's colour until the goal is met, as long as moves are left.</summary>
-        private static void MeetTheGoal(LevelGoalInfo goal)
-        {
-            for (var moves = Match2Events.CountMove; moves > 0; moves--)
-            {
-                GameStarts.RunUntil(() => goal.CountGoal == 0 || Settled());
-                if (goal.CountGoal == 0) return;
-                // Any other pair when none of the goal's colour stands.
-                Tap(Pair(e => e.color.Value == goal.Color) ?? Pair(e => true));
-            }
-        }
-
         /// <summary>What stands on the field.</summary>
         private static System.Collections.Generic.IEnumerable<GameEntity> Board() => Contexts.sharedInstance.game.GetEntities().Where(e => e.hasItemPosition);
     }

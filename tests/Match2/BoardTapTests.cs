@@ -90,7 +90,7 @@ public abstract class BoardLevel
         }
     }
 
-    protected static GameEntity At(int column, int row) => Contexts.sharedInstance.game.GetEntityWithItemPosition(new Vector2Int(column, row));
+    protected static GameEntity At(int column, int row) => BoardWaits.At(column, row);
 
     /// <summary>A tap at the screen point of a board cell's view, then frames until the board settles.</summary>
     protected void Tap(int column, int row, System.Func<bool> settled = null)

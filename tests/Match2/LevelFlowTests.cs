@@ -173,5 +173,34 @@ public class LevelFlowTests : BoardLevel
         Assert.AreEqual(blues, most);
         Assert.IsFalse(Board().Any(e => e.hasPowerUp));
     }
+
+    [Test]
+    public void AWonLevelsCompleteWindowShowsItsScoreAndItsNextButtonGoesBackToTheMapBehindTheLoadingScreen()
+    {
+        // The first level, played by a player past it (the initial flow's last level, so the regular finish follows): its goal met by taps.
+        StartLevel(0);
+        BoardWaits.MeetTheGoal(Match2Events.LevelGoal.Single());
+        var windows = Get<IWindowsManager>();
+        RunUntil(() => windows.CurrentPopupId == WindowId.LEVEL_COMPLETE && !windows.PopupController.IsAnimationPlay);
+        var window = GameObject.Find("WINDOW - LEVELCOMPLETE(Clone)");
+        GameObject Find(string name) => Tests.Windows.WindowsTests.Find(window, name);
+        var score = Get<ILastLevelResultManager>().Score;
+        Assert.Greater(score, 0);
+        Assert.AreEqual(score.ToString(), Find("scoresText").GetComponent<TMPro.TMP_Text>().text);
+        Assert.AreEqual("Your score", Find("yourScoresText").GetComponent<TMPro.TMP_Text>().text);
+
+        var states = Get<IGameStateManager>();
+        var loading = Get<Traveling.UI.Components.LoadingComponent>().LoadingView.gameObject;
+        Assert.IsFalse(loading.activeInHierarchy);
+        Click(Find("button"));
+        var loadingFirst = false;
+        RunUntil(() =>
+        {
+            loadingFirst |= states.Current == DorbeRo.Managers.GameState.Game && loading.activeInHierarchy;
+            return states.Current == DorbeRo.Managers.GameState.Main;
+        });
+        Assert.IsTrue(loadingFirst);
+        Assert.IsFalse(window.activeInHierarchy);
+    }
 }
 }

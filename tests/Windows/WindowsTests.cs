@@ -245,26 +245,6 @@ namespace Tests.Windows
         }
 
         [Test]
-        public void TheLevelCompleteWindowShowsTheScoreAndItsNextButtonGoesBackToTheMapBehindTheLoadingScreen()
-        {
-            // The first level won: no friends' scores below the window yet.
-            var states = _start.Context.Get<IGameStateManager>();
-            _start.Context.Get<ILastLevelResultManager>().Score = 1234;
-            // As Match2Manager.WinLevel opens it at the end of a won level.
-            Windows.Open(WindowId.LEVEL_COMPLETE);
-            FrameLoop.Run(120);
-            var window = Shown("WINDOW - LEVELCOMPLETE");
-            Assert.AreEqual("1234", Find(window, "scoresText").GetComponent<TMPro.TMP_Text>().text);
-            Assert.AreEqual("Your score", Find(window, "yourScoresText").GetComponent<TMPro.TMP_Text>().text);
-
-            Click(Find(window, "button"));
-            FrameLoop.Run(240);
-
-            Assert.IsNull(Shown("WINDOW - LEVELCOMPLETE"));
-            Assert.AreEqual(DorbeRo.Managers.GameState.Main, states.Current);
-        }
-
-        [Test]
         public void TheTopScoresRulesWindowShowsTheRulesAndItsContinueGoesOnWithTheSequenceThatOpenedIt()
         {
             var completed = false;
