@@ -68,11 +68,8 @@ namespace Player
             camera.transform.SetParent(root.transform, false);
             camera.orthographicSize = BoardViewSize;
             // What the start behaviour reads from its own object: the UI layers (a canvas a
-            // layer, as the scene sets them: rendered by the UI camera), the tick and the application behaviours, and the
-            // scene's components the managers use: the popups' blurred background, the tutorial
-            // camera and the loading screen.
-            foreach (var name in new[] { "DorbeRo.Components.TravelingBlastUILayers", "MVC.Unity.UnityTickBehaviour", "MVC.Unity.UnityApplicationBehaviour",
-                "Base.UI.Components.BlurComponent", "Traveling.UI.Components.TutorialCameraComponent", "Traveling.UI.Components.LoadingComponent" })
+            // layer, as the scene sets them: rendered by the UI camera), the tick and the application behaviours.
+            foreach (var name in new[] { "DorbeRo.Components.TravelingBlastUILayers", "MVC.Unity.UnityTickBehaviour", "MVC.Unity.UnityApplicationBehaviour" })
             {
                 var type = game.GetType(name);
                 if (start == null || type == null) continue;
