@@ -176,9 +176,9 @@ public class ObstacleTests : BoardLevel
     public void ABigCakeTakesAHitForEachOfItsCellsAMatchTouches()
     {
         StartLevel(5);
-        // The 2x2 cake of nine pieces at (7, 0) and the yellow pair under both its bottom cells.
-        Tap(7, 2, () => Goal(ElementTypes.BigGoal).CountGoal == 7);
-        Assert.AreEqual(7, At(7, 0).gradation.RemainingCount);
+        // The 2x2 cake of nine pieces at (5, 3) and the yellow pair under both its bottom cells.
+        Tap(5, 5, () => Goal(ElementTypes.BigGoal).CountGoal == 7);
+        Assert.AreEqual(7, At(5, 3).gradation.RemainingCount);
         Assert.AreEqual(7, Goal(ElementTypes.BigGoal).CountGoal);
     }
 
