@@ -96,6 +96,23 @@ public class LevelFlowTests : BoardLevel
     private static bool TakesTaps() => BoardWaits.Settled() && Contexts.sharedInstance.input.isTouchBegan;
 
     [Test]
+    public void TheSixthLevelsTutorialPointsAnArrowAtEachCactusUntilItsContinue()
+    {
+        // A player on level 5 (the sixth) plays it: its tutorial marks the three cactuses of the top row, one arrow each, while its pop-up waits.
+        StartLevel(5, own: 5);
+        Transform[] Arrows() => Object.FindObjectsOfType<Transform>().Where(t => t.name == "TutorialArrowView(Clone)").ToArray();
+        RunUntil(() => Arrows().Length == 3);
+        var cactuses = Enumerable.Range(0, 9).Where(x => At(x, 0).elementType.Value == global::Match2.Data.ElementTypes.DropElement);
+        CollectionAssert.AreEquivalent(cactuses.Select(x => Mathf.Round(BoardWaits.Cell(new Vector2Int(x, 0)).x * 100)), Arrows().Select(a => Mathf.Round(a.position.x * 100)));
+        RunUntil(() =>
+        {
+            Player.Program.Click("Tutorial - Popup - Small(Clone)/button");
+            return GameObject.Find("Tutorial - Popup - Small(Clone)") == null;
+        });
+        Assert.IsEmpty(Arrows());
+    }
+
+    [Test]
     public void RunningOutOfMovesInTheFirstLevelsLosesAtOnce()
     {
         // A player on the first level, the initial flow's levels not done yet, plays it: first the red pair that its tutorial has the
