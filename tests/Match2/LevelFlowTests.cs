@@ -124,6 +124,47 @@ public class LevelFlowTests : BoardLevel
         Assert.AreEqual(20, Get<ILastLevelResultManager>().Moves);
     }
 
+    /// <summary>A player past the initial flow runs out of moves in level 2, on pairs that are not the goal's colour; the no more moves
+    /// window's play-on: with too few coins it opens the bank for five moves, whose close brings the window back; with enough it buys them
+    /// (900 coins in ShopData.json), closes the window and the level plays on.</summary>
+    [Test]
+    public void TheNoMoreMovesWindowsPlayOnOpensTheBankWithTooFewCoinsAndWithEnoughBuysFiveMovesAndPlaysOn()
+    {
+        StartLevel(2);
+        var goal = Match2Events.LevelGoal.Single();
+        while (Match2Events.CountMove > 0)
+        {
+            GameStarts.RunUntil(BoardWaits.Settled);
+            BoardWaits.Tap(BoardWaits.Pair(e => e.color.Value != goal.Color));
+        }
+        var windows = Get<IWindowsManager>();
+        bool Shown(WindowId id) => windows.CurrentPopupId == id && !windows.PopupController.IsAnimationPlay;
+        RunUntil(() => Shown(WindowId.NO_MORE_MOVES));
+        DorbeRo.UI.Windows.BankWindowData bank = null;
+        windows.OPEN += (id, data) => bank = id == WindowId.BANK ? (DorbeRo.UI.Windows.BankWindowData)data : bank;
+        const string playOn = "WINDOW - NOMOREMOVES(Clone)/bodyContainer/NoMoreMoves - Body(Clone)/button";
+        var inventory = Get<IInventoryManager>();
+        Assert.Less(inventory.Coins, 900);
+
+        Player.Program.Click(playOn);
+        RunUntil(() => Shown(WindowId.BANK));
+        Assert.AreEqual(DorbeRo.Enums.GeneralItemId.Steps5, bank.ItemToAutoBuy);
+        Assert.AreEqual(Locations.NoMoreMoves, bank.Location);
+        Assert.AreEqual(0, Match2Events.CountMove);
+        // Closed with nothing bought, the bank opens the window again.
+        Player.Program.Click("WINDOW - BANK(Clone)/closeButton");
+        RunUntil(() => Shown(WindowId.NO_MORE_MOVES));
+
+        // The player then holds 1,500 coins, as the inventory manager keeps those a pack bought gives.
+        inventory.AddCoins(1500 - inventory.Coins);
+        Player.Program.Click(playOn);
+        RunUntil(() => windows.TotalOpened == 0 && TakesTaps());
+        Assert.AreEqual(600, inventory.Coins);
+        Assert.AreEqual(5, Match2Events.CountMove);
+        BoardWaits.Tap(BoardWaits.Pair(e => true));
+        Assert.AreEqual(4, Match2Events.CountMove);
+    }
+
     private static readonly DorbeRo.Enums.GeneralItemId[] HudBoosters =
         { DorbeRo.Enums.GeneralItemId.Eraser, DorbeRo.Enums.GeneralItemId.ColorMagnet, DorbeRo.Enums.GeneralItemId.RollingPin, DorbeRo.Enums.GeneralItemId.BoxOfSoda };
 
