@@ -94,8 +94,9 @@ public class ObstacleTests : BoardLevel
     public void APowerUpBreaksChocolate()
     {
         StartLevel(4);
-        // The vertical rocket at (6, 3) clears its column, the chocolate at (6, 6) with it.
-        Tap(6, 3, () => Goal(ElementTypes.Chocolate).CountGoal == 0);
+        // The vertical rocket at (6, 3) clears its column down to the board's last row (11), the chocolate at (6, 6) with it.
+        var cleared = PowerUpTests.Cleared(() => Tap(6, 3, () => Goal(ElementTypes.Chocolate).CountGoal == 0 && BoardWaits.Settled()));
+        CollectionAssert.IsSubsetOf(Enumerable.Range(0, Config.Rows).Select(y => (6, y)), cleared);
         Assert.AreEqual(ElementTypes.Cell, At(6, 6).elementType.Value);
         Assert.AreEqual(0, Goal(ElementTypes.Chocolate).CountGoal);
     }

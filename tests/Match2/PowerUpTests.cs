@@ -14,7 +14,7 @@ public class PowerUpTests : BoardLevel
     private static readonly List<(int x, int y)> Board = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
 
     /// <summary>Runs the action; names the cells whose elements left the board meanwhile (lost their board position; their entity may come back from its pool as a new one).</summary>
-    private static List<(int x, int y)> Cleared(System.Action action)
+    internal static List<(int x, int y)> Cleared(System.Action action)
     {
         var cleared = new List<(int x, int y)>();
         var watched = Board.Select(c => (entity: At(c.x, c.y), changed: (Entitas.EntityComponentChanged)((e, index, component) =>
@@ -49,8 +49,8 @@ public class PowerUpTests : BoardLevel
         Tap(7, 0);
         Assert.AreEqual(ElementTypes.LineHor, At(7, 2).elementType.Value);
         var cleared = Cleared(() => Tap(7, 2, Settled)).OrderBy(c => c).ToList();
-        // Its direction is drawn at random: row 2, or column 7 through the level's last row (8).
-        Assert.IsTrue(cleared.SequenceEqual(Board.Where(c => c.y == 2)) || cleared.All(c => c.x == 7) && Enumerable.Range(0, 9).All(y => cleared.Contains((7, y))));
+        // Its direction is drawn at random: row 2, or column 7 down to the board's last row (11), below the level's nine.
+        Assert.IsTrue(cleared.SequenceEqual(Board.Where(c => c.y == 2)) || cleared.SequenceEqual(Board.Where(c => c.x == 7)));
         Assert.AreEqual(18, Match2Events.CountMove);
     }
 

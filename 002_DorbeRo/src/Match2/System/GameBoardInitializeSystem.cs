@@ -75,11 +75,11 @@ namespace Match2.System
             Element[,] fillElements = _services.LevelConfig.GetFillElements();
 
             GameEntity gameBoardEntity = _contexts.game.CreateEntity();
-            // The right-bottom corner is as many rows down as the level has: its first dimension,
-            // as in the loops below.
+            // The right-bottom corner is as many rows down as the board has, as it is as many
+            // columns across: a line power-up flies to it over all the board's rows.
             gameBoardEntity.AddGameBoard(Config.Columns, Config.Rows, Config.WidthCell, Config.HeightCell,
                 Config.LeftUpPosField, new Vector2(Config.LeftUpPosField.x + Config.Columns * Config.WidthCell,
-                    Config.LeftUpPosField.y - fillElements.GetLength(0) * Config.HeightCell));
+                    Config.LeftUpPosField.y - Config.Rows * Config.HeightCell));
 
             List<Vector2> blockPos = new List<Vector2>();
             for (int i = 0; i < gameBoardEntity.gameBoard.Rows; i++)
