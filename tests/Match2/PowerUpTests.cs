@@ -133,6 +133,21 @@ public class PowerUpTests : BoardLevel
     }
 
     [Test]
+    public void TheLevelAbilityMakesAColourPowerUpOnceItsBarIsFull()
+    {
+        // Level 7's pairs fill its bar of 7 at the third: two lines give 3 (2, and 1 for the second line the cross fires), a bomb and a
+        // line 2.5, two bombs 3.
+        StartLevel(7);
+        foreach (var (x, y) in new[] { (0, 0), (4, 5), (8, 11) }) Tap(x, y, Settled);
+        // The level's colour power-ups at (1, 9) and (2, 9) stand; the ability turns a piece into a third, and its bar empties once it has played.
+        RunUntil(() => Board.Count(c => At(c.x, c.y)?.hasColorCompass == true) == 3 && Match2Events.LevelAbilityProgress == 0 && BoardWaits.Settled());
+        var moves = Match2Events.CountMove;
+        var pair = BoardWaits.Pair(e => true).itemPosition.Value;
+        Tap(pair.x, pair.y);
+        Assert.AreEqual(moves - 1, Match2Events.CountMove);
+    }
+
+    [Test]
     public void AColourPowerUpAndALineTurnItsColourIntoLines()
     {
         // Level 8: three lone blue elements; a blue colour power-up at (5, 7) by a line, another at (4, 0) by a bomb.
