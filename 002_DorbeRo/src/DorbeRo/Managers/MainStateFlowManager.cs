@@ -137,7 +137,7 @@ namespace DorbeRo.Managers
 			State = _gameStateManager.IsPreviousState(GameState.HillClimb)
 				? MainFlowStates.Idle
 				: _initialFlowManager.IsCompletedInitialFlowLevels || _initialFlowManager.IsLastLevelOfInitialFlow
-				? MainFlowStates.CheckAvailableEpisode
+				? MainFlowStates.DefaultStart
 				: MainFlowStates.GenerateMapOverlays;
 		}
 
