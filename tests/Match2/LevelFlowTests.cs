@@ -250,10 +250,12 @@ public class LevelFlowTests : BoardLevel
     }
 
     [Test]
-    public void AWonLevelsCompleteWindowShowsItsScoreAndItsNextButtonGoesBackToTheMapBehindTheLoadingScreen()
+    public void AWonLevelsCompleteWindowShowsItsScoreAndItsNextButtonGoesBackToTheMapBehindTheLoadingScreenWhereTheNextLevelOpens()
     {
-        // The first level, played by a player past it (the initial flow's last level, so the regular finish follows): its goal met by taps.
-        StartLevel(0);
+        // Level 2, the player's own (past the initial flow): its tutorial's bomb made from the group at (4, 5) and fired, then its goal met by taps.
+        StartLevel(2, own: 2);
+        BoardWaits.Tap(At(4, 5));
+        BoardWaits.Tap(Board().First(e => e.hasBomb));
         BoardWaits.MeetTheGoal(Match2Events.LevelGoal.Single());
         var windows = Get<IWindowsManager>();
         RunUntil(() => windows.CurrentPopupId == WindowId.LEVEL_COMPLETE && !windows.PopupController.IsAnimationPlay);
@@ -276,6 +278,14 @@ public class LevelFlowTests : BoardLevel
         });
         Assert.IsTrue(loadingFirst);
         Assert.IsFalse(window.activeInHierarchy);
+        // On the map, before its pop-ups, the win is played out: the level's point passed, the next one opened, the player on it and the
+        // win no longer pending.
+        RunUntil(() => Get<IMainStateFlowManager>().State is MainFlowStates.HierarchyPopUpsOpen or MainFlowStates.Idle);
+        var progress = Get<Traveling.Managers.Map.IMapProgressManager>();
+        Assert.AreEqual(Traveling.Managers.Map.MapPointStates.Passed, progress.GetPoint(2).State);
+        Assert.AreEqual(Traveling.Managers.Map.MapPointStates.Opened, progress.GetPoint(3).State);
+        Assert.AreEqual(3, Get<IPlayerManager>().Level);
+        Assert.IsFalse(Get<ILastLevelResultManager>().IsHavePendingVictory);
     }
 }
 }
