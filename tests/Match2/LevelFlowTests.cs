@@ -263,6 +263,9 @@ public class LevelFlowTests : BoardLevel
         Assert.Greater(score, 0);
         Assert.AreEqual(score.ToString(), Find("scoresText").GetComponent<TMPro.TMP_Text>().text);
         Assert.AreEqual("Your score", Find("yourScoresText").GetComponent<TMPro.TMP_Text>().text);
+        // A plain win reaches the level's first star score, and the window shows that star.
+        Assert.GreaterOrEqual(Get<ILastLevelResultManager>().StarsInThisTry, 1);
+        Assert.IsNotNull(Find("stasGO0"));
 
         var states = Get<IGameStateManager>();
         var loading = Get<Traveling.UI.Components.LoadingComponent>().LoadingView.gameObject;
