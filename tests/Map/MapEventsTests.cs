@@ -105,6 +105,7 @@ namespace Tests.Map
             {
                 _start = GameStarts.StartWithSaves();
                 var windows = Get<IWindowsManager>();
+                Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen));
                 Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == WindowId.WHEEL_OF_FORTUNE));
                 Wait(600);
                 Player.Program.Click("WINDOW - WHEELOFFORTUNE(Clone)/closeButton");

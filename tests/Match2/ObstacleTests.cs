@@ -47,7 +47,7 @@ public class ObstacleTests : BoardLevel
     public void AHitOpensASuitcaseAndAMatchElsewhereClosesIt()
     {
         StartLevel(3);
-        // The suitcase at (1, 7) and the yellow trio right of it; then the blue pair at (8, 1), far from it.
+        // The suitcase at (1, 7) and the yellow pair right of it (no random cell below the level's rows joins it); then the blue pair at (8, 1), far from it.
         Tap(2, 7, () => At(1, 7).gradation.RemainingCount == 0);
         Assert.AreEqual(0, At(1, 7).gradation.RemainingCount);
         Tap(8, 1, () => At(1, 7).gradation.RemainingCount == 1);
