@@ -252,12 +252,13 @@ namespace CustomDebugLogger
         }
 
         /// <summary>
-        /// Adding a tag that is already present stores a duplicate. RemoveTag then deletes only one
-        /// copy, so the tag stays enabled.
+        /// Adding a tag that is already present stores nothing new, so RemoveTag's single delete
+        /// disables it.
         /// </summary>
         public static void AddTag(LogTags tag)
         {
-            tagList.tags.Add(tag);
+            if (!tagList.tags.Contains(tag))
+                tagList.tags.Add(tag);
             SaveChanges();
         }
 

@@ -46,8 +46,9 @@ public static class Logger
     /// <param name="tag">The tag.</param>
     public static void AddTag(LogTags tag)
     {
-        // Duplicates are not checked. A tag added twice stays allowed after one RemoveTag.
-        _tags.Add(tag);
+        // A tag already present is not added again, so one RemoveTag disallows it.
+        if (!_tags.Contains(tag))
+            _tags.Add(tag);
         SaveChanges();
     }
 
