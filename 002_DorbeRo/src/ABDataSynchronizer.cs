@@ -117,6 +117,7 @@ public class ABDataSynchronizer
         {
             // Same version: the cached files count as loaded with no download.
             PlayerProgressManager.Instance.progress.abTest.wasLoaded = true;
+            OnUpdateLoadData(false);
         }
     }
 
@@ -154,13 +155,10 @@ public class ABDataSynchronizer
     /// <param name="manifest"></param>
     private void CacheManifestAndLoadFiles(ServerJsonModels.ActiveABTest abTest, ServerJsonModels.ABTestManifestCDN manifest)
     {
-        // The manifest is written before the files load, so if a download fails, the saved version
-        // already matches and the next run skips reloading.
-        string modifiedManifest = LocalDataManager.Serialize(manifest);
+        // The manifest is written only after every file loads, so if a download fails, the old
+        // version stays and the next run loads again.
         Directory.CreateDirectory(Path.Combine(ConstPath.APPLICATION,
             "ABTests/" + abTest.id + "/" + abTest.group));
-        LocalDataManager.SaveData(Path.Combine(ConstPath.APPLICATION,
-            "ABTests/" + abTest.id + "/" + abTest.group + "/manifest.json"), modifiedManifest);
         ABTestManager.Instance.StartCoroutine(LoadFiles(abTest, manifest));
     }
 
@@ -174,6 +172,7 @@ public class ABDataSynchronizer
     {
         // _files counts pending downloads; loading ends once it reaches zero.
         _files = manifest.files.Count;
+        bool failed = false;
         for (int i = 0; i < manifest.files.Count; i++)
         {
             string loadPath = Path.Combine(ConstServerPath.AB_TEST_PATH, manifest.files[i].loc);
@@ -194,12 +193,13 @@ public class ABDataSynchronizer
                     {
                         DebugLogger.W("AB test file outside its folder: " + manifest.files[i].name);
                         OnUpdateLoadData(false);
+                        failed = true;
                         return;
                     }
                     LocalDataManager.SaveData(path, dataResult);
                     _files--;
-                    // With an empty files list this is never reached, so the end of loading is
-                    // never signalled here.
+                    // An empty files list never reaches here; its end of loading is signalled
+                    // after the loop.
                     if (_files <= 0)
                     {
                         OnUpdateLoadData(false);
@@ -208,12 +208,24 @@ public class ABDataSynchronizer
                 else
                 {
                     OnUpdateLoadData(false);
+                    failed = true;
                 }
             }));
         }
 
-        // Set after the loop even when some files failed.
-        abTest.wasLoaded = true;
+        if (manifest.files.Count == 0)
+        {
+            OnUpdateLoadData(false);
+        }
+
+        // Set, and the manifest saved, only when every file loaded.
+        if (!failed)
+        {
+            string modifiedManifest = LocalDataManager.Serialize(manifest);
+            LocalDataManager.SaveData(Path.Combine(ConstPath.APPLICATION,
+                "ABTests/" + abTest.id + "/" + abTest.group + "/manifest.json"), modifiedManifest);
+            abTest.wasLoaded = true;
+        }
     }
 
     private static bool IsInsideFolder(string folder, string path)
