@@ -134,7 +134,7 @@ namespace Base
 						var bundleData = new BundleData(bundleUrl, imageVersion);
 						var attToLoad = texture.Attribute("needToLoad");
 
-						if (attToLoad != null && attToLoad.Value != string.Empty && Boolean.Parse(attToLoad.Value) && !_mainBundles.Exists(temp => temp.Url.Contains(url)))
+						if (attToLoad != null && attToLoad.Value != string.Empty && Boolean.Parse(attToLoad.Value) && !_mainBundles.Exists(temp => temp.Url == bundleUrl))
 							_mainBundles.Add(bundleData);
 
 						for (var i = 0; i < bundleNames.Length; i++)
