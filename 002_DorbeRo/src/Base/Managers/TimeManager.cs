@@ -47,9 +47,8 @@ namespace Base.Managers
 
 		public long ClientTimeToServer(float seconds)
 		{
-			// Subtracts the client's start TickCount, which is in milliseconds, from a value in
-			// 100 ns ticks.
-			return TimeSpan.FromSeconds(seconds).Ticks - _startTime;
+			// Inverse of ServerTimeToClient: seconds to 100 ns ticks.
+			return TimeSpan.FromSeconds(seconds).Ticks;
 		}
 		
 		public long ClientDurationToServer(float seconds)
