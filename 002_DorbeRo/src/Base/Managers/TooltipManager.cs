@@ -91,8 +91,8 @@ namespace Base.Managers
 				}
 			}
 
-			// A null mediator can be added to the pool here; RemapPooled then fails on it.
-			if (!_poolledMediators.Contains(mediator)) _poolledMediators.Add(mediator);
+			// Only a resolved mediator is added to the pool.
+			if (mediator != null && !_poolledMediators.Contains(mediator)) _poolledMediators.Add(mediator);
 		}
 
 		public void Hide(TooltipId id)
