@@ -116,9 +116,10 @@ namespace Base.UI
             set
             {
                 SetSpinnerValue(value);
-                // Assumes the child view loaded. This is reached from ShowStart only after
-                // CheckView has run.
-                _childView.gameObject.SetActive(!value);
+                // The child view may be missing if the load in CheckView returned an error.
+                if (null != _childView) {
+                    _childView.gameObject.SetActive(!value);
+                }
             }
         }
 
