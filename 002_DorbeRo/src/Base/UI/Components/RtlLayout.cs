@@ -102,7 +102,7 @@ namespace Base.UI.Components
 				for (var i = 0; i < count; i++)
 				{
 					var child = transform.GetChild(i).gameObject.GetComponent<RtlLayout>();
-					if (child != null && child.enabled)
+					if (child != null && child.isActiveAndEnabled)
 						child.UpdateStringProvider(stringProvider);
 				}
 			}
@@ -551,7 +551,7 @@ namespace Base.UI.Components
 			if (parentRtlLayout != null)
 			{
 				var parentInputChildText = parentRtlLayout.InputChildText;
-				if (parentInputChildText as TextOverride == gameObject || parentInputChildText as TtfTextOverride == gameObject)
+				if ((parentInputChildText as TextOverride) != null && (parentInputChildText as TextOverride).gameObject == gameObject || (parentInputChildText as TtfTextOverride) != null && (parentInputChildText as TtfTextOverride).gameObject == gameObject)
 				{
 					// The text shown by the parent's input field is not re-localized each frame.
 					IgnoreTextUpdate = true;
@@ -886,6 +886,13 @@ namespace Base.UI.Components
 					_rtlized = true;
 					Rtlize();
 				}
+			}
+			else if (transform.parent != null)
+			{
+				// A provider change skips inactive children, so one re-enabled takes its parent's now.
+				var parentRtlLayout = transform.parent.gameObject.GetComponent<RtlLayout>();
+				if (parentRtlLayout != null && _stringProvider != parentRtlLayout._stringProvider)
+					UpdateStringProvider(parentRtlLayout._stringProvider);
 			}
 		}
 
