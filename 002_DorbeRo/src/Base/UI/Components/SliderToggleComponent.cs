@@ -59,7 +59,7 @@ namespace Base.UI.Components
 
                 m_IsOn = value;
                 
-                _switchSprite.Switch(false);
+                _switchSprite.Switch(!value);
             }
         }
 
