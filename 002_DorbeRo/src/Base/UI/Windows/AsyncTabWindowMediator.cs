@@ -398,6 +398,7 @@ namespace Base.UI.Windows
             _timer.TICK -= TimerOnTick;
             V dummy = Target;
             dummy.ShowSpinner = false;
+            _needShowSpinner = false;
         }
     }
 }
