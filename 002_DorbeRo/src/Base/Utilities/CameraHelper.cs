@@ -42,7 +42,7 @@ namespace Base.Utilities
         /// <summary>
         ///     Получить текущую мировую камеру.
         /// </summary>
-        public static Camera WorldCamera => _worldCamera ?? Camera.main;
+        public static Camera WorldCamera => _worldCamera != null ? _worldCamera : Camera.main;
 
         /// <summary>
         ///     Выполняет приведени позиции объекта, который располагается на сцене, к ui-камере.

@@ -48,7 +48,7 @@ namespace Match2.Utilities
         static public Camera WorldCamera
         {
             // Falls back to Camera.main while no world camera has been registered.
-            get { return _worldCamera ?? Camera.main; }
+            get { return _worldCamera != null ? _worldCamera : Camera.main; }
         }
         static public TutorialCameraComponent TutorialCameraComponent
         {
