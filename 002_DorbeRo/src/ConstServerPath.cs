@@ -31,8 +31,8 @@ public class ConstServerPath
     public static readonly string POSTCARDS_PATH = $"{SERVER_ROOT_NEWMAP}/assets/Postcards/{GameManager.Instance.settings.PostcardVersion}/";
 
     public static readonly string AB_TEST_PATH = $"{SERVER_ROOT_NEWMAP}/assets/abtests/";
-    public static readonly string ASSET_BUNDLE_PATH = $"{SERVER_ROOT_NEWMAP}bundles_android/";
-    public static readonly string ASSET_BUNDLE_MANIFEST_PATH = $"{SERVER_ROOT_NEWMAP}bundles_android/";
+    public static readonly string ASSET_BUNDLE_PATH = $"{SERVER_ROOT_NEWMAP}/bundles_android/";
+    public static readonly string ASSET_BUNDLE_MANIFEST_PATH = $"{SERVER_ROOT_NEWMAP}/bundles_android/";
     public static readonly string ASSET_BUNDLE_MANIFEST = $"AssetBundlesManifest.json";
     public static readonly string PICTURES_MANIFEST = $"Pictures.json";
     #endregion
