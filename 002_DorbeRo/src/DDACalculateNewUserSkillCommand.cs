@@ -11,13 +11,13 @@ public class DDACalculateNewUserSkillCommand : DDACommand
     {
         var skillCoefficient = DDAProgress.skillCoefficient;
         var userSkill = DDAProgress.userSkill;
-        float newUserSkill = 0;
+        float newUserSkill = userSkill;
         var kMin = DDAProperties.kMin;
         var kMax = DDAProperties.kMax;
         var userSkillMin = DDAProperties.newUserSkillMin;
         var userSkillMax = DDAProperties.newUserSkillMax;
         // A coefficient at or above kMax lowers skill by one and one below kMin raises it; in
-        // between, newUserSkill stays 0 rather than keeping the old value.
+        // between, newUserSkill keeps the old value.
         if (skillCoefficient >= kMax)
             newUserSkill = userSkill - 1;
         else if (skillCoefficient < kMin)
