@@ -9,8 +9,8 @@ public class DDACalculateSumPlannedAndRealAttemptsCommand : DDACommand
 
     public override DDAStateArgs Execute()
     {
-        // Only the first nine entries in the dictionary's enumeration order are summed, which is
-        // not necessarily the most recent levels.
+        // Only the last nine entries in the dictionary's enumeration order (insertion order) are summed,
+        // which are the most recent levels recorded.
         var plannedAttemptsArrayLastOut = 9;
         var plannedAttempts =
             DDAProgress.levels.Select(l => l.Value.plannedAttempts).ToList();
@@ -20,8 +20,8 @@ public class DDACalculateSumPlannedAndRealAttemptsCommand : DDACommand
         int sumRealAttempts = 0;
         // Planned and real lists come from the same enumeration, so both take the same nine
         // levels.
-        var plannedAttemptsTake = plannedAttempts.Take(plannedAttemptsArrayLastOut);
-        var realAttemptsTake = realAttempts.Take(plannedAttemptsArrayLastOut);
+        var plannedAttemptsTake = plannedAttempts.Skip(plannedAttempts.Count - plannedAttemptsArrayLastOut);
+        var realAttemptsTake = realAttempts.Skip(realAttempts.Count - plannedAttemptsArrayLastOut);
         foreach (var attemptPlanned in plannedAttemptsTake)
             sumPlannedAttempts += attemptPlanned;
         foreach (var attemptReal in realAttemptsTake)
