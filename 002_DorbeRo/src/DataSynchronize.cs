@@ -89,7 +89,6 @@ public class DataSynchronize : MonoBehaviour
                      //первое сохранение при новой инициализации
                      if (PlayerProgressManager.Instance.progress.cdnRevision == 0 || PlayerProgressManager.Instance.progress.serverRevision == 0)
                      {
-                         PlayerProgressManager.Instance.progress.cdnRevision = manifest.revCDN;
                          PlayerProgressManager.Instance.progress.assetbundlesVersion = manifest.bv;
                          PlayerProgressManager.Instance.progress.serverRevision = manifest.revSERVER;
                          PlayerProgressManager.Instance.SaveProgress();
