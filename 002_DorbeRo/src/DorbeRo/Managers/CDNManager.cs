@@ -104,9 +104,9 @@ namespace DorbeRo.Managers
                 UpdateManifestData(manifest, json);
             }
              
-            // On a fresh or reset model (revision 0) the manager values are taken straight from
-            // the manifest, so they are filled in even when no download ran.
-            if ((CDNRevision == 0 && CDNRevision == 0) )
+            // On a fresh or reset model (revision 0) whose manifest revision is also 0, the manager
+            // values are taken straight from the manifest, since no download runs for it.
+            if ((CDNRevision == 0 && manifest.revCDN == 0) )
             {
                 UpdateModelFromManifest(manifest);
             }
