@@ -34,10 +34,10 @@ namespace DorbeRo.Managers
         /// </summary>
         public TrackEntry CurrentTrackEntry => AnimationState.GetCurrent(0);
         /// <summary>
-        /// AnimationState is null-checked but GetCurrent(0) is not, so an empty track 0 throws
-        /// here.
+        /// AnimationState and GetCurrent(0) are both null-checked, so an empty track 0 gives
+        /// null here.
         /// </summary>
-        public global::Spine.Animation Animation => AnimationState != null ? AnimationState.GetCurrent(0).Animation : null;
+        public global::Spine.Animation Animation => AnimationState != null ? AnimationState.GetCurrent(0)?.Animation : null;
         public string AnimationName => Animation != null ? Animation.Name : string.Empty;
         public string CurrentAnimationName => Skeleton.AnimationState.GetCurrent(0).animation.Name;
         public float AnimationDuration => Animation != null ? Animation.Duration : 0f;
