@@ -89,6 +89,7 @@ namespace DorbeRo.Managers
                 Character.transform.SetParent(null);
                 Character.SetActive(false);
                 _prefabManager.Release(Character.gameObject);
+                Character = null;
             }
 
             // Aborting stops a pending skin change from touching a character that has been
@@ -110,7 +111,7 @@ namespace DorbeRo.Managers
 
             // Returns early when the current animation is already this type's exit clip, so the
             // exit is not interrupted or restarted.
-            if (exit != null && Character.AnimationName == exit.Name)
+            if (exit != null && Character != null && Character.AnimationName == exit.Name)
             {
                 return;
             }
@@ -196,12 +197,13 @@ namespace DorbeRo.Managers
             {
                 // Several spawns during one load each subscribe, and each one instantiates once
                 // the load ends.
+                OnLoad += OnLoadPrefab;
+
                 if (!IsLoading)
                 {
                     LoadCharacter();
                 }
 
-                OnLoad += OnLoadPrefab;
                 return;
             }
 
@@ -242,7 +244,10 @@ namespace DorbeRo.Managers
         {
             task.Complete -= SkinTaskOnComplete;
 
-            Character.SetSkin(SkinName);
+            if (Character != null)
+            {
+                Character.SetSkin(SkinName);
+            }
         }
     }
 }
