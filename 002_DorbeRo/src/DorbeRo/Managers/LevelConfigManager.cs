@@ -50,7 +50,7 @@ namespace DorbeRo.Managers
         public string GetNameConfig(int selectedLevel)
         {
             string nameConfig;
-            int configId = 0;
+            int configId = selectedLevel;
             if (selectedLevel >= 380)
             {
                 configId = 379;
