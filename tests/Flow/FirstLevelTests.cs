@@ -149,6 +149,20 @@ namespace Tests.Flow
         }
 
         [Test]
+        public void ALifeThatFellDueWhileTheAppWasPausedIsCountedOnResume()
+        {
+            var lives = LoseALevel(configs => configs.Config.singleLifeTimeRegeneration = System.TimeSpan.FromSeconds(6));
+            Assert.AreEqual(4, lives.LivesCount);
+
+            // Away past the next life's time: no frame, so no one-second tick, runs meanwhile.
+            FrameLoop.SendToAll("OnApplicationPause", true);
+            System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(7));
+            FrameLoop.SendToAll("OnApplicationPause", false);
+
+            Assert.AreEqual(5, lives.LivesCount);
+        }
+
+        [Test]
         public void TheFirstLevelsStartWindowOpensAndItsPlayButtonStartsTheBoard()
         {
             OpenTheFirstLevelsStart();

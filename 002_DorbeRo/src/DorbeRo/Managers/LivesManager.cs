@@ -291,13 +291,14 @@ namespace DorbeRo.Managers
             if (TimeHelper.UtcNow() > NewLifeReceiveTime)
             {
                 var diff = TimeHelper.UtcNow().Subtract(NewLifeReceiveTime);
+                additionCount = 1;
                 while (diff > LifeRegenerationTime)
                 {
                     diff = diff.Subtract(LifeRegenerationTime);
                     additionCount++;
                 }
-                _receiveNewLifeTimeLeft = diff;
-                NewLifeReceiveTime = TimeHelper.UtcNow().Add(diff);
+                _receiveNewLifeTimeLeft = LifeRegenerationTime.Subtract(diff);
+                NewLifeReceiveTime = TimeHelper.UtcNow().Add(_receiveNewLifeTimeLeft);
             }
             else
             {
