@@ -118,11 +118,12 @@ namespace DorbeRo.Managers
         {
             _currentTutorialId = GetCurrentTutorial();
 
-            // With no tutorial due, listeners get tutorialComplete here and then once more in the
-            // else branch below, two calls in all.
+            // With no tutorial due, listeners get tutorialComplete here, once, and nothing else
+            // runs.
             if (_currentTutorialId == TutorialIDS.none)
             {
                 _tutorialComplete.Invoke();
+                return;
             }
             
             ActionBase action = null;
