@@ -398,7 +398,7 @@ namespace DorbeRo.Managers
             
             GenerateCollectionsProgress();
 
-            // Postcard Ids here are matched against InfoPointId, not postcard Id. An entry that
+            // Postcard Ids here are matched against postcard Id or InfoPointId. An entry that
             // matches no postcard throws.
             var postcardsInAllCollections = dto.ChestProgress
                 .Collections
@@ -409,8 +409,9 @@ namespace DorbeRo.Managers
             {
                 var point = postcardsInAllCollections[i];
                 var targetCollection = _collectionProgress
-                    .Find(c => c.IsPostcardExists(p => p.InfoPointId == point.Id));
-                var targetPostcard = targetCollection.FindPostcard(p => p.InfoPointId == point.Id);
+                    .Find(c => c.IsPostcardExists(p => p.Id == point.Id || p.InfoPointId == point.Id));
+                var targetPostcard = targetCollection.FindPostcard(p => p.Id == point.Id) ??
+                    targetCollection.FindPostcard(p => p.InfoPointId == point.Id);
                 
                 ChangePostcardProgressState(targetPostcard.InfoPointId, point.IsAchieved ? 
                     PostcardStates.Passed : PostcardStates.Closed);
