@@ -93,11 +93,11 @@ namespace DorbeRo.Managers
         {
             GeneralItemId outputBooster;
             
-            if (IsBoosterAvailableToBuy(GeneralItemId.ColorBombBooster))
+            if (IsBoosterAvailableToBuy(GeneralItemId.ColorBombBooster) && _inventoryManager.OpenBoosters.Contains(GeneralItemId.ColorBombBooster))
             {
                 outputBooster = GeneralItemId.ColorBombBooster;
             }
-            else if (IsBoosterAvailableToBuy(GeneralItemId.BombBooster))
+            else if (IsBoosterAvailableToBuy(GeneralItemId.BombBooster) && _inventoryManager.OpenBoosters.Contains(GeneralItemId.BombBooster))
             {
                 outputBooster = GeneralItemId.BombBooster;
             }
