@@ -64,6 +64,15 @@ public class LevelFlowTests : BoardLevel
         Assert.AreEqual(DorbeRo.Enums.GeneralItemId.ColorMagnet, Get<IMatch2Bridge>().SelectedAbility);
     }
 
+    /// <summary>A player whose saved settings have the sound off starts a level: the level's own sounds are muted too.</summary>
+    [Test]
+    public void ALevelStartedWithTheSoundOffKeepsItsSoundsMuted()
+    {
+        StartLevel(1, saved: () => Get<ISettings>().SetSound(false));
+
+        Assert.IsTrue(Match2Events.IsSoundsMuted);
+    }
+
     /// <summary>What stands on the field, all its rows.</summary>
     private static System.Collections.Generic.IEnumerable<GameEntity> Board() =>
         Contexts.sharedInstance.game.GetEntities().Where(e => e.hasItemPosition);

@@ -102,6 +102,7 @@ namespace DorbeRo.Managers
         {
             _soundManager.IsMusicEnabled = Music;
             _soundManager.IsSoundEnabled = Sound;
+            Match2Events.IsSoundsMuted = !Sound;
         }
 
         #region ISavableManager

@@ -46,6 +46,7 @@ namespace Match2.Managers
         [Inject] private IQuickTipManager _quickTipManager;
         [Inject] private IAnimationSettingsManager _animationSettingsManager;
         [Inject] private IInitialFlowManager _initialFlowManager;
+        [Inject] private ISettings _settings;
 
         /// <summary>
         /// Set from outside; consumed once when the logo window closes, so that finalization can be
@@ -102,6 +103,8 @@ namespace Match2.Managers
             _match2Container = new GameObject("Match2Container");
             _travelingMatch2 = _match2Container.AddComponent<Traveling.TravelingMatch2StartBehaviour>();
             _travelingMatch2.InitializedMatch2();
+            // A level's sound service starts unmuted, so it takes the sound setting here.
+            Match2Events.IsSoundsMuted = !_settings.Sound;
 
             _isDisposeMatch2 = false;
             // Back navigation is disabled only for regular levels; hill-climb leaves it as it was.
