@@ -97,6 +97,7 @@ namespace DorbeRo.Managers.SocialServiceConnection.Facebook
             _windowsManager.CurrentPopupId == WindowId.UNDEFINED ? GameState.Welcome.ToString().ToUpper() : _windowsManager.CurrentPopupId.ToString();
 
         private SocialUserData _userData;
+        private bool _userInfoLoaded;
 
         #region Init
 
@@ -267,8 +268,9 @@ namespace DorbeRo.Managers.SocialServiceConnection.Facebook
         {
             // The user data is replaced at once, so the photo callback has an object to fill even
             // if the info callback arrives later. If info arrives second, it replaces the object
-            // and the photo is lost.
+            // and keeps the photo already loaded.
             _userData = new SocialUserData();
+            _userInfoLoaded = false;
             FB.API("/me?", HttpMethod.GET, UserInfoCallback);
             FB.API("me/picture?type=square&height=128&width=128", HttpMethod.GET, UserPhotoCallback);
         }
@@ -280,7 +282,10 @@ namespace DorbeRo.Managers.SocialServiceConnection.Facebook
                 return;
             }
 
+            var photo = _userData?.photo;
             _userData = _localDataManager.Deserialize<SocialUserData>(result.RawResult);
+            _userData.photo = photo;
+            _userInfoLoaded = true;
         }
 
         private void UserPhotoCallback(IGraphResult result)
@@ -384,7 +389,7 @@ namespace DorbeRo.Managers.SocialServiceConnection.Facebook
         public KeyValuePair<string, long> GetSocialData()
         {
             // Uses -1 as the id when no user data has loaded yet.
-            return new KeyValuePair<string, long>(Constants.CommonConstants.FacebookServerName, _userData?.ID ?? -1);
+            return new KeyValuePair<string, long>(Constants.CommonConstants.FacebookServerName, _userInfoLoaded && _userData != null ? _userData.ID : -1);
         }
     }
 }
