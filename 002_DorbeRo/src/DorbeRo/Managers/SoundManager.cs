@@ -39,13 +39,13 @@ namespace DorbeRo.Managers
         }
         
         /// <summary>
-        /// Unlike the sound and music flags, this passes the mute value straight through, so true
-        /// here means FX are muted.
+        /// Like the sound and music flags, this inverts the mute value, so true
+        /// here means FX are enabled.
         /// </summary>
         public bool IsFXEnabled
         {
-            get { return _audioManager.MuteFX; }
-            set { _audioManager.MuteFX = value; }
+            get { return !_audioManager.MuteFX; }
+            set { _audioManager.MuteFX = !value; }
         }
 
         public void Play(AudioNames clipName, float volume = 1f, bool loop = false)
