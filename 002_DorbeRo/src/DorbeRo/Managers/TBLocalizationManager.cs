@@ -29,7 +29,6 @@ namespace DorbeRo.Managers
                 {
                     throw new ArgumentException(string.Format("Language not found in GameLanguage enum: {0}", id));
                 }
-                RaiseOnChange();
                 return EnumConverter.ToEnum<GameLanguage>(id);
             }
             set
