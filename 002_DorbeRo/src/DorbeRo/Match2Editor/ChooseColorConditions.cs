@@ -31,9 +31,9 @@ namespace DorbeRo.Match2Editor
     {
       SetColorEnum(optionsColor.optionColor);
       isEnable.isOn = true;
-      // Weights load only when the saved array is at least as long as the field array; a longer
+      // Weights load only when the saved array is no longer than the field array; a longer
       // saved array would index past the fields.
-      if (valueWeight.Length <= optionsColor.valueWeight.Length)
+      if (optionsColor.valueWeight.Length <= valueWeight.Length)
       {
         for (int i = 0; i < optionsColor.valueWeight.Length; i++)
         {
