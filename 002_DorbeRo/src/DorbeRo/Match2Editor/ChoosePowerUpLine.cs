@@ -39,7 +39,8 @@ namespace DorbeRo.Match2Editor
     {
       // Both shares stay within 1..99 and sum to 100; entering 0 gives 1/99, entering 150 gives
       // 99/1.
-      countHor = Mathf.Clamp(int.Parse(value), 1, 99);
+      int parsed;
+      countHor = Mathf.Clamp(int.TryParse(value, out parsed) ? parsed : countHor, 1, 99);
       countVert = Mathf.Clamp(100 - countHor, 1, 99);
       _vertPowerUp.text = countVert.ToString();
       _horPowerUp.text = countHor.ToString();
@@ -47,7 +48,8 @@ namespace DorbeRo.Match2Editor
 
     private void ChangeValueVert(string value)
     {
-      countVert = Mathf.Clamp(int.Parse(value), 1, 99);
+      int parsed;
+      countVert = Mathf.Clamp(int.TryParse(value, out parsed) ? parsed : countVert, 1, 99);
       countHor = Mathf.Clamp(100 - countVert, 1, 99);
       _horPowerUp.text = countHor.ToString();
       _vertPowerUp.text = countVert.ToString();
