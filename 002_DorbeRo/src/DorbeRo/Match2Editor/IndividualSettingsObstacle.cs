@@ -66,14 +66,14 @@ namespace DorbeRo.Match2Editor
 
 				for (int i = 0; i < settings.Count; i++)
 				{
-					// Matching uses Contains on both type and sub, not equality, so a short name
-					// can also match a longer one that holds it.
-					int num = presenceElements.FindIndex((SettingsElements x) => x.type.type.Contains(settings[i].type.type) && x.type.sub.Contains(settings[i].type.sub));
+					// Matching uses equality on both type and sub, so a short name does not
+					// match a longer one that holds it.
+					int num = presenceElements.FindIndex((SettingsElements x) => x.type.type == settings[i].type.type && x.type.sub == settings[i].type.sub);
 					if (num >= 0)
 					{
 						// Find returns the first matching element only, so if two elements both
-						// hold the names, the later one is never set.
-						IndividualSettingsElement individualSettingsElement = list.Find((IndividualSettingsElement x) => x._typeElement.type.Contains(settings[i].type.type) && x._typeElement.sub.Contains(settings[i].type.sub));
+						// have the same names, the later one is never set.
+						IndividualSettingsElement individualSettingsElement = list.Find((IndividualSettingsElement x) => x._typeElement.type == settings[i].type.type && x._typeElement.sub == settings[i].type.sub);
 						if (individualSettingsElement != null)
 						{
 							Toggle component2 = individualSettingsElement.gameObject.GetComponent<Toggle>();
