@@ -68,7 +68,8 @@ namespace DorbeRo.Traveling.HillClimb.Windows
         public override void UnMediate()
         {
             // Child mediators are unmediated before the base teardown.
-            foreach (IMediator mediator in _goalsMediators) mediator.UnMediate();
+            if (_goalsMediators != null)
+                foreach (IMediator mediator in _goalsMediators) mediator.UnMediate();
             base.UnMediate();
             _tbLocalizationManager.OnChange -= UpdateLocales;
         }
