@@ -276,9 +276,10 @@ namespace DorbeRo.Traveling.Managers.Ads
                     continue;
 
                 _analyticManager.AdsStarted(provider.id, placementId);
-                // This subscribes for each request and unsubscribes once the reward comes. A video
-                // that is never rewarded leaves the handler attached, so it fires more than once
-                // later.
+                // This subscribes for each request and unsubscribes once the reward comes. A handler
+                // left attached by a video that was never rewarded is removed first, so it fires
+                // once.
+                adsProvider.OnNeedToRewardEvent -= OnPlacementWatched;
                 adsProvider.OnNeedToRewardEvent += OnPlacementWatched;
                 adsProvider.PresentRewardedVideo(placementId);
 
