@@ -77,6 +77,11 @@ namespace DorbeRo.Traveling.Managers.Ads
         private static void OnRewardedVideoAdClosedCallback(string obj)
         {
             Log(obj);
+
+            if(!TDK.GuruTraff.IsReadyVideo("rewardedVideo"))
+            {
+                TDK.GuruTraff.CacheVideo("rewardedVideo");
+            }
         }
 
         private void OnRewardedVideoAdRewardedCallback(string obj)
