@@ -62,6 +62,11 @@ namespace DorbeRo.Traveling.TreasureChest
         
         public void ApplySaveDTO(object save)
         {
+            if (save is ServerDictionarySaveDTO own && ReferenceEquals(own.Dictionary, _dictionary))
+            {
+                return;
+            }
+
             _dictionary.Clear();
             
             if (save is ServerDictionarySaveDTO dto)
