@@ -202,9 +202,9 @@ namespace DorbeRo.Traveling.TreasureChest
                 }
 
                 _analyticManager.RewardCollect(rewards, Locations.TreasureChest);
-                // This keeps one pending entry per chest type. Dictionary.Add throws if that type
-                // is already pending.
-                PendingRewards.Add(chestLvl, rewards);
+                // This keeps one pending entry per chest type. A type that is already pending is
+                // replaced with the new rewards.
+                PendingRewards[chestLvl] = rewards;
                 isUpdateIconNeed = true;
             }
 
