@@ -11,6 +11,7 @@ namespace DorbeRo.Tutorial
 	public class TutorialMediatorConfiguration : IConfigurable
 	{
 		private readonly List<IMediatorProvider> _providers;
+		private readonly HashSet<Type> _mediatorTypes = new HashSet<Type>();
 		private readonly IMediatorContext _context;
 
 		public TutorialMediatorConfiguration(IMediatorContext context)
@@ -37,6 +38,7 @@ namespace DorbeRo.Tutorial
 		{
 			var provider = new NotificationPrefabProvider<TTarget>(prefabPath);
 			_providers.Add(provider);
+			_mediatorTypes.Add(typeof(INotificationMediator));
 			_context.Map<INotificationMediator>()
 				.AsSingleton()
 				.Target<TTarget>(provider);
@@ -44,15 +46,12 @@ namespace DorbeRo.Tutorial
 
 		public void UnloadAll()
 		{
-			_providers.Clear();
-			// Config is called again here to fill _providers with the same mappings, so each one
-			// can then be unmapped.
-			Config(null);
-			foreach (IMediatorProvider provider in _providers)
+			foreach (Type mediatorType in _mediatorTypes)
 			{
-				_context.Unmap(provider.GetType());
+				_context.Unmap(mediatorType);
 			}
-			// Empties the list again after unmapping so nothing stays registered here.
+			// Empties the lists after unmapping so nothing stays registered here.
+			_mediatorTypes.Clear();
 			_providers.Clear();
 		}
 	}
