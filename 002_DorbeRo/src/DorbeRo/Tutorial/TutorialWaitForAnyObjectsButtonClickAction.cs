@@ -32,7 +32,7 @@ namespace DorbeRo.Tutorial
                 var component = _uiLinkStorageManager.GetComponent(key);
 
                 var buttons = component.gameObject.GetComponentsInChildren<ButtonBehaviour>();
-                if (buttons == null)
+                if (buttons == null || buttons.Length == 0)
                 {
                     buttons = new[] {component.gameObject.AddComponent<ButtonBehaviour>()};
                     _cleanup.AddForCleanup(buttons);
