@@ -32,9 +32,15 @@ namespace DorbeRo.Tutorial
         {
             if(windowID == _windowId)
             {
+                _windowsManager.CLOSE -= OnClose;
                 Complete(true);
             }
         }
 
+        public override void Dispose()
+        {
+            base.Dispose();
+            _windowsManager.CLOSE -= OnClose;
+        }
     }
 }
