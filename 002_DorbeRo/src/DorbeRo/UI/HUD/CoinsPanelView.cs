@@ -48,6 +48,7 @@ namespace DorbeRo.UI.HUD
 		{
 			// Scale is captured before the punch and restored on completion so a punch cut short
 			// by another never leaves the icon drifted.
+			_coinRT.transform.DOKill(true);
 			var defaultScale = _coinRT.transform.localScale;
 			_coinRT.transform.DOPunchScale(_coinPunchDirections, _coinPunchDuration, 10, 1f)
 				.OnComplete(() => _coinRT.transform.localScale = defaultScale);

@@ -85,6 +85,8 @@ namespace DorbeRo.UI.HUD
 
         public void AchieveReward()
         {
+            // A punch still running is completed first, so its scale is not captured below.
+            transform.DOKill(true);
             // The animator is paused during the punch. Otherwise it would overwrite the scale
             // tween every frame.
             _animator.enabled = false;
