@@ -77,8 +77,9 @@ namespace DorbeRo.UI.HUD
         {
             // Progress can change while a window covers the HUD. On close, the meter jumps
             // straight to the stored value without animating.
-            _valueChargeProgress = Match2Events.LevelAbilityProgress;
-            UpdateProgress(_valueChargeProgress);
+            UpdateProgress(Match2Events.LevelAbilityProgress);
+            if (fillTween != null && fillTween.IsActive())
+                fillTween.Complete(true);
         }
 
         private void OnSplashEnd()
@@ -261,14 +262,17 @@ namespace DorbeRo.UI.HUD
         public override void UnMediate()
         {
             base.UnMediate();
+            _tick.TICK -= OnTick;
             if (fillTween != null)
                 fillTween.Kill();
             _windowsManager.CLOSE-=OnCloseWindow;
             // ItemView is cleared on the shared component before the ability object is destroyed,
             // so Match2Events is left without a destroyed view.
-            _levelAbilityComponent.ItemView = null;
+            if (_levelAbilityComponent != null)
+                _levelAbilityComponent.ItemView = null;
             _match2Bridge.gameRestartEvent-=OnRestart;
-            GameObject.Destroy(_levelAbility.gameObject);
+            if (_levelAbility != null)
+                GameObject.Destroy(_levelAbility.gameObject);
             Match2Events.OnUpdateLevelAbilityProgress -= UpdateProgress;
             Target.ClickedSignal -= OnClick;
             Target.splashEnd -= OnSplashEnd;  
