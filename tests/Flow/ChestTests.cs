@@ -30,6 +30,14 @@ namespace Tests.Flow
             ((DorbeRo.VO.TreasureChestJson)configs.Files["TreasureChest"]).StartLevel = 1;
         }
 
+        /// <summary>A second star chest after the first, with other rewards: the one that the first's opening moves on to.</summary>
+        private static void WithANextStarChest(BinaryConfigs configs)
+        {
+            FromTheSecondLevel(configs);
+            ((DorbeRo.VO.StarChestsJson)configs.Files["StarChests"]).AllChests.Add(new DorbeRo.VO.StarChestVO { Id = 1, PictureId = "1",
+                Rewards = new System.Collections.Generic.List<DorbeRo.VO.RewardItem> { new DorbeRo.VO.RewardItem { Id = DorbeRo.Enums.GeneralItemId.Coin, Quantity = 80 } } });
+        }
+
         private static void Click(GameObject target) =>
             ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
@@ -37,11 +45,11 @@ namespace Tests.Flow
             _start.GetComponentsInChildren<Transform>().Select(t => t.gameObject).LastOrDefault(go => go.activeInHierarchy && go.name.StartsWith(name));
 
         /// <summary>A player back at the second level with the three stars a chest needs (the StarChests config's StarsNeed), saved
-        /// by the quit of an earlier start: the map HUD's star chest panel is ready, and its click opens the chest's rewards.</summary>
+        /// by the quit of an earlier start: the map HUD's star chest panel is ready, and its click opens the chest's rewards, not the next chest's.</summary>
         [Test]
         public void TheStarChestOpensWithTheStarsItNeedsAndGivesItsRewards()
         {
-            _start = GameStarts.StartIntoMain(FromTheSecondLevel);
+            _start = GameStarts.StartIntoMain(WithANextStarChest);
             // As the first level's win leaves it: its point passed with three stars, the next one open, the player on it.
             var map = _start.Context.Get<Traveling.Managers.Map.IMapProgressManager>();
             var first = map.GetPoint(0);
@@ -54,7 +62,7 @@ namespace Tests.Flow
             _start.Context.Get<IPlayerManager>().Level = 1;
             _start.Context.Get<IStarChestManager>().TotalStars = 3;
             GameStarts.Stop(_start);
-            _start = GameStarts.StartWithSaves(FromTheSecondLevel);
+            _start = GameStarts.StartWithSaves(WithANextStarChest);
             var flow = _start.Context.Get<IInitializationStateFlowManager>();
             Assert.IsTrue(GameStarts.RunUntil(() => flow.State >= InitializationFlowStates.ChangeStateToMain));
             FrameLoop.Run(300);

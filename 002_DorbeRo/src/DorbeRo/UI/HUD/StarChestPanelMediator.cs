@@ -165,14 +165,15 @@ namespace DorbeRo.UI.HUD
             {
                 // Resets the flag so the next chest to become ready sends its event again.
                 _playerPrefsManager.StarChestAnalyticSended = false;
-                // Rewards is read twice. Each read builds a new list from the current chest, so
-                // OnOpenStarChest could change what the second read returns.
-                RewardsCallBack(Rewards);
+                // Rewards is read once, before OnOpenStarChest moves on to the next chest, so the
+                // window shows the same list that is reported.
+                var rewards = Rewards;
+                RewardsCallBack(rewards);
 
                 var data = new Windows.RewardsWindowData()
                 {
                     Type = Enums.ChestType.Star,
-                    Rewards = Rewards
+                    Rewards = rewards
                 };
 
                 _windowsManager.Open(WindowId.REWARDS, data);
