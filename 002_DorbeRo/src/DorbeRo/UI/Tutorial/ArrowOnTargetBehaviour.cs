@@ -147,9 +147,6 @@ namespace DorbeRo.UI.Tutorial
             // A factor of 0 returns endPosition unchanged.
             var offset = Vector3.Lerp(endPosition, newPosition, 0.000f);
             _arrow.localPosition = offset;
-            // This final assignment replaces the local position set just above with the target's
-            // position.
-            _arrow.position = _target.position;
         }
 
         private Vector2 GetCenter(Rect bounds)
