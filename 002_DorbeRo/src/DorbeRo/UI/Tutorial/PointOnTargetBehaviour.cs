@@ -89,7 +89,7 @@ namespace DorbeRo.UI.Tutorial
 
             if (Target != null)
             {
-                _position = Vector2.Lerp(_position, Target.position, Time.smoothDeltaTime * kMoveLerp);
+                _position = Vector3.Lerp(_position, Target.position, Time.smoothDeltaTime * kMoveLerp);
             }
 
             _radius = Mathf.Lerp(_radius, _targetRadius, Time.smoothDeltaTime * kSizeLerp);
