@@ -81,18 +81,16 @@ namespace DorbeRo.UI.Tutorial
                 if (null == transform)
                     return Vector3.zero;
                 var offset = Vector3.zero;
-                // The half-size offset is added only when both pivot axes differ from 0.5; a
-                // target with only one off-centre axis gets no offset.
-                if (transform.pivot.x != 0.5f)
+                // The offset from pivot to rect centre is added when either pivot axis differs from 0.5.
+                if (transform.pivot.x != 0.5f || transform.pivot.y != 0.5f)
                 {
-                    if (transform.pivot.y != 0.5f)
                     {
                         var corners = new Vector3[4];
                         transform.GetWorldCorners(corners);
                         // corners[0] is bottom-left and corners[2] top-right in world space.
                         var rect = new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x,
                             corners[2].y - corners[0].y);
-                        offset = new Vector3(rect.width * 0.5f, rect.height * 0.5f);
+                        offset = new Vector3(rect.center.x - transform.position.x, rect.center.y - transform.position.y);
                     }
                 }
 
