@@ -72,6 +72,7 @@ namespace DorbeRo.UI.Tutorial
             set
             {
                 CurrentMaskType = TutorialBlockMaskType.Circle;
+                _pointOnTargetRectBehaviour.enabled = false;
                 _pointOnTargetBehaviour.enabled = true;
                 _pointOnTargetBehaviour.Target = value;
             }
@@ -109,12 +110,14 @@ namespace DorbeRo.UI.Tutorial
         {
             base.OnEnable();
             _btnBlocker.onClick.AddListener(_onBlockerClickListener.Invoke);
+            _btnSkip.onClick.AddListener(_onSkipClickListener.Invoke);
         }
 
         protected override void OnDisable()
         {
             base.OnDisable();
             _btnBlocker.onClick.RemoveAllListeners();
+            _btnSkip.onClick.RemoveAllListeners();
         }
     }
 }
