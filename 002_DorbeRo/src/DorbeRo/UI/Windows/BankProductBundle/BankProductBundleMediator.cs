@@ -47,11 +47,11 @@ namespace DorbeRo.UI.Windows.BankProductBundle
 
             Target.SetSpriteManager(_spriteManager);
 
-            // Starter packs always use the SpecialOffer key; other titles are localized here and
-            // the result is localized again on the next line.
+            // Starter packs always use the SpecialOffer key; other titles use their own key, and
+            // the key is localized on the next line.
             var title = Data.ProductItem.IsStarterPack
                 ? "SpecialOffer"
-                : _tbLocalizationManager.Localize(Data.ProductItem.Title, LocalesCategory.Bank);
+                : Data.ProductItem.Title;
             Target.TitleText.text = _tbLocalizationManager.Localize(title, LocalesCategory.Bank);
 
             // The stuff prefab loads asynchronously; items are added in OnItemLoadComplete, after
