@@ -223,6 +223,7 @@ namespace DorbeRo.UI.Windows
             Target.CloseClickedSignal -= OnCloseClick;
             Target.RetrySignal -= OnRetryClick;
             Target.WatchAdsClickedSignal -= WatchAds;
+            _adsManager.OnRewardedWindowShownEvent -= RefillLife;
             if (_levelRetryBodyMediator != null)
             {
                 _levelRetryBodyMediator.UnMediate();
