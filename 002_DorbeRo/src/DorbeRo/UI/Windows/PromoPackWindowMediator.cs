@@ -54,7 +54,7 @@ namespace DorbeRo.UI.Windows
 
 		private void UpdateTimer()
 		{
-			Target.ShowTimer = false;
+			Target.ShowTimer = _pack != null;
 			// Remaining time is the expiry timestamp minus the current UTC timestamp; with expiry
 			// at 1000 and now at 940 the formatter gets 60.
 			Target.TimerValue    = TimeHelper.FormatTimer(_promoPackManager.ExpireTimeStamp - TimeHelper.UtcNow().ConvertToTimestamp());
