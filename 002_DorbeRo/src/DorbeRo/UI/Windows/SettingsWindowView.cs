@@ -121,6 +121,7 @@ namespace DorbeRo.UI.Windows
             UIUtils.AddClickListener(_facebookButton, _facebookListener);
             UIUtils.AddClickListener(_rateButton, _rateListener);
             UIUtils.AddClickListener(_supportButton, _supportListener);
+            UIUtils.AddClickListener(_languageButton, _languagesListener);
 
             // Toggles go through value listeners, so the handlers receive the new boolean state.
             UIUtils.AddValueListener(ref _musicToggle, _musicListener);
@@ -140,7 +141,7 @@ namespace DorbeRo.UI.Windows
             UIUtils.RemoveAllClickListeners(_rateButton);
             UIUtils.RemoveAllClickListeners(_supportButton);
 
-            // Clicks on the language button are removed here, but OnEnable never adds them.
+            // Clicks on the language button are removed here and added again in OnEnable.
             UIUtils.RemoveAllClickListeners(_languageButton);
 
             UIUtils.RemoveAllValueListeners(_musicToggle.Toggle);
