@@ -40,8 +40,8 @@ namespace DorbeRo.UI.Windows
                 _pack = _promoPackManager.Pack;
                 if (_pack == null)
                 {
-                    // With no pack, no text is filled in. OnSecondTick still dereferences _pack,
-                    // so ShowStart needs a pack to be set.
+                    // With no pack, no text is filled in. OnSecondTick then keeps the timer
+                    // hidden.
                     return;
                 }
                 
@@ -81,7 +81,7 @@ namespace DorbeRo.UI.Windows
         
         private void OnSecondTick()
         {
-            Target.ShowTimer = _pack.Equals(_promoPackManager.Pack);
+            Target.ShowTimer = _pack != null && _pack.Equals(_promoPackManager.Pack);
             Target.TimerText =
                 TimeHelper.FormatTimer(_promoPackManager.ExpireTimeStamp -
                                        DateOptions.ConvertToTimestamp(TimeHelper.UtcNow()));
