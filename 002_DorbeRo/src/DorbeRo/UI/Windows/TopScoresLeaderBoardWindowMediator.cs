@@ -62,8 +62,8 @@ namespace DorbeRo.UI.Windows
         {
             base.ShowStart();
 
-            // Data can be absent here, yet the click handlers below read Data.Sequence without a
-            // check.
+            // Data can be absent here, so the click handlers below check it before reading
+            // Data.Sequence.
             if(Data != null)
                 Data.SetWindow(WindowId.TOPSCORES_LEADERBOARD);
 
@@ -95,7 +95,7 @@ namespace DorbeRo.UI.Windows
         private void OnRulesClickedCallback()
         {
             // Completing the sequence here moves it on; closing by the icon aborts it instead.
-            if(Data.Sequence != null)
+            if(Data != null && Data.Sequence != null)
                 Data.RaiseOnSequenceCompleted();
 
             Close(false);
@@ -103,7 +103,7 @@ namespace DorbeRo.UI.Windows
 
         public override void CloseByIconClick()
         {
-            if(Data.Sequence != null)
+            if(Data != null && Data.Sequence != null)
                 Data.RaiseOnSequenceAborted();
 
             base.CloseByIconClick();
