@@ -55,7 +55,7 @@ namespace DorbeRo.UI.Windows
         private void OnContinueClickedCallback()
         {
             // Continue completes the sequence; closing by the icon aborts it instead.
-            if(Data.Sequence != null)
+            if(Data != null && Data.Sequence != null)
                 Data.RaiseOnSequenceCompleted();
 
             Close(false);
@@ -63,7 +63,7 @@ namespace DorbeRo.UI.Windows
 
         public override void CloseByIconClick()
         {
-            if(Data.Sequence != null)
+            if(Data != null && Data.Sequence != null)
                 Data.RaiseOnSequenceAborted();
 
             base.CloseByIconClick();
