@@ -306,6 +306,10 @@ namespace DorbeRo.UI.Windows
 
         private void ClearChests()
         {
+            foreach (PrefabResult pending in _containers.Keys)
+            {
+                pending.COMPLETE -= SetTarget;
+            }
             _chestsConfigurator.Release(_currentGameObjects);
             _chestsConfigurator.UnloadChests();
             _currentGameObjects.Clear();
