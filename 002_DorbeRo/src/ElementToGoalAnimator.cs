@@ -110,6 +110,11 @@ public class ElementToGoalAnimator : MonoBehaviour, IElementToGoalAnimator, IAni
         var goalsTransforms = new List<GoalLocation>();
         foreach (var element in elements)
         {
+            if (!_goalProperties.Any(p => p.Type == element.Type && p.Color == element.Color))
+            {
+                continue;
+            }
+
             var goalLocation = GetGoalLocation(element);
             Vector2 sizeDelta = goalLocation.SizeDelta;
             Vector3 sizeDeltaConvertedToWorldScale = AnimatorUtils.ConvertCanvasToWorldScale(sizeDelta, CanvasScale);
