@@ -134,10 +134,9 @@ public class FacebookManager
 
     private void LoginWithPermissions()
     {
-        // A stored id in progress skips the permission dialog. AuthCallback(null) then does
-        // nothing if the SDK has no active session, because a null result is not reported as a
-        // failure.
-        if (HaveFacebookSocial)
+        // A stored id in progress skips the permission dialog only while the SDK still has an
+        // active session. Otherwise the permission dialog is shown again.
+        if (HaveFacebookSocial && FB.IsLoggedIn)
         {
             AuthCallback(null);
         }
@@ -203,7 +202,12 @@ public class FacebookManager
         }
         else
         {
+            Sprite photo = _currentUserInfo != null ? _currentUserInfo.userPhoto : null;
             _currentUserInfo = LocalDataManager.Deserialize<FacebookUserData>(result.RawResult);
+            if (_currentUserInfo.userPhoto == null)
+            {
+                _currentUserInfo.userPhoto = photo;
+            }
             SetToProgress(_currentUserInfo.id);
 
             OnLoginStatusChange.Invoke(true);
