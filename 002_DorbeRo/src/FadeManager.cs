@@ -47,6 +47,10 @@ public class FadeManager : MonoBehaviour
     {
         IsFade = true;
         _currentIgnoreMark = ignoreMark;
+        foreach (var item in _fadeItemList)
+        {
+            item.Restore();
+        }
         _fadeItemList.Clear();
 
         var ignoreImageList = new List<Image>();
