@@ -58,6 +58,10 @@ public class FillBoardService : Match2.Services.BaseService
                     position.y = i + 1;
                     continue;
                 }
+                else
+                {
+                    break;
+                }
             }
         }
         // The loop ends on the first row that holds an entity, or at Rows.

@@ -170,5 +170,18 @@ public class BoardTapTests : BoardLevel
         Assert.AreEqual(Enumerable.Range(2, 5).Count(y => At(6, y).elementType.Value == ElementTypes.StaticBlocker), goal.CountGoal);
     }
 
+    [Test]
+    public void APieceAboveABlockerFallsOntoItNotThroughIt()
+    {
+        StartLevel(1);
+        // Column 6, rows 2 to 6: butterfly blockers. The cells right above and below them are left empty, as a match leaves
+        // a cell: the piece at the top falls one row, onto the blockers, not past them into the empty cell below.
+        var piece = At(6, 0);
+        At(6, 7).ReplaceGameBoardElement(TypeCell.empty);
+        At(6, 1).ReplaceGameBoardElement(TypeCell.empty);
+        FrameLoop.Run(120);
+        Assert.AreEqual(new Vector2Int(6, 1), piece.itemPosition.Value);
+    }
+
 }
 }
