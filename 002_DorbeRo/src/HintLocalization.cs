@@ -47,7 +47,7 @@ public static class HintLocalization
         new LocalizationEntry("presentLocked","WinLevelForBoost","Present locked"),
         new LocalizationEntry("ImageError","ExternalTag","Image error"),
         new LocalizationEntry("claimRwrd","ClaimPrize","Claim the Reward"),
-        new LocalizationEntry("claimRwrd","ClaimLevel","Claim the Reward"),
+        new LocalizationEntry("claimLvlRwrd","ClaimLevel","Claim the Reward"),
         new LocalizationEntry("failedLevel","HardLevel","FailedLevel"),
         new LocalizationEntry("commingSoon","ComingSoon","CommingSoon"),
         new LocalizationEntry("tutorial","RuntimeTag","TutorialMessage"),
