@@ -44,15 +44,15 @@ public class HintRuntimeData : MonoBehaviour
         {
             // Numeric data is treated as a zero-based level and shown one-based: "4" becomes "5".
             int level = -1;
-            int.TryParse(data, out level);
-            if (level >= 0)
+            string value = data;
+            if (int.TryParse(data, out level) && level >= 0)
             {
                 level = level + 1;
-                // Overwrites data itself, so each further trigger, and each second pass, adds one
-                // more: with two triggers "4" gives "5" then "6".
-                data  = level.ToString();
+                // Leaves data itself untouched, so every trigger, and each second pass, gets the
+                // same value: with two triggers "4" gives "5" for both.
+                value = level.ToString();
             }
-            targetTriggers[i].SetData(data);
+            targetTriggers[i].SetData(value);
         }
     }
 
