@@ -90,6 +90,7 @@ namespace I2.Loc
 				langIndex = 0;
 			else
 				langIndex = (langIndex+1)%languages.Count;
+			LocalizationManager.CurrentLanguage = languages[langIndex];
 			
 			Invoke("test", 3f);
 		}
