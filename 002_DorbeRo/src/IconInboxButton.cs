@@ -45,7 +45,7 @@ public class IconInboxButton : MonoBehaviour
         _counter = FacebookManager.Instance.gameRequests.GetReceivedRequests(RequestType.AskForLife).Count +
                     FacebookManager.Instance.gameRequests.GetReceivedRequests(RequestType.SendLife).Count;
 
-        _countText.text = _counter.ToString();
+        CheckActivity(false);
     }
 
     void OnDisable()
