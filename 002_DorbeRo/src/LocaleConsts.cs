@@ -6,8 +6,8 @@ public class LocaleConsts
     public const string LOCALE_CATEGORY_FORMAT = "{0}/{1}";
 	public const string ENGLISH_LOCALE = "English";
 	public const string ENGLISH_LOCALE_SHORT = "en";
-	public const string RUSSIAN_LOCALE = "English";
-	public const string RUSSIAN_LOCALE_SHORT = "en";
+	public const string RUSSIAN_LOCALE = "Russian";
+	public const string RUSSIAN_LOCALE_SHORT = "ru";
 	/// <summary>
 	/// An empty category makes Localize look the key up without a prefix.
 	/// </summary>
