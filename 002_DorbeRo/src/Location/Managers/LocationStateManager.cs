@@ -87,9 +87,8 @@ namespace Location.Managers
         {
             get
             {
-                // This always reports Loading, whatever was set. The stored _state is only used by
-                // the setter's duplicate check.
-                return LocationState.Loading;
+                // This reports the stored state, or Loading while no state has been set yet.
+                return null != _state ? _state : LocationState.Loading;
             }
 
             set
