@@ -321,7 +321,8 @@ namespace MVC.Managers
             }
 
             // Marks this frame as used so that later calls in it must pass the priority test.
-            _lastFrame = frame;
+            if (backupPriority >= 0)
+                _lastFrame = frame;
             if (frame == _backupFrame)
             {
                 if (backupPriority < _backupPriority)
