@@ -68,9 +68,10 @@ namespace MVC.Managers
                     _source.volume = _volume;
                 }
 
-                // Zero volume disables the source. This dereferences _source without creating it,
-                // so the first set on a fading source throws.
-                _source.enabled = _volume > 0;
+                // Zero volume disables the source. A fading source that has no inner source yet
+                // keeps only the target; Play applies it later.
+                if (_source != null)
+                    _source.enabled = _volume > 0;
             }
         }        
         
