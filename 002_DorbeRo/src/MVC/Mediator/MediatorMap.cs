@@ -4,7 +4,7 @@ using Injection;
 namespace MVC.Mediator
 {
     /// <summary>
-    /// Typed map; Target&lt;TTypeTo&gt; sets the expected type to T, not TTypeTo.
+    /// Typed map; Target&lt;TTypeTo&gt; sets the expected type to TTypeTo.
     /// </summary>
     public class MediatorMap<T> : MediatorMap, IMediatorTarget<T>, IMediatorMap<T> where T : class
     {
@@ -22,7 +22,7 @@ namespace MVC.Mediator
         public IMediatorMap<T> Target<TTypeTo>(IMediatorProvider<T> provider = null) where TTypeTo : class
         {
             DisposeTarget();
-            _expected = typeof (T);
+            _expected = typeof (TTypeTo);
             _mediatorProvider = provider;
             return this;
         }
