@@ -38,6 +38,7 @@ namespace MVC.UI.Notification
 		public virtual void Provide(object mediator, Type expected)
 		{
 			_mediator = (INotificationMediator<T>) mediator;
+			_unprovided = false;
 
 			LoadPrefab();
 		}
