@@ -81,6 +81,8 @@ namespace MVC.Unity
 		public GameObject Instantiate()
 		{
 			AssertIsError();
+			while (_releaseStack.Count > 0 && _releaseStack.Peek() == null)
+				_releaseStack.Pop();
 			var fromRelease = _releaseStack.Count > 0;
 			// A released copy is reused before a new one is cloned; released copies were
 			// deactivated in Release, so they are re-enabled.
