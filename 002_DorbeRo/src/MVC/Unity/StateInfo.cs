@@ -71,9 +71,8 @@ namespace MVC.Unity
 								if (stateMember == null)
 									isnull = true;
 							}
-							// A null value here counts as equal to anything, so it is never
-							// reported as a difference.
-							if (isnull || (member.Value != null && !member.Value.Equals(stateMember.Value)))
+							// A null value here counts as equal only to another null value.
+							if (isnull || !object.Equals(member.Value, stateMember.Value))
 							{
 								newMemberName = member.Name;
 								// The first differing state ends the search; matches already found
