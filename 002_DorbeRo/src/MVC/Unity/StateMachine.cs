@@ -226,6 +226,10 @@ namespace MVC.Unity
 
 					ApplyState();
 				}
+				else if (index < _index)
+				{
+					_index--;
+				}
 			}
 		}
 
