@@ -70,11 +70,11 @@ namespace MVC.Unity
 				{
 					if (MemberType == MemberTypes.Field)
 					{
-						ValueType = Target.GetType().GetField(Name).FieldType;
+						ValueType = Target.GetType().GetField(Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FieldType;
 					}
 					else if (MemberType == MemberTypes.Property)
 					{
-						ValueType = Target.GetType().GetProperty(Name).PropertyType;
+						ValueType = Target.GetType().GetProperty(Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).PropertyType;
 					}
 				}
 				return ValueType;
@@ -94,8 +94,8 @@ namespace MVC.Unity
 		}
 
 		/// <summary>
-		/// Writes the value back by reflection. Only public members are found on re-lookup, because
-		/// GetField and GetProperty are called without binding flags.
+		/// Writes the value back by reflection. Public and non-public instance members are found on
+		/// re-lookup.
 		/// </summary>
 		public void ApplyValue(object value)
 		{
@@ -105,7 +105,7 @@ namespace MVC.Unity
 					{
 						if (Field == null)
 						{
-							Field = Target.GetType().GetField(Name);
+							Field = Target.GetType().GetField(Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 						}
 
 						Field.SetValue(Target, value);
@@ -115,7 +115,7 @@ namespace MVC.Unity
 					{
 						if (Property == null)
 						{
-							Property = Target.GetType().GetProperty(Name);
+							Property = Target.GetType().GetProperty(Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 						}
 
 						Property.SetValue(Target, value, null);
