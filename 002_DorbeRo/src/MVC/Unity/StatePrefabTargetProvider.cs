@@ -92,6 +92,7 @@ namespace MVC.Unity
         {
             _mediator = (IMediator<T>)mediator;
             ProvideStates();
+            _unprovided = false;
             _provided = true;
             LoadPrefab();
         }
@@ -145,8 +146,8 @@ namespace MVC.Unity
             if (!_prefab.IsError)
             {
                 _target = _prefab.Instantiate().GetComponent<T>();
-                // Makes the new instance active; the stored _active flag is overwritten with true.
-                SetActive(true);
+                // Applies the stored _active flag to the new instance.
+                SetActive(_active);
                 if (_target != null)
                 {
                     OnSetTarget(_target);
