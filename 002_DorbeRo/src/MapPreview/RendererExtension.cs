@@ -20,7 +20,7 @@ namespace MapPreview
             for (var i = 0; i < objectCorners.Length; i++)
             {
                 // For a Screen Space Overlay canvas, the caller should pass null as the camera.
-                tempScreenSpaceCorner = camera.WorldToScreenPoint(objectCorners[i]); // Transform world space position of corner to screen space
+                tempScreenSpaceCorner = RectTransformUtility.WorldToScreenPoint(camera, objectCorners[i]); // Transform world space position of corner to screen space
                 if (screenBounds.Contains(tempScreenSpaceCorner)) // If the corner is inside the screen
                 {
                     visibleCorners++;
@@ -49,7 +49,7 @@ namespace MapPreview
             // Corners run clockwise from bottom-left, so indices 0 and 3 are the bottom-left and
             // bottom-right corners.
             Vector3 middleBottom = (objectCorners[0] + objectCorners[3]) / 2;
-            tempScreenSpaceCorner = camera.WorldToScreenPoint(middleBottom); 
+            tempScreenSpaceCorner = RectTransformUtility.WorldToScreenPoint(camera, middleBottom); 
             if (screenBounds.Contains(tempScreenSpaceCorner))
             {
                 return true;
