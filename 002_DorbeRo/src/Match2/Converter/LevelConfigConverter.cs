@@ -184,7 +184,7 @@ namespace Match2.Converter
                 {
                     if ( oldElements.Any(el => !string.IsNullOrEmpty(el.type) && el.sub == "Bubble"))
                     {
-                        LegacyElement.TypeName teleport = oldElements.Find(e => !string.IsNullOrEmpty(e.sub) && e.type == "teleportIn" || e.type == "teleportOut");
+                        LegacyElement.TypeName teleport = oldElements.Find(e => e.type == "teleportIn" || e.type == "teleportOut");
                         LegacyElement.TypeName bubble = oldElements.Find(e => !string.IsNullOrEmpty(e.sub) && e.type == "obstacle" && e.sub == "Bubble");
 
                         oldElements.Remove(teleport);
