@@ -26,6 +26,13 @@ namespace Match2.HUD
 			Match2Events.OnUpdateLevelGoal += CreateLevelGoal;
 		}
 
+		private void OnDestroy()
+		{
+			Match2Events.OnEditCountMoves -= EditCountMoves;
+			Match2Events.OnUpdateLevelGoal -= CreateLevelGoal;
+			Match2Events.OnUpdateLevelGoal -= UpdateLevelGoal;
+		}
+
 		/// <summary>
 		/// Runs only for the first goal list. It then swaps itself for UpdateLevelGoal so later
 		/// updates change counts but not sprites. Each index i needs a matching entry in
