@@ -259,7 +259,8 @@ namespace Match2
 			_services.LevelController.OnUpdateLevelGoal += UpdateLevelGoal;
 			_services.LevelController.OnUpdateCountStars += UpdateCountStars;
 			_services.Tutorial.OnClikPosition += ClickItemByPosition;
-			_services.LevelAbility.LevelAbilityProgressChange += OnLevelAbilityProgressChange;
+			if (_services.LevelAbility != null)
+				_services.LevelAbility.LevelAbilityProgressChange += OnLevelAbilityProgressChange;
 			_services.AbilityService.StartAbility += StartAbility;
 			_services.LevelController.OnCompleteGoal += CallAllGoalsComplete;
 		}
@@ -277,7 +278,8 @@ namespace Match2
 			_services.LevelController.OnUpdateCountStars -= UpdateCountStars;
 			_services.LevelController.OnCompleteGoal -= CallAllGoalsComplete;
 			_services.Tutorial.OnClikPosition -= ClickItemByPosition;
-			_services.LevelAbility.LevelAbilityProgressChange -= OnLevelAbilityProgressChange;
+			if (_services.LevelAbility != null)
+				_services.LevelAbility.LevelAbilityProgressChange -= OnLevelAbilityProgressChange;
 			_services.AbilityService.StartAbility -= StartAbility;
 			GeneratedPowerUps = 0;
 			IsInputBlock = false;
