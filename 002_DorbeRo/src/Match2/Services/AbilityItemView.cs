@@ -18,6 +18,7 @@ namespace Match2.Services
 
         public string CurrentAnimation => _animaton; 
         private string _animaton;
+        private Tween _playTween;
 
         public Vector3 Position
         {
@@ -67,8 +68,9 @@ namespace Match2.Services
                     // new state.
                     _animator.Update(0f);
                     // IsAnimationPlay clears after one clip length. A clip started again within
-                    // that time is cleared by the earlier call.
-                    DOVirtual.DelayedCall(AnimationLength, () => IsAnimationPlay = false);
+                    // that time replaces the earlier call.
+                    _playTween?.Kill();
+                    _playTween = DOVirtual.DelayedCall(AnimationLength, () => IsAnimationPlay = false);
                 }
                 else
                 {
@@ -91,7 +93,8 @@ namespace Match2.Services
                     _animator.Rebind();
                     _animator.Play(value, -1, 0f);
                     _animator.Update(0f);
-                    DOVirtual.DelayedCall(AnimationLength, () => IsAnimationPlay = false);
+                    _playTween?.Kill();
+                    _playTween = DOVirtual.DelayedCall(AnimationLength, () => IsAnimationPlay = false);
                 }
                 else
                 {
