@@ -237,7 +237,7 @@ namespace Match2.Services
             }
             foreach (var gameEntity in cageGameEntities)
             {
-                if (gameEntity.child.Value.Color == color && color != null)
+                if (gameEntity.hasChild && gameEntity.child.Value.Color == color && color != null)
                 {
                     list.Add(gameEntity);
                 }
