@@ -157,8 +157,8 @@ namespace Match2.Services
 			}
 
 			// Every group member except the head gets a non-head animation unless it already has
-			// one. The head always gets the head animation, so a head that already carries the
-			// component gets it added again.
+			// one. The head always gets the head animation, replacing any component it already
+			// carries.
 			if ( currentCombination != Combination.None )
 			{
 				foreach ( var entity in allNeighbors )
@@ -172,7 +172,7 @@ namespace Match2.Services
 					}
 				}
 
-				mergeCombination.Head.AddPowerUpAnimation( currentCombination,
+				mergeCombination.Head.ReplacePowerUpAnimation( currentCombination,
 					true,
 					false );
 			}
