@@ -146,6 +146,7 @@ namespace Match2.Services
 			}
 			else
 			{
+				_isMovingItems = IsActive;
 				ON_ACTIVE_PLAY_POWER_UP += OnCompletePowerUp;
 			}
 
