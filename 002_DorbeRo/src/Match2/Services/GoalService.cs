@@ -81,11 +81,14 @@ namespace Match2.Services
 
 		public void MoveViewToGoal(Vector2 itemPos, PrefabItemView itemView, ElementTypes type)
 		{
-			HasFlyingObjects = true;
 			// Find returns null when no HUD target has this type; the coroutine then exits at
-			// once, but HasFlyingObjects has already been set to true.
+			// once and HasFlyingObjects is left as it was.
 			var goalInfo = _services.Match2Finalization.ViewHud.ListTarget.Find(x => x.LevelGoalInfo.Type == type);
-			goalInfo.LevelGoalInfo.Type = type;
+			if (goalInfo != null)
+			{
+				HasFlyingObjects = true;
+				goalInfo.LevelGoalInfo.Type = type;
+			}
 			var currentTask = _services.Task.TaskScheduler.Execute(IMoveViewToGoal(itemPos, itemView, goalInfo));
 			_task.Add(currentTask);
 			currentTask.Complete += CompleteITask;
