@@ -77,10 +77,10 @@ namespace Match2.Services
 
                     // Plain cells, generators and coloured balls are handled through the usual
                     // collision path, so their own scoring and spawning rules apply.
-                    if ((destroyEntity.hasElementType && destroyEntity.elementType.Value == ElementTypes.Cell )
+                    if (destroyEntity.hasElementType && (destroyEntity.elementType.Value == ElementTypes.Cell
                             || destroyEntity.elementType.Value == ElementTypes.Generator
                             || destroyEntity.elementType.Value == ElementTypes.GeneratorBubble
-                            || destroyEntity.elementType.Value == ElementTypes.ColoredBall)
+                            || destroyEntity.elementType.Value == ElementTypes.ColoredBall))
                     {
                         destroyEntity.ReplaceCollisionAnimation(TypeCollision.Ability);
                     }
