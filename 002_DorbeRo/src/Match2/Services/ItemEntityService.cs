@@ -236,7 +236,7 @@ namespace Match2.Services
             entity.AddCage(false);
             // The child's own hit count is kept apart from the cage's, so the child can carry its
             // remaining gradation once freed.
-            entity.AddCageChildGradation(GetChildGradation(element.ChildElement), false);
+            entity.AddCageChildGradation(element.ChildElement != null ? GetChildGradation(element.ChildElement) : 0, false);
 
             SetLocalPosition(x, y, localPos, entity);
 

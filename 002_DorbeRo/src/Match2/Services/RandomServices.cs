@@ -186,7 +186,7 @@ namespace Match2.Services
 					if (_activeMechanics.Contains(ElementTypes.Cage))
 					{
 						List<GameEntity> cages = _bufferEntities.FindAll(x => x.elementType.Value == ElementTypes.Cage);
-						countChild = cages.FindAll((x) => x.hasCage && x.child.Value.Type == settingsElements.type)
+						countChild = cages.FindAll((x) => x.hasCage && x.hasChild && x.child.Value.Type == settingsElements.type)
 							.Count;
 					}
 

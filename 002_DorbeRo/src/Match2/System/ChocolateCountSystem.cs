@@ -50,8 +50,8 @@ namespace Match2.System
             {
                 var item = items[i];
                 // Caged chocolate counts too. && binds tighter than ||, so the child check applies
-                // only to cages, which must have a child.
-                if (item.elementType.Value == Data.ElementTypes.Chocolate || item.elementType.Value == Data.ElementTypes.Cage && item.child.Value.Type == Data.ElementTypes.Chocolate)
+                // only to cages; a cage may be empty.
+                if (item.elementType.Value == Data.ElementTypes.Chocolate || item.elementType.Value == Data.ElementTypes.Cage && item.hasChild && item.child.Value.Type == Data.ElementTypes.Chocolate)
                 {
                     chocolates.Add(item);
                 }

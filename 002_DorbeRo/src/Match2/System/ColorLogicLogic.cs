@@ -26,7 +26,7 @@ namespace Match2.System
         {
             // A cage counts when its child is a cell of the compass colour; the cage itself has no
             // colour of its own to compare.
-            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.child.Value.Type == ElementTypes.Cell
+            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.hasChild && e.child.Value.Type == ElementTypes.Cell
                 && e.child.Value.Color == colorCompass.colorCompass.Value)
             {
                 GameObject lightning = UnityEngine.Object.Instantiate(view.Test);
@@ -56,7 +56,7 @@ namespace Match2.System
                 temp.Add(lightning);
             }
 
-            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage
+            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.hasChild
                                  && e.child.Value.Type == ElementTypes.ColoredBall &&
                                  e.child.Value.Color == colorCompass.colorCompass.Value)
             {
@@ -76,7 +76,7 @@ namespace Match2.System
                 temp.Add(lightning);
             }
 
-            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage
+            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.hasChild
                                  && e.child.Value.Type == ElementTypes.ColoredBall2 &&
                                  e.child.Value.Color == colorCompass.colorCompass.Value)
             {
@@ -86,7 +86,7 @@ namespace Match2.System
                 temp.Add(lightning);
             }
 
-            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage
+            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.hasChild
                                  && e.child.Value.Type == ElementTypes.ColoredCrate &&
                                  e.child.Value.Color == colorCompass.colorCompass.Value)
             {
@@ -115,7 +115,7 @@ namespace Match2.System
         /// </summary>
         public void DestroyOrReplaceGradation(GameEntity colorCompass, GameEntity e)
         {
-            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.child.Value.Type == ElementTypes.Cell
+            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.hasChild && e.child.Value.Type == ElementTypes.Cell
                 && e.child.Value.Color == colorCompass.colorCompass.Value)
             {
                 // Caged targets assume a gradation component exists; with RemainingCount 2 this
@@ -143,7 +143,7 @@ namespace Match2.System
                 e.ReplaceCollisionAnimation(TypeCollision.ColorPowerUp);
             }
 
-            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage
+            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.hasChild
                                  && e.child.Value.Type == ElementTypes.ColoredBall
                                  && e.child.Value.Color == colorCompass.colorCompass.Value)
             {
@@ -157,14 +157,14 @@ namespace Match2.System
                 e.ReplaceGradation(e.gradation.RemainingCount - 1);
             }
 
-            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage
+            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.hasChild
                                  && e.child.Value.Type == ElementTypes.ColoredBall2
                                  && e.child.Value.Color == colorCompass.colorCompass.Value)
             {
                 e.ReplaceGradation(e.gradation.RemainingCount - 1);
             }
 
-            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage
+            if (e.hasElementType && e.elementType.Value == ElementTypes.Cage && e.hasChild
                                  && e.child.Value.Type == ElementTypes.ColoredCrate &&
                                  e.child.Value.Color == colorCompass.colorCompass.Value)
             {
