@@ -73,6 +73,7 @@ namespace Match2.Services
             // number. For example, "Json/" with level 12 in StreamingAssets gives
             // "Json/level_12.json".
             LEVEL_CONFIGS_FILE_PATH = LEVEL_CONFIGS_DIRECTORY_PATH + LEVEL_CONFIG_FILE_NAME;
+            UnLoad();
             try
             {
                 var jsonConfig = GetConfigJson(levelNumber);
@@ -94,10 +95,9 @@ namespace Match2.Services
                 Debug.LogError("Error! " + exception.Message);
             }
 
-            // IsLoaded is set even when loading failed and was only logged. After a failure
-            // _config keeps the previous level's config, or null if none, so the getters below can
-            // return stale data or throw NullReferenceException instead of
-            // ServiceNotInitializedException.
+            // After a failure, which is only logged, _config stays null and IsLoaded stays false,
+            // so the getters below throw ServiceNotInitializedException.
+            if (_config == null) return;
             IsLoaded = true;
             SpriteServices.Instance.LoadSpriteWithConfig(this);
             // Must run after IsLoaded is set, because GetMoves and GetGoals throw while it is
