@@ -231,6 +231,7 @@ namespace Match2.Services
                 {
                     // Adds exactly one, whatever the big drop's own Count was.
                     drop.CountGoal++;
+                    drop.CountGoalInstant++;
                     drop.TargetGoal++;
                     _levelGoal.Remove(bigDrop);
                 }
