@@ -210,7 +210,7 @@ namespace Match2.Services
 
         private void ManualStartFinalizationSystem()
         {
-            _services.GameBoardEvents.ON_STOP_FIELD -= StartFinalizationSystem;
+            _services.GameBoardEvents.ON_STOP_FIELD -= ManualStartFinalizationSystem;
             Match2Events.FinishedMoveField();
         }
 
