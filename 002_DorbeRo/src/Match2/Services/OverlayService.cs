@@ -102,10 +102,10 @@ namespace Match2.Services {
 
             public void Restore() {
                 foreach (var rendererData in _renderersData) {
-                    // Restore calls Set, which applies each stored entry to every renderer. With
-                    // more than one renderer, the last entry's layer and sorting values end up on
-                    // all of them.
-                    Set(rendererData.SortingLayer, rendererData.SortingOrder, rendererData.Layer);
+                    // Each renderer gets back its own stored layer and sorting values.
+                    rendererData.Renderer.sortingLayerName = rendererData.SortingLayer;
+                    rendererData.Renderer.sortingOrder = rendererData.SortingOrder;
+                    rendererData.Renderer.gameObject.layer = rendererData.Layer;
                 }
             }
 
