@@ -65,7 +65,6 @@ namespace Match2.Services.Sound
         {
             set
             {
-                _clipData.volume = value;
                 Source.volume = value;
                 Source.enabled = value > 0f;
             }
