@@ -179,7 +179,7 @@ namespace Match2.Services {
                 GameEntity enter = _enters.FirstOrDefault(x => x.teleport.TeleportIndex == exitTarget.Key.teleport.TeleportIndex);
                 // enter is null when an exit has no matching enter, and IsValidTeleportEnter would
                 // then throw on null.
-                if (IsValidTeleportEnter(enter)) {
+                if (enter != null && IsValidTeleportEnter(enter)) {
                     StartEnterToTeleport(enter);
                 }
             }
