@@ -212,9 +212,12 @@ public class ObstacleTests : BoardLevel
     public void AMatchNextToExtraMovesAddsThem()
     {
         StartLevel(5);
-        // The five extra moves at (0, 3) and the green pair above them: a move spent, five won.
+        // The five extra moves at (0, 3) and the green pair above them: a move spent, five won; a star for each
+        // cell of the pair and the extra moves' three, once.
+        var stars = Match2Events.CountStars;
         Tap(0, 2, () => Match2Events.CountMove == 29);
         Assert.AreEqual(29, Match2Events.CountMove);
+        Assert.AreEqual(5, Match2Events.CountStars - stars);
     }
 
     [Test]

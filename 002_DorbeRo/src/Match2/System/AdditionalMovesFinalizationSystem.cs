@@ -64,8 +64,6 @@ namespace Match2.System
             // refill it.
             entity.RemoveAllComponents();
             entity.ReplaceGameBoardElement(TypeCell.empty);
-            // Stars are counted here and again in OnAnimationEnd, so each piece adds twice.
-            _services.LevelController.AddCountStars(TypeStar.Bomb, ElementTypes.AdditionalMoves);
         }
 
         private void OnAnimationEnd(ParticleItemView starsEffect, GameEntity entity, int movesToAdd)
