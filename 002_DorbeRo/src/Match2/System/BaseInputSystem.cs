@@ -35,9 +35,8 @@ namespace Match2.System
 
         protected override void Execute(List<InputEntity> entities)
         {
-            // The entity list is never empty when a reactive Execute runs, so this early return
-            // never fires.
-            if (_services.GameBoardEvents.IsPlayPowerUp && entities.Count == 0)
+            // Taps are ignored while a power-up is playing.
+            if (_services.GameBoardEvents.IsPlayPowerUp)
             {
                 return;
             }
