@@ -48,7 +48,7 @@ namespace Match2.System
                 }
 
                 // Resetting the click flag keeps the same tap from being handled again.
-                entity.ReplaceTouchItem(false);
+                item.ReplaceTouchItem(false);
             }
         }
     }
