@@ -96,6 +96,7 @@ namespace Match2.System
 
             foreach (var cage in randomCages)
             {
+                if (!cage.hasGradation) continue;
                 var view = _services.ItemViews.Pool.Get(cage) as Views.CageView;
                 // The name of the idle state carries the remaining strength, so each stage of a
                 // cage has its own idle.
