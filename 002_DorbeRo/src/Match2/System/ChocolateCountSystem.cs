@@ -67,7 +67,7 @@ namespace Match2.System
                 // board calls AddGoal twice.
                 if (goal.CountGoal > chocolates.Count)
                 {
-                    for (int i = 0; i < goal.CountGoal - chocolates.Count; i++)
+                    for (int i = 0, n = goal.CountGoal - chocolates.Count; i < n; i++)
                     {
                         _services.LevelController.MatchGoal(Data.ElementTypes.Chocolate);
                     }
@@ -75,7 +75,7 @@ namespace Match2.System
                 
                 if (chocolates.Count > goal.CountGoal)
                 {
-                    for (int i = 0; i < chocolates.Count - goal.CountGoal; i++)
+                    for (int i = 0, n = chocolates.Count - goal.CountGoal; i < n; i++)
                     {                   
                         _services.LevelController.AddGoal(Data.ElementTypes.Chocolate);
                     }
