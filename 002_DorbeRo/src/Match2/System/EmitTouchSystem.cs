@@ -68,8 +68,7 @@ namespace Match2.System
         
         private void HandleMouse()
         {
-            // This branch adds a UI check that the next one lacks. The next branch fires on the
-            // same click anyway, so a click over the UI is still emitted.
+            // Both branches check the UI, so a click over the UI is not emitted.
             if (Input.GetMouseButtonDown(0)
                 && !_services.GameBoard.LockTouch 
                 && !EventSystem.current.IsPointerOverGameObject()
@@ -83,6 +82,7 @@ namespace Match2.System
             #region mainMenuFinalization touch
             if (Input.GetMouseButtonDown(0)
             && !_services.GameBoard.LockTouch
+            && !EventSystem.current.IsPointerOverGameObject()
             && _context.isTouchBegan
             && !_services.Match2Finalization.IsActiveFinalization
             && _touchEntity.isEnabled)
@@ -128,10 +128,11 @@ namespace Match2.System
             }
 
             #region mainMenuFinalization touch
-            // Runs even on touch devices when a mouse press is reported, bypassing the UI check
-            // above.
+            // Runs even on touch devices when a mouse press is reported, with the same UI check
+            // as above.
             if (Input.GetMouseButtonDown(0)
             && !_services.GameBoard.LockTouch
+            && !IsOnUI()
             && _context.isTouchBegan
             && !_services.Match2Finalization.IsActiveFinalization
             && _touchEntity.isEnabled)
