@@ -149,10 +149,11 @@ namespace Match2.System
         {
             if (e.hasElementType && e.elementType.Value == ElementTypes.BigGoal)
             {
-                // NotReplaceGradation records positions this rocket has already hit.
-                if (!moveRocket.NotReplaceGradation.Contains(e.itemPosition.Value))
+                // NotReplaceGradation records blocker positions this rocket has already hit.
+                var hitPosition = e.hasParent ? e.parent.Value.itemPosition.Value : e.itemPosition.Value;
+                if (!moveRocket.NotReplaceGradation.Contains(hitPosition))
                 {
-                    moveRocket.NotReplaceGradation.Add(e.itemPosition.Value);
+                    moveRocket.NotReplaceGradation.Add(hitPosition);
                     GameEntity gradationEntity = null;
                     if (e.hasParent)
                         gradationEntity = e.parent.Value;
@@ -168,9 +169,9 @@ namespace Match2.System
                         var caseRockets = _moveRosketViews.FindAll(x => x.Entity.hasPowerUpAnimation && moveRocket.Entity.powerUpAnimation.Combination == Combination.CrossFireworksAbility);
                         foreach (var rocket in caseRockets)
                         {
-                            if (!rocket.NotReplaceGradation.Contains(e.itemPosition.Value))
+                            if (!rocket.NotReplaceGradation.Contains(hitPosition))
                             {
-                                rocket.NotReplaceGradation.Add(e.itemPosition.Value);
+                                rocket.NotReplaceGradation.Add(hitPosition);
                             }
                         }
                     }
