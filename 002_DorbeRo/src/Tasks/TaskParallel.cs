@@ -15,10 +15,10 @@ namespace Tasks
 		/// <param name="tasks"></param>
 		public TaskParallel(IEnumerable<ITask> tasks)
 		{
-			// Tracks children that are still running. The tasks sequence is enumerated again when
-			// the group starts, so it must yield the same tasks both times.
+			// Tracks children that are still running. The group starts the same tasks it tracks,
+			// so a lazy sequence is enumerated once.
 			_tasks = new List<ITask>(tasks);
-			_enumerator = GetEnumerator(tasks);
+			_enumerator = GetEnumerator(_tasks.ToArray());
 		}
 		/// <summary>
 		/// Constructor for task parallel

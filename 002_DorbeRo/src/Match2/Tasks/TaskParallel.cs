@@ -16,7 +16,7 @@ namespace Match2.Tasks
         {
             // Copy used to track unfinished children. Entries are removed as each child ends.
             _tasks = new List<ITask>(tasks);
-            _enumerator = GetEnumerator(tasks);
+            _enumerator = GetEnumerator(_tasks.ToArray());
         }
 
         public TaskParallel(params ITask[] tasks) : this((IEnumerable<ITask>) tasks)
