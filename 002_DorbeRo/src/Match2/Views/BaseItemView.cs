@@ -171,9 +171,9 @@ namespace Match2.Views
 				return _spriteRenderer.sortingOrder;
 			}
 			set {
-				// Children shift by |old| - |value| * 10, e.g. old 20 and value 3 give a shift of
-				// -10, before the main order becomes 30.
-				SetRenderersOrder(Mathf.Abs(_spriteRenderer.sortingOrder) - Mathf.Abs(value) * _deltaOrderInlayer);
+				// Children shift by value * 10 - old, e.g. old 20 and value 3 give a shift of
+				// 10, before the main order becomes 30.
+				SetRenderersOrder(value * _deltaOrderInlayer - _spriteRenderer.sortingOrder);
 				_spriteRenderer.sortingOrder = value * _deltaOrderInlayer;
 			}
 		}
@@ -282,7 +282,7 @@ namespace Match2.Views
 		{
 			if(value > 0)
 			{
-				SetRenderersOrder(Mathf.Abs(_spriteRenderer.sortingOrder - value));
+				SetRenderersOrder(value - _spriteRenderer.sortingOrder);
 			} else {
 				SetRenderersOrder(Mathf.Abs(_spriteRenderer.sortingOrder) - Mathf.Abs(value));
 			}
