@@ -70,9 +70,9 @@ namespace Match2.Views
 		{
 			if (PreviewElement != null)
 			{
-				// This destroys the component, not its GameObject, and PreviewElement is not
+				// This destroys the preview's GameObject, and PreviewElement is not
 				// cleared.
-				Destroy(PreviewElement);
+				Destroy(PreviewElement.gameObject);
 			}
 		}
 	}
