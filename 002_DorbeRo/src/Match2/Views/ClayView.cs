@@ -367,8 +367,8 @@ namespace Match2.Views
 		{
 			if (PreviewElement != null)
 			{
-				// As in CageView, only the component is destroyed and the reference stays.
-				Destroy(PreviewElement);
+				// The whole preview object is destroyed and the reference stays.
+				Destroy(PreviewElement.gameObject);
 			}
 		}
 
