@@ -37,21 +37,21 @@ public class MessageItemView : MonoBehaviour
     {
         FriendData = friendData;
         RequestData = requestData;
-        // With null data the texts, buttons and icon keep whatever they showed before.
-        if (FriendData == null || RequestData == null)
+        // With no request the texts, buttons and icon keep whatever they showed before.
+        if (RequestData == null)
         {
             return;
         }
 
         // Set the default first so a reused item never keeps the previous friend's avatar while a
-        // new one loads.
+        // new one loads; a sender missing from the friend list keeps it.
         _friendIcon.sprite = GameManager.Instance.settings.defaultSendReciveIcon;
 
-        if (FacebookManager.Instance.HasLoadedAvatar(FriendData.id))
+        if (FriendData != null && FacebookManager.Instance.HasLoadedAvatar(FriendData.id))
         {
             _friendIcon.sprite = FacebookManager.Instance.GetAvatar(FriendData.id);
         }
-        else
+        else if (FriendData != null)
         {
             FacebookManager.Instance.LoadAvatar(FriendData.id, (sprite, facebookId) =>
             {
@@ -71,7 +71,8 @@ public class MessageItemView : MonoBehaviour
         _sendButton.SetActive(RequestData.requestType == RequestType.AskForLife);
         _title.text = RequestData.requestType == RequestType.AskForLife ? "Please Help!" : "Take a gift!";
 
-        string friendName = Transliteration.IsCyrillic(FriendData.name) ? Transliteration.ToLatin(FriendData.name) : FriendData.name;
+        string friendName = FriendData == null ? string.Empty
+            : Transliteration.IsCyrillic(FriendData.name) ? Transliteration.ToLatin(FriendData.name) : FriendData.name;
         _message.text = RequestData.requestType == RequestType.AskForLife ? friendName + " asked for life" : friendName + " sent you a life";
     }
 

@@ -162,13 +162,12 @@ public class MessagesPopUp : BehaviourPopUp
 
     void SendAskedLives()
     {
-        var sendingFriendDatas = ItemViews.Where(i => i.RequestData != null && i.FriendData != null).ToList();
+        var sendingFriendDatas = ItemViews.Where(i => i.RequestData != null && i.FriendData != null && i.RequestData.requestType == RequestType.AskForLife).ToList();
         // Gift ids are excluded below so that only ask requests are deleted and answered with a
         // life.
         var skippingFriendIds = Requests.Where(r => r.requestType == RequestType.SendLife).Select(r => r.requestId).ToList();
 
-        // Every visible row's friend id goes here, gift senders included, before the ask-only
-        // deletion is issued.
+        // Every visible ask row's friend id goes here before the ask-only deletion is issued.
         Facebook.gameRequests.toSendAfterDeleteIDS = sendingFriendDatas.Select(r => r.FriendData.id).ToList();
         Facebook.gameRequests.toSendAfterDeleteTYPE = RequestType.SendLife;
 
@@ -198,7 +197,7 @@ public class MessagesPopUp : BehaviourPopUp
         // deleted.
         if(itemView.RequestData.requestType == RequestType.AskForLife)
         {
-            Facebook.gameRequests.toSendAfterDeleteIDS = new List<string>() { itemView.FriendData.id };
+            Facebook.gameRequests.toSendAfterDeleteIDS = new List<string>() { requestData.senderId };
             Facebook.gameRequests.toSendAfterDeleteTYPE = RequestType.SendLife;
         }
         else
