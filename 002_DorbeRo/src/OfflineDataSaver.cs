@@ -103,8 +103,7 @@ public class OfflineDataSaver
             case TypeRequest.slotMachine:
                 MakeSpin(data);
                 break;
-            // Crown rush, treasure chest and the two life cases change only memory here; they
-            // reach disk on a later save or upload.
+            // Crown rush and treasure chest keep only the latest level and are written to disk at once.
             case TypeRequest.crownRushLevel:
                 CrownRushLevelSet(data);
                 break;
@@ -160,7 +159,8 @@ public class OfflineDataSaver
             ServerManager.Instance.UserRequests.IdentifyUser(() => {
             });
 
-            // The spinner shown above is not hidden on this path.
+            // The spinner shown above is hidden before the caller is told.
+            LoaderScene.Instance.HideSpinLoader();
             callback.Invoke(false);
         }
         else
@@ -171,7 +171,7 @@ public class OfflineDataSaver
                 delegate (bool isGoodRequest, RequestStatus status, string data)
                 {
                     if (isGoodRequest)
-                    { SaveOffline(); }
+                    { ResetOfflineData(); }
                     else
                     {
                         RequestStatus requestStatus = ServerManager.Instance.StatusRequest(data);
@@ -199,6 +199,8 @@ public class OfflineDataSaver
             if (_offlineProgress.openPictures == null) { _offlineProgress.openPictures = new List<ServerOpenPicture>(); }
             _offlineProgress.openPictures.Add(picture);
         }
+
+        SaveOffline();
     }
 
     /// <summary>
@@ -241,8 +243,8 @@ public class OfflineDataSaver
     private void UpdateUnlimLife(bool needSend = true)
     {
         _offlineProgress.serverTimeGroup = _offlineProgress.serverTimeGroup ?? new ServerTimeGroup();
-        // Remaining seconds until lastLifeTime; a past time gives a negative number.
-        _offlineProgress.serverTimeGroup.unlimitedLifeTime = (int)(PlayerProgressManager.Instance.progress.lastLifeTime.Subtract(DateTime.UtcNow)).TotalSeconds;
+        // Remaining seconds until unlimitedLifeTimeEnding; a past time gives a negative number.
+        _offlineProgress.serverTimeGroup.unlimitedLifeTime = (int)(PlayerProgressManager.Instance.progress.unlimitedLifeTimeEnding.Subtract(DateTime.UtcNow)).TotalSeconds;
 
         if(needSend) { SaveOffline(); }
     }
@@ -250,8 +252,8 @@ public class OfflineDataSaver
     private void UpdateLife(bool needSend = true)
     {
         _offlineProgress.serverTimeGroup = _offlineProgress.serverTimeGroup ?? new ServerTimeGroup();
-        // Adds to the previous value each call instead of replacing it.
-        _offlineProgress.serverTimeGroup.lastLifeTime += (int)(PlayerProgressManager.Instance.progress.unlimitedLifeTimeEnding.Subtract(DateTime.UtcNow)).TotalSeconds;
+        // Replaces the previous value with the remaining seconds until lastLifeTime.
+        _offlineProgress.serverTimeGroup.lastLifeTime = (int)(PlayerProgressManager.Instance.progress.lastLifeTime.Subtract(DateTime.UtcNow)).TotalSeconds;
 
         if(needSend) { SaveOffline(); }
     }
@@ -286,6 +288,8 @@ public class OfflineDataSaver
        // Replaces earlier data so only the latest level is kept.
        _offlineProgress.crownRushData = new CrownRushData();
        _offlineProgress.crownRushData.crownRushLevel = response.crownRushLevel;
+
+       SaveOffline();
     }
 
     private void TreasureChestLevelSet(string data)
@@ -294,6 +298,8 @@ public class OfflineDataSaver
 
         _offlineProgress.treasureChestData = new TreasureChestData();
         _offlineProgress.treasureChestData.treasureChestLevel = response.treasureChestLevel;
+
+        SaveOffline();
     }
 
     private void HCDataSet()
