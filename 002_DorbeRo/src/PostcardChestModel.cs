@@ -111,10 +111,10 @@ public class PostcardChestModel : IPostcardChestModel {
             var totalCount = postcards.Count;
 
             var collectionProgress = GetCollectionProgress(collectionId);
-            // Postcard progress is seeded only while the list is empty, so postcards added to an
-            // episode after the first seeding get no entry here.
-            if (collectionProgress.postcards.Count == 0) {
-                foreach (var postcard in episode.Postcards) {
+            // Postcard progress gets an entry for each postcard of the episode that has none yet,
+            // including postcards added to an episode after the first seeding.
+            foreach (var postcard in episode.Postcards) {
+                if (collectionProgress.postcards.All(p => p.id != postcard.Id)) {
                     collectionProgress.postcards.Add(new PostcardProgressData {id = postcard.Id});
                 }
             }
