@@ -47,8 +47,8 @@ public class PostcardsCache : IPostcardsCache
     }
 
     /// <summary>
-    /// Read failures are only logged; the finally block always writes the current in-memory cache
-    /// back, replacing the file before it is parsed.
+    /// Read failures are only logged; the merged cache is written back only after the file has been
+    /// parsed successfully.
     /// </summary>
     public void Load()
     {
@@ -72,10 +72,6 @@ public class PostcardsCache : IPostcardsCache
         catch (Exception exception)
         {
             DebugLogger.E($"Error load postcards cache, untyped exception : {exception.Message}");
-        }
-        finally
-        {
-            Save();
         }
 
         // No readable file means nothing to merge; the cache stays as it was.
@@ -110,6 +106,8 @@ public class PostcardsCache : IPostcardsCache
             {
                 Set(data1.CollectionId, data1.PostcardId, data1.Texture);
             }
+
+            Save();
         }
     }
 
@@ -163,6 +161,11 @@ public class PostcardsCache : IPostcardsCache
             catch (IOException exception)
             {
                 DebugLogger.E($"Error save postcards cache : {exception.Message}");
+                return;
+            }
+            catch (UnauthorizedAccessException exception)
+            {
+                DebugLogger.E($"Error save postcards cache, access denied : {exception.Message}");
                 return;
             }
         }
