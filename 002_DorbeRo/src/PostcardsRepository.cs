@@ -16,9 +16,8 @@ public class PostcardsRepository : MonoBehaviour, IPostcardsRepository
     public event Action<string> OnErrorEvent = (a) => {}; 
 
     /// <summary>
-    /// packId is not used; only postcardId becomes part of the request path. Only one callback is
-    /// held, so a second Get before the first finishes replaces it, and the first finished download
-    /// delivers its texture to the newer callback, which is then cleared.
+    /// packId is not used; only postcardId becomes part of the request path. Each download keeps
+    /// the callback passed with its own Get and delivers its texture to that callback.
     /// </summary>
     public void Get(string packId, string postcardId, Action<Texture> onDoneCallback)
     {
@@ -28,6 +27,7 @@ public class PostcardsRepository : MonoBehaviour, IPostcardsRepository
 
     private IEnumerator GetFromURI(string resourceUri)
     {
+        var onDoneCallback = _onDoneCallback;
         // Path.Combine joins the base address and the postcard id with the platform's directory
         // separator.
         using (UnityWebRequest request = UnityWebRequest.Get(Path.Combine(_serverURI, resourceUri)))
@@ -48,9 +48,9 @@ public class PostcardsRepository : MonoBehaviour, IPostcardsRepository
             var texture = new Texture2D(1, 1);
             texture.LoadImage(responseBytes);
 
-            if (_onDoneCallback != null)
+            if (onDoneCallback != null)
             {
-                _onDoneCallback(texture);
+                onDoneCallback(texture);
                 _onDoneCallback = null;
             }
         }
