@@ -141,11 +141,11 @@ public class PostponedPopUpManager : MonoBehaviour
 			_itemList.Sort((x, y) => CompareByPriority(x, y));
 		}
 
-		foreach (var popUpItem in _itemList)
+		foreach (var popUpItem in _itemList.ToList())
 		{
 			// Several items can fire in one pass; removal is deferred to the delete list because
 			// the list is being enumerated.
-			if (popUpItem.ConditionFunc())
+			if (_itemList.Contains(popUpItem) && popUpItem.ConditionFunc())
 			{
 				_itemDelList.Add(popUpItem);
 				
@@ -167,7 +167,7 @@ public class PostponedPopUpManager : MonoBehaviour
 			_itemDelList.Clear();
 		}
 
-		return _itemList.Count != 0;
+		return _itemList.Count != 0 || _itemAddList.Count != 0;
 	}
 
 	private void AddToHistory(EPopUpPriority priority)
