@@ -107,6 +107,8 @@ public class RemainingMovesAnimator : MonoBehaviour, IRemainingMovesAnimator
             }
             
         }
+        _activeInstances.Clear();
+        IsAnimating = false;
     }
 
     public void Animate()
