@@ -172,7 +172,7 @@ public class RewardDropView : MonoBehaviour
         for (int i = 0; i < _allRewardItems.Count; i++)
         {
             var item = _allRewardItems[i];
-            var itemStartPosition = _positionsToSpawn[i];
+            var itemStartPosition = i < _positionsToSpawn.Count ? _positionsToSpawn[i] : _centerOfView;
             var target = GetTargetForCurrentItem(item.id);
 
             // Items with no matching target stay in _allRewardItems and are not reported as
