@@ -123,9 +123,9 @@ public class RewardsChestPopUp : BehaviourPopUp
         var rewards = new List<DorbeRo.Match2.RewardItem>();
         foreach (var reward in Rewards)
         {
-            // Dictionary.Add throws on a duplicate id. Two reward entries with the same id stop
-            // the event from being raised.
-            rewardsMap.Add(reward.id, reward.quantity);
+            // Reward entries that share an id are summed into one map entry.
+            rewardsMap.TryGetValue(reward.id, out var existing);
+            rewardsMap[reward.id] = existing + reward.quantity;
             rewards.Add(new DorbeRo.Match2.RewardItem{id = reward.id, quantity = reward.quantity});
         }
 
