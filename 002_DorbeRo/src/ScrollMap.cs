@@ -78,6 +78,7 @@ public class ScrollMap : ScrollRect, IEndDragHandler
 
     private void OnEnable()
     {
+        base.OnEnable();
         MapController.OnStartLockMapScroll += DisableScroll;
         MapController.OnEndLockMapScroll += EnableScroll;
         MapEpisode.OnStartLockTap += DisableScroll;
@@ -86,6 +87,7 @@ public class ScrollMap : ScrollRect, IEndDragHandler
 
     private void OnDisable()
     {
+        base.OnDisable();
         MapController.OnStartLockMapScroll -= DisableScroll;
         MapController.OnEndLockMapScroll -= EnableScroll;
         MapEpisode.OnStartLockTap -= DisableScroll;
