@@ -435,9 +435,16 @@ public class ServerManager : MonoBehaviour
 
             if (status.Equals(RequestStatus.Error) == false && request.Callback != null)
             {
-                // Success path: the first argument is true and the callback runs outside the try
-                // block.
-                request.Callback(!isError, status, result);
+                // Success path: the first argument is true. An exception thrown by Callback is
+                // logged as a warning and swallowed, so the loop goes on to the next request.
+                try
+                {
+                    request.Callback(!isError, status, result);
+                }
+                catch (Exception)
+                {
+                    Debug.LogWarning("!!! ServerManager ProcessQueue exception");
+                }
             }
             else
             {
@@ -448,7 +455,7 @@ public class ServerManager : MonoBehaviour
                 {
                     if (request.Callback != null)
                     {
-                        request.Callback(isError, status, result);
+                        request.Callback(false, status, result);
                     }
                     if (request.CallbackError != null)
                     {
@@ -590,7 +597,7 @@ public class ServerManager : MonoBehaviour
                 {
                     InternetConnectionChangedOnFocus(isGoodRequest);
                 }
-                CRTimeExpReceived(getData.crownRushData);
+                CRTimeExpReceived(getData != null ? getData.crownRushData : null);
             }
         );
     }
@@ -922,7 +929,7 @@ public class ServerManager : MonoBehaviour
                 {
                     getData = LocalDataManager.Deserialize<ServerJsonModels.TreasureChestGetServerData>(data);
                 }
-                if (TChestTimeExpReceived != null) TChestTimeExpReceived(getData.treasureChestData);
+                if (TChestTimeExpReceived != null) TChestTimeExpReceived(getData != null ? getData.treasureChestData : null);
             }
         );
     }
@@ -1394,7 +1401,7 @@ public class ServerManager : MonoBehaviour
 
             if (secondsPassed >= TIME_OUT_WAIT)
             {
-                yield break;
+                break;
             }
         }
 
