@@ -63,9 +63,8 @@ namespace Social {
                 OnRequestSendFailed();
             } else if (result.Cancelled) {
                 _lastResponse = "Cancelled Response: " + result.RawResult;
-                // This passes result.ToString() rather than RawResult, and only an exact empty
-                // string skips deserialization.
-                OnRequestSendCanceled(result.ToString());
+                // This passes RawResult, and only an exact empty string skips deserialization.
+                OnRequestSendCanceled(result.RawResult ?? string.Empty);
             } else if (!string.IsNullOrEmpty(result.RawResult)) {
                 _lastResponse = "Success Response: " + result.RawResult;
                 // RawResult lists recipients as one comma-joined string, and ToJson rewrites it
