@@ -199,6 +199,7 @@ public class SoundManager : MonoBehaviour
         }
         else
         {
+            BackAudio.DOKill();
             BackAudio.Play();
             FadeBackgroundMusic(_volumeMusic, _fadingTutorialDuration);
         }
