@@ -39,7 +39,11 @@ namespace Tasks
 			ThreadPool.QueueUserWorkItem(state =>
 			{
 				// Recorded so Dispose can abort the thread.
-				Threads.Add(Thread.CurrentThread);
+				lock (Threads)
+				{
+					if (!Threads.Contains(Thread.CurrentThread))
+						Threads.Add(Thread.CurrentThread);
+				}
 				task.SetData(Task.Markers.CurrentThreadExecuterMarker, TaskThreadExecute.Background);
 				// Checked before the first step, so a task aborted while waiting for a thread
 				// never runs its code.
