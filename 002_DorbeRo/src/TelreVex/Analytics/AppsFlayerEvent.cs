@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using System.Collections.Generic;
 using CustomDebugLogger;
@@ -70,7 +71,7 @@ namespace TelreVex.Analytics
             DebugLogger.D("AppsFlyer - af_purchase : currency = " + currency + "; revenue = " + revenue);
             Dictionary<string, string> eventValues = new Dictionary<string, string>();
             eventValues.Add("af_currency", currency);
-            eventValues.Add("af_revenue", revenue.ToString());
+            eventValues.Add("af_revenue", revenue.ToString(CultureInfo.InvariantCulture));
             eventValues.Add("af_quantity", quantity);
             eventValues.Add("af_order_id", idPayment);
             
