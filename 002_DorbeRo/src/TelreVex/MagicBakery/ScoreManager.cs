@@ -207,7 +207,11 @@ namespace TelreVex.MagicBakery
 
             if (mergePowerUps != null) sum += GetScore(mergePowerUps);
 
-            if (sum > 0) SetScore(mergePowerUps[0], sum);
+            if (sum > 0)
+            {
+                if (mergePowerUps != null && mergePowerUps.Count > 0) SetScore(mergePowerUps[0], sum);
+                else SetScore(cellsToSum[0].cell, sum);
+            }
         }
 
         /// <summary>
@@ -242,7 +246,7 @@ namespace TelreVex.MagicBakery
                 if (cellsToSum[i].topElement != null && cellsToSum[i].topElement.isTopClikableElement)
                 {
                     settings = GameManager.Instance.GetCellSettings(cellsToSum[i].topElement.typeElement);
-                    scores += settings.score;
+                    if (settings != null) scores += settings.score;
                 }
                 else
                 {
