@@ -85,6 +85,7 @@ namespace TelreVex.MagicBakery
 			_isSetValue = true;
 			
 			SetState(newState);
+			_isSetValue &= _currentState != null;
 
 			if (_isSetValue)
 			{
