@@ -42,6 +42,11 @@ namespace TelreVex.MagicBakery
                         instance._canvas.worldCamera = Camera.main;
                         instance._canvas.planeDistance = 7f;
                     }
+                    else
+                    {
+                        instance.Fade = instance.GetComponentInChildren<Image>();
+                        instance._canvas = instance.GetComponent<Canvas>();
+                    }
                     // Runs on both paths, so a scene-placed manager also survives scene loads.
                     DontDestroyOnLoad(instance);
                 }
