@@ -87,6 +87,11 @@ namespace TelreVex.Map
             DespawnMapElements(0);
         }
 
+        private void OnDestroy()
+        {
+            MagicBakery.StateController.OnStateChanged -= WaitForAllPopupsClose;
+        }
+
         private void Start()
         {
             _contentRectTransform = _content.GetComponent<RectTransform>();
@@ -306,9 +311,8 @@ namespace TelreVex.Map
                 // Level -1 tells InitializePlayerIcon that a new episode was opened. It then
                 // animates the icon from the last level of the previous episode.
                 _levelToPlacePlayerIcon = -1;
-                // Assumes the new episode's index in completed matches its index in _mapEpisodes.
-                // The Add above makes it the last entry in completed.
-                InitializeEpisodePoints(progress.completed.Count - 1);
+                // The new episode is the last entry in _mapEpisodes.
+                InitializeEpisodePoints(_mapEpisodes.Count - 1);
                 AnalyticService.LocationOpen(assetItem.EpisodeName);
             }
 
@@ -675,7 +679,7 @@ namespace TelreVex.Map
                     Vector3 position = _mapEpisodes[0].GetLevelPointIconPosition(0);
                     _playerIcon.Initialize(position);
                 }
-                else if ((_levelToPlacePlayerIcon > 0) && !PlayerProgressManager.Instance.IsPassedNewLevel())
+                else if ((_levelToPlacePlayerIcon >= 0) && !PlayerProgressManager.Instance.IsPassedNewLevel())
                 {
                     _playerIcon.Initialize(_mapEpisodes[_episodeToPlacePlayerIcon].GetLevelPointIconPosition(_levelToPlacePlayerIcon));
                     _mapEpisodes[_episodeToPlacePlayerIcon].SetPointShine(_levelToPlacePlayerIcon);
@@ -927,11 +931,11 @@ namespace TelreVex.Map
             foreach (MapEpisode me in _mapEpisodes)
             {
                 // Subtracts each episode's level count in list order. The first episode that takes
-                // the running total to 0 or below holds the level, so level 10 with episodes of 10
-                // levels falls in the first episode.
+                // the running total below 0 holds the level, so 0-based level 10 with episodes of 10
+                // levels falls in the second episode.
                 levelNumber -= me.LevelCount;
 
-                if (levelNumber <= 0)
+                if (levelNumber < 0)
                 {
                     return Game.GetEpisodeNameById(me.episodeNumber);
                 }
