@@ -84,18 +84,19 @@ namespace TelreVex.Match
                     count = MatchManager.Instance.cells.FindAll(x => x.baseElement.typeElement.type.Equals("cell")).Count;
                 }
 
-                // This is added on every check, so the list can hold repeated Cubes entries.
-                // Remove below takes out only the first one.
-                _typeCond.Add(ColorConditions.Cubes);
+                // This is added only when the on threshold is reached and no Cubes entry is present.
+                // Every Cubes entry is removed at the off threshold.
                 if (_colorSettings[indexSettings].valueWeight[0] > 0 && count >= _colorSettings[indexSettings].valueWeight[0])
                 {
+                    if (!_typeCond.Contains(ColorConditions.Cubes))
+                        _typeCond.Add(ColorConditions.Cubes);
                     GenerateColors.SetConditionsColor(FillColorsList(_colorSettings[indexSettings].optionColor));
                     if (!_colorSettings[indexSettings].colorConfig.IsNullOrEmpty())
                         GenerateColors.SetConditionsConfigsColor(FillConfigs(_colorSettings[indexSettings].colorConfig));
                 }
                 else if (_colorSettings[indexSettings].valueWeight[1] > 0 && count <= _colorSettings[indexSettings].valueWeight[1])
                 {
-                    _typeCond.Remove(ColorConditions.Cubes);
+                    _typeCond.RemoveAll(x => x == ColorConditions.Cubes);
                     GenerateColors.SetDefaultColors();
                     GenerateColors.SetDefaultConfigs();
                 }
