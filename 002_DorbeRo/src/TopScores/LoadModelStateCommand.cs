@@ -58,7 +58,7 @@ namespace TopScores
 		{
 			Model.League.OnChangedEvent -= UtilizeOldRewards;
 			// SingleOrDefault throws if more than one player in the league is marked current.
-			Model.Player.Value = Model.League.Value.Players.Collection.SingleOrDefault(c => c.IsCurrent.Value);
+			Model.Player.Value = Model.League.Value?.Players.Collection.SingleOrDefault(c => c.IsCurrent.Value);
 			Model.EventRewardStates.OnChangedEvent += SubmitEventInitialized;
 			UtilizeOverdueRewardsCommand.Execute();
 		}
