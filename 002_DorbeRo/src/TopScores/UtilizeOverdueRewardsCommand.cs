@@ -36,8 +36,8 @@ namespace TopScores
                 lastEventReward.EventId.Value != Model.EventId.Value && 
                 System.DateTime.UtcNow > Repository.GetLastSeenDate() + Repository.GetRewardOverdueTime())
             {
-                // The newest entry is added to the change list but its dispatched flag is left as
-                // it is.
+                // The newest entry is marked as dispatched and added to the change list.
+                lastEventReward.IsRewardDispatched.Value = true;
                 updatedRewards.Add(lastEventReward);
             }
             
