@@ -324,9 +324,12 @@ public class TopScoresStandingPopUp : BehaviourPopUp, IStore
         _prevIndex = _entityList.FindIndex(i => i.Position == _previousPlayerPosition );
         _newIndex = _entityList.FindIndex(i => i.Position == Position );
         // get item with previous position
-        var previousItemEntity = _entityList.LastOrDefault();
+        var previousItemEntity = _prevIndex >= 0 ? _entityList[_prevIndex] : null;
         if (previousItemEntity == null)
         {
+            _blockerImage.raycastTarget = false;
+            _animationAfterUnlockComplete = true;
+            LastPositionAnimationEventId = Model.EventId.Value;
             return;
         }
         // get item with new position
@@ -334,6 +337,9 @@ public class TopScoresStandingPopUp : BehaviourPopUp, IStore
 
         if (newItemEntity == null)
         {
+            _blockerImage.raycastTarget = false;
+            _animationAfterUnlockComplete = true;
+            LastPositionAnimationEventId = Model.EventId.Value;
             return;
         }
 
