@@ -94,14 +94,18 @@ namespace Traveling.Actions.States
                 string moreButton = _tbLocalizationManager.Localize("PrivacyPolicy.MoreButton", LocalesCategory.PrivacyPolicy);
 
                 PrivacyPolicyChecker.ShowPrivacyPolicyWindow(title, body, linkWord, linkSource, linkButton, moreButton);
-                PrivacyPolicyChecker.OnAccept += () =>
-                {
-                    _gameStateManager.Current = DorbeRo.Managers.GameState.SimpleInitialization;
-                    // Complete runs after the state switch, so SimpleInitialization is already
-                    // current when this action finishes.
-                    Complete(true);
-                };
+                PrivacyPolicyChecker.OnAccept -= OnPrivacyAccepted;
+                PrivacyPolicyChecker.OnAccept += OnPrivacyAccepted;
             }
+        }
+
+        private void OnPrivacyAccepted()
+        {
+            PrivacyPolicyChecker.OnAccept -= OnPrivacyAccepted;
+            _gameStateManager.Current = DorbeRo.Managers.GameState.SimpleInitialization;
+            // Complete runs after the state switch, so SimpleInitialization is already
+            // current when this action finishes.
+            Complete(true);
         }
 
         public override void Dispose()
