@@ -116,8 +116,11 @@ namespace Traveling.Enumerators.Initial
         {
             var responseDTO = JsonConvert.DeserializeObject<ResponseDTOBase>(json);
             var status = (RequestStatus)responseDTO.Status;
-            // Exist counts as a conflict along with Error and Conflict.
-            return status == RequestStatus.Error || status == RequestStatus.Conflict || status == RequestStatus.Exist;
+            // An error status carries no user data, so it ends the task through the caller's catch.
+            if (status == RequestStatus.Error)
+                throw new InvalidOperationException("Create user request returned an error status.");
+            // Exist counts as a conflict along with Conflict.
+            return status == RequestStatus.Conflict || status == RequestStatus.Exist;
         }
 
         private void OnRequestAbortedCallback(ITask task)
