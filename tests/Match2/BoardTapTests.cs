@@ -56,7 +56,12 @@ public abstract class BoardLevel
             Player.Program.Click("WINDOW - LEVELSTART(Clone)/closeButton");
             Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.Idle && windows.TotalOpened == 0));
             var point = Get<Traveling.Managers.Map.IMapNodeManager>().FindPoint(level);
-            var screen = Get<ICamerasManager>().MapCamera.WorldToScreenPoint(point.Bounds.center);
+            var camera = Get<ICamerasManager>().MapCamera;
+            // A point out of the screen is first scrolled to, as a player drags the map.
+            var y = camera.WorldToScreenPoint(point.Bounds.center).y;
+            if (y < 0 || y > Screen.height)
+                camera.transform.position = new Vector3(camera.transform.position.x, point.Bounds.center.y, camera.transform.position.z);
+            var screen = camera.WorldToScreenPoint(point.Bounds.center);
             Input.Tap(new Vector2(screen.x, screen.y));
             Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == Base.Managers.WindowId.LEVEL_START));
         }

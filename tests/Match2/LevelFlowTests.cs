@@ -299,5 +299,27 @@ public class LevelFlowTests : BoardLevel
         Assert.AreEqual(3, Get<IPlayerManager>().Level);
         Assert.IsFalse(Get<ILastLevelResultManager>().IsHavePendingVictory);
     }
+
+    /// <summary>An earlier level played again and won, its complete window left open as the game quits: the next start plays the pending
+    /// win out on the map's progress, and the points after it that were passed stay passed, the player's own level the one open.</summary>
+    [Test]
+    public void AnEarlierLevelWonAgainAndLeftAtItsCompleteWindowKeepsThePointsAfterItPassedAtTheNextStart()
+    {
+        StartLevel(0, own: 2);
+        BoardWaits.MeetTheGoal(Match2Events.LevelGoal.Single());
+        var windows = Get<IWindowsManager>();
+        RunUntil(() => windows.CurrentPopupId == WindowId.LEVEL_COMPLETE && !windows.PopupController.IsAnimationPlay);
+        Assert.IsTrue(Get<ILastLevelResultManager>().IsHavePendingVictory);
+        // The board unloaded as the process's end leaves none of it to the next start (its systems hold the shared board events).
+        Get<IGameStateFlowManager>().UnLoad();
+        GameStarts.Stop(Game);
+
+        Game = GameStarts.StartWithSaves();
+        RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen);
+        var progress = Get<Traveling.Managers.Map.IMapProgressManager>();
+        Assert.AreEqual(Traveling.Managers.Map.MapPointStates.Passed, progress.GetPoint(1).State);
+        Assert.AreEqual(2, progress.MaxOpenedPoint.LevelIndex);
+        Assert.AreEqual(2, Get<IPlayerManager>().Level);
+    }
 }
 }

@@ -36,8 +36,8 @@ namespace Traveling.Enumerators {
 
             if (isCompleted) {
                 PassPoint(levelIndex, starsToAdd, attempts, firstCompletionAttempts);
-                // Winning level N also opens N + 1; if no point exists for N + 1, nothing is
-                // opened.
+                // Winning level N also opens N + 1 unless it is already passed; if no point exists
+                // for N + 1, nothing is opened.
                 OpenPoint(levelIndex + 1);
 
                 _mapProgressManager.RaiseOnChanged();
@@ -81,7 +81,7 @@ namespace Traveling.Enumerators {
 
         private void OpenPoint(int levelIndex) {
             var point = _mapProgressManager.GetPoint(levelIndex);
-            if (null != point) {
+            if (null != point && point.State != MapPointStates.Passed) {
                 point.State = MapPointStates.Opened;
                 _mapProgressManager.ReportPoint(point);
             }
