@@ -47,10 +47,9 @@ namespace Traveling.Enumerators.TopScores
         {
             switch (windowId)
             {
-                // Aborting the level start keeps the task waiting, because returning false means
-                // no root callback and no completion.
+                // Aborting the level start ends the chain and aborts the root.
                 case WindowId.LEVEL_START:
-                    break;
+                    return true;
                 case WindowId.TOPSCORES_WELCOME:
                 case WindowId.TOPSCORES_LEADERBOARD:
                     return true;
