@@ -103,9 +103,8 @@ namespace Tests.Flow
             Assert.AreEqual(1, Get<IMatch2Bridge>().Match2SelectedIndex);
         }
 
-        /// <summary>A player past the initial flow's levels (where a lost level takes a life) plays the first level until no move is
-        /// left, on pairs that are not the goal's colour, then gives up in the no more moves window.</summary>
-        private ILivesManager LoseALevel(System.Action<BinaryConfigs> configure = null)
+        /// <summary>A player past the initial flow's levels, lives full, starts the first level from the map.</summary>
+        private ILivesManager PlayPastTheInitialFlow(System.Action<BinaryConfigs> configure)
         {
             StartOnTheMap(configure);
             Get<IPlayerManager>().Level = 2;
@@ -115,6 +114,14 @@ namespace Tests.Flow
             Play();
             var lives = Get<ILivesManager>();
             Assert.AreEqual(5, lives.LivesCount);
+            return lives;
+        }
+
+        /// <summary>A player past the initial flow's levels (where a lost level takes a life) plays the first level until no move is
+        /// left, on pairs that are not the goal's colour, then gives up in the no more moves window.</summary>
+        private ILivesManager LoseALevel(System.Action<BinaryConfigs> configure = null)
+        {
+            var lives = PlayPastTheInitialFlow(configure);
             var goal = Match2Events.LevelGoal.Single();
             while (Match2Events.CountMove > 0)
             {
@@ -146,6 +153,25 @@ namespace Tests.Flow
 
             Assert.AreEqual(4, lives.LivesCount);
             Assert.IsTrue(GameStarts.RunUntil(() => lives.LivesCount == 5));
+        }
+
+        /// <summary>A player past the first levels, whose lives stood full for longer than two refills, quits the game in a level: the
+        /// next start counts the level lost and takes a life.</summary>
+        [Test]
+        public void ALevelLeftByQuittingTheGameCostsALifeAtTheNextStartThoughTheLivesStoodFullForLongerThanARefill()
+        {
+            // A refill time that the wait below, the player away, passes twice over.
+            System.Action<BinaryConfigs> configure = configs => configs.Config.singleLifeTimeRegeneration = System.TimeSpan.FromSeconds(2);
+            PlayPastTheInitialFlow(configure);
+            System.Threading.Thread.Sleep(5000);
+            // The board unloaded as the process's end leaves none of it to the next start (its systems hold the shared board events).
+            Get<IGameStateFlowManager>().UnLoad();
+            GameStarts.Stop(_start);
+
+            _start = GameStarts.StartWithSaves(configure);
+            var flow = Get<IInitializationStateFlowManager>();
+            Assert.IsTrue(GameStarts.RunUntil(() => flow.State > InitializationFlowStates.ProcessLastSession));
+            Assert.AreEqual(4, Get<ILivesManager>().LivesCount);
         }
 
         [Test]

@@ -320,6 +320,8 @@ namespace DorbeRo.Managers
         {
             if (needTakeLife)
             {
+                if (IsFullLives)
+                    NewLifeReceiveTime = TimeHelper.UtcNow().Add(LifeRegenerationTime);
                 NewLifeReceiveTime = NewLifeReceiveTime.Add(LifeRegenerationTime);
             }
             IncrementLives();

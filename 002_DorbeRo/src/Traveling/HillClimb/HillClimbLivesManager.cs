@@ -136,11 +136,12 @@ namespace Traveling.HillClimb
 		{
 			var lifesToIncrement = 0;
 
-			// Past the target time, each full period elapsed adds a life; with a 30-minute period,
-			// 70 minutes past gives 2 lives and 10 minutes left.
+			// Past the target time, crossing it adds a life and each further full period adds one
+			// more; with a 30-minute period, 70 minutes past gives 3 lives and 20 minutes left.
 			if (TimeHelper.UtcNow() > NewLifeReceiveTime)
 			{
 				var difTime = TimeHelper.UtcNow().Subtract(NewLifeReceiveTime);
+				lifesToIncrement++;
 
 				while (difTime > LifeRegenerationTime)
 				{
@@ -148,9 +149,9 @@ namespace Traveling.HillClimb
 					lifesToIncrement++;
 				}
 
-				ReceiveNewLifeTimeLeft = difTime;
+				ReceiveNewLifeTimeLeft = LifeRegenerationTime.Subtract(difTime);
 
-				NewLifeReceiveTime = TimeHelper.UtcNow().Add(difTime);
+				NewLifeReceiveTime = TimeHelper.UtcNow().Add(ReceiveNewLifeTimeLeft);
 			}
 			else
 			{
@@ -186,6 +187,8 @@ namespace Traveling.HillClimb
 			{
 				// Taking a life pushes the target a full period later, which the recount below
 				// turns into one fewer life.
+				if (IsFullLives())
+					NewLifeReceiveTime = TimeHelper.UtcNow().Add(LifeRegenerationTime);
 				NewLifeReceiveTime = NewLifeReceiveTime.Add(LifeRegenerationTime);
 			}
 			IncrementLives();
