@@ -90,6 +90,11 @@ namespace Traveling.HillClimb
         /// </summary>
         private void InitHillClimbPlayerIcon([NotNull] PrefabResult result)
         {
+            if (_mapPoints == null)
+            {
+                return;
+            }
+            
             var resultData = new HillClimbMapPlayerIconData
             {
                 pointsPosition = _mapPoints.Select(point => point.PlayerIconPosition).ToArray()
