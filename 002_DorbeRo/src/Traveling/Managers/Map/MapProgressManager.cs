@@ -309,9 +309,9 @@ namespace Traveling.Managers.Map
             _episodes.Clear();
             var episodesMeta = _mapMetaManager.EpisodesMeta;
             var newEpisodeOpenIndex = 1;
-            // Level indices here start at 1 (0 is pre-incremented), while OpenEpisode gives the
+            // Level indices here start at 0 (-1 is pre-incremented), as OpenEpisode gives the
             // first episode's first level index 0.
-            var prevLevelIndex = 0;
+            var prevLevelIndex = -1;
             MapEpisodeProgress lastEp = null;
             
             foreach (var episodeOrder in completed.Keys)
@@ -384,7 +384,6 @@ namespace Traveling.Managers.Map
 
         public void ConvertAndApplyServerProgress(List<CompletedLevelDTO> completed)
         {
-            _episodes.Clear();
             
             var newEpisodesProgress = new List<MapEpisodeProgress>();
             var newEpisodeOpenIndex = 1;
@@ -450,6 +449,7 @@ namespace Traveling.Managers.Map
             // points before the progress goes live.
             FillMissingPointsProgress(episodesMeta, newEpisodesProgress);
             
+            _episodes.Clear();
             _episodes.AddRange(newEpisodesProgress);
 
             _nextEpisodesIds.Clear();
