@@ -157,9 +157,19 @@ namespace Traveling.Managers.Map
     {
       // Includes inactive children, so hidden decorations get nodes too.
       MapDecorationView[] decorations = episodeView.GetComponentsInChildren<MapDecorationView>(true);
+      // Decoration nodes kept from an earlier bind of this episode are reused in order.
+      var existingNodes = new List<MapNode>();
+      episodeNode.FindChildrenWideRecursive(node => node.Model is MapDecoration, -1, existingNodes);
       for (int i = 0; i < decorations.Length; i++)
       {
         var decorationViewOld = decorations[i];
+        if (i < existingNodes.Count)
+        {
+          var existingModel = (MapDecoration)existingNodes[i].Model;
+          decorationViewOld.Bounds = new Bounds(episodeNode.Bounds.center + existingModel.OriginBounds.center, existingModel.OriginBounds.size);
+          BindViewToNode(decorationViewOld, existingNodes[i]);
+          continue;
+        }
         MapDecoration decorationModel = ((TravelingMapNodeManager)_mapNodeManager).RuntimeModelsFactory.CreateDecoration(decorationViewOld.Bounds);
         // The view's bounds are moved from episode-local to map space;
         // UnBindEpisodeDecorationViews restores OriginBounds when the view is unloaded.
