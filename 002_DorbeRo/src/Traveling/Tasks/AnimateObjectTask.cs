@@ -44,10 +44,10 @@ namespace Traveling.Tasks
         protected override void OnTimerUpdatedCallback()
         {
             var timeLerpFactor = CalculateTimeLerpFactor();
-            // Both curves are required, since a null curve throws here despite the optional
-            // parameters. The curve value can leave the 0..1 range, and Lerp clamps it.
-            var positionFactor = _positionCurve.Evaluate(timeLerpFactor);
-            var scaleFactor = _scaleCurve.Evaluate(timeLerpFactor);
+            // A curve that is not given falls back to linear timing.
+            // The curve value can leave the 0..1 range, and Lerp clamps it.
+            var positionFactor = _positionCurve != null ? _positionCurve.Evaluate(timeLerpFactor) : timeLerpFactor;
+            var scaleFactor = _scaleCurve != null ? _scaleCurve.Evaluate(timeLerpFactor) : timeLerpFactor;
             _object.transform.position = Vector3.Lerp(_initState.Position, _finishState.Position, positionFactor);
             // Because Scale is a Vector2, the z scale becomes 0 here.
             _object.transform.localScale = Vector3.Lerp(_initState.Scale, _finishState.Scale, scaleFactor);
