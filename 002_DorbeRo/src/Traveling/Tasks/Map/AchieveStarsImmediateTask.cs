@@ -46,7 +46,7 @@ namespace Traveling.Tasks.Map
             initPoint.State = point.State;
             // The node receives a new MapPoint built from the updated progress, and the redraw
             // reads from it.
-            node.Model = new MapPoint(point.Meta, progress);
+            node.Model = initPoint;
             _mapNodeRenderManager.UpdateNode(node);
             IsCompleted = true;
         }
