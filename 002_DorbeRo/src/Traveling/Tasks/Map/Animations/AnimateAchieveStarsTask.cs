@@ -105,6 +105,7 @@ namespace Traveling.Tasks.Map.Animations
             // A full level gets no animation and no extra stars.
             if (point.Progress.StarsCount == 3)
             {
+                base.TaskCompletedCallback();
                 IsCompleted = true;
                 return;
             }
