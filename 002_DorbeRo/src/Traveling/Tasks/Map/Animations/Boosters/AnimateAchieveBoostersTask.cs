@@ -86,7 +86,7 @@ namespace Traveling.Tasks.Map.Animations.Boosters
 
             // If the panel is gone, no animation runs, but AbortTask still syncs the boosters and
             // releases the created items.
-            if (_playPanelView.gameObject != null)
+            if (_playPanelView != null)
             {
                 Dictionary<AnimatedObjectState, AnimatedObjectState> boostersInitialState = GenerateBoostersInitialStates();
                 Dictionary<AnimatedObjectState, AnimatedObjectState> boostersTargetState = GenerateTargetTransitionStates(boostersInitialState, _playPanelView.RewardPosition, _playPanelView.RewardScale * _preferences.BoostersTargetSize);
