@@ -129,9 +129,9 @@ namespace Traveling.Tasks.ServerRequests {
                      RequestStatus.Exist
                 }.Contains((RequestStatus) responseDTO.Status);
             } catch (Exception e) {
-                // A body that cannot be parsed is logged and is not counted as a typed error, so
-                // it then reaches OnSuccessCallback.
+                // A body that cannot be parsed is logged and counted as a typed error.
                 DebugLogger.Log(e);
+                error = true;
             }
 
             return error;
