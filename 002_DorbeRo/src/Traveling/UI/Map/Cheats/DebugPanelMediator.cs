@@ -88,6 +88,10 @@ namespace Traveling.UI.Map.Cheats
             // Each toggle, opening or closing, shows the saved sub-panel again; 0 is used when
             // nothing is saved.
             var lastIndex = PlayerPrefs.GetInt(LAST_INDEX_KEY, 0);
+            if (lastIndex < 0 || lastIndex >= Target.SubViews.Count)
+            {
+                lastIndex = 0;
+            }
             OnActivePanelChanged(lastIndex);
             Target.DropdownMenuIndex = lastIndex;
 
