@@ -230,6 +230,7 @@ namespace Traveling.UI.Windows
         private void OnCollectionRewardsDispatchedCallback(PostcardCollectionProgress collectionProgress)
         {
             // Claiming a reward changes groups, so the whole list is rebuilt.
+            Target.Clear();
             Target.SetData(Entities);
             UpdateLocales();
         }
