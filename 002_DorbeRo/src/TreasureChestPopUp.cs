@@ -157,16 +157,15 @@ public class TreasureChestPopUp : BehaviourPopUp
         {
             r1 = TreasureChestModel.Instance.GetRewardByChestNumber(_currentLevel - 1);
             r2 = TreasureChestModel.Instance.GetRewardByChestNumber(_currentLevel);
-            // Both slots use open or closed art depending only on whether _currentLevel was
-            // opened.
+            // Each slot uses open or closed art depending on whether its own chest was opened.
             if (TreasureChestModel.Instance.WasChestOpened(_currentLevel))
             {
-                _chestImage.sprite = TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel - 1).open;
+                _chestImage.sprite = TreasureChestModel.Instance.WasChestOpened(_currentLevel - 1) ? TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel - 1).open : TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel - 1).close;
                 _chestImage2.sprite = TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel).open;
             }
             else
             {
-                _chestImage.sprite = TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel - 1).close;
+                _chestImage.sprite = TreasureChestModel.Instance.WasChestOpened(_currentLevel - 1) ? TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel - 1).open : TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel - 1).close;
                 _chestImage2.sprite = TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel).close;
             }
 
@@ -177,12 +176,12 @@ public class TreasureChestPopUp : BehaviourPopUp
             if (TreasureChestModel.Instance.WasChestOpened(_currentLevel))
             {
                 _chestImage.sprite = TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel).open;
-                _chestImage2.sprite = TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel + 1).open;
+                _chestImage2.sprite = _currentLevel < TreasureChestModel.Instance.MaxLevel && TreasureChestModel.Instance.WasChestOpened(_currentLevel + 1) ? TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel + 1).open : TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel + 1).close;
             }
             else
             {
                 _chestImage.sprite = TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel).close;
-                _chestImage2.sprite = TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel + 1).close;
+                _chestImage2.sprite = _currentLevel < TreasureChestModel.Instance.MaxLevel && TreasureChestModel.Instance.WasChestOpened(_currentLevel + 1) ? TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel + 1).open : TreasureChestModel.Instance.Art.chests.Find(c => c.ID == _currentLevel + 1).close;
             }
 
             if (direction != 0)
