@@ -56,7 +56,12 @@ public abstract class BoardLevel
             Player.Program.Click("WINDOW - LEVELSTART(Clone)/closeButton");
             Assert.IsTrue(GameStarts.RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.Idle && windows.TotalOpened == 0));
             var point = Get<Traveling.Managers.Map.IMapNodeManager>().FindPoint(level);
-            var screen = Get<ICamerasManager>().MapCamera.WorldToScreenPoint(point.Bounds.center);
+            var camera = Get<ICamerasManager>().MapCamera;
+            // A point out of the screen is first scrolled to, as a player drags the map.
+            var y = camera.WorldToScreenPoint(point.Bounds.center).y;
+            if (y < 0 || y > Screen.height)
+                camera.transform.position = new Vector3(camera.transform.position.x, point.Bounds.center.y, camera.transform.position.z);
+            var screen = camera.WorldToScreenPoint(point.Bounds.center);
             Input.Tap(new Vector2(screen.x, screen.y));
             Assert.IsTrue(GameStarts.RunUntil(() => windows.CurrentPopupId == Base.Managers.WindowId.LEVEL_START));
         }
@@ -168,6 +173,19 @@ public class BoardTapTests : BoardLevel
         }
         Assert.AreEqual(ElementTypes.Cell, At(6, 2).elementType.Value);
         Assert.AreEqual(Enumerable.Range(2, 5).Count(y => At(6, y).elementType.Value == ElementTypes.StaticBlocker), goal.CountGoal);
+    }
+
+    [Test]
+    public void APieceAboveABlockerFallsOntoItNotThroughIt()
+    {
+        StartLevel(1);
+        // Column 6, rows 2 to 6: butterfly blockers. The cells right above and below them are left empty, as a match leaves
+        // a cell: the piece at the top falls one row, onto the blockers, not past them into the empty cell below.
+        var piece = At(6, 0);
+        At(6, 7).ReplaceGameBoardElement(TypeCell.empty);
+        At(6, 1).ReplaceGameBoardElement(TypeCell.empty);
+        FrameLoop.Run(120);
+        Assert.AreEqual(new Vector2Int(6, 1), piece.itemPosition.Value);
     }
 
 }

@@ -64,6 +64,15 @@ public class LevelFlowTests : BoardLevel
         Assert.AreEqual(DorbeRo.Enums.GeneralItemId.ColorMagnet, Get<IMatch2Bridge>().SelectedAbility);
     }
 
+    /// <summary>A player whose saved settings have the sound off starts a level: the level's own sounds are muted too.</summary>
+    [Test]
+    public void ALevelStartedWithTheSoundOffKeepsItsSoundsMuted()
+    {
+        StartLevel(1, saved: () => Get<ISettings>().SetSound(false));
+
+        Assert.IsTrue(Match2Events.IsSoundsMuted);
+    }
+
     /// <summary>What stands on the field, all its rows.</summary>
     private static System.Collections.Generic.IEnumerable<GameEntity> Board() =>
         Contexts.sharedInstance.game.GetEntities().Where(e => e.hasItemPosition);
@@ -289,6 +298,28 @@ public class LevelFlowTests : BoardLevel
         Assert.AreEqual(Traveling.Managers.Map.MapPointStates.Opened, progress.GetPoint(3).State);
         Assert.AreEqual(3, Get<IPlayerManager>().Level);
         Assert.IsFalse(Get<ILastLevelResultManager>().IsHavePendingVictory);
+    }
+
+    /// <summary>An earlier level played again and won, its complete window left open as the game quits: the next start plays the pending
+    /// win out on the map's progress, and the points after it that were passed stay passed, the player's own level the one open.</summary>
+    [Test]
+    public void AnEarlierLevelWonAgainAndLeftAtItsCompleteWindowKeepsThePointsAfterItPassedAtTheNextStart()
+    {
+        StartLevel(0, own: 2);
+        BoardWaits.MeetTheGoal(Match2Events.LevelGoal.Single());
+        var windows = Get<IWindowsManager>();
+        RunUntil(() => windows.CurrentPopupId == WindowId.LEVEL_COMPLETE && !windows.PopupController.IsAnimationPlay);
+        Assert.IsTrue(Get<ILastLevelResultManager>().IsHavePendingVictory);
+        // The board unloaded as the process's end leaves none of it to the next start (its systems hold the shared board events).
+        Get<IGameStateFlowManager>().UnLoad();
+        GameStarts.Stop(Game);
+
+        Game = GameStarts.StartWithSaves();
+        RunUntil(() => Get<IMainStateFlowManager>().State == MainFlowStates.HierarchyPopUpsOpen);
+        var progress = Get<Traveling.Managers.Map.IMapProgressManager>();
+        Assert.AreEqual(Traveling.Managers.Map.MapPointStates.Passed, progress.GetPoint(1).State);
+        Assert.AreEqual(2, progress.MaxOpenedPoint.LevelIndex);
+        Assert.AreEqual(2, Get<IPlayerManager>().Level);
     }
 }
 }

@@ -50,8 +50,8 @@ namespace Match2.System
             {
                 var item = items[i];
                 // Caged chocolate counts too. && binds tighter than ||, so the child check applies
-                // only to cages, which must have a child.
-                if (item.elementType.Value == Data.ElementTypes.Chocolate || item.elementType.Value == Data.ElementTypes.Cage && item.child.Value.Type == Data.ElementTypes.Chocolate)
+                // only to cages; a cage may be empty.
+                if (item.elementType.Value == Data.ElementTypes.Chocolate || item.elementType.Value == Data.ElementTypes.Cage && item.hasChild && item.child.Value.Type == Data.ElementTypes.Chocolate)
                 {
                     chocolates.Add(item);
                 }
@@ -67,7 +67,7 @@ namespace Match2.System
                 // board calls AddGoal twice.
                 if (goal.CountGoal > chocolates.Count)
                 {
-                    for (int i = 0; i < goal.CountGoal - chocolates.Count; i++)
+                    for (int i = 0, n = goal.CountGoal - chocolates.Count; i < n; i++)
                     {
                         _services.LevelController.MatchGoal(Data.ElementTypes.Chocolate);
                     }
@@ -75,7 +75,7 @@ namespace Match2.System
                 
                 if (chocolates.Count > goal.CountGoal)
                 {
-                    for (int i = 0; i < chocolates.Count - goal.CountGoal; i++)
+                    for (int i = 0, n = chocolates.Count - goal.CountGoal; i < n; i++)
                     {                   
                         _services.LevelController.AddGoal(Data.ElementTypes.Chocolate);
                     }
