@@ -405,7 +405,7 @@ public class TutorialPopUp : MonoBehaviour
             // The localized text must be "title,body", e.g. "Swap,Drag two tiles" -> title "Swap",
             // body "Drag two tiles". Text without a comma throws at msg[1]. The title also names
             // the prefab under Resources/Tutorials.
-            var msg = tutorial.GetLocalizedText().Split(',');
+            var msg = tutorial.GetLocalizedText().Split(new[] { ',' }, 2);
             _animationTutorial.title.text = msg[0];
 
             if (_animationTutorial.text != null)
