@@ -75,6 +75,10 @@ namespace Base.UI
         public override void OnPointerClick(PointerEventData eventData)
         {
             base.OnPointerClick(eventData);
+
+            if (eventData.button != PointerEventData.InputButton.Left || !IsInteractable())
+                return;
+
             onClick.Invoke();
             _click.Invoke();
         }
@@ -82,6 +86,10 @@ namespace Base.UI
         public override void OnPointerDown (PointerEventData eventData)
         {
             base.OnPointerDown(eventData);
+
+            if (eventData.button != PointerEventData.InputButton.Left || !IsInteractable())
+                return;
+
             _onPress.Invoke();
 
             _downPosition = eventData.position;

@@ -100,6 +100,9 @@ namespace UnityEngine.UI
         {
             base.OnPointerDown(eventData);
 
+            if (eventData.button != UnityEngine.EventSystems.PointerEventData.InputButton.Left || !IsInteractable())
+                return;
+
             _currentCount = 0;
             _pressedTime = Time;
             _startRepeatTime = _pressedTime + _delayForStartRepeat;
