@@ -47,7 +47,10 @@ namespace UnityEngine.UI.Extensions
         void OnTriggerExit(Collider other)
         {
             VRInputModule.PointerExit(other.gameObject);
-            currentCollider = null;
+            if (currentCollider == other)
+            {
+                currentCollider = null;
+            }
         }
 	}
 
