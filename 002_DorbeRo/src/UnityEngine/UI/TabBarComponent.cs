@@ -43,7 +43,15 @@ namespace UnityEngine.UI
                 return;
 
             foreach (var toggle in _toggles)
+            {
+                toggle.onValueChanged.RemoveListener(OnToggleSelected);
                 toggle.onValueChanged.AddListener(OnToggleSelected);
+            }
+        }
+
+        void Start()
+        {
+            OnStart();
         }
 
         void OnStart()
