@@ -145,6 +145,7 @@ public class WheelView : MonoBehaviour
             return; 
         }
         SetMaskActivity(true, 1);
+        _animatedRewardsCount = 0;
         for (int i = 0; i < prizes.Length; i++)
         {
             WheelLot tmpLot = Instantiate(WheelOfFortuneController.Instance.GetLotPrefab(prizes[i].prizeId));
