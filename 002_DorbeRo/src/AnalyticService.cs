@@ -1272,7 +1272,7 @@ public static class AnalyticService
     BackOfficeSendEvent("NotificationOpen", paramsBackOffice.EventParams);
   }
 
-  public static void НСLevelStart()
+  public static void HCLevelStart()
   {
     if (!IsEnabled)
     {
@@ -1288,7 +1288,7 @@ public static class AnalyticService
     BackOfficeSendEvent("HCLevelStart", paramsBackOffice.EventParams);
   }
 
-  public static void НСLevelFail()
+  public static void HCLevelFail()
   {
     if (!IsEnabled)
     {
@@ -1304,7 +1304,7 @@ public static class AnalyticService
     DevToDevSendEvent("HCLevelFail", paramsDevToDev.EventParams);
   }
 
-  public static void НСLevelComplete()
+  public static void HCLevelComplete()
   {
     if (!IsEnabled)
     {
@@ -1322,7 +1322,7 @@ public static class AnalyticService
     DevToDevSendEvent("HCLevelComplete", paramsDevToDev.EventParams);
   }
 
-  public static void НСOutOfMovesWindowOpen()
+  public static void HCOutOfMovesWindowOpen()
   {
     if (!IsEnabled)
     {

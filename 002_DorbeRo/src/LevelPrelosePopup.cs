@@ -49,7 +49,7 @@ public class LevelPrelosePopup : BehaviourPopUp
         {
             // In hill climb, the open is logged only while the event reward has not been taken.
             if (!PlayerProgressManager.Instance.progress.hcProgress.hcRewardGot)
-                AnalyticService.НСOutOfMovesWindowOpen();
+                AnalyticService.HCOutOfMovesWindowOpen();
         }
         else
             AnalyticService.OutOfMovesPopUpOpen();

@@ -42,7 +42,7 @@ public class ShareManager : MonoBehaviour
         // A share that is already in progress makes later calls no-ops rather than queuing them.
         if (!isProcessing)
         {
-            StartCoroutine(СaptureScreenshot(targetTexture));
+            StartCoroutine(CaptureScreenshot(targetTexture));
         }
     }
 
@@ -50,7 +50,7 @@ public class ShareManager : MonoBehaviour
     {
         if (!isProcessing)
         {
-            StartCoroutine(СaptureScreenshot(path));
+            StartCoroutine(CaptureScreenshot(path));
         }
     }
 
@@ -106,7 +106,7 @@ public class ShareManager : MonoBehaviour
     /// <summary>
     ///     Takes the screenshot and saves it
     /// </summary>
-    IEnumerator СaptureScreenshot(Texture2D targetTexture)
+    IEnumerator CaptureScreenshot(Texture2D targetTexture)
     {
         // isProcessing is set before the first yield so that a second call in the same frame is
         // turned away.
@@ -131,7 +131,7 @@ public class ShareManager : MonoBehaviour
         isProcessing = false;
     }
 
-    IEnumerator СaptureScreenshot(string path)
+    IEnumerator CaptureScreenshot(string path)
     {
         isProcessing = true;
         yield return new WaitForEndOfFrame();

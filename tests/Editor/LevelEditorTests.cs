@@ -102,7 +102,7 @@ namespace Tests.Editor
             goalRow.GetType().GetField("count").SetValue(goalRow, Child(root, "RedGoal").AddComponent<InputField>());
             ((System.Collections.IList)typeof(DataLevelConfig).GetField("_goals", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data)).Add(goalRow);
             Set(data, "_colorConfig", Add<ColorConfigSettings>(Child(root, "ColorConfig")));
-            Set(data, "_colorConditions", Add<ColorСonditionsSettings>(Child(root, "Conditions")));
+            Set(data, "_colorConditions", Add<ColorConditionsSettings>(Child(root, "Conditions")));
             Set(data, "_powerUp", Add<ChoosePowerUpLine>(Child(root, "PowerUp")));
             Set(data, "_obstacleSettings", Add<IndividualSettingsObstacle>(Child(root, "Obstacles")));
             Set(data, "_complexity", Add<ComplexityLevelController>(Child(root, "Complexity")));

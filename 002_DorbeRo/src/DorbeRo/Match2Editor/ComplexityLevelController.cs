@@ -17,7 +17,7 @@ namespace DorbeRo.Match2Editor
     {
     }
 
-    public List<bool> GetLevelСomplexity()
+    public List<bool> GetLevelComplexity()
     {
       _complexities = new List<bool>();
       _complexities.Add(_togleHard.isOn);
@@ -25,7 +25,7 @@ namespace DorbeRo.Match2Editor
       return _complexities;
     }
 
-    public void SetLevelСomplexity(List<bool> complexities)
+    public void SetLevelComplexity(List<bool> complexities)
     {
       // Expects at least one flag; with a single entry both toggles take that value.
       _togleHard.isOn = complexities.First();

@@ -28,7 +28,7 @@ namespace DorbeRo.Match2Editor
         [SerializeField] private LevelAbility _levelAbility;
         [SerializeField] private ChooseColor _colorOption;
         [SerializeField] private ColorConfigSettings _colorConfig;
-        [SerializeField] private ColorСonditionsSettings _colorConditions;
+        [SerializeField] private ColorConditionsSettings _colorConditions;
         [SerializeField] private ChoosePowerUpLine _powerUp;
         [SerializeField] private IndividualSettingsObstacle _obstacleSettings;
         [SerializeField] private ComplexityLevelController _complexity;
@@ -125,7 +125,7 @@ namespace DorbeRo.Match2Editor
             }
             if (_episodes != null && EpisodeControll.activeEpisode != null)
             {
-                _complexity.SetLevelСomplexity(_episodes.GetLevelComplexity());
+                _complexity.SetLevelComplexity(_episodes.GetLevelComplexity());
             }
             SetDynamicDrops(config.dynamicOption);
 
@@ -254,7 +254,7 @@ namespace DorbeRo.Match2Editor
             EditorDataConvert.SaveData(EditorController.currentConfigName, data, true);
             if (_episodes != null && EpisodeControll.activeEpisode != null)
             {
-                _episodes.SetLevelComplexity(_complexity.GetLevelСomplexity());
+                _episodes.SetLevelComplexity(_complexity.GetLevelComplexity());
             }
             if (EpisodeControll.activeEpisode != null && EpisodeControll.activeEpisode.num == _levelName.episode)
             {

@@ -24,7 +24,7 @@ namespace DorbeRo.Traveling.TreasureChest
         [Inject] private IInventoryManager _inventoryManager;
         [Inject] private IHillClimbManager _hillClimbManager;
 
-        private TreasureChestJson Сonfig { get; set; }
+        private TreasureChestJson Config { get; set; }
         protected override string EventIdKey      => "TreasureChestEventId";
         private          string EventStartLevelKey => "TreasureChestEventStartLevel";
 
@@ -68,8 +68,8 @@ namespace DorbeRo.Traveling.TreasureChest
         /// against it.
         /// </summary>
         private int                                              TotalChestsCount   => ChestsLevels.Count;
-        private bool                                             IsEventAvailableByLevel => _playerManager.Level >= Сonfig.StartLevel;
-        private bool                                             IsEnabledInConfig  => Сonfig.Enabled;
+        private bool                                             IsEventAvailableByLevel => _playerManager.Level >= Config.StartLevel;
+        private bool                                             IsEnabledInConfig  => Config.Enabled;
         private int                                              WeekNumber         { get; set; }
         private List<int>                                        WeekDaysRange      { get; set; }
 
@@ -112,7 +112,7 @@ namespace DorbeRo.Traveling.TreasureChest
             IsPresented      = false;
             // The start level is the player's current level if they have reached the configured
             // start level, otherwise the configured start level.
-            StartPlayerLevel = IsEventAvailableByLevel ? _playerManager.Level : Сonfig.StartLevel;
+            StartPlayerLevel = IsEventAvailableByLevel ? _playerManager.Level : Config.StartLevel;
             ReceivedChests   = 0;
             AssignNewEventId();
             RecalculateChestsLevels();
@@ -162,7 +162,7 @@ namespace DorbeRo.Traveling.TreasureChest
             ChestsLevels.Clear();
             ChestsRewards.Clear();
 
-            foreach (var chest in Сonfig.ChestsVO)
+            foreach (var chest in Config.ChestsVO)
             {
                 var convertedId = ConvertChestIdToChestType(chest.Id);
                 ChestsLevels.Add(convertedId, StartPlayerLevel + chest.LevelsDelta);
@@ -362,7 +362,7 @@ namespace DorbeRo.Traveling.TreasureChest
             // Config is available only after EarlyInit. Availability checks and level
             // recalculation read it.
             var data = _localDataManager.LoadBinaryData("TreasureChest", false);
-            Сonfig = _localDataManager.Deserialize<TreasureChestJson>(data);
+            Config = _localDataManager.Deserialize<TreasureChestJson>(data);
             OnEarlyInitEvent(this);
         }
 

@@ -5,12 +5,12 @@ using static ModelJsonField;
 
 namespace DorbeRo.Match2Editor
 {
-  public class ColorСonditionsSettings : MonoBehaviour
+  public class ColorConditionsSettings : MonoBehaviour
   {
     [SerializeField]
     private List<ChooseColorConditions> _conditionsColors;
 
-    public ColorСonditionsSettings()
+    public ColorConditionsSettings()
     {
       
     }
