@@ -35,7 +35,7 @@ namespace GameServer
             _storePath = Path.Combine(dataFolder, "server.json");
             _store = File.Exists(_storePath) ? JObject.Parse(File.ReadAllText(_storePath)) : new JObject();
             foreach (var key in new[] {"users", "rules"})
-                if (_store[key] == null) _store[key] = key == "users" ? (JToken)new JObject() : new JArray();
+                if (_store[key] == null) _store[key] = key == "users" ? new JObject() : new JArray();
         }
 
         /// <summary>Starts on a free loopback port and sets the variable the game reads its host from.</summary>

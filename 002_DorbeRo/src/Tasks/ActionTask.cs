@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using Environments;
 using Injection;
 
@@ -13,7 +12,7 @@ namespace Tasks
 		}
 		
 		public ActionTask (Action<Task> action, TaskThreadExecute execute = TaskThreadExecute.Main) : 
-        base ((IEnumerator)null, execute)
+        base (null, execute)
         {
             // The wrapper needs this task, which does not exist until the base constructor has
             // run. So base receives null, and the enumerator is set here.

@@ -32,7 +32,7 @@ namespace Base.Managers {
 		/// can still restore it.
 		/// </summary>
 		public void UnloadView<TMediator>() where TMediator : class {
-			((IMediatorTarget) _context.Map<TMediator>()).Target(null, (IMediatorProvider) null);
+			_context.Map<TMediator>().Target(null, null);
 		}
 
 		public void UnMap<TMediator>() where TMediator : class {

@@ -45,7 +45,7 @@ namespace Base.Managers
 		{
 			// The handler is chosen once from touch support; Dispose picks it again by the same
 			// test, so both must agree.
-			_timer.TICK += Input.touchSupported ? (Action) OnTickTouch : OnTickMouse;
+			_timer.TICK += Input.touchSupported ? OnTickTouch : OnTickMouse;
 
 			_timer.ONE_SECOND_TICK += OnTickTimer;
 
@@ -54,7 +54,7 @@ namespace Base.Managers
 
 		public override void Dispose()
 		{
-			_timer.TICK -= Input.touchSupported ? (Action) OnTickTouch : OnTickMouse;
+			_timer.TICK -= Input.touchSupported ? OnTickTouch : OnTickMouse;
 			_timer.ONE_SECOND_TICK -= OnTickTimer;
 			StopTimer();
 

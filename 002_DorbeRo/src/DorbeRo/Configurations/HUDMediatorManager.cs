@@ -20,8 +20,7 @@ namespace DorbeRo.Configurations
 
         private void StateListenerChange(GameState obj)
         {
-            // The cast depends on GameState values converting directly to the MVC State type.
-            ChangeState((State) obj);
+            ChangeState(obj);
         }
 
         protected override IMonoBehaviourTargetPrefabProvider ProviderFatory<TTarget>(string prefabPath, State[] stateList)

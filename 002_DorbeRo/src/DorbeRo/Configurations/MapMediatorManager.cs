@@ -18,7 +18,7 @@ namespace DorbeRo.Configurations
 
         private void StateListenerChange(GameState obj)
         {
-            ChangeState((State)obj);
+            ChangeState(obj);
         }
 
         protected override IMonoBehaviourTargetPrefabProvider ProviderFatory<TTarget>(string prefabPath, State[] stateList)

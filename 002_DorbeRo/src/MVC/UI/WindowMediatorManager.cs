@@ -46,7 +46,7 @@ namespace MVC.UI
 
 		public void UnloadView<TMediator>() where TMediator : class
 		{
-			((IMediatorTarget) _context.Map<TMediator>()).Target(null, null);
+			_context.Map<TMediator>().Target(null, null);
 		}
 
 		public void UnMap<TMediator>() where TMediator : class

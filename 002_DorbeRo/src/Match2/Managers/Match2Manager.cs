@@ -230,8 +230,8 @@ namespace Match2.Managers
         private void UpdateAnalytics(IList<LevelGoalInfo> obj)
         {
             // Analytics are tracked only while the game state is Game.
-            if ((MVC.State)_gameStateManager.Current !=
-                (MVC.State)DorbeRo.Managers.GameState.Game)
+            if (_gameStateManager.Current !=
+                DorbeRo.Managers.GameState.Game)
             {
                 return;
             }
@@ -436,7 +436,7 @@ namespace Match2.Managers
             _manageableTaskScheduler.ExecuteImmediately(new SetCactusSkinTask(_injector));
             // The start task depends on whether the initial flow levels are finished.
             _manageableTaskScheduler.ExecuteImmediately(_initialFlowManager.IsCompletedInitialFlowLevels
-                ? (Task)new StartRegularGameTask(_injector, windowToClose)
+                ? new StartRegularGameTask(_injector, windowToClose)
                 : new StartFirstInitialGameTask(_injector, windowToClose));
         }
 

@@ -351,7 +351,7 @@ namespace Match2.Services
 
                                 ParticleItemView particle =
                                     _services.ParticleViews.Pool.Pop(TypeParticle.PowerUpBornEffect);
-                                particle.transform.position = ((BaseItemView) itemView).transform.position;
+                                particle.transform.position = itemView.transform.position;
                                 particle.PlayHead();
 
                                 // Each landed bonus spends one move, so the moves count down as

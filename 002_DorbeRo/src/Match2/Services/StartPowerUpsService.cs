@@ -192,7 +192,7 @@ namespace Match2.Services
 					break;
 				case PowerUp.LinePowerUp:
 					// A line booster gets horizontal or vertical orientation with equal odds.
-					Direction direction = (Direction) ((Random.Range(0, 2) == 0) ? Direction.Horizontal : Direction.Vertical);
+					Direction direction = (Random.Range(0, 2) == 0) ? Direction.Horizontal : Direction.Vertical;
 					createEntity = _services.ItemEntity.CreateLinePowerUp(destroyEntity.itemPosition.Value, direction, true);
 					break;
 				case PowerUp.RadialBomb:

@@ -207,7 +207,7 @@ namespace Match2.Services {
         }
 
         private void StartEnterToTeleport(GameEntity teleportEnter) {
-            var teleportView = _services.ItemViews.Pool.Get(teleportEnter) as BaseItemView;
+            var teleportView = _services.ItemViews.Pool.Get(teleportEnter);
             if (teleportView == null) {
                 throw new ArgumentNullException("teleportView");
             }
@@ -216,7 +216,7 @@ namespace Match2.Services {
             // The piece is taken off the grid at once, with its cell set to empty and its position
             // removed, so the board can refill the enter cell while the piece is moving.
             GameEntity targetEntity = _contexts.game.GetEntityWithItemPosition(new Vector2Int(teleportEnter.teleport.Position.x, teleportEnter.teleport.Position.y));
-            var targetView = _services.ItemViews.Pool.Get(targetEntity) as BaseItemView;
+            var targetView = _services.ItemViews.Pool.Get(targetEntity);
             targetEntity.ReplaceGameBoardElement(TypeCell.empty);
             targetEntity.RemoveItemPosition();
             targetEntity.RemoveItemLocalPosition();
@@ -246,7 +246,7 @@ namespace Match2.Services {
         private void StartExitFromTeleport(GameEntity teleportExit, GameEntity targetEntity,  BaseItemView targetView) {
             _services.SoundService.Play(SoundName.TeleportOut, 1f, false);
             _activeExits[teleportExit.teleport.TeleportIndex] = true;
-            var teleportView = _services.ItemViews.Pool.Get(teleportExit) as BaseItemView;
+            var teleportView = _services.ItemViews.Pool.Get(teleportExit);
             teleportView.Animation = "TeleportIn_Activate";
 
             targetView.gameObject.transform.DOKill(false);

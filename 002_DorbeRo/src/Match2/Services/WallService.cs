@@ -213,7 +213,7 @@ namespace Match2.Services {
                         }
                     }
                 }
-                var wallView = _services.ItemViews.Pool.Get(wall) as BaseItemView;
+                var wallView = _services.ItemViews.Pool.Get(wall);
                 var particle = _services.ParticleViews.Pool.Pop(TypeParticle.WallDestroy);
                 particle.transform.position = wallView.transform.position;
                 particle.Play();

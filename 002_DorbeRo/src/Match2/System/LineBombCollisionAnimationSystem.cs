@@ -125,7 +125,7 @@ namespace Match2.System
         /// </summary>
         private void AddDestroyEntety(int x, int y)
         {
-            var destroyE = _gameContext.GetEntityWithItemPosition(new Vector2Int((int)x, (int)y));
+            var destroyE = _gameContext.GetEntityWithItemPosition(new Vector2Int(x, y));
             if (destroyE != null && destroyE.hasGameBoardElement && !destroyE.hasCollisionAnimation)
             {
                 if (destroyE.gameBoardElement.TypeCell != TypeCell.busy ||

@@ -201,9 +201,9 @@ namespace Match2.Tasks
                 throw new ArgumentNullException();
 
             if (execute == TaskThreadExecute.Background)
-                return RunInBackgroundThread(enumerator as IEnumerator, newTask, true);
+                return RunInBackgroundThread(enumerator, newTask, true);
             else
-                return RunInTickThread(enumerator as IEnumerator, newTask, true);
+                return RunInTickThread(enumerator, newTask, true);
         }
 
         public ITask Execute(Action action, int delayMilliseconds)
@@ -289,9 +289,9 @@ namespace Match2.Tasks
             switch (task.NextThreadExecute)
             {
                 case TaskThreadExecute.Main:
-                    return RunInTickThread(task.Enumerator as IEnumerator, task);
+                    return RunInTickThread(task.Enumerator, task);
                 case TaskThreadExecute.Background:
-                    return RunInBackgroundThread(task.Enumerator as IEnumerator, task);
+                    return RunInBackgroundThread(task.Enumerator, task);
                 default:
                     return null;
             }

@@ -196,7 +196,7 @@ namespace DorbeRo.UI.Windows
             where TData : BaseDataVO
         {
             var mediator = Activator.CreateInstance<TMediator>();
-            itemView = (BankProductView)prefab.Instantiate().GetComponent<TView>();
+            itemView = prefab.Instantiate().GetComponent<TView>();
             itemView.BuyClickedSignal += OnBuyClick;
             // Injection must precede SetData and Mediate, since Mediate reads the injected
             // managers.
@@ -205,7 +205,7 @@ namespace DorbeRo.UI.Windows
             mediator.Mediate(itemView);
 
             // Kept so ClearMediators can release it when the list is rebuilt or the window closes.
-            _bankProductMediators.Add((IMediator)mediator);
+            _bankProductMediators.Add(mediator);
 
             itemView.Init(productItem);
             Target.AddToContent(itemView);

@@ -39,7 +39,7 @@ namespace Traveling.Utils.Network
                 _editorPostRequest.SetRequestHeader(header.Key, header.Value);
             }
             // Replaces the form-encoded body that Post builds so the JSON bytes go out unchanged.
-            _editorPostRequest.uploadHandler = (UploadHandler) new UploadHandlerRaw(Encoding.UTF8.GetBytes(_requestJson));
+            _editorPostRequest.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(_requestJson));
             var op = _editorPostRequest.SendWebRequest();
             op.completed += OnRequestCompletedCallback;
             if (op.isDone)

@@ -136,7 +136,7 @@ namespace Traveling.Tasks.Map.Animations
 
                 // The offset is applied in screen pixels before conversion, while the scatter
                 // below is added in world units.
-                var middlePosition = _camerasManager.UICamera.ScreenToWorldPoint(ScreenAnimationUtils.CalculateScreenFooterPoint() + (Vector2)_preferences.InitialPositionOffset );  
+                var middlePosition = _camerasManager.UICamera.ScreenToWorldPoint(ScreenAnimationUtils.CalculateScreenFooterPoint() + _preferences.InitialPositionOffset );  
                 middlePosition += new Vector3(Random.Range(-_preferences.MiddlePositionScatter.x, _preferences.MiddlePositionScatter.x),
                     Random.Range(-_preferences.MiddlePositionScatter.y, _preferences.MiddlePositionScatter.y),
                     Random.Range(-_preferences.MiddlePositionScatter.z, _preferences.MiddlePositionScatter.z));
