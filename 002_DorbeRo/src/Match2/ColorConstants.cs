@@ -21,12 +21,12 @@ namespace Match2
         /// </summary>
         static ColorConstants()
         {
-            ColorUtility.TryParseHtmlString("#1F7BD2FF", out ColorConstants.BlueDestroyColor);
-            ColorUtility.TryParseHtmlString("#3AAD0AFF", out ColorConstants.GreenDestroyColor);
-            ColorUtility.TryParseHtmlString("#FD7F04FF", out ColorConstants.OrangeDestroyColor);
-            ColorUtility.TryParseHtmlString("#C212CAFF", out ColorConstants.PurpleDestroyColor);
-            ColorUtility.TryParseHtmlString("#E90E0DFF", out ColorConstants.RedDestroyColor);
-            ColorUtility.TryParseHtmlString("#F9E900FF", out ColorConstants.YellowDestroyColor);
+            ColorUtility.TryParseHtmlString("#1F7BD2FF", out BlueDestroyColor);
+            ColorUtility.TryParseHtmlString("#3AAD0AFF", out GreenDestroyColor);
+            ColorUtility.TryParseHtmlString("#FD7F04FF", out OrangeDestroyColor);
+            ColorUtility.TryParseHtmlString("#C212CAFF", out PurpleDestroyColor);
+            ColorUtility.TryParseHtmlString("#E90E0DFF", out RedDestroyColor);
+            ColorUtility.TryParseHtmlString("#F9E900FF", out YellowDestroyColor);
         }
     }
 }

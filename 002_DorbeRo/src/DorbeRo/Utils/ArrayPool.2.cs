@@ -12,7 +12,7 @@ namespace DorbeRo.Utils
 
         public static T[] Pop()
         {
-            return ArrayPool<T>.PopArray();
+            return PopArray();
         }
 
         /// <summary>
@@ -21,28 +21,28 @@ namespace DorbeRo.Utils
         /// </summary>
         public static T[] Pop(int capacity)
         {
-            return ArrayPool<T>.PopArray(capacity);
+            return PopArray(capacity);
         }
 
         public static void Push(T[] list)
         {
             if (list == null)
                 return;
-            ArrayPool<T>.PushArray(list);
+            PushArray(list);
         }
 
         private static T[] PopArray()
         {
-            if (ArrayPool<T>.Stack.Count == 0)
+            if (Stack.Count == 0)
                 return new T[8];
-            return ArrayPool<T>.Stack.Pop();
+            return Stack.Pop();
         }
 
         private static T[] PopArray(int capacity)
         {
-            if (ArrayPool<T>.Stack.Count == 0)
+            if (Stack.Count == 0)
                 return new T[capacity];
-            var obj = ArrayPool<T>.Stack.Pop();
+            var obj = Stack.Pop();
             if (obj.Length != capacity)
                 Array.Resize(ref obj, capacity);
             return obj;
@@ -54,9 +54,9 @@ namespace DorbeRo.Utils
         /// </summary>
         private static void PushArray(T[] list)
         {
-            if (ArrayPool<T>.Stack.Contains(list))
+            if (Stack.Contains(list))
                 return;
-            ArrayPool<T>.Stack.Push(list);
+            Stack.Push(list);
         }
     }
 }
