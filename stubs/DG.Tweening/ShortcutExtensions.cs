@@ -17,9 +17,8 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            var t = V3(() => target.position, v => target.position = Snap(new Vector3(target.position.x, v.y, target.position.z), snapping),
+            return V3(() => target.position, v => target.position = Snap(new Vector3(target.position.x, v.y, target.position.z), snapping),
                 new Vector3(0f, endValue, 0f), duration, target);
-            return t;
         }
 
         public static TweenerCore<Vector3> DOScale(this Transform target, Vector3 endValue, float duration) =>

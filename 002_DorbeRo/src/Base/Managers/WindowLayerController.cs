@@ -600,8 +600,7 @@ namespace Base.Managers
 		{
 			Type type = GetMediatorType(id);
 
-			var mediator = (BaseWindowMediator) _windowMediatorManager.Get(type);
-			return mediator;
+			return (BaseWindowMediator) _windowMediatorManager.Get(type);
 		}
 
 		private Type GetMediatorType(WindowId id)

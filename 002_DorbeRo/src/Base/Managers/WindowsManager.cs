@@ -264,8 +264,7 @@ namespace Base.Managers
 
 		public string GetPathById(WindowId id)
 		{
-			string result = _context.Get<WindowMediatorManager>().PathByType(_idMap.Get(id));
-			return result;
+			return _context.Get<WindowMediatorManager>().PathByType(_idMap.Get(id));
 		}
 
 		private WindowLayerController GetLayerControllerById(WindowId id)

@@ -43,8 +43,7 @@ namespace DorbeRo.Managers
 
         private string nameConfig(int level)
         {
-            var nameConfig = GetNameConfig(level);
-            return nameConfig;
+            return GetNameConfig(level);
         }
 
         public string GetNameConfig(int selectedLevel)

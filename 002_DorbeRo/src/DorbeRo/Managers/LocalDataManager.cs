@@ -41,15 +41,12 @@ namespace DorbeRo.Managers
 
         public string Serialize<T>(T jsonObject)
         {
-            var result = JsonConvert.SerializeObject(jsonObject);
-            return result;
+            return JsonConvert.SerializeObject(jsonObject);
         }
 
         public T Deserialize<T>(string data)
         {
-            var result = default(T);
-            result = JsonConvert.DeserializeObject<T>(data);
-            return result;
+            return JsonConvert.DeserializeObject<T>(data);
         }
         
         public T Deserialize<T>(byte[] bytes)

@@ -101,8 +101,7 @@ namespace DorbeRo.Managers
 			_points += ( "." );
 			_times++;
 			
-			string text = _localizationManager.Localize( "Loading" , LocalesCategory.Default ); 
-			_preloaderComponent.CustomLoadingText = text;
+			_preloaderComponent.CustomLoadingText = _localizationManager.Localize( "Loading" , LocalesCategory.Default );
 			
 			if ( _times == 3 )
 			{

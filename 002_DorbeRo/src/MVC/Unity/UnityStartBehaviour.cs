@@ -44,8 +44,7 @@ namespace MVC.Unity
 		/// <returns>By default, a new <see cref="global::BaseGameContext" />.</returns>
 		virtual protected BaseGameContext ContextFactory()
 		{
-			BaseGameContext context = new BaseGameContext();
-			return context;
+			return new BaseGameContext();
 		}
 
 		virtual protected IEnumerable InitializeContext()

@@ -201,9 +201,7 @@ namespace Match2.Converter
             // None. Enum.Parse ignores case but throws on any name that ElementColors does not
             // have.
             var color = String.IsNullOrEmpty(oldElement.color) ? ElementColors.Random : (ElementColors)Enum.Parse(typeof(ElementColors), oldElement.color, true);
-            var element = new Data.Element(ElementTypes.Cell, color);
-
-            return element;
+            return new Data.Element(ElementTypes.Cell, color);
         }
 
         private Data.Element ConvertToDisabledCell()
@@ -229,8 +227,7 @@ namespace Match2.Converter
         private Data.Element ConvertToColorBomb(LegacyElement.TypeName oldElement)
         {
             var color = String.IsNullOrEmpty(oldElement.color) ? ElementColors.None : (ElementColors)Enum.Parse(typeof(ElementColors), oldElement.color, true);
-            var element = new Data.Element(ElementTypes.ColorBomb, color);
-            return element;
+            return new Data.Element(ElementTypes.ColorBomb, color);
         }
 
         /// <summary>
@@ -310,8 +307,7 @@ namespace Match2.Converter
         private Data.Element ConvertToColoredBall(LegacyElement.TypeName oldElement)
         {
             var color = String.IsNullOrEmpty(oldElement.color) ? ElementColors.None : (ElementColors)Enum.Parse(typeof(ElementColors), oldElement.color, true);
-            var element = new Data.Element(ElementTypes.ColoredBall, color);
-            return element;
+            return new Data.Element(ElementTypes.ColoredBall, color);
         }
 
         private Data.Element ConvertToClayEmpty(LegacyElement.TypeName oldElement)
@@ -345,8 +341,7 @@ namespace Match2.Converter
         private Data.Element ConvertToColoredBall2(LegacyElement.TypeName oldElement)
         {
             var color = String.IsNullOrEmpty(oldElement.color) ? ElementColors.None : (ElementColors)Enum.Parse(typeof(ElementColors), oldElement.color, true);
-            var element = new Data.Element(ElementTypes.ColoredBall2, color);
-            return element;
+            return new Data.Element(ElementTypes.ColoredBall2, color);
         }
 
         private Data.Element ConvertToUfo()

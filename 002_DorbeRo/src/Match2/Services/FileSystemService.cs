@@ -35,9 +35,7 @@ namespace Match2.Services
                     //wait untile task done
                 }
 
-                var text = cachedConnection.text;
-
-                return text;
+                return cachedConnection.text;
             }
         }
     }

@@ -890,8 +890,7 @@ namespace Match2.Services
         
         public GameEntity CreateDestroyItem(int x, int y)
         {
-            var entity = CreateEmtyItemForBubble(x, y);
-            return entity;
+            return CreateEmtyItemForBubble(x, y);
         }
 
         /// <summary>

@@ -88,9 +88,7 @@ namespace Match2.Services {
         /// </summary>
         public void SortViewOnOverlay(BaseItemView view, int sortingOrder){
             var viewOverlayData = _overlayComponents[view];
-            ViewOverlayData t = viewOverlayData;
-            int order = sortingOrder;
-            t.Set(null, order, -1);
+            viewOverlayData.Set(null, sortingOrder, -1);
         }
 
         private class ViewOverlayData {

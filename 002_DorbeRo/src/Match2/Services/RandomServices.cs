@@ -274,10 +274,8 @@ namespace Match2.Services
 
 							int indexArgetElement = UnityEngine.Random.Range(0, argetElement.Count);
 
-							var element2 = new Element(argetElement[indexArgetElement].Type,
+							randomElementInfo.Element = new Element(argetElement[indexArgetElement].Type,
 								argetElement[indexArgetElement].Color, 1);
-
-							randomElementInfo.Element = element2;
 							minLimitsElementToFill.Remove(argetElement[indexArgetElement]);
 						}
 
@@ -288,9 +286,8 @@ namespace Match2.Services
 						    dynamicOption.elements[0] == ElementTypes.None)
 						{
 							int indexArgetElement = UnityEngine.Random.Range(0, minLimitsElementToFill.Count);
-							var element2 = new Element(minLimitsElementToFill[indexArgetElement].Type,
+							randomElementInfo.Element = new Element(minLimitsElementToFill[indexArgetElement].Type,
 								minLimitsElementToFill[indexArgetElement].Color, 1);
-							randomElementInfo.Element = element2;
 							minLimitsElementToFill.RemoveAt(indexArgetElement);
 						}
 					}
@@ -298,8 +295,7 @@ namespace Match2.Services
 					if (dynamicOption.elements == null && randomElementInfo.Element == null)
 					{
 						ElementColors optionColor = GerColor().color;
-						var element2 = new Element(ElementTypes.Cell, optionColor, 1);
-						randomElementInfo.Element = element2;
+						randomElementInfo.Element = new Element(ElementTypes.Cell, optionColor, 1);
 					}
 					else if (randomElementInfo.Element == null)
 					{
@@ -309,22 +305,19 @@ namespace Match2.Services
 						{
 							int valueIndex = UnityEngine.Random.Range(0, _rndColorConfig.Count);
 							ElementColors optionColor = _rndColorConfig[valueIndex].color;
-							Element element2 = new Element(ElementTypes.Cell, optionColor, 1);
-							randomElementInfo.Element = element2;
+							randomElementInfo.Element = new Element(ElementTypes.Cell, optionColor, 1);
 						}
 						else
 						{
 							ElementColors optionColor = GerColor().color;
-							var element2 = new Element(ElementTypes.Cell, optionColor, 1);
-							randomElementInfo.Element = element2;
+							randomElementInfo.Element = new Element(ElementTypes.Cell, optionColor, 1);
 						}
 					}
 				}
 				else
 				{
 					ElementColors optionColor = GerColor().color;
-					var element2 = new Element(ElementTypes.Cell, optionColor, 1);
-					randomElementInfo.Element = element2;
+					randomElementInfo.Element = new Element(ElementTypes.Cell, optionColor, 1);
 				}
 
 				indexesIntBoard.Remove(indexesIntBoard[indexIndexesIntBoard]);

@@ -72,8 +72,7 @@ namespace Base.UI.Components
         private void SliderClickHandler(float value) {
             float newValue = _slider.value;
             // Here any nonzero slider value counts as on.
-            var isOn =Convert.ToBoolean(newValue);
-            m_IsOn = isOn;
+            m_IsOn = Convert.ToBoolean(newValue);
         }
 
         private bool SliderIsOn

@@ -332,9 +332,7 @@ namespace DorbeRo.Managers.BO
             var startMoves = match2AnalyticsManager.StartMoves;
             movesLeft = Mathf.Clamp(movesLeft, 0, startMoves);
             var movesUsed = startMoves - movesLeft + match2AnalyticsManager.UsedStep5 * 5;
-            var result = Mathf.RoundToInt(movesUsed * 1f / startMoves * 100);
-            
-            return result;
+            return Mathf.RoundToInt(movesUsed * 1f / startMoves * 100);
         }
 
         public BackOfficeParamsWrapper AddPurchaseBundle(string bundle)

@@ -301,8 +301,7 @@ namespace DorbeRo.Managers.LocalNotifications
                 if (_livesManager.IsUnlimitedLives && unlimTime.Hours >= 1)
                 {
                     // Fires one hour before unlimited lives end; e.g. 3 h left fires in 2 h.
-                    TimeSpan timeSpan = unlimTime - new TimeSpan(1, 0, 0);
-                    notificationData.secondsSpan = timeSpan;
+                    notificationData.secondsSpan = unlimTime - new TimeSpan(1, 0, 0);
                     return true;
                 }
                 else

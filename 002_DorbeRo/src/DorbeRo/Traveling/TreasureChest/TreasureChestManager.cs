@@ -201,8 +201,7 @@ namespace DorbeRo.Traveling.TreasureChest
 				// The reward comes from the chest whose level equals the last completed level. The
 				// list is empty if none matches.
 				var currentLvl = _playerManager.Level - 1;
-				var rewards = GetRewardsByProgressLevel(currentLvl);
-				return rewards;
+				return GetRewardsByProgressLevel(currentLvl);
 			}
 		}
 

@@ -162,8 +162,7 @@ namespace Traveling.Managers.Map
         /// </summary>
         public MapInfoPointProgress FindInfoPoint(Predicate<MapInfoPointProgress> predicate)
         {
-            var point = _infoPoints.Find(predicate);
-            return point;
+            return _infoPoints.Find(predicate);
         }
 
         public bool IsInfoPointExists(Func<MapInfoPointProgress, bool> predicate)

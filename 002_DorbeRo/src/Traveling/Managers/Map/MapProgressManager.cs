@@ -658,8 +658,7 @@ namespace Traveling.Managers.Map
         /// </summary>
         public MapEpisodeProgress GetEpisodeByLevelIndex(int levelIndex)
         {
-            var ep = _episodes.Find(e => e.IsPointExists(p => p.LevelIndex == levelIndex));
-            return ep;
+            return _episodes.Find(e => e.IsPointExists(p => p.LevelIndex == levelIndex));
         }
 
         public override string ToString()

@@ -148,8 +148,7 @@ namespace BaseProject.Assets.Scripts.Base.UI.Components.Services.LoadingTips
                     {
                         // Range is max-exclusive for ints, so with 5 keys this picks an index from
                         // 0 to 4.
-                        var result = loadingTipsKeyList[Random.Range(0, loadingTipsKeyList.Count)];
-                        return result;
+                        return loadingTipsKeyList[Random.Range(0, loadingTipsKeyList.Count)];
                     }
             }
         }
