@@ -495,12 +495,12 @@ namespace Match2.Converter
                     // the same index.
                     if (divederCounter == searchSeparatorIndex)
                     {
-                        var value2 = new global::System.Collections.Generic.List<char>();
+                        var digits = new global::System.Collections.Generic.List<char>();
                         for (var j = i + 1; j < chars.Length; j++)
                         {
                             if (Char.IsDigit(chars[j]))
                             {
-                                value2.Add(chars[j]);
+                                digits.Add(chars[j]);
                             }
                             else
                             {
@@ -508,10 +508,10 @@ namespace Match2.Converter
                             }
                         }
 
-                        int num = 0;
-                        if (Int32.TryParse(new String(value2.ToArray()), out num))
+                        int number = 0;
+                        if (Int32.TryParse(new String(digits.ToArray()), out number))
                         {
-                            return num;
+                            return number;
                         }
                     }
                     else

@@ -119,10 +119,10 @@ namespace Match2.Managers
             SubscribeOnEvents();
         }
 
-        private void OnWindowClose(WindowId obj)
+        private void OnWindowClose(WindowId windowId)
         {
-            OnLevelGoalClose(obj);
-            OnGameLogoClose(obj);
+            OnLevelGoalClose(windowId);
+            OnGameLogoClose(windowId);
         }
 
         private void OnGameLogoClose(WindowId windowId)
@@ -149,9 +149,9 @@ namespace Match2.Managers
         /// Closing the goals window is what actually starts play: it unblocks input and runs the
         /// tutorial, or shows boosters directly in hill-climb.
         /// </summary>
-        private void OnLevelGoalClose(WindowId obj)
+        private void OnLevelGoalClose(WindowId windowId)
         {
-            if (obj != WindowId.LEVEL_GOAL)
+            if (windowId != WindowId.LEVEL_GOAL)
             {
                 return;
             }
@@ -201,10 +201,10 @@ namespace Match2.Managers
         /// input is blocked, running out of moves can no longer lose, and the logo opens after the
         /// field settles.
         /// </summary>
-        private void OnLevelGoal(List<LevelGoalInfo> obj)
+        private void OnLevelGoal(List<LevelGoalInfo> goals)
         {
-            UpdateAnalytics(obj);
-            if (obj.Any(goal => goal.CountGoal > 0))
+            UpdateAnalytics(goals);
+            if (goals.Any(goal => goal.CountGoal > 0))
             {
                 return;
             }
@@ -218,7 +218,7 @@ namespace Match2.Managers
         /// Unsubscribes itself, so it acts only on the first goal update. Level 12 is the only
         /// level where reshuffle is re-enabled here rather than in ShowSpawnedBooster.
         /// </summary>
-        private void ProcessExclusions(List<LevelGoalInfo> obj)
+        private void ProcessExclusions(List<LevelGoalInfo> goals)
         {
             Match2Events.OnUpdateLevelGoal -= ProcessExclusions;
             if (_match2Bridge.Match2SelectedIndex == 12)
@@ -227,7 +227,7 @@ namespace Match2.Managers
             }
         }
 
-        private void UpdateAnalytics(IList<LevelGoalInfo> obj)
+        private void UpdateAnalytics(IList<LevelGoalInfo> goals)
         {
             // Analytics are tracked only while the game state is Game.
             if (_gameStateManager.Current !=
@@ -236,22 +236,22 @@ namespace Match2.Managers
                 return;
             }
 
-            var maxGoalsSum = obj.Sum(goal => goal.TargetGoal);
-            var countGoalsSum = obj.Sum(goal => goal.CountGoal);
+            var maxGoalsSum = goals.Sum(goal => goal.TargetGoal);
+            var countGoalsSum = goals.Sum(goal => goal.CountGoal);
             IsCollectedAllGoals = countGoalsSum == 0;
             // Closeness is the percentage of goals collected, e.g. targets summing to 40 with 10
             // left gives 75. If the targets sum to zero, this divides by zero.
             _match2AnalyticsManager.Closeness = Mathf.RoundToInt((maxGoalsSum - countGoalsSum) * 100f / maxGoalsSum);
 
-            var livm = _match2AnalyticsManager.LevelAttemptInfoMediator;
+            var attemptInfo = _match2AnalyticsManager.LevelAttemptInfoMediator;
             // Handles up to four goal slots; a missing slot records 0.
-            livm.TilesRec1 = obj.Count > 0 ? livm.Goal1 - obj[0].CountGoal : 0;
-            livm.TilesRec2 = obj.Count > 1 ? livm.Goal2 - obj[1].CountGoal : 0;
-            livm.TilesRec3 = obj.Count > 2 ? livm.Goal3 - obj[2].CountGoal : 0;
-            livm.TilesRec4 = obj.Count > 3 ? livm.Goal4 - obj[3].CountGoal : 0;
+            attemptInfo.TilesRec1 = goals.Count > 0 ? attemptInfo.Goal1 - goals[0].CountGoal : 0;
+            attemptInfo.TilesRec2 = goals.Count > 1 ? attemptInfo.Goal2 - goals[1].CountGoal : 0;
+            attemptInfo.TilesRec3 = goals.Count > 2 ? attemptInfo.Goal3 - goals[2].CountGoal : 0;
+            attemptInfo.TilesRec4 = goals.Count > 3 ? attemptInfo.Goal4 - goals[3].CountGoal : 0;
         }
 
-        private void OnStep(int obj)
+        private void OnStep(int count)
         {
             // After all goals are collected, MovesLeft is frozen, so the bonus moves played during
             // finalization are not counted.
@@ -259,7 +259,7 @@ namespace Match2.Managers
             {
                 _match2AnalyticsManager.MovesLeft = Match2Events.CountMove;
             }
-            if (obj <= 0)
+            if (count <= 0)
             {
                 Match2Events.IsInputBlock = true;
             }

@@ -54,16 +54,16 @@ namespace Match2.Services
             if (destroyEntity != null)
             {
                 var position = destroyEntity.itemPosition.Value;
-                var rocket = _services.ItemEntity.CreateCrossFireworkCreateLinePowerUp(position, Direction.Horizontal);
-                var rocket2 = _services.ItemEntity.CreateCrossFireworkCreateLinePowerUp(position, Direction.Vertical);
+                var horizontalRocket = _services.ItemEntity.CreateCrossFireworkCreateLinePowerUp(position, Direction.Horizontal);
+                var verticalRocket = _services.ItemEntity.CreateCrossFireworkCreateLinePowerUp(position, Direction.Vertical);
 
-                rocket2.AddPowerUpAnimation(
+                verticalRocket.AddPowerUpAnimation(
                     Combination.CrossFireworksAbility, false, false);
-                rocket.AddPowerUpAnimation(
+                horizontalRocket.AddPowerUpAnimation(
                     Combination.CrossFireworksAbility, false, false);
 
-                rocket.ReplaceCollisionAnimation(TypeCollision.Ability);
-                rocket2.ReplaceCollisionAnimation(TypeCollision.Ability);
+                horizontalRocket.ReplaceCollisionAnimation(TypeCollision.Ability);
+                verticalRocket.ReplaceCollisionAnimation(TypeCollision.Ability);
                 // A tapped power-up is triggered through a collision, so it fires its own effect
                 // instead of just being removed.
                 if (destroyEntity.hasPowerUp)

@@ -104,7 +104,7 @@ namespace Match2.Services
 				// down toward the next row.
 				if (newItem == null && newItem1 != null && newItem2 == null)
 				{
-					var obj = CreateBorder("tile7", v, new Vector2(-0.695f, -0.6f));
+					var border = CreateBorder("tile7", v, new Vector2(-0.695f, -0.6f));
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x + 1, v.Busy.y));
@@ -112,10 +112,10 @@ namespace Match2.Services
 				newItem2 = _busy.Find(x => x.Busy == new Vector2(v.Busy.x + 1, v.Busy.y + 1));
 				if (newItem == null && newItem1 != null && newItem2 == null)
 				{
-					var obj = CreateBorder("tile7", v, new Vector2(0.695f, -0.63f));
+					var border = CreateBorder("tile7", v, new Vector2(0.695f, -0.63f));
 					// Mirrored on x to face right, and squashed on y to 0.818, unlike the
 					// left-side piece.
-					obj.transform.localScale = new Vector3(-1,0.818f,1);
+					border.transform.localScale = new Vector3(-1,0.818f,1);
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x, v.Busy.y - 1));
@@ -133,27 +133,27 @@ namespace Match2.Services
 				newItem1 = _busy.Find(x => x.Busy == new Vector2(v.Busy.x + 1, v.Busy.y + 1));
 				if (newItem == null && newItem2 != null && newItem1 == null)
 				{
-					var obj = CreateBorder("tile3", v, new Vector2(0.64f,-0.75f));
+					var border = CreateBorder("tile3", v, new Vector2(0.64f,-0.75f));
 					// Same edge as above, turned 180 degrees to run along the bottom.
-					obj.transform.rotation = Quaternion.Euler(new Vector3(0,0,180));
+					border.transform.rotation = Quaternion.Euler(new Vector3(0,0,180));
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x + 1, v.Busy.y));
 				newItem1 = _busy.Find(x => x.Busy == new Vector2(v.Busy.x, v.Busy.y - 1));
 				if (newItem == null && newItem1 == null)
 				{
-					var obj = CreateBorder("tile1", v, new Vector2(0.37f, 0.435f));
+					var border = CreateBorder("tile1", v, new Vector2(0.37f, 0.435f));
 					// Mirrored copy of the top-left corner for the top-right.
-					obj.transform.localScale = new Vector3(-1, 1, 1);
+					border.transform.localScale = new Vector3(-1, 1, 1);
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x + 1, v.Busy.y));
 				newItem1 = _busy.Find(x => x.Busy == new Vector2(v.Busy.x, v.Busy.y + 1));
 				if (newItem == null && newItem1 == null)
 				{
-					var obj = CreateBorder("tile1", v, new Vector2(0.37f, -0.435f));
+					var border = CreateBorder("tile1", v, new Vector2(0.37f, -0.435f));
 					// Rotated 180 degrees to serve as the bottom-right corner.
-					obj.transform.rotation = Quaternion.Euler(new Vector3(0,0,-180));
+					border.transform.rotation = Quaternion.Euler(new Vector3(0,0,-180));
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x - 1, v.Busy.y));
@@ -161,9 +161,9 @@ namespace Match2.Services
 				if (newItem == null && newItem1 == null)
 				{
 					// Mirroring plus a 180-degree turn gives the bottom-left corner.
-					var obj = CreateBorder("tile1", v, new Vector2(-0.37f, -0.435f));
-					obj.transform.localScale = new Vector3(-1, 1, 1);
-					obj.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
+					var border = CreateBorder("tile1", v, new Vector2(-0.37f, -0.435f));
+					border.transform.localScale = new Vector3(-1, 1, 1);
+					border.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x - 1, v.Busy.y - 1));
@@ -172,7 +172,7 @@ namespace Match2.Services
 				// Cells to the left and above but not diagonally up-left: inner corner.
 				if (newItem == null && newItem1 != null && newItem2 != null)
 				{
-					var obj = CreateBorder("tile8", v, new Vector2(-0.96f, 0.945f));
+					var border = CreateBorder("tile8", v, new Vector2(-0.96f, 0.945f));
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x + 1, v.Busy.y - 1));
@@ -180,11 +180,11 @@ namespace Match2.Services
 				newItem2 = _busy.Find(x => x.Busy == new Vector2(v.Busy.x + 1, v.Busy.y));
 				if (newItem == null && newItem1 != null && newItem2 != null)
 				{
-					var obj = CreateBorder("tile8", v, new Vector2(0.96f, 0.945f));
-					obj.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
+					var border = CreateBorder("tile8", v, new Vector2(0.96f, 0.945f));
+					border.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
 					// The 180-degree turn combined with a y mirror acts as an x mirror, giving the
 					// up-right inner corner.
-					obj.transform.localScale = new Vector3(1,-1,1);
+					border.transform.localScale = new Vector3(1,-1,1);
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x + 1, v.Busy.y));
@@ -193,8 +193,8 @@ namespace Match2.Services
 				// above.
 				if (newItem == null && newItem1 != null)
 				{
-					var obj = CreateBorder("tile8", v, new Vector2(0.96f, 0.315f));
-					obj.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
+					var border = CreateBorder("tile8", v, new Vector2(0.96f, 0.315f));
+					border.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
 				}
 
 				newItem = _busy.Find(x => x.Busy == new Vector2(v.Busy.x - 1, v.Busy.y));
@@ -202,9 +202,9 @@ namespace Match2.Services
 				// Left-side counterpart of the previous check.
 				if (newItem == null && newItem1 != null)
 				{
-					var obj = CreateBorder("tile8", v, new Vector2(-0.96f, 0.315f));
-					obj.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
-					obj.transform.localScale = new Vector3(-1,1,1);
+					var border = CreateBorder("tile8", v, new Vector2(-0.96f, 0.315f));
+					border.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
+					border.transform.localScale = new Vector3(-1,1,1);
 				}
 			}
 		}

@@ -133,25 +133,25 @@ namespace Match2.Services
         /// </summary>
         private void ValidateGradationBoxOfSweets(GameEntity box)
         {
-            Dictionary<ElementColors, Sprite> dict = new Dictionary<ElementColors, Sprite>();
+            Dictionary<ElementColors, Sprite> levelColorSprites = new Dictionary<ElementColors, Sprite>();
             foreach (var optionColor in _services.LevelConfig.LevelOptions().ColorOption)
             {
-                if (!dict.ContainsKey(optionColor.color))
+                if (!levelColorSprites.ContainsKey(optionColor.color))
                 {
-                    dict.Add(optionColor.color, GetSprite(optionColor.color));
+                    levelColorSprites.Add(optionColor.color, GetSprite(optionColor.color));
                 }
             }
 
-            Dictionary<ElementColors, Sprite> dict2 = new Dictionary<ElementColors, Sprite>();
+            Dictionary<ElementColors, Sprite> boxColorSprites = new Dictionary<ElementColors, Sprite>();
             int iteration = 0;
-            foreach (var itemBox in dict)
+            foreach (var itemBox in levelColorSprites)
             {
                 // Keeps only the first RemainingCount distinct colours, in the order they first
                 // appear in the colour options. Example: options Red, Blue, Red, Green give
                 // gradation 4 but only three distinct keys, so all three are kept.
                 if (iteration<box.gradation.RemainingCount)
                 {
-                    dict2.Add(itemBox.Key, itemBox.Value);
+                    boxColorSprites.Add(itemBox.Key, itemBox.Value);
                 }
 
                 iteration++;
@@ -160,13 +160,13 @@ namespace Match2.Services
             BoxOfSweetsView view = _services.ItemViews.Pool.Get(box) as BoxOfSweetsView;
             // This lookup needs the pooled view linked to this entity; the cast result is used
             // without a null check, so a non-BoxOfSweetsView prefab under this name throws here.
-            view.SetItems(dict2);
+            view.SetItems(boxColorSprites);
 
-            box.boxOfSweets.ContainColors = dict2.Keys.ToList();
+            box.boxOfSweets.ContainColors = boxColorSprites.Keys.ToList();
             // RemainingCount is cut back to the number of distinct colours kept. With the options
             // Red, Blue, Red, Green it drops from 4 to 3, so the count never exceeds the colours
             // the view actually shows.
-            box.gradation.RemainingCount = dict2.Count;
+            box.gradation.RemainingCount = boxColorSprites.Count;
         }
 
         /// <summary>

@@ -296,47 +296,47 @@ namespace Match2.Services
                     if (colorEntities[randomList[i]].hasItemPosition)
                     {
                         List<GameObject> temp = new List<GameObject>();
-                        var obj = UnityEngine.Object.Instantiate(_viewHud.StepBonusEffect, _viewHud.transform.parent, false);
-                        temp.Add(obj);
+                        var bonusEffect = UnityEngine.Object.Instantiate(_viewHud.StepBonusEffect, _viewHud.transform.parent, false);
+                        temp.Add(bonusEffect);
 
-                        obj.transform.position = _viewHud.TransformTargetCreateEffect.transform.position;
+                        bonusEffect.transform.position = _viewHud.TransformTargetCreateEffect.transform.position;
                         Vector3 movepPos = CameraHelper.ConvertLocationObjectPosition(colorEntities[randomList[i]].itemLocalPosition.Value);
                         Vector3 mediana =
-                            (movepPos + obj.transform.position) / 2;
+                            (movepPos + bonusEffect.transform.position) / 2;
 
                         Vector3 norma = movepPos.normalized;
 
                         // Perpendicular to the target direction; the middle path point is pushed
                         // along it by 1 to 4 units to make the flight curve.
-                        Vector3 norma2 = new Vector3(norma.y, -(norma.x), 1);
+                        Vector3 perpendicular = new Vector3(norma.y, -(norma.x), 1);
                         Vector2 dist = Vector2.one;
                         int rnd_x = UnityEngine.Random.Range(1, 5);
                         dist = new Vector3(rnd_x, rnd_x, 10f);
 
                         if (rnd == 1)
-                            norma2 = new Vector3(-(norma.y), norma.x, 1);
+                            perpendicular = new Vector3(-(norma.y), norma.x, 1);
                         else
-                            norma2 = new Vector3(norma.y, -(norma.x), 1);
+                            perpendicular = new Vector3(norma.y, -(norma.x), 1);
 
                         Vector2 pos = colorEntities[randomList[i]].itemPosition.Value;
                         // Copied so the callback uses this iteration's index, not the loop
                         // variable's final value.
-                        int i1 = i;
+                        int index = i;
 
                         Vector3[] path = new[]
                         {
-                            obj.transform.position,
-                            mediana  - new Vector3(dist.x * norma2.x, dist.y * norma2.y, 0),
+                            bonusEffect.transform.position,
+                            mediana  - new Vector3(dist.x * perpendicular.x, dist.y * perpendicular.y, 0),
                             movepPos,
                         };
                         _services.SoundService.Play(SoundName.PowerUpFlight);
 
-                        obj.transform.DOPath(path, Config.BonusParticleFlyTime, PathType.CatmullRom, PathMode.Full3D)
+                        bonusEffect.transform.DOPath(path, Config.BonusParticleFlyTime, PathType.CatmullRom, PathMode.Full3D)
                             .SetEase(Ease.Unset).OnComplete(() =>
                             {
                                 _services.SoundService.Play(SoundName.PowerUpCreate);
-                                colorEntities[randomList[i1]].isForceDestroy = true;
-                                _services.ItemEntity.PushEntity(colorEntities[randomList[i1]], ElementTypes.Cell.ToString().ToLower());
+                                colorEntities[randomList[index]].isForceDestroy = true;
+                                _services.ItemEntity.PushEntity(colorEntities[randomList[index]], ElementTypes.Cell.ToString().ToLower());
                                 BaseItemView itemView = null;
                                 if (rnd == 0)
                                 {
@@ -358,11 +358,11 @@ namespace Match2.Services
                                 // bonuses arrive.
                                 _services.LevelController.MinusMove();
                                 _services.Task.TaskScheduler.Execute(PushParticle(particle));
-                                UnityEngine.Object.Destroy(obj);
+                                UnityEngine.Object.Destroy(bonusEffect);
 
                                 // The last bonus to land starts the sequence that sets off all
                                 // power-ups.
-                                if (i1 == randomList.Count - 1)
+                                if (index == randomList.Count - 1)
                                 {
                                     temp.Clear();
                                     _iDestroy = _services.Task.TaskScheduler.Execute(DestroyPowerUp());

@@ -57,7 +57,7 @@ namespace Match2.Services
                 needLoadSprite.Add("LineCell" + v.color);
                 needLoadSprite.Add("ColorCell" + v.color);
             }
-            Element v1;
+            Element element;
             var listOfElements = config.GetFillElements();
             int countListX = listOfElements.GetLength(0);
             int countListY = listOfElements.GetLength(1);
@@ -65,14 +65,14 @@ namespace Match2.Services
             {
                 for (int y = 0; y < countListY; y++)
                 {
-                    v1 = listOfElements[x, y];
-                    if (v1.Color != ElementColors.Rnd || v1.Color != ElementColors.FromGroupColor)
+                    element = listOfElements[x, y];
+                    if (element.Color != ElementColors.Rnd || element.Color != ElementColors.FromGroupColor)
                     {
                         foreach (ElementColors c in Enum.GetValues(typeof(ElementColors)))
                         {
                             if (c != ElementColors.Rnd && c != ElementColors.FromGroupColor && c != ElementColors.None)
                             {
-                                if (!needLoadSprite.Contains(v1.Color.ToString()))
+                                if (!needLoadSprite.Contains(element.Color.ToString()))
                                 {
                                     needLoadSprite.Add("Cell" + c.ToString());
                                     needLoadSprite.Add("RangeCell" + c.ToString());
@@ -85,15 +85,15 @@ namespace Match2.Services
                     }
                     else
                     {
-                        if(v1.Color != ElementColors.None)
+                        if(element.Color != ElementColors.None)
                         {
-                            if(!needLoadSprite.Contains(v1.Color.ToString()))
+                            if(!needLoadSprite.Contains(element.Color.ToString()))
                             {
-                                Debug.LogError(" v.color "+v1.Color);
-                                needLoadSprite.Add("Cell" + v1.Color.ToString());
-                                needLoadSprite.Add("RangeCell" + v1.Color.ToString());
-                                needLoadSprite.Add("LineCell" + v1.Color.ToString());
-                                needLoadSprite.Add("ColorCell" + v1.Color.ToString());
+                                Debug.LogError(" v.color "+element.Color);
+                                needLoadSprite.Add("Cell" + element.Color.ToString());
+                                needLoadSprite.Add("RangeCell" + element.Color.ToString());
+                                needLoadSprite.Add("LineCell" + element.Color.ToString());
+                                needLoadSprite.Add("ColorCell" + element.Color.ToString());
                             }
                         }
                     }

@@ -28,17 +28,17 @@ namespace Match2.System
             if(_services.GameBoardEvents.IsPlayPowerUp) return;
             
             // SingleEntity assumes exactly one tapped item per batch.
-            var t = entities.SingleEntity();
+            var tappedEntity = entities.SingleEntity();
             var interactiveEntites = new List<GameEntity>();
             
             // The out list replaces the empty list created above and holds the tapped item plus
             // its merge partners.
-            var powerCombination = _services.FindMergeCombination.FindCombination(t, out interactiveEntites);
+            var powerCombination = _services.FindMergeCombination.FindCombination(tappedEntity, out interactiveEntites);
             if (powerCombination.Combination != Combination.None)
             {
                 foreach (var entity in interactiveEntites)
                 {
-                    if (entity == t)
+                    if (entity == tappedEntity)
                         entity.ReplacePowerUpAnimation(powerCombination.Combination, entity.powerUpAnimation.IsHead,true);
                     _services.ItemViews.Pool.Get(entity).Layer = "PowerUp";
                 }
@@ -47,27 +47,27 @@ namespace Match2.System
                 {
                     case Combination.TwoRocket:
                         Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.MixRocketsAndRockets);
-                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.TwoLineBomb, t.itemPosition.Value);
+                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.TwoLineBomb, tappedEntity.itemPosition.Value);
                         break;
                     case Combination.BigRadialBomb:
                         Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.MixBombsAndBombs);
-                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.BigRadialBomb, t.itemPosition.Value);
+                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.BigRadialBomb, tappedEntity.itemPosition.Value);
                     break;
                     case Combination.RadialBombLineRocket:
                         Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.MixRocketsAndBombs);
-                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.LineAndRadialBomb, t.itemPosition.Value);
+                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.LineAndRadialBomb, tappedEntity.itemPosition.Value);
                     break;
                     case Combination.BigColorCompass:
                         Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.MixCompassesAndCompasses);
-                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.BigColorBomb, t.itemPosition.Value);
+                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.BigColorBomb, tappedEntity.itemPosition.Value);
                     break;
                     case Combination.ColorCompassLineBomb:
                         Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.MixRocketAndCompasses);
-                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.ColorAndLineBomb, t.itemPosition.Value);
+                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.ColorAndLineBomb, tappedEntity.itemPosition.Value);
                     break;
                     case Combination.ColorCompassRadialBomb:
                         Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.MixBombsAndCompasses);
-                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.ColorAndRadialBomb, t.itemPosition.Value);
+                        _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.MergePowerUp, NameMatch.ColorAndRadialBomb, tappedEntity.itemPosition.Value);
                     break;
                 }
               
@@ -79,28 +79,28 @@ namespace Match2.System
                 _services.GameBoardEvents.OnPowerUp(true);                
                 // These are separate ifs, so an item with several power-up components fires each
                 // one.
-                if (t.hasRocket)
+                if (tappedEntity.hasRocket)
                 {
-                    _services.LevelAbility.PlusPowerUpPointsByInput( new[]{NameMatch.LineBomb}, t.itemPosition.Value);
+                    _services.LevelAbility.PlusPowerUpPointsByInput( new[]{NameMatch.LineBomb}, tappedEntity.itemPosition.Value);
                     Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.UseRockets);
-                    _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.PowerUp, NameMatch.LineBomb, t.itemPosition.Value);
+                    _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.PowerUp, NameMatch.LineBomb, tappedEntity.itemPosition.Value);
                 }
-                if (t.hasBomb)
+                if (tappedEntity.hasBomb)
                 {
-                    _services.LevelAbility.PlusPowerUpPointsByInput( new[]{NameMatch.RadialBomb}, t.itemPosition.Value);
+                    _services.LevelAbility.PlusPowerUpPointsByInput( new[]{NameMatch.RadialBomb}, tappedEntity.itemPosition.Value);
                     Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.UseBombs);
-                    _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.PowerUp, NameMatch.RadialBomb, t.itemPosition.Value);
+                    _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.PowerUp, NameMatch.RadialBomb, tappedEntity.itemPosition.Value);
                     
                 }
-                if (t.hasColorCompass)
+                if (tappedEntity.hasColorCompass)
                 {
-                    _services.LevelAbility.PlusPowerUpPointsByInput( new[]{NameMatch.ColorBomb}, t.itemPosition.Value);
+                    _services.LevelAbility.PlusPowerUpPointsByInput( new[]{NameMatch.ColorBomb}, tappedEntity.itemPosition.Value);
                     Match2DailyTasksEvents.TaskProgressChange(DailyTaskTypeEvent.UseCompasses);
-                    _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.PowerUp, NameMatch.ColorBomb, t.itemPosition.Value);
+                    _gameContext.gameBoardEntity.ReplaceInputMatch(TypeMatch.PowerUp, NameMatch.ColorBomb, tappedEntity.itemPosition.Value);
                 }
                 // A plain (none) collision marks the tapped item as the blast source.
-                t.ReplaceCollisionAnimation(TypeCollision.none);
-                _services.ItemViews.Pool.Get(t).Layer = "PowerUp";
+                tappedEntity.ReplaceCollisionAnimation(TypeCollision.none);
+                _services.ItemViews.Pool.Get(tappedEntity).Layer = "PowerUp";
             }
             // The move is taken only after the input match is set, and it is taken for merges and
             // single power-ups alike.

@@ -41,26 +41,26 @@ namespace Match2.System
 
             var items = _gameContext.GetGroup(GameMatcher.ElementType)
                 .GetEntities();
-            var objs = items.Where(x => x.elementType.Value == Data.ElementTypes.BigGoal).ToArray();
-            foreach (var obj in objs)
+            var bigGoals = items.Where(x => x.elementType.Value == Data.ElementTypes.BigGoal).ToArray();
+            foreach (var bigGoal in bigGoals)
             {
                 // The item is matched by its previous position, because a destroyed item may
                 // already have left its cell.
                 var entity = entities.Find(x =>
                     x.hasItemPreviousPosition &&
-                    x.itemPreviousPosition.Value.x == obj.itemPosition.Value.x + 1 &&
-                    x.itemPreviousPosition.Value.y == obj.itemPosition.Value.y);
+                    x.itemPreviousPosition.Value.x == bigGoal.itemPosition.Value.x + 1 &&
+                    x.itemPreviousPosition.Value.y == bigGoal.itemPosition.Value.y);
                 if (entity != null)
                 {
                     // A cell of the block that belongs to a parent passes the hit on to the parent
                     // anchor. Each cell is checked separately, so one match can hit several cells.
-                    if (obj.hasParent)
+                    if (bigGoal.hasParent)
                     {
-                        obj.parent.Value.ReplaceGradation(obj.parent.Value.gradation.RemainingCount - 1);
+                        bigGoal.parent.Value.ReplaceGradation(bigGoal.parent.Value.gradation.RemainingCount - 1);
                     }
                     else
                     {
-                        obj.ReplaceGradation(obj.gradation.RemainingCount - 1);
+                        bigGoal.ReplaceGradation(bigGoal.gradation.RemainingCount - 1);
                     }
 
                     // The continue limits each cell to one hit per batch, even when several
@@ -70,17 +70,17 @@ namespace Match2.System
 
                 entity = entities.Find(x =>
                     x.hasItemPreviousPosition &&
-                    x.itemPreviousPosition.Value.x == obj.itemPosition.Value.x &&
-                    x.itemPreviousPosition.Value.y == obj.itemPosition.Value.y + 1);
+                    x.itemPreviousPosition.Value.x == bigGoal.itemPosition.Value.x &&
+                    x.itemPreviousPosition.Value.y == bigGoal.itemPosition.Value.y + 1);
                 if (entity != null)
                 {
-                    if (obj.hasParent)
+                    if (bigGoal.hasParent)
                     {
-                        obj.parent.Value.ReplaceGradation(obj.parent.Value.gradation.RemainingCount - 1);
+                        bigGoal.parent.Value.ReplaceGradation(bigGoal.parent.Value.gradation.RemainingCount - 1);
                     }
                     else
                     {
-                        obj.ReplaceGradation(obj.gradation.RemainingCount - 1);
+                        bigGoal.ReplaceGradation(bigGoal.gradation.RemainingCount - 1);
                     }
 
                     continue;
@@ -89,17 +89,17 @@ namespace Match2.System
 
                 entity = entities.Find(x =>
                     x.hasItemPreviousPosition &&
-                    x.itemPreviousPosition.Value.x == obj.itemPosition.Value.x - 1 &&
-                    x.itemPreviousPosition.Value.y == obj.itemPosition.Value.y);
+                    x.itemPreviousPosition.Value.x == bigGoal.itemPosition.Value.x - 1 &&
+                    x.itemPreviousPosition.Value.y == bigGoal.itemPosition.Value.y);
                 if (entity != null)
                 {
-                    if (obj.hasParent)
+                    if (bigGoal.hasParent)
                     {
-                        obj.parent.Value.ReplaceGradation(obj.parent.Value.gradation.RemainingCount - 1);
+                        bigGoal.parent.Value.ReplaceGradation(bigGoal.parent.Value.gradation.RemainingCount - 1);
                     }
                     else
                     {
-                        obj.ReplaceGradation(obj.gradation.RemainingCount - 1);
+                        bigGoal.ReplaceGradation(bigGoal.gradation.RemainingCount - 1);
                     }
 
                     continue;
@@ -107,17 +107,17 @@ namespace Match2.System
 
                 entity = entities.Find(x =>
                     x.hasItemPreviousPosition &&
-                    x.itemPreviousPosition.Value.x == obj.itemPosition.Value.x &&
-                    x.itemPreviousPosition.Value.y == obj.itemPosition.Value.y - 1);
+                    x.itemPreviousPosition.Value.x == bigGoal.itemPosition.Value.x &&
+                    x.itemPreviousPosition.Value.y == bigGoal.itemPosition.Value.y - 1);
                 if (entity != null)
                 {
-                    if (obj.hasParent)
+                    if (bigGoal.hasParent)
                     {
-                        obj.parent.Value.ReplaceGradation(obj.parent.Value.gradation.RemainingCount - 1);
+                        bigGoal.parent.Value.ReplaceGradation(bigGoal.parent.Value.gradation.RemainingCount - 1);
                     }
                     else
                     {
-                        obj.ReplaceGradation(obj.gradation.RemainingCount - 1);
+                        bigGoal.ReplaceGradation(bigGoal.gradation.RemainingCount - 1);
                     }
                 }
             }

@@ -48,34 +48,34 @@ namespace Match2.System
             var selectedEntityColors = selectedEntity.color.Value;
             var items = _gameContext.GetGroup(GameMatcher.ElementType)
                 .GetEntities();
-            var objs = items.Where(x => x.elementType.Value == Data.ElementTypes.BoxOfSweets).ToList();
+            var boxes = items.Where(x => x.elementType.Value == Data.ElementTypes.BoxOfSweets).ToList();
             // Rnd is the starting value. It works as a marker for no colour used yet.
             var checkColor = Data.ElementColors.Rnd;
-            foreach (var item in objs)
+            foreach (var item in boxes)
             {
-                var obj = item;
+                var box = item;
                 // A box entity that has a parent is treated as its parent box.
                 if (item.hasParent)
                 {
-                    obj = item.parent.Value;
+                    box = item.parent.Value;
                 }
 
                 // Boxes whose stored colour equals the colour already used in this batch are
                 // skipped. This is also how each parent box is hit only once per batch when it has
                 // several child cells.
-                if (checkColor == obj.boxOfSweets.DestroyItemColor)
+                if (checkColor == box.boxOfSweets.DestroyItemColor)
                 {
                     continue;
                 }
 
-                var isNeighbor = _services.Match.IsNeighbor(obj, entities);
+                var isNeighbor = _services.Match.IsNeighbor(box, entities);
                 
-                if (isNeighbor && obj.boxOfSweets.ContainColors.Contains(selectedEntityColors))
+                if (isNeighbor && box.boxOfSweets.ContainColors.Contains(selectedEntityColors))
                 {
                     checkColor = selectedEntityColors;
                     // The colour is stored on the box and kept as the colour used in this batch.
-                    obj.boxOfSweets.DestroyItemColor = selectedEntityColors;
-                    obj.ReplaceGradation(obj.gradation.RemainingCount - 1); 
+                    box.boxOfSweets.DestroyItemColor = selectedEntityColors;
+                    box.ReplaceGradation(box.gradation.RemainingCount - 1); 
                 }
             }
         }

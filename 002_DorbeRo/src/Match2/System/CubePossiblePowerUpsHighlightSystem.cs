@@ -90,8 +90,8 @@ namespace Match2.System
                 {
                     GameEntity[] neighbors = findedEntities[j];
 
-                    int i1 = neighbors.Length;
-                    if (i1 == 0)
+                    int groupSize = neighbors.Length;
+                    if (groupSize == 0)
                     {
                         continue;
                     }
@@ -101,17 +101,17 @@ namespace Match2.System
                     // size wins.
                     var possiblePowerUpType = PossiblePowerUpTypes.None;
 
-                    if (_services.BoardConfig.CanCretePowerup(PowerUp.LinePowerUp, i1))
+                    if (_services.BoardConfig.CanCretePowerup(PowerUp.LinePowerUp, groupSize))
                     {
                         possiblePowerUpType = PossiblePowerUpTypes.Line;
                     }
 
-                    if (_services.BoardConfig.CanCretePowerup(PowerUp.RadialBomb, i1))
+                    if (_services.BoardConfig.CanCretePowerup(PowerUp.RadialBomb, groupSize))
                     {
                         possiblePowerUpType = PossiblePowerUpTypes.Range;
                     }
 
-                    if (_services.BoardConfig.CanCretePowerup(PowerUp.ColorCompass, i1))
+                    if (_services.BoardConfig.CanCretePowerup(PowerUp.ColorCompass, groupSize))
                     {
                         possiblePowerUpType = PossiblePowerUpTypes.Color;
                     }

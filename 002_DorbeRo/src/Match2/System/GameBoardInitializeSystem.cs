@@ -198,16 +198,16 @@ namespace Match2.System
             var minPos = Vector2.positiveInfinity;
             var maxPos = Vector2.negativeInfinity;
 
-            foreach(var entt in _services.ItemEntity._busy)
+            foreach(var busyCell in _services.ItemEntity._busy)
             {
-                if (entt.Busy.x < minPos.x)
-                    minPos.x = entt.Busy.x;
-                if (entt.Busy.y < minPos.y)
-                    minPos.y = entt.Busy.y;
-                if (entt.Busy.x > maxPos.x)
-                    maxPos.x = entt.Busy.x;
-                if (entt.Busy.y > maxPos.y)
-                    maxPos.y = entt.Busy.y;
+                if (busyCell.Busy.x < minPos.x)
+                    minPos.x = busyCell.Busy.x;
+                if (busyCell.Busy.y < minPos.y)
+                    minPos.y = busyCell.Busy.y;
+                if (busyCell.Busy.x > maxPos.x)
+                    maxPos.x = busyCell.Busy.x;
+                if (busyCell.Busy.y > maxPos.y)
+                    maxPos.y = busyCell.Busy.y;
             }
 
             // Converts to world space with y negated. For example, a cell at x 3 with width 1 and

@@ -293,19 +293,19 @@ namespace Match2.System
                                                   - _gameContext.gameBoard.LeftUpPosField.x) / _gameContext.gameBoard.WidthItem);
                         var y = (int)_moveRosketViews[i].StartPosition.y;
 
-                        var item = _destroyEntety.Find(x => x.hasItemPosition && x.itemPosition.Value.x == firstIndexX && x.itemPosition.Value.y == y);
-                        var item2 = _destroyEntety.Find(x => x.hasItemPosition && x.itemPosition.Value.x == secondIndexX && x.itemPosition.Value.y == y);
-                        if (item != null)
+                        var firstItem = _destroyEntety.Find(x => x.hasItemPosition && x.itemPosition.Value.x == firstIndexX && x.itemPosition.Value.y == y);
+                        var secondItem = _destroyEntety.Find(x => x.hasItemPosition && x.itemPosition.Value.x == secondIndexX && x.itemPosition.Value.y == y);
+                        if (firstItem != null)
                         {
                             // Coloured tiles are pulled off the board for this rocket to pool
                             // later; isForceDestroy keeps another rocket from taking the same
                             // tile.
-                            if (item.hasColor && !item.hasCollisionAnimation)
+                            if (firstItem.hasColor && !firstItem.hasCollisionAnimation)
                             {
-                                if(!item.isForceDestroy)
+                                if(!firstItem.isForceDestroy)
                                 {
-                                    _moveRosketViews[i].AddDestroyEntity(item);
-                                    item.isForceDestroy = true;
+                                    _moveRosketViews[i].AddDestroyEntity(firstItem);
+                                    firstItem.isForceDestroy = true;
                                 }
                             }
                             else
@@ -313,35 +313,35 @@ namespace Match2.System
                                 // Non-coloured cells, such as other boosters, get a collision
                                 // animation, once per position per rocket; blockers are left to
                                 // ReplaceGradation instead.
-                                if(!item.isForceDestroy && !item.hasGradation && !item.hasCollisionAnimation && !_moveRosketViews[i].IsAddedCollision(item.itemPosition.Value))
+                                if(!firstItem.isForceDestroy && !firstItem.hasGradation && !firstItem.hasCollisionAnimation && !_moveRosketViews[i].IsAddedCollision(firstItem.itemPosition.Value))
                                 {
-                                    _moveRosketViews[i].AddedCollisionPosition(item.itemPosition.Value);
-                                    item.ReplaceCollisionAnimation(TypeCollision.LinePowerUp);
+                                    _moveRosketViews[i].AddedCollisionPosition(firstItem.itemPosition.Value);
+                                    firstItem.ReplaceCollisionAnimation(TypeCollision.LinePowerUp);
                                 }
                             }
-                            if (item.hasGradation)
-                                ReplaceGradation(item, _moveRosketViews[i]);
+                            if (firstItem.hasGradation)
+                                ReplaceGradation(firstItem, _moveRosketViews[i]);
                         }
-                        if (item2 != null)
+                        if (secondItem != null)
                         {
-                            if (item2.hasColor && !item2.hasCollisionAnimation)
+                            if (secondItem.hasColor && !secondItem.hasCollisionAnimation)
                             {
-                                if(!item2.isForceDestroy)
+                                if(!secondItem.isForceDestroy)
                                 {
-                                    _moveRosketViews[i].AddDestroyEntity(item2);
-                                    item2.isForceDestroy = true;
+                                    _moveRosketViews[i].AddDestroyEntity(secondItem);
+                                    secondItem.isForceDestroy = true;
                                 }
                             }
                             else
                             {
-                                if(!item2.isForceDestroy && !item2.hasGradation && !item2.hasCollisionAnimation && !_moveRosketViews[i].IsAddedCollision(item2.itemPosition.Value))
+                                if(!secondItem.isForceDestroy && !secondItem.hasGradation && !secondItem.hasCollisionAnimation && !_moveRosketViews[i].IsAddedCollision(secondItem.itemPosition.Value))
                                 {
-                                    _moveRosketViews[i].AddedCollisionPosition(item2.itemPosition.Value);
-                                    item2.ReplaceCollisionAnimation(TypeCollision.LinePowerUp);
+                                    _moveRosketViews[i].AddedCollisionPosition(secondItem.itemPosition.Value);
+                                    secondItem.ReplaceCollisionAnimation(TypeCollision.LinePowerUp);
                                 }
                             }
-                            if (item2.hasGradation)
-                                ReplaceGradation(item2, _moveRosketViews[i]);
+                            if (secondItem.hasGradation)
+                                ReplaceGradation(secondItem, _moveRosketViews[i]);
                         }
                     }
                     // Halves move apart by a third of a cell per tick: PartOne to the left,
@@ -365,49 +365,49 @@ namespace Match2.System
                                                        - _gameContext.gameBoard.LeftUpPosField.y) / _gameContext.gameBoard.HeightItem));
                         var x = (int)_moveRosketViews[i].StartPosition.x;
 
-                        var item = _destroyEntety.Find(x1 => x1.hasItemPosition && x1.itemPosition.Value.y == firstY && x1.itemPosition.Value.x == x);
-                        var item2 = _destroyEntety.Find(x1 => x1.hasItemPosition && x1.itemPosition.Value.y == secondY && x1.itemPosition.Value.x == x);
-                        if (item != null)
+                        var firstItem = _destroyEntety.Find(x1 => x1.hasItemPosition && x1.itemPosition.Value.y == firstY && x1.itemPosition.Value.x == x);
+                        var secondItem = _destroyEntety.Find(x1 => x1.hasItemPosition && x1.itemPosition.Value.y == secondY && x1.itemPosition.Value.x == x);
+                        if (firstItem != null)
                         {
-                            if (item.hasColor && !item.hasCollisionAnimation)
+                            if (firstItem.hasColor && !firstItem.hasCollisionAnimation)
                             {
-                                if(!item.isForceDestroy)
+                                if(!firstItem.isForceDestroy)
                                 {
-                                    _moveRosketViews[i].AddDestroyEntity(item);
-                                    item.isForceDestroy = true;
+                                    _moveRosketViews[i].AddDestroyEntity(firstItem);
+                                    firstItem.isForceDestroy = true;
                                 }
                             }
                             else
                             {
-                                if(!item.isForceDestroy && !item.hasGradation && !item.hasCollisionAnimation && !_moveRosketViews[i].IsAddedCollision(item.itemPosition.Value))
+                                if(!firstItem.isForceDestroy && !firstItem.hasGradation && !firstItem.hasCollisionAnimation && !_moveRosketViews[i].IsAddedCollision(firstItem.itemPosition.Value))
                                 {
-                                    _moveRosketViews[i].AddedCollisionPosition(item.itemPosition.Value);
-                                    item.ReplaceCollisionAnimation(TypeCollision.LinePowerUp);
+                                    _moveRosketViews[i].AddedCollisionPosition(firstItem.itemPosition.Value);
+                                    firstItem.ReplaceCollisionAnimation(TypeCollision.LinePowerUp);
                                 }
                             }
-                            if (item.hasGradation)
-                                ReplaceGradation(item, _moveRosketViews[i]);
+                            if (firstItem.hasGradation)
+                                ReplaceGradation(firstItem, _moveRosketViews[i]);
                         }
-                        if (item2 != null)
+                        if (secondItem != null)
                         {
-                            if (item2.hasColor && !item2.hasCollisionAnimation)
+                            if (secondItem.hasColor && !secondItem.hasCollisionAnimation)
                             {
-                                if(!item2.isForceDestroy)
+                                if(!secondItem.isForceDestroy)
                                 {
-                                    _moveRosketViews[i].AddDestroyEntity(item2);
-                                    item2.isForceDestroy = true;
+                                    _moveRosketViews[i].AddDestroyEntity(secondItem);
+                                    secondItem.isForceDestroy = true;
                                 }
                             }
                             else
                             {
-                                if(!item2.isForceDestroy && !item2.hasGradation && !item2.hasCollisionAnimation && !_moveRosketViews[i].IsAddedCollision(item2.itemPosition.Value))
+                                if(!secondItem.isForceDestroy && !secondItem.hasGradation && !secondItem.hasCollisionAnimation && !_moveRosketViews[i].IsAddedCollision(secondItem.itemPosition.Value))
                                 {
-                                    _moveRosketViews[i].AddedCollisionPosition(item2.itemPosition.Value);
-                                    item2.ReplaceCollisionAnimation(TypeCollision.LinePowerUp);
+                                    _moveRosketViews[i].AddedCollisionPosition(secondItem.itemPosition.Value);
+                                    secondItem.ReplaceCollisionAnimation(TypeCollision.LinePowerUp);
                                 }
                             }
-                            if (item2.hasGradation)
-                                ReplaceGradation(item2, _moveRosketViews[i]);
+                            if (secondItem.hasGradation)
+                                ReplaceGradation(secondItem, _moveRosketViews[i]);
                         }
                     }
                     baseItemView.PartOne.transform.position = Vector2.Lerp(baseItemView.PartOne.transform.position,
