@@ -18,9 +18,9 @@ namespace DorbeRo.Configurations
             stateManager.CHANGE_STATE += StateListenerChange;
         }
 
-        private void StateListenerChange(GameState obj)
+        private void StateListenerChange(GameState state)
         {
-            ChangeState(obj);
+            ChangeState(state);
         }
 
         protected override IMonoBehaviourTargetPrefabProvider ProviderFatory<TTarget>(string prefabPath, State[] stateList)

@@ -60,7 +60,7 @@ namespace DorbeRo.Hint
         /// <summary>
         /// Any game state change closes the hint on screen.
         /// </summary>
-        private void OnChangeState(Base.Managers.GameState obj)
+        private void OnChangeState(Base.Managers.GameState state)
         {
             OnMessageAnimationEnd();
         }

@@ -91,9 +91,9 @@ namespace DorbeRo.Managers
 		/// <summary>
 		/// Only the listed windows are reported; any other WindowId is ignored.
 		/// </summary>
-		private void OnWindowOpen(WindowId arg1, WindowData arg2)
+		private void OnWindowOpen(WindowId windowId, WindowData windowData)
 		{
-			switch (arg1)
+			switch (windowId)
 			{
 				case WindowId.STAR_CHEST:
 				case WindowId.TREASURE_CHEST:
@@ -109,16 +109,16 @@ namespace DorbeRo.Managers
 				case WindowId.SYSTEM_REWARD:
 				case WindowId.WHEEL_OF_FORTUNE:
 				case WindowId.SETTINGS:
-					_boAnalyticManager.WindowOpen(arg1.ToString(), string.Empty);
+					_boAnalyticManager.WindowOpen(windowId.ToString(), string.Empty);
 					break;
 				case WindowId.POSTCARD_DETAILS:
 					// Relies on POSTCARD_DETAILS always carrying PostcardDetailsWindowData; any
 					// other data type throws InvalidCastException here.
-					_boAnalyticManager.WindowOpen(arg1.ToString(), ((global::Traveling.UI.Windows.PostcardDetailsWindowData) arg2).Meta.Id);
+					_boAnalyticManager.WindowOpen(windowId.ToString(), ((global::Traveling.UI.Windows.PostcardDetailsWindowData) windowData).Meta.Id);
 					break;
 				case WindowId.CONFIRMATION:
 					// Same assumption: CONFIRMATION windows must carry ConfirmationWindowData.
-					var confirmationWindow = (ConfirmationWindowData) arg2;
+					var confirmationWindow = (ConfirmationWindowData) windowData;
 					var type = confirmationWindow.WindowType;
 					
 					// Confirmation types not listed below leave the name empty and are not

@@ -71,9 +71,9 @@ namespace DorbeRo.Managers
                 _networkManager.SendRequest(ServerConstants.manifest + ServerConstants.ServerCacheVersion,OnManifestCallback, false);
         }
         
-        private void OnStateChange(Base.Managers.GameState obj)
+        private void OnStateChange(Base.Managers.GameState state)
         {
-            if (obj == GameState.Welcome)
+            if (state == GameState.Welcome)
             {
                 CheckForceUpdate();
             }

@@ -18,17 +18,17 @@ namespace DorbeRo.Managers
         /// <summary>
         /// T2 is the view type passed to viewCallback.
         /// </summary>
-        T1 InitView<T1, T2>(PrefabResult obj, Action<GameObject> instantiateCallback, Action<T2> viewCallback = null) where T1 : IMediator;
+        T1 InitView<T1, T2>(PrefabResult result, Action<GameObject> instantiateCallback, Action<T2> viewCallback = null) where T1 : IMediator;
 
         /// <summary>
         /// Overload that also hands data to the mediator.
         /// </summary>
-        TMediator InitView<TMediator, TView, TData>(PrefabResult obj, Action<GameObject> instantiateCallback,
+        TMediator InitView<TMediator, TView, TData>(PrefabResult result, Action<GameObject> instantiateCallback,
             Action<TView> viewCallback, TData data) where TMediator : UI.Windows.IMediatorWithData<TView, TData>;
 
         /// <summary>
         /// Binds only the view, with no mediator.
         /// </summary>
-        TView InitView<TView>(PrefabResult obj, Action<GameObject> instantiateCallback, Action<TView> viewCallback);
+        TView InitView<TView>(PrefabResult result, Action<GameObject> instantiateCallback, Action<TView> viewCallback);
     }
 }

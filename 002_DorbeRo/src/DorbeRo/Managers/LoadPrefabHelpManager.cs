@@ -42,10 +42,10 @@ namespace DorbeRo.Managers
             }
         }
 
-        public T1 InitView<T1, T2>(PrefabResult obj, Action<GameObject> instantiateCallback, Action<T2> viewCallback = null)
+        public T1 InitView<T1, T2>(PrefabResult result, Action<GameObject> instantiateCallback, Action<T2> viewCallback = null)
             where T1 : IMediator
         {
-            var asyncPrefab = obj.Instantiate();
+            var asyncPrefab = result.Instantiate();
             if (instantiateCallback != null)
             {
                 instantiateCallback(asyncPrefab);
@@ -64,10 +64,10 @@ namespace DorbeRo.Managers
             return (T1)mediator;
         }
 
-        public TMediator InitView<TMediator, TView, TData>(PrefabResult obj, Action<GameObject> instantiateCallback, Action<TView> viewCallback, TData data) 
+        public TMediator InitView<TMediator, TView, TData>(PrefabResult result, Action<GameObject> instantiateCallback, Action<TView> viewCallback, TData data) 
             where TMediator : IMediatorWithData<TView, TData>
         {
-            var asyncPrefab = obj.Instantiate();
+            var asyncPrefab = result.Instantiate();
             if (instantiateCallback != null)
             {
                 instantiateCallback(asyncPrefab);
@@ -87,10 +87,10 @@ namespace DorbeRo.Managers
             return (TMediator)mediator;
         }
         
-        public TView InitView<TView>(PrefabResult obj,
+        public TView InitView<TView>(PrefabResult result,
             Action<GameObject> instantiateCallback, Action<TView> viewCallback)
         {
-            var asyncPrefab = obj.Instantiate();
+            var asyncPrefab = result.Instantiate();
             if (instantiateCallback != null)
             {
                 instantiateCallback(asyncPrefab);

@@ -167,7 +167,7 @@ namespace DorbeRo.Managers
         /// Records the tutorial whatever the result flag says, then restores back navigation and
         /// the camera before notifying listeners.
         /// </summary>
-        private void OnComplete(bool obj)
+        private void OnComplete(bool success)
         {
             CompletedTutorials.Add(_currentTutorialId);
             _windowsManager.BackDisabled = false;

@@ -478,11 +478,11 @@ namespace DorbeRo.Managers
             }
         }
         
-        private void OnWindowCloseCallback( WindowId obj )
+        private void OnWindowCloseCallback( WindowId windowId )
         {
             // && binds tighter than ||, so this reads as two separate success and failure cases.
-            if ( _lastPackBuyAttemptResult && obj == WindowId.ACHIEVE_REWARD 
-                 || !_lastPackBuyAttemptResult && obj == WindowId.CONFIRMATION )
+            if ( _lastPackBuyAttemptResult && windowId == WindowId.ACHIEVE_REWARD 
+                 || !_lastPackBuyAttemptResult && windowId == WindowId.CONFIRMATION )
             {
                 _windowsManager.CLOSE -= OnWindowCloseCallback;
                 

@@ -41,7 +41,7 @@ namespace DorbeRo.Managers
         /// Opens the level start window for a tapped map point, but only when no map animation
         /// runs, no window is open and the main flow is idle; otherwise the tap is dropped.
         /// </summary>
-        void OnPointSelectEvent(MapPoint obj)
+        void OnPointSelectEvent(MapPoint mapPoint)
         {
             if (_mapAnimationManager.IsAnimating)
             {
@@ -58,14 +58,14 @@ namespace DorbeRo.Managers
                 return;
             }
 
-            if (obj.Progress.State == MapPointStates.Closed || _mainStateFlowManager.State != MainFlowStates.Idle)
+            if (mapPoint.Progress.State == MapPointStates.Closed || _mainStateFlowManager.State != MainFlowStates.Idle)
             {
                 return;
             }
 
             // The level index is stored on the bridge before the window opens, so the level start
             // window can read which level was picked.
-            _match2Bridge.Match2SelectedIndex = obj.Progress.LevelIndex;
+            _match2Bridge.Match2SelectedIndex = mapPoint.Progress.LevelIndex;
             _windowsManager.Open(WindowId.LEVEL_START);
         }
 

@@ -27,10 +27,10 @@ namespace DorbeRo.Match2Editor
             _allItems.Clear();
             for(int i = 0; i < count; i++)
             {
-                GameObject obj = Instantiate(_baseItem);
-                obj.transform.SetParent(parent);
-                obj.transform.localScale = Vector3.one;
-                _allItems.Add(obj);
+                GameObject item = Instantiate(_baseItem);
+                item.transform.SetParent(parent);
+                item.transform.localScale = Vector3.one;
+                _allItems.Add(item);
             }
             return _allItems;
         }

@@ -30,10 +30,10 @@ namespace DorbeRo.Match2Editor
 
         private GroupColorSettings CreateGroup(int id, List<EnumsGame.TypeColors> colors)
         {
-            GameObject obj = Instantiate(_baseItem);
-            obj.transform.SetParent(_content);
-            obj.transform.localScale = Vector3.one;
-            var group = obj.GetComponent<GroupColorSettings>();
+            GameObject item = Instantiate(_baseItem);
+            item.transform.SetParent(_content);
+            item.transform.localScale = Vector3.one;
+            var group = item.GetComponent<GroupColorSettings>();
             group.SetGroup(id, colors);
             group.RemoveClick += RemoveGroup;
             _groups.Add(group);

@@ -29,11 +29,11 @@ namespace DorbeRo.Match2Editor
             SettingsEditorMB.OnLoadConfigStart -= ChangeTextConfig;
         }
 
-        private void ChangeLevel(int num, string nameConfig)
+        private void ChangeLevel(int numLevel, string nameConfig)
         {
             // LoadConfigs already sets the same text, so ChangeTextConfig here only rewrites it.
-            LoadConfigs(num);
-            ChangeTextConfig(num, nameConfig);
+            LoadConfigs(numLevel);
+            ChangeTextConfig(numLevel, nameConfig);
         }
 
         private void LoadConfigs(int numLevel)

@@ -40,8 +40,8 @@ namespace DorbeRo.Match2Editor
         /// </summary>
         private void ChangeTypeSystem(int value)
         {
-            Dropdown.OptionData num = _dropDownSystem.options[value];
-            switch (num.text)
+            Dropdown.OptionData option = _dropDownSystem.options[value];
+            switch (option.text)
             {
                 case "Episode":
                     ActivateEpisode();

@@ -38,8 +38,8 @@ namespace DorbeRo.Match2Editor
             episode.name = _nameEpisode.text;
             // The name must hold a number after its first underscore, e.g. "Cake_3" gives num 3; a
             // name without "_" or a non-numeric part throws before anything is stored.
-            var num = _nameEpisode.text.Split('_');
-            episode.num = int.Parse(num[1]);
+            var words = _nameEpisode.text.Split('_');
+            episode.num = int.Parse(words[1]);
             episode.levels = new List<LastEpisodeLevel>();
             episode.canPlay = true;
 

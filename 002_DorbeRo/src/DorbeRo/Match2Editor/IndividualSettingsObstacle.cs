@@ -24,18 +24,18 @@ namespace DorbeRo.Match2Editor
 		public List<SettingsElements> GetSettings()
 		{
 			IndividualSettingsElement[] componentsInChildren = _content.GetComponentsInChildren<IndividualSettingsElement>();
-			List<SettingsElements> list = new List<SettingsElements>();
+			List<SettingsElements> settings = new List<SettingsElements>();
 			
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
-				Toggle component = componentsInChildren[i].GetComponent<Toggle>();
-				if (component.isOn)
+				Toggle toggle = componentsInChildren[i].GetComponent<Toggle>();
+				if (toggle.isOn)
 				{
-					list.Add(componentsInChildren[i].GetSettings());
+					settings.Add(componentsInChildren[i].GetSettings());
 				}
 			}
 			
-			return list;
+			return settings;
 		}
 
 		/// <summary>
@@ -45,13 +45,13 @@ namespace DorbeRo.Match2Editor
 		public void SetSettings(List<SettingsElements> settings)
 		{
 			IndividualSettingsElement[] componentsInChild = _content.GetComponentsInChildren<IndividualSettingsElement>();
-			List<IndividualSettingsElement> list = componentsInChild.ToList<IndividualSettingsElement>();
+			List<IndividualSettingsElement> elements = componentsInChild.ToList<IndividualSettingsElement>();
 			
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < elements.Count; i++)
 			{
-				list[i].ResetSettings();
-				Toggle component = list[i].GetComponent<Toggle>();
-				component.isOn = false;
+				elements[i].ResetSettings();
+				Toggle toggle = elements[i].GetComponent<Toggle>();
+				toggle.isOn = false;
 			}
 
 			// Null or empty input leaves every element reset and toggled off.
@@ -59,25 +59,25 @@ namespace DorbeRo.Match2Editor
 			{
 				var presenceElements = new List<SettingsElements>();
 				
-				for (int i = 0; i < list.Count; i++)
+				for (int i = 0; i < elements.Count; i++)
 				{
-					presenceElements.Add(list[i].GetSettings());
+					presenceElements.Add(elements[i].GetSettings());
 				}
 
 				for (int i = 0; i < settings.Count; i++)
 				{
 					// Matching uses equality on both type and sub, so a short name does not
 					// match a longer one that holds it.
-					int num = presenceElements.FindIndex((SettingsElements x) => x.type.type == settings[i].type.type && x.type.sub == settings[i].type.sub);
-					if (num >= 0)
+					int presenceIndex = presenceElements.FindIndex((SettingsElements x) => x.type.type == settings[i].type.type && x.type.sub == settings[i].type.sub);
+					if (presenceIndex >= 0)
 					{
 						// Find returns the first matching element only, so if two elements both
 						// have the same names, the later one is never set.
-						IndividualSettingsElement individualSettingsElement = list.Find((IndividualSettingsElement x) => x._typeElement.type == settings[i].type.type && x._typeElement.sub == settings[i].type.sub);
+						IndividualSettingsElement individualSettingsElement = elements.Find((IndividualSettingsElement x) => x._typeElement.type == settings[i].type.type && x._typeElement.sub == settings[i].type.sub);
 						if (individualSettingsElement != null)
 						{
-							Toggle component2 = individualSettingsElement.gameObject.GetComponent<Toggle>();
-							component2.isOn = true;
+							Toggle toggle = individualSettingsElement.gameObject.GetComponent<Toggle>();
+							toggle.isOn = true;
 							individualSettingsElement.SetSettings(settings[i]);
 						}
 					}
@@ -85,11 +85,11 @@ namespace DorbeRo.Match2Editor
 			}
 			else
 			{
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < elements.Count; j++)
 				{
-					list[j].ResetSettings();
-					Toggle component3 = list[j].GetComponent<Toggle>();
-					component3.isOn = false;
+					elements[j].ResetSettings();
+					Toggle toggle = elements[j].GetComponent<Toggle>();
+					toggle.isOn = false;
 				}
 			}
 		}

@@ -24,7 +24,7 @@ namespace DorbeRo.Match2Editor
         [SerializeField]
         private Toggle _canPlayToggle;
         private List<GameObject> _allItems = new List<GameObject>();
-        public delegate void LoadLevelLE(int num, string nameConfig);
+        public delegate void LoadLevelLE(int numLevel, string nameConfig);
         /// <summary>
         /// Raised with episode -1 and the chosen level's config whenever a level button is picked.
         /// </summary>

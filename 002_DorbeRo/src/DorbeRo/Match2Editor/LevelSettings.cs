@@ -12,7 +12,7 @@ namespace DorbeRo.Match2Editor
     /// </summary>
     public class LevelSettings : MonoBehaviour
     {
-        public delegate void ChangeLevel(int num, string nameConfig);
+        public delegate void ChangeLevel(int numLevel, string nameConfig);
         public static event ChangeLevel OnChangeLevel;
 
         [SerializeField]

@@ -15,9 +15,9 @@ namespace DorbeRo.Match2Editor
         {
             if (!string.IsNullOrEmpty(EditorController.currentConfigName))
             {
-                var num = EditorController.currentConfigName.Split('_');
-                int episodeNum = int.Parse(num[1]);
-                int levelNum = int.Parse(num[2]);
+                var parts = EditorController.currentConfigName.Split('_');
+                int episodeNum = int.Parse(parts[1]);
+                int levelNum = int.Parse(parts[2]);
                 // The level's number in the game, as DataLevelConfig saves it: episode 2, level 3 (from 0)
                 // of ten-level episodes is level 13. It starts at once, as the level start window's play does.
                 var context = FindObjectOfType<BaseStartBehaviour>().Context;

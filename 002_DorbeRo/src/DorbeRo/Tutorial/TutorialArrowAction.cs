@@ -44,11 +44,11 @@ namespace DorbeRo.Tutorial
             return false;
         }
 
-        private void OnArrowLoadComplete(PrefabResult obj)
+        private void OnArrowLoadComplete(PrefabResult result)
         {
             foreach (UILinkKey target in _targets)
             {
-                GameObject arrow = obj.Instantiate();
+                GameObject arrow = result.Instantiate();
 
                 // Keys with no registered component are skipped; the instance created for them is
                 // not parented or cleaned up.
@@ -69,10 +69,10 @@ namespace DorbeRo.Tutorial
                     CanvasGroup canvasGroup = arrow.AddComponent<CanvasGroup>();
                     // Starts at zero alpha so the arrow does not flash before the 0.4-second fade.
                     canvasGroup.alpha = 0;
-                    var tween0 = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
+                    var fadeIn = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
 
                     _cleanup.AddForCleanup(arrow);
-                    _cleanup.AddForCleanup(tween0);
+                    _cleanup.AddForCleanup(fadeIn);
                 }
             }
 

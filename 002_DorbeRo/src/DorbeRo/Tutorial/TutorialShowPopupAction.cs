@@ -78,9 +78,9 @@ namespace DorbeRo.Tutorial
             return false;
         }
 
-        private void OnPopupLoad(PrefabResult obj)
+        private void OnPopupLoad(PrefabResult result)
         {
-            GameObject popup = obj.Instantiate();
+            GameObject popup = result.Instantiate();
             var popupView = popup.GetComponent<TutorialPopupView>();
 
             // The added Canvas lets the popup sort above other UI on its own; the raycaster keeps

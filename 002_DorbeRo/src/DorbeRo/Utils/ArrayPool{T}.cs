@@ -42,10 +42,10 @@ namespace DorbeRo.Utils
         {
             if (Stack.Count == 0)
                 return new T[capacity];
-            var obj = Stack.Pop();
-            if (obj.Length != capacity)
-                Array.Resize(ref obj, capacity);
-            return obj;
+            var array = Stack.Pop();
+            if (array.Length != capacity)
+                Array.Resize(ref array, capacity);
+            return array;
         }
 
         /// <summary>

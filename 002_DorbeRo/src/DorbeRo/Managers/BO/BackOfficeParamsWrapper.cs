@@ -175,8 +175,8 @@ namespace DorbeRo.Managers.BO
 
         public BackOfficeParamsWrapper AddItemFromReward(List<RewardItem> reward, GeneralItemId itemId)
         {
-            var reward_ = reward.FirstOrDefault(r => r.Id == itemId);
-            AddParam(itemId.ToString(), reward_ != null ? reward_.Quantity : 0);
+            var rewardItem = reward.FirstOrDefault(r => r.Id == itemId);
+            AddParam(itemId.ToString(), rewardItem != null ? rewardItem.Quantity : 0);
             return this;
         }
 

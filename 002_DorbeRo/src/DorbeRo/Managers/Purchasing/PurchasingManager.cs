@@ -117,11 +117,11 @@ namespace DorbeRo.Managers.Purchasing
 
         public List<BankProductItem> PromoPacks { get; private set; }
 
-        private void OnUserConfigDoneCallback(ExtendedResponseData obj)
+        private void OnUserConfigDoneCallback(ExtendedResponseData responseData)
         {
             try
             {
-                var bonusArray = _localDataManager.Deserialize<UserBonusConfig>(obj.Json);
+                var bonusArray = _localDataManager.Deserialize<UserBonusConfig>(responseData.Json);
 
                 string facebookId = "ErrorFaceBookId";
 

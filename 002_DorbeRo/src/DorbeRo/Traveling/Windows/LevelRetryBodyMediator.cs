@@ -84,7 +84,7 @@ namespace DorbeRo.Traveling.Windows
             Target.WatchAdsButtonText = "+" + 1;
         }
         
-        private void BoosterLoadComplete(MVC.Unity.PrefabResult obj)
+        private void BoosterLoadComplete(MVC.Unity.PrefabResult result)
         {
             _boosterItemVos = new List<BoosterItemVO>
             {
@@ -99,7 +99,7 @@ namespace DorbeRo.Traveling.Windows
             {
                 var mediator =
                     _loadPrefabHelpManager.InitView<BoosterItemMediator, BoosterItemView,
-                        BoosterItemVO>(obj, Target.AddToPanel, null, _boosterItemVos[i]);
+                        BoosterItemVO>(result, Target.AddToPanel, null, _boosterItemVos[i]);
                 _boosterItemMediators.Add(mediator);    
             }
         }

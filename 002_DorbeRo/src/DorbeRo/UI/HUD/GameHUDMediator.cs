@@ -160,7 +160,7 @@ namespace DorbeRo.UI.HUD
             UpdateViewHud();
         }
         
-        private void OnHudBoosterLoadComplete(PrefabResult obj)
+        private void OnHudBoosterLoadComplete(PrefabResult result)
         {
             _boosterItemVos = new List<HudBoosterItemVO>
             {
@@ -174,7 +174,7 @@ namespace DorbeRo.UI.HUD
             foreach (var model in _boosterItemVos)
             {
                 HudBoosterItemMediator mediator = _loadPrefabHelpManager
-                    .InitView<HudBoosterItemMediator, HudBoosterItemView, HudBoosterItemVO>(obj,
+                    .InitView<HudBoosterItemMediator, HudBoosterItemView, HudBoosterItemVO>(result,
                         Target.Footer.AddBoosterItem, null, model);
 
                 _boosterItemMediators.Add(mediator);
@@ -281,7 +281,7 @@ namespace DorbeRo.UI.HUD
             _windowsManager.Open(WindowId.BUY_BOOSTER, new BuyBoosterWindowData(item, WindowId.UNDEFINED));
         }
         
-        private void TargetLoadComplete(PrefabResult obj)
+        private void TargetLoadComplete(PrefabResult result)
         {
             _goalsMediators = new List<TargetElementMediator>();
             List<LevelGoalInfo> goals = _match2Bridge.GoalsLevel;
@@ -300,7 +300,7 @@ namespace DorbeRo.UI.HUD
 
                 var mediator = _loadPrefabHelpManager
                     .InitView<TargetElementMediator, TargetElementView, TargetElementDataVO>
-                        (obj, null, Target.AddTargetElement, targetElementDataVo);
+                        (result, null, Target.AddTargetElement, targetElementDataVo);
 
                 mediator.Target.gameObject.SetActive(i < goals.Count);
                 _goalsMediators.Add(mediator);
@@ -350,9 +350,9 @@ namespace DorbeRo.UI.HUD
         /// <summary>
         /// Closing the logo window reveals the skip button and hooks its click.
         /// </summary>
-        private void OnWindowClose(WindowId obj)
+        private void OnWindowClose(WindowId windowId)
         {
-            switch (obj)
+            switch (windowId)
             {
                 case WindowId.GAME_LOGO:
                 {

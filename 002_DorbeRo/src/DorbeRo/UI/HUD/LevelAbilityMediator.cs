@@ -73,7 +73,7 @@ namespace DorbeRo.UI.HUD
             UpdateToState();
         }
 
-        private void OnCloseWindow(WindowId obj)
+        private void OnCloseWindow(WindowId windowId)
         {
             // Progress can change while a window covers the HUD. On close, the meter jumps
             // straight to the stored value without animating.
@@ -101,7 +101,7 @@ namespace DorbeRo.UI.HUD
             Match2Events.SetLevelAbilityComponent(_levelAbilityComponent);  
         }
 
-        private void UpdateProgress(float obj)
+        private void UpdateProgress(float progress)
         {
             if (_state == LevelAbilityState.Closed)
                 return;
@@ -115,13 +115,13 @@ namespace DorbeRo.UI.HUD
                 Target.PlayCharge();
                 // Since speed is 1, the tween lasts as many seconds as the progress gained. For
                 // example, going from 0.25 to 0.75 takes 0.5 s.
-                float time = speed * (obj - _valueChargeProgress);
+                float time = speed * (progress - _valueChargeProgress);
                 // The running fill is stopped first, so two tweens never write
                 // _valueChargeProgress at the same time.
                 if (fillTween != null)
                     fillTween.Kill();
                 
-                fillTween = DOVirtual.Float(_valueChargeProgress, obj, time, OnVirtualUpdate).OnComplete(
+                fillTween = DOVirtual.Float(_valueChargeProgress, progress, time, OnVirtualUpdate).OnComplete(
                     () => OnChargeEnd());
             }
         }
@@ -196,9 +196,9 @@ namespace DorbeRo.UI.HUD
             }
         }
         
-        private void OnLevelAbility(PrefabResult obj)
+        private void OnLevelAbility(PrefabResult result)
         {
-            var levelAbilityGO = obj.Instantiate();
+            var levelAbilityGO = result.Instantiate();
             _levelAbility = levelAbilityGO.GetComponent<AbilityItemView>();
             var spawn = Target.Container.transform.position;
             _levelAbilityComponent = new LevelAbilityComponent

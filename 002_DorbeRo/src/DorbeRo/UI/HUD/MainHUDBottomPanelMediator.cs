@@ -71,9 +71,9 @@ namespace DorbeRo.UI.HUD
                 _playPanelMediatorMediator.Hide();
         }
 
-        private void InitTeamView(PrefabResult obj)
+        private void InitTeamView(PrefabResult result)
         {
-            GameObject teamGo = obj.Instantiate();
+            GameObject teamGo = result.Instantiate();
 
             // The button is added to its container before its mediator is bound.
             Target.AddTeam(teamGo);
@@ -85,9 +85,9 @@ namespace DorbeRo.UI.HUD
             _uiLinkStorageManager.Link(UILinkKey.BaseHudBottomPanel_Team, teamView);
         }
 
-        private void InitPlayView(PrefabResult obj)
+        private void InitPlayView(PrefabResult result)
         {
-            GameObject playGO = obj.Instantiate();
+            GameObject playGO = result.Instantiate();
 
             Target.AddPlay(playGO);
             PlayPanelView playView = playGO.GetComponent<PlayPanelView>();

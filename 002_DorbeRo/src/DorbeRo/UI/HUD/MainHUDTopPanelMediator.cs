@@ -123,9 +123,9 @@ namespace DorbeRo.UI.HUD
 
         #region Private Implementation
 
-        private void InitLivePanel(PrefabResult obj)
+        private void InitLivePanel(PrefabResult result)
         {
-            var item = obj.Instantiate();
+            var item = result.Instantiate();
             Target.AddLife(item);
 
             var comp = item.GetComponent<LifePanelView>();
@@ -140,9 +140,9 @@ namespace DorbeRo.UI.HUD
             _uiLinkStorageManager.Link(UILinkKey.BaseHudTopPanel_Lives, comp);
         }
 
-        private void InitCoinsView(PrefabResult obj)
+        private void InitCoinsView(PrefabResult result)
         {
-            var item = obj.Instantiate();
+            var item = result.Instantiate();
             Target.AddCoins(item);
 
             var comp = item.GetComponent<CoinsPanelView>();
@@ -151,9 +151,9 @@ namespace DorbeRo.UI.HUD
             _coinsPanelMediator.Mediate(comp);
         }
 
-        private void InitSettingsView(PrefabResult obj)
+        private void InitSettingsView(PrefabResult result)
         {
-            var item = obj.Instantiate();
+            var item = result.Instantiate();
             Target.AddSettings(item);
 
             var comp = item.GetComponent<SettingsPanelView>();

@@ -70,9 +70,9 @@ namespace DorbeRo.UI.Windows
             }
         }
 
-        private void OnBoosterLoad(PrefabResult obj)
+        private void OnBoosterLoad(PrefabResult result)
         {
-            var go = obj.Instantiate();
+            var go = result.Instantiate();
             Target.AddBoosterItem(go, go.GetComponent<Animator>());
             // The attract animation fires after the item's configured delay, so slots can stagger.
             Target.SetTrigger(Constants.AnimationConstants.ATTRACT_ATTENTION, Data.AttractAnimationDelay);

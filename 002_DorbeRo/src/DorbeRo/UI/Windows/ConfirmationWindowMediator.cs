@@ -73,9 +73,9 @@ namespace DorbeRo.UI.Windows
         /// Adds one item per entry of the configured reward list, in list order; an empty list
         /// leaves the panel without items.
         /// </summary>
-        private void OnConfirmationWithTextLoadComplete(PrefabResult obj)
+        private void OnConfirmationWithTextLoadComplete(PrefabResult result)
         {
-            _confirmItemWithText = obj;
+            _confirmItemWithText = result;
             
             for (int i = 0; i < _localDataManager.Config.forceUpdateReward.Count; i++)
             {
@@ -91,9 +91,9 @@ namespace DorbeRo.UI.Windows
             }
         }
 
-        private void OnConfirmationLoadComplete(PrefabResult obj)
+        private void OnConfirmationLoadComplete(PrefabResult result)
         {
-            _confirmItem = obj;
+            _confirmItem = result;
             var item = _confirmItem.Instantiate().GetComponent<ConfirmationItemView>();
             // Types not listed here keep the prefab's default icon. Waiting hides both the icon
             // and the confirm button, so that dialog cannot be confirmed by the button.

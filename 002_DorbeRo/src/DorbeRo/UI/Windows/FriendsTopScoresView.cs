@@ -116,11 +116,11 @@ namespace DorbeRo.UI.Windows
         {
             // Matches by id; an avatar for a friend with no row is ignored, and with duplicate ids
             // only the first row gets the icon.
-            var w = _list.Find(f => f.UserData.Id == id);
+            var view = _list.Find(f => f.UserData.Id == id);
 
-            if (w != null)
+            if (view != null)
             {
-                w.IconImage.sprite = icon;
+                view.IconImage.sprite = icon;
             }
         }
         

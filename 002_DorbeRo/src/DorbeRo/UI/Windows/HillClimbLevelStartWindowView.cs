@@ -41,8 +41,8 @@ namespace DorbeRo.UI.Windows
 
 		public Transform CharacterContainer => characterContainer;
 
-		public void SetHead(HillClimbLevelTargetsView obj) {
-			_head = obj;
+		public void SetHead(HillClimbLevelTargetsView head) {
+			_head = head;
 			// The head's close click is forwarded through _closeClickedSignal so mediators
 			// subscribe on this view rather than on the loaded head.
 			_head.CloseClick += _closeClickedSignal.Invoke;

@@ -77,7 +77,7 @@ namespace DorbeRo.UI.Windows
             UpdateItemPrefab();
         }
 
-		private void OnAbilityStart(Match2.AbilityId obj)
+		private void OnAbilityStart(Match2.AbilityId abilityId)
 		{
 			// Another ability starting clears this item's selection, whether tracked by state or
 			// flag.
@@ -345,11 +345,11 @@ namespace DorbeRo.UI.Windows
             }
         }
 
-        AbilityItemView LoadBooster(MVC.Unity.PrefabResult obj)
+        AbilityItemView LoadBooster(MVC.Unity.PrefabResult result)
         {
             // The same instance is first placed under this button, then moved into the shared
             // ability container and hidden until used.
-            var item = obj.Instantiate();
+            var item = result.Instantiate();
             Target.AddBoosterItem(item, item.GetComponent<Animator>());
             var itemView = item.GetComponent<AbilityItemView>();
             itemView.transform.SetParent(_abilityComponent.AbilityContainer.transform, false);

@@ -80,17 +80,17 @@ namespace DorbeRo.UI.Windows
             _socialService.ProcessFBButton(agg.CurrentPopupId);
         }
 
-        private void FooterLoadComplete(PrefabResult obj)
+        private void FooterLoadComplete(PrefabResult result)
         {
-            _friendsTopScoresMediator = _loadPrefabHelpManager.InitView<FriendsTopScoresMediator, FriendsTopScoresView>(obj, Target.AddFooter, Target.SetFooter);
+            _friendsTopScoresMediator = _loadPrefabHelpManager.InitView<FriendsTopScoresMediator, FriendsTopScoresView>(result, Target.AddFooter, Target.SetFooter);
             // The footer exists only once this callback has run, so this handler is bound here
             // rather than in Mediate.
             Target.Footer.FacebookButtonView.CLICK += OnConnectClick;
         }
 
-        private void BodyLoadComplete(PrefabResult obj)
+        private void BodyLoadComplete(PrefabResult result)
         {
-            _loadPrefabHelpManager.InitView<LevelCompleteBodyView>(obj, Target.AddBody, Target.SetBody);
+            _loadPrefabHelpManager.InitView<LevelCompleteBodyView>(result, Target.AddBody, Target.SetBody);
             // Spawned inside the body's container, so it must come after InitView has set the
             // body.
             _characterManager.Spawn(new Vector3(0f, -380f, 0f), Target.GetCharacterContainer());

@@ -49,15 +49,15 @@ namespace DorbeRo.UI.Windows
         /// <summary>
         /// Called once the body prefab loads; it binds the body click to the Next signal.
         /// </summary>
-        public void SetBody(LevelCompleteBodyView obj)
+        public void SetBody(LevelCompleteBodyView body)
         {
-            _body = obj;
+            _body = body;
             _body.ClickedSignal += _nextClickedSignal.Invoke;
         }
 
-        public void SetFooter(FriendsTopScoresView obj)
+        public void SetFooter(FriendsTopScoresView footer)
         {
-            _footer = obj;
+            _footer = footer;
         }
 
         /// <summary>

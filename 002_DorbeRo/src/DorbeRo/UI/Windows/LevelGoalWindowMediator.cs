@@ -69,7 +69,7 @@ namespace DorbeRo.UI.Windows
         /// Builds one target element per level goal from the same prefab, each showing the full
         /// target amount.
         /// </summary>
-        private void TargetLoadComplete(PrefabResult obj)
+        private void TargetLoadComplete(PrefabResult result)
         {
             LevelTargetsVO data = new LevelTargetsVO();
             _goalsMediators = new List<IMediator>();
@@ -82,7 +82,7 @@ namespace DorbeRo.UI.Windows
                 targetElementDataVO.DisplayCount = goal.TargetGoal;
                 data.Targets.Add(targetElementDataVO);
                 TargetElementMediator mediator =
-                    _loadPrefabHelpManager.InitView<TargetElementMediator, TargetElementView, TargetElementDataVO>(obj,
+                    _loadPrefabHelpManager.InitView<TargetElementMediator, TargetElementView, TargetElementDataVO>(result,
                         null, Target.AddTargetElement, targetElementDataVO);
                 _goalsMediators.Add(mediator);
             }

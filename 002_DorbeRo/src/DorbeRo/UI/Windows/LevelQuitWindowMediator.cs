@@ -46,7 +46,7 @@ namespace DorbeRo.UI.Windows
             _characterManager.Despawn();
         }
 
-        private void HeadLoadComplete(PrefabResult obj)
+        private void HeadLoadComplete(PrefabResult result)
         {
             LevelTargetsVO data = new LevelTargetsVO();
             // The selected index is zero-based; the header shows it one-based, so index 0 shows
@@ -66,7 +66,7 @@ namespace DorbeRo.UI.Windows
             }
 
             _levelTargetsMediator =
-                _loadPrefabHelpManager.InitView<LevelTargetsMediator, LevelTargetsView, LevelTargetsVO>(obj, Target.AddHead, Target.SetHead, data);
+                _loadPrefabHelpManager.InitView<LevelTargetsMediator, LevelTargetsView, LevelTargetsVO>(result, Target.AddHead, Target.SetHead, data);
             // Must follow InitView because the lives and close-button setters use the head without
             // a null check.
             UpdateHead();
@@ -79,9 +79,9 @@ namespace DorbeRo.UI.Windows
             UpdateLocales();
         }
 
-        private void BodyLoadComplete(PrefabResult obj)
+        private void BodyLoadComplete(PrefabResult result)
         {
-            _loadPrefabHelpManager.InitView<LevelQuitBodyView>(obj, Target.AddBody, Target.SetBody);
+            _loadPrefabHelpManager.InitView<LevelQuitBodyView>(result, Target.AddBody, Target.SetBody);
             _characterManager.Spawn(new Vector3(0f, -380f, 0f), Target.GetCharacterContainer());
             _characterManager.PlayAnimation(CharacterAnimationType.Idle);
             UpdateLocales();

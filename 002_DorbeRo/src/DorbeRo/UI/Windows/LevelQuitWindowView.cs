@@ -56,18 +56,18 @@ namespace DorbeRo.UI.Windows
         /// <summary>
         /// Called once the header prefab loads; binds its close button to CloseClickedSignal.
         /// </summary>
-        public void SetHead(LevelTargetsView obj)
+        public void SetHead(LevelTargetsView head)
         {
-            _head = obj;
+            _head = head;
             _head.CloseClickedSignal += _closeClickedSignal.Invoke;
         }
 
         /// <summary>
         /// Called once the body prefab loads; binds both buttons.
         /// </summary>
-        public void SetBody(LevelQuitBodyView obj)
+        public void SetBody(LevelQuitBodyView body)
         {
-            _body = obj;
+            _body = body;
             _body.PlayClickedSignal += _playClickedSignal.Invoke;
             _body.QuitClickedSignal += _quitClickedSignal.Invoke;
         }

@@ -91,9 +91,9 @@ namespace DorbeRo.UI.Windows
             _gameStateManager.Current = GameState.Main;
         }
 
-        private void BodyLoadComplete(PrefabResult obj)
+        private void BodyLoadComplete(PrefabResult result)
         {
-            _levelRetryBodyMediator = _loadPrefabHelpManager.InitView<LevelRetryBodyMediator, LevelRetryBodyView, LevelRetryBodyVO>(obj,
+            _levelRetryBodyMediator = _loadPrefabHelpManager.InitView<LevelRetryBodyMediator, LevelRetryBodyView, LevelRetryBodyVO>(result,
                 instantiateCallback: Target.AddBody,
                 viewCallback: Target.SetBody,
                 data: new LevelRetryBodyVO(CharacterAnimationType.Sad, BoosterBuyClick));
@@ -109,7 +109,7 @@ namespace DorbeRo.UI.Windows
             agg.Open(WindowId.BUY_BOOSTER, new BuyBoosterWindowData(item, WindowId.LEVEL_RETRY, Data));
         }
 
-        private void HeadLoadComplete(PrefabResult obj)
+        private void HeadLoadComplete(PrefabResult result)
         {
             LevelTargetsVO data = new LevelTargetsVO();
             // Zero-based index shown one-based in the header.
@@ -123,7 +123,7 @@ namespace DorbeRo.UI.Windows
                 vo.DisplayCount = element.CountGoal;
                 data.Targets.Add(vo);
             }
-            _levelTargetsMediator = _loadPrefabHelpManager.InitView<LevelTargetsMediator, LevelTargetsView, LevelTargetsVO>(obj,
+            _levelTargetsMediator = _loadPrefabHelpManager.InitView<LevelTargetsMediator, LevelTargetsView, LevelTargetsVO>(result,
                 instantiateCallback: Target.AddHead,
                 viewCallback: SetHeadView,
                 data: data);
@@ -202,9 +202,9 @@ namespace DorbeRo.UI.Windows
             }
         }
 
-        private void FooterLoadComplete(PrefabResult obj)
+        private void FooterLoadComplete(PrefabResult result)
         {
-            _friendsTopScoresMediator = _loadPrefabHelpManager.InitView<FriendsTopScoresMediator, FriendsTopScoresView>(obj, Target.AddFooter, Target.SetFooter);
+            _friendsTopScoresMediator = _loadPrefabHelpManager.InitView<FriendsTopScoresMediator, FriendsTopScoresView>(result, Target.AddFooter, Target.SetFooter);
             // Goes through the mediator's Target; UnMediate checks it for null before unbinding.
             _friendsTopScoresMediator.Target.FacebookButtonView.CLICK += OnConnectClick;
         }

@@ -52,25 +52,25 @@ namespace DorbeRo.UI.Windows
         /// <summary>
         /// Called once the header prefab loads; binds its close button.
         /// </summary>
-        public void SetHead(LevelTargetsView obj)
+        public void SetHead(LevelTargetsView head)
         {
-            _head = obj;
+            _head = head;
             _head.CloseClickedSignal += _closeClickedSignal.Invoke;
         }
 
         /// <summary>
         /// Called once the body prefab loads; binds Retry and WatchAds.
         /// </summary>
-        public void SetBody(LevelRetryBodyView obj)
+        public void SetBody(LevelRetryBodyView body)
         {
-            _body = obj;
+            _body = body;
             _body.Retry += _retryClickedSignal.Invoke;
             _body.WatchAds += _watchAdsClickedSignal.Invoke;
         }
 
-        public void SetFooter(FriendsTopScoresView obj)
+        public void SetFooter(FriendsTopScoresView footer)
         {
-            _footer = obj;
+            _footer = footer;
         }
 
         /// <summary>

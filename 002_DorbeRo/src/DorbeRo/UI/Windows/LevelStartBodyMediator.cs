@@ -78,7 +78,7 @@ namespace DorbeRo.UI.Windows
             Target.EnableStarts(_match2Bridge.LevelProgress.StarsCount);
         }
 
-        private void BoosterLoadComplete(MVC.Unity.PrefabResult obj = null)
+        private void BoosterLoadComplete(MVC.Unity.PrefabResult result = null)
         {
             _boosterItemVos = new List<BoosterItemVO>
             {

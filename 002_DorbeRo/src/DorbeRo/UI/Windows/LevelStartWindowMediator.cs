@@ -95,7 +95,7 @@ namespace DorbeRo.UI.Windows
             _levelStartBodyMediator?.Hide();
         }
         
-        private void BodyLoadComplete(PrefabResult obj = null)
+        private void BodyLoadComplete(PrefabResult result = null)
         {
             _levelStartBodyMediator = new LevelStartBodyMediator();
             _injector.Inject(_levelStartBodyMediator);
@@ -120,16 +120,16 @@ namespace DorbeRo.UI.Windows
             agg.Open(WindowId.BUY_BOOSTER, new BuyBoosterWindowData(item, WindowId.LEVEL_START, curData, curSequence));
         }
 
-        private void HeadLoadComplete(PrefabResult obj = null)
+        private void HeadLoadComplete(PrefabResult result = null)
         {
             var targetVO = new LevelTargetsVO();
             foreach (var item in _match2Bridge.GoalsLevel)
             {
                 // Every goal starts undone with its full target count, for example a goal of 20
                 // shows 20.
-                var t = new TargetElementDataVO { IsDone = false, GoalVO = item };
-                t.DisplayCount = item.TargetGoal;
-                targetVO.Targets.Add(t);
+                var targetElement = new TargetElementDataVO { IsDone = false, GoalVO = item };
+                targetElement.DisplayCount = item.TargetGoal;
+                targetVO.Targets.Add(targetElement);
             }
             // Selected index is zero-based; the displayed level is one-based, so index 0 shows as
             // level 1.
@@ -182,7 +182,7 @@ namespace DorbeRo.UI.Windows
             _match2Manager.Start(WindowId.LEVEL_START);
         }
         
-        private void FooterLoadComplete(PrefabResult obj = null)
+        private void FooterLoadComplete(PrefabResult result = null)
         {
             // Friends' scores are shown only from player level 2 upward; the footer mediator is
             // still created at lower levels.

@@ -50,7 +50,7 @@ namespace DorbeRo.UI.Windows
         /// <summary>
         /// The argument is ignored; each call adds another forward from the head's close signal.
         /// </summary>
-        public void SetHead(LevelTargetsView obj = null)
+        public void SetHead(LevelTargetsView head = null)
         {
             _head.CloseClickedSignal += _closeClickedSignal.Invoke;
         }
@@ -58,12 +58,12 @@ namespace DorbeRo.UI.Windows
         /// <summary>
         /// The argument is ignored; each call adds another forward from the body's click.
         /// </summary>
-        public void SetBody(LevelStartBodyView obj)
+        public void SetBody(LevelStartBodyView body)
         {
             _body.ClickedSignal += _playClickedSignal.Invoke;
         }
 
-        public void SetFooter(FriendsTopScoresView obj)
+        public void SetFooter(FriendsTopScoresView footer)
         {
 
         }

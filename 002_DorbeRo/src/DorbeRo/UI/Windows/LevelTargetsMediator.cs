@@ -64,7 +64,7 @@ namespace DorbeRo.UI.Windows
             Target.SetTitle(string.Format(_tbLocalizationManager.Localize("LevelNumberFormat"), Data.Level));
         }
         
-        private void TargetLoadComplete(PrefabResult obj)
+        private void TargetLoadComplete(PrefabResult result)
         {
         }
 

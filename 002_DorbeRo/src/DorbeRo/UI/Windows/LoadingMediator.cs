@@ -95,9 +95,9 @@ namespace DorbeRo.UI.Windows
             _backCounter++;
         }
 
-        private void OnTipLoadCallback(MVC.Unity.PrefabResult obj)
+        private void OnTipLoadCallback(MVC.Unity.PrefabResult result)
         {
-            var go = obj.Instantiate();
+            var go = result.Instantiate();
             go.transform.SetParent(Target.TipsContainer, false);
         }
 

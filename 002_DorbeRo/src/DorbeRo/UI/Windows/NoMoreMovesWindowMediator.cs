@@ -92,7 +92,7 @@ namespace DorbeRo.UI.Windows
             _characterManager.Despawn();
         }
 
-        private void HeadLoadComplete(PrefabResult obj)
+        private void HeadLoadComplete(PrefabResult result)
         {
             // Level shown to the player is one-based; selected index 0 shows as level 1.
             var levelTargetsVo = new LevelTargetsVO
@@ -113,13 +113,13 @@ namespace DorbeRo.UI.Windows
             if (_hillClimbManager.IsHillClimbGame)
             {
                 _levelTargetsMediator = _loadPrefabHelpManager
-                    .InitView<HillClimbLevelTargetsMediator, HillClimbLevelTargetsView, LevelTargetsVO>(obj,
+                    .InitView<HillClimbLevelTargetsMediator, HillClimbLevelTargetsView, LevelTargetsVO>(result,
                         Target.AddHead, Target.SetHead, levelTargetsVo);
             }
             else
             {
                 _levelTargetsMediator = _loadPrefabHelpManager
-                    .InitView<LevelTargetsMediator, LevelTargetsView, LevelTargetsVO>(obj, Target.AddHead, Target.SetHead,
+                    .InitView<LevelTargetsMediator, LevelTargetsView, LevelTargetsVO>(result, Target.AddHead, Target.SetHead,
                         levelTargetsVo);
             }
 
@@ -127,9 +127,9 @@ namespace DorbeRo.UI.Windows
             UpdateHead();
         }
 
-        private void BodyLoadComplete(PrefabResult obj)
+        private void BodyLoadComplete(PrefabResult result)
         {
-            _loadPrefabHelpManager.InitView<NoMoreMovesBodyView>(obj, Target.AddBody, Target.SetBody);
+            _loadPrefabHelpManager.InitView<NoMoreMovesBodyView>(result, Target.AddBody, Target.SetBody);
             // Character sits 380 units below the container origin at 0.95 scale.
             _characterManager.Spawn(new Vector3(0, -380, 0), Target.GetCharacterContainer(),0.95f);
             _characterManager.PlayAnimation(CharacterAnimationType.LevelPrelose);

@@ -32,9 +32,9 @@ namespace DorbeRo.UI.Windows
             remove { _buyClickedSignal.Remove(value); }
         }
 
-        public void SetBody(NoMoreMovesBodyView obj)
+        public void SetBody(NoMoreMovesBodyView body)
         {
-            _body = obj;
+            _body = body;
             // Body clicks are forwarded through the buy signal, so the mediator subscribes before
             // the body exists.
             _body.ClickedSignal += _buyClickedSignal.Invoke;
@@ -101,17 +101,17 @@ namespace DorbeRo.UI.Windows
             }
         }
         
-        public void SetHead(LevelTargetsView obj)
+        public void SetHead(LevelTargetsView head)
         {
-            _head = obj;
+            _head = head;
             
             // Close clicks from either head go out through one close signal.
             _head.CloseClickedSignal += _closeClickedSignal.Invoke;
         }
         
-        public void SetHead(HillClimbLevelTargetsView obj)
+        public void SetHead(HillClimbLevelTargetsView head)
         {
-            _headHC = obj;
+            _headHC = head;
             _headHC.CloseClick += _closeClickedSignal.Invoke;
         }
     }

@@ -46,9 +46,9 @@ namespace DorbeRo.UI.Windows
 		/// Runs once the prefab is loaded; the character and texts need the body, so they wait for
 		/// it here.
 		/// </summary>
-		private void BodyLoadComplete(MVC.Unity.PrefabResult obj)
+		private void BodyLoadComplete(MVC.Unity.PrefabResult result)
 		{
-			_loadPrefabHelpManager.InitView<LevelQuitBodyView>(obj,
+			_loadPrefabHelpManager.InitView<LevelQuitBodyView>(result,
 				Target.AddBody,
 				Target.SetBody);
 			

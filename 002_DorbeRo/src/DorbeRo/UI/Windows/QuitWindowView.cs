@@ -38,15 +38,15 @@ namespace DorbeRo.UI.Windows
 		/// Forwards the head's close click; OnEnable attaches it again, so calling this while
 		/// enabled gives two subscriptions.
 		/// </summary>
-		public void SetHead(LevelTargetsView obj)
+		public void SetHead(LevelTargetsView head)
 		{
-			_head = obj;
+			_head = head;
 			_head.CloseClickedSignal += _closeClickedSignal.Invoke;
 		}
 		
-		public void SetBody(LevelQuitBodyView obj)
+		public void SetBody(LevelQuitBodyView body)
 		{
-			_body = obj;
+			_body = body;
 			_body.PlayClickedSignal += _playClickedSignal.Invoke;
 			_body.QuitClickedSignal += _quitClickedSignal.Invoke;
 

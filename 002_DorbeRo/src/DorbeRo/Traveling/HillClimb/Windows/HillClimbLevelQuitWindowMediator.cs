@@ -42,7 +42,7 @@ namespace DorbeRo.Traveling.HillClimb.Windows
 			_loadPrefabHelpManager.LoadPrefab("LEVELQUIT - POPUP", BodyLoadComplete);
 		}
 		
-		private void HeadLoadComplete(PrefabResult obj) {
+		private void HeadLoadComplete(PrefabResult result) {
 			var vo = new LevelTargetsVO() {
 				Level = _match2Bridge.Match2SelectedIndex + 1
 			};
@@ -60,7 +60,7 @@ namespace DorbeRo.Traveling.HillClimb.Windows
 				vo.Targets.Add(targetElementData);
 			}
 			
-			_levelTargetsMediator = _loadPrefabHelpManager.InitView<HillClimbLevelTargetsMediator, HillClimbLevelTargetsView, LevelTargetsVO>(obj, Target.AddHead,
+			_levelTargetsMediator = _loadPrefabHelpManager.InitView<HillClimbLevelTargetsMediator, HillClimbLevelTargetsView, LevelTargetsVO>(result, Target.AddHead,
 				Target.SetHead, vo);
 			UpdateHead();
 		}
@@ -72,8 +72,8 @@ namespace DorbeRo.Traveling.HillClimb.Windows
 			UpdateLocales();
 		}
 
-		private void BodyLoadComplete(PrefabResult obj) {
-			_loadPrefabHelpManager.InitView<LevelQuitBodyView>(obj, Target.AddBody, Target.SetBody);
+		private void BodyLoadComplete(PrefabResult result) {
+			_loadPrefabHelpManager.InitView<LevelQuitBodyView>(result, Target.AddBody, Target.SetBody);
 			// The character is spawned only once the body prefab has loaded, so its container
 			// exists.
 			_characterManager.Spawn(new Vector3(0f, -380f, 0f), Target.GetCharacterContainer());

@@ -42,9 +42,9 @@ namespace DorbeRo.Traveling.HillClimb.Windows
         /// Hooks the head's close click onto this window's close event. The head must be set before
         /// SetLivesText is called, because that call has no null check.
         /// </summary>
-        public void SetHead(HillClimbLevelTargetsView obj)
+        public void SetHead(HillClimbLevelTargetsView head)
         {
-            _head = obj;
+            _head = head;
             _head.CloseClick += _closeClickedSignal.Invoke;
         }
 
@@ -52,9 +52,9 @@ namespace DorbeRo.Traveling.HillClimb.Windows
         /// Hooks the body's play and quit clicks onto this window's events. The body must be set
         /// before GetCharacterContainer is called; the text setters skip a missing body.
         /// </summary>
-        public void SetBody(LevelQuitBodyView obj)
+        public void SetBody(LevelQuitBodyView body)
         {
-            _body = obj;
+            _body = body;
             _body.PlayClickedSignal += _playClickedSignal.Invoke;
             _body.QuitClickedSignal += _quitClickedSignal.Invoke;
         }

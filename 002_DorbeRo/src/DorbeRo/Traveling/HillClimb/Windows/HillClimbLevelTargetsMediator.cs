@@ -45,21 +45,21 @@ namespace DorbeRo.Traveling.HillClimb.Windows
                 Data.Level));
         }
 
-        private void TargetLoadComplete(PrefabResult obj)
+        private void TargetLoadComplete(PrefabResult result)
         {
             // One mediator is kept per target so each one can be unmediated with this one.
             _goalsMediators = new List<IMediator>();
             foreach (var targetElementDataVo in Data.Targets)
             {
                 var mediator = _loadPrefabHelpManager.InitView<TargetElementMediator, TargetElementView,
-                    TargetElementDataVO>(obj, Target.AddToPanel, null, targetElementDataVo);
+                    TargetElementDataVO>(result, Target.AddToPanel, null, targetElementDataVo);
                 _goalsMediators.Add(mediator);
             }
         }
 
-        private void LivesIconLoadComplete(PrefabResult obj)
+        private void LivesIconLoadComplete(PrefabResult result)
         {
-            var element = obj.Instantiate();
+            var element = result.Instantiate();
             // After this call the view can show lives text. Before it, the lives text field is
             // null.
             Target.AddLivesIcon(element);

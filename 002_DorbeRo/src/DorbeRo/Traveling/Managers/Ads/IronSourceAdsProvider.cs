@@ -115,9 +115,9 @@ namespace DorbeRo.Traveling.Managers.Ads
         /// The reward is granted here, not on close or end, so a closed ad without this callback
         /// grants nothing.
         /// </summary>
-        private void OnRewardedVideoAdRewardedCallback(IronSourcePlacement obj)
+        private void OnRewardedVideoAdRewardedCallback(IronSourcePlacement placement)
         {
-            Log($"IronSource: Reward is ready: {obj}");
+            Log($"IronSource: Reward is ready: {placement}");
 
             OnNeedToRewardEvent(this, _placementId);
         }

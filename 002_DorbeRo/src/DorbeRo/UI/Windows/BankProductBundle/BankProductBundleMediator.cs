@@ -143,7 +143,7 @@ namespace DorbeRo.UI.Windows.BankProductBundle
         /// Gold is shown as the coin text rather than as an item; with several gold entries the
         /// last one wins. Every other stuff gets its own instantiated item.
         /// </summary>
-        private void OnItemLoadComplete(PrefabResult obj)
+        private void OnItemLoadComplete(PrefabResult result)
         {
             foreach (var stuff in Data.ProductItem.StuffList)
             {
@@ -154,7 +154,7 @@ namespace DorbeRo.UI.Windows.BankProductBundle
                     continue;
                 }
                 
-                var item = obj.Instantiate().GetComponent<BankProductStuffView>();
+                var item = result.Instantiate().GetComponent<BankProductStuffView>();
                 item.Init(_spriteDataBaseManager.GetStuffImage(stuff.Type), stuff.QuantityToString);
                 Target.AddStuffItem(item);
             }
