@@ -198,10 +198,10 @@ public class BackOfficeParamsWrapper
     public BackOfficeParamsWrapper AddGoldFromReward(List<RewardItem> reward)
     {
         // Only the first coin entry counts. With no coin entry, 0 is sent.
-        RewardItem reward1 = reward.FirstOrDefault(r => r.id == GeneralItemId.coin);
+        RewardItem coins = reward.FirstOrDefault(r => r.id == GeneralItemId.coin);
 
-        if (reward1 != null)
-            AddParam("gold", reward1.quantity);
+        if (coins != null)
+            AddParam("gold", coins.quantity);
         else
             AddParam("gold", 0);
         return this;

@@ -95,20 +95,20 @@ public class BankEditor : MonoBehaviour
 
 	private void CreateProductEditorView(BankProductItem product, Transform tr = null)
 	{
-		var obj = Instantiate(_productItemPrefab);
+		var productItem = Instantiate(_productItemPrefab);
 		// localScale is reset because SetParent keeps world transform by default, which would
 		// rescale the view.
-		obj.transform.SetParent(_contentRoot);
-		obj.transform.localScale = Vector3.one;
+		productItem.transform.SetParent(_contentRoot);
+		productItem.transform.localScale = Vector3.one;
 		if (tr != null)
 		{
 			var siblingId = tr.GetSiblingIndex();
 			// Copies are placed right after the view they were copied from. The copy is also
 			// appended to the end of the config list.
-			obj.transform.SetSiblingIndex(siblingId + 1);
+			productItem.transform.SetSiblingIndex(siblingId + 1);
 		}
 
-		var productView = obj.GetComponent<BankProductEditorView>();
+		var productView = productItem.GetComponent<BankProductEditorView>();
 		_productBundleViewList.Add(productView);
 		productView.Init(product, this);
 		if (tr != null)

@@ -65,9 +65,9 @@ public class BankProductEditorView : MonoBehaviour
     private void LoadStuff(BankProductItem product)
     {
         ClearStuffPanel();
-        foreach (var product1 in product.StuffList)
+        foreach (var stuff in product.StuffList)
         {
-            CreateStuffView(this, product1);
+            CreateStuffView(this, stuff);
         }
     }
 

@@ -81,7 +81,7 @@ public abstract class BuyingItemBase : MonoBehaviour
     /// </summary>
     protected bool LockingItems()
     {
-        var b = false;
+        var locked = false;
         if (!PlayerProgressManager.Instance.progress.openElements.Contains(_boosterId))
         {
             if (_lockState != null)
@@ -93,7 +93,7 @@ public abstract class BuyingItemBase : MonoBehaviour
                 _counterObject.SetActive(false);
             }
             _unlockState.SetActive(false);
-            b = true;
+            locked = true;
         }
         else
         {
@@ -108,6 +108,6 @@ public abstract class BuyingItemBase : MonoBehaviour
             _unlockState.SetActive(true);
         }
 
-        return b;
+        return locked;
     }
 }

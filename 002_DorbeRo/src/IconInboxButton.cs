@@ -39,7 +39,7 @@ public class IconInboxButton : MonoBehaviour
         UpdateRequestsCount(null);
     }
 
-    private void UpdateRequestsCount(FacebookRequestData obj)
+    private void UpdateRequestsCount(FacebookRequestData request)
     {
         // Counts both asks for lives and sent lives, so 2 asks and 1 gift show 3.
         _counter = FacebookManager.Instance.gameRequests.GetReceivedRequests(RequestType.AskForLife).Count +

@@ -30,21 +30,21 @@ public class MessagePopUpBase : BehaviourPopUp
         {
             return queue;
         }
-        List<string> list = new List<string>
+        List<string> parts = new List<string>
         {
             message.Trim()
         };
-        list.RemoveAll((string x) => x == string.Empty);
-        for (int i = 0; i < list.Count; i++)
+        parts.RemoveAll((string x) => x == string.Empty);
+        for (int i = 0; i < parts.Count; i++)
         {
-            string message2 = list[i];
-            if (message2.Length < MAX_CHARACTER_COUNT)
+            string part = parts[i];
+            if (part.Length < MAX_CHARACTER_COUNT)
             {
-                queue.Enqueue(message2);
+                queue.Enqueue(part);
             }
             else
             {
-                List<string> submessages = GetSubmessages(message2);
+                List<string> submessages = GetSubmessages(part);
                 foreach (string item in submessages)
                 {
                     queue.Enqueue(item);
@@ -61,24 +61,24 @@ public class MessagePopUpBase : BehaviourPopUp
     /// </summary>
     public static List<string> GetSubmessages(string msg)
     {
-        List<string> list = new List<string>();
+        List<string> submessages = new List<string>();
         var splitMessage = new List<string>(msg.Split(' '));
-        int num = 0;
+        int pageLength = 0;
         var stringBuilder = new StringBuilder();
         for (int i = 0; i < splitMessage.Count; i++)
         {
             string value = splitMessage[i];
-            num += value.Length;
-            if (num > MAX_CHARACTER_COUNT)
+            pageLength += value.Length;
+            if (pageLength > MAX_CHARACTER_COUNT)
             {
-                list.Add(stringBuilder.ToString());
-                num = 0;
+                submessages.Add(stringBuilder.ToString());
+                pageLength = 0;
                 stringBuilder = new StringBuilder();
             }
             stringBuilder.Append(" " + value);
         }
-        list.Add(stringBuilder.ToString());
-        return list;
+        submessages.Add(stringBuilder.ToString());
+        return submessages;
     }
 
     protected void UpdateText()

@@ -216,7 +216,7 @@ public class MessagesPopUp : BehaviourPopUp
         SetButtonText();
     }
 
-    void OnRequestUpdateCallback(FacebookRequestData obj)
+    void OnRequestUpdateCallback(FacebookRequestData request)
     {
         // Any add or remove rebuilds every row from the current requests, reusing the pooled
         // views.

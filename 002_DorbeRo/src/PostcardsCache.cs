@@ -102,9 +102,9 @@ public class PostcardsCache : IPostcardsCache
 
             // Merges into what is already in memory; entries from the file replace ones with the
             // same ids.
-            foreach (var data1 in postcards)
+            foreach (var postcard in postcards)
             {
-                Set(data1.CollectionId, data1.PostcardId, data1.Texture);
+                Set(postcard.CollectionId, postcard.PostcardId, postcard.Texture);
             }
 
             Save();

@@ -156,14 +156,14 @@ public class ShareManager : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TITLE"), "Media Sharing ");
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Media Sharing Android Demo");
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uriObject = new AndroidJavaObject("java.io.File", destination);
-            AndroidJavaObject uriObject2 = uriClass.CallStatic<AndroidJavaObject>("fromFile", uriObject);
+            AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", destination);
+            AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("fromFile", fileObject);
             // The stream extra is attached only when the file exists. Otherwise the chooser opens
             // with text alone.
-            bool fileExist = uriObject.Call<bool>("exists");
+            bool fileExist = fileObject.Call<bool>("exists");
             if (fileExist)
             {
-                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject2);
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             }
 
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

@@ -133,7 +133,7 @@ public class TopScoresIcon : MonoBehaviour
         BindView();
     }
 
-    private void OnLeagueChangedCallback(TopScores.League obj)
+    private void OnLeagueChangedCallback(TopScores.League league)
     {
         BindView();
     }

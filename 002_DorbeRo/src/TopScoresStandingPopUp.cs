@@ -537,11 +537,11 @@ public class TopScoresStandingPopUp : BehaviourPopUp, IStore
 
     private ITopScoresStandingItemView CloneItemView(TopScoresStandingItemEntity itemView, Transform root)
     {
-        var obj = CreateItemViewInstance(root);
-        obj.SetIgnoreLayout(true);
-        obj.SetData(itemView);
-        obj.Show();
-        return obj;
+        var clone = CreateItemViewInstance(root);
+        clone.SetIgnoreLayout(true);
+        clone.SetData(itemView);
+        clone.Show();
+        return clone;
     }
 
     private void SwapItemViews(TopScoresStandingItemEntity first, TopScoresStandingItemEntity second, bool isSwapPosition = true)

@@ -165,29 +165,29 @@ namespace Context
 
             // All items are mapped before any is resolved, so extensions in the same batch can be
             // injected into one another.
-            foreach (var item1 in list)
+            foreach (var entry in list)
             {
                 IExtension extension = null;
-                if (item1 is Type)
+                if (entry is Type)
                 {
-                    extension = inj.Get(item1 as Type) as IExtension;
+                    extension = inj.Get(entry as Type) as IExtension;
                     // The temporary mapping is removed once the extension is obtained, so
                     // extensions do not stay resolvable through the injector.
-                    inj.Unmap(item1 as Type);
+                    inj.Unmap(entry as Type);
                 }
                 else
                 {
                     // This is null if the type does not implement IExtension.
-                    extension = item1 as IExtension;
-                    if (item1 != null)
-                        inj.Unmap(item1.GetType());
+                    extension = entry as IExtension;
+                    if (entry != null)
+                        inj.Unmap(entry.GetType());
                 }
 
                 foreach (var item in InstallAsync(extension))
                     yield return item;
                 
                 i++;
-                yield return item1;
+                yield return entry;
             }
         }
 
@@ -212,22 +212,22 @@ namespace Context
                 }
             }
 
-            foreach (var item1 in list)
+            foreach (var entry in list)
             {
                 IExtension extension = null;
 
-                if (item1 is Type)
+                if (entry is Type)
                 {
-                    extension = inj.Get(item1 as Type) as IExtension;
+                    extension = inj.Get(entry as Type) as IExtension;
                     // The temporary mapping is removed after resolving, so the extension does not
                     // stay in the container.
-                    inj.Unmap(item1 as Type);
+                    inj.Unmap(entry as Type);
                 }
                 else
                 {
-                    extension = item1 as IExtension;
-                    if (item1 != null)
-                        inj.Unmap (item1.GetType ());
+                    extension = entry as IExtension;
+                    if (entry != null)
+                        inj.Unmap (entry.GetType ());
                 }
 
                 Install (extension);

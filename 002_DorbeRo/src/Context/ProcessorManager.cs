@@ -56,15 +56,15 @@ namespace Context
 
 		    // All queued processors are mapped first, so those in one batch can be injected into
 		    // each other.
-		    foreach (var item1 in _raw)
+		    foreach (var entry in _raw)
 		    {
-				if (item1 is Type)
+				if (entry is Type)
 				{
-					inj.Map(item1 as Type).AsSingleton();
+					inj.Map(entry as Type).AsSingleton();
 				}
 				else
 				{
-					inj.Map(item1.GetType()).ToValue(item1);					
+					inj.Map(entry.GetType()).ToValue(entry);					
 				} 
 			}
 

@@ -81,11 +81,11 @@ namespace Events
                 }
             }
             
-            var target1 = (T)Activator.CreateInstance(targetType, type, data);
+            var newEvent = (T)Activator.CreateInstance(targetType, type, data);
 
-            target1.InitializeEvent(args);
+            newEvent.InitializeEvent(args);
 
-            return target1;
+            return newEvent;
         }
         protected bool _disposed;
         private string _type;

@@ -57,7 +57,7 @@ namespace System
             StartShow();
         }
 
-        private void OnPopupLoad(PrefabResult obj)
+        private void OnPopupLoad(PrefabResult result)
         {
             
         }
@@ -117,7 +117,7 @@ namespace System
             _mediator.HideStart();
         }
 
-        private void OnHideEnd(WindowId obj)
+        private void OnHideEnd(WindowId windowId)
         {
             SetCustomTip(string.Empty);
             _mediator.View.gameObject.SetActive(false);

@@ -19,7 +19,7 @@ namespace TopScores
             }
         }
         
-        private void OnRewardAvailabilityChangedCallback(bool obj)
+        private void OnRewardAvailabilityChangedCallback(bool isRewardsAvailable)
         {
             // Unsubscribes right away so this command loads the league only once for each refresh.
             Model.IsRewardsAvailable.OnChangedEvent -= OnRewardAvailabilityChangedCallback;

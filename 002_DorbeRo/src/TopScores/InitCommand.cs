@@ -28,21 +28,21 @@ namespace TopScores
             EventBus.Raise(new UpdateEventAvailabilityEvent());
         }
 
-        private void GetTutorial(long obj)
+        private void GetTutorial(long eventId)
         {
             Model.EventId.OnChangedEvent -= GetTutorial;
             Model.Tutorial.OnChangedEvent += UpdateRewardsAvailability;
             EventBus.Raise(new UpdateTutorialEvent());
         }
 
-        private void UpdateRewardsAvailability(Tutorials obj)
+        private void UpdateRewardsAvailability(Tutorials tutorial)
         {
             Model.Tutorial.OnChangedEvent -= UpdateRewardsAvailability;
             Model.IsRewardsAvailable.OnChangedEvent += UpdateLeagues;
             EventBus.Raise(new UpdateRewardsAvailabilityEvent());
         }
 
-        private void UpdateLeagues(bool obj)
+        private void UpdateLeagues(bool isRewardsAvailable)
         {
             Model.IsRewardsAvailable.OnChangedEvent -= UpdateLeagues;
             Model.League.OnChangedEvent += UtilizeOldRewards;
@@ -64,7 +64,7 @@ namespace TopScores
             EventBus.Raise(new UtilizeOverdueRewardsEvent());
         }
 
-        private void SubmitEventInitialized(System.Collections.Generic.IEnumerable<EventReward> obj)
+        private void SubmitEventInitialized(System.Collections.Generic.IEnumerable<EventReward> eventRewards)
         {
             Model.EventRewards.OnChangedEvent -= SubmitEventInitialized;
             // Set only after the overdue rewards have been handled, so any screen that waits on

@@ -33,21 +33,21 @@ namespace TopScores
 			UpdateEventAvailabilityCommand.Execute();
 		}
 		
-		private void UpdateStartFlow(long obj)
+		private void UpdateStartFlow(long eventId)
 		{
 			Model.EventId.OnChangedEvent -= UpdateStartFlow;
 			Model.StartFlowState.OnChangedEvent += UpdateRewardsAvailability;
 			UpdateStartFlowStateCommand.Execute();
 		}
 		
-		private void UpdateRewardsAvailability(StartFlowStates obj)
+		private void UpdateRewardsAvailability(StartFlowStates startFlowState)
 		{
 			Model.StartFlowState.OnChangedEvent -= UpdateRewardsAvailability;
 			Model.EventRewardStates.OnChangedEvent += UpdateLeagues;
 			UpdateRewardsAvailabilityCommand.Execute();
 		}
 		
-		private void UpdateLeagues(IEnumerable<EventRewardState> obj)
+		private void UpdateLeagues(IEnumerable<EventRewardState> eventRewardStates)
 		{
 			Model.EventRewardStates.OnChangedEvent -= UpdateLeagues;
 			Model.League.OnChangedEvent += UtilizeOldRewards;
@@ -63,7 +63,7 @@ namespace TopScores
 			UtilizeOverdueRewardsCommand.Execute();
 		}
 		
-		private void SubmitEventInitialized(IEnumerable<EventRewardState> obj)
+		private void SubmitEventInitialized(IEnumerable<EventRewardState> eventRewardStates)
 		{
 			Model.EventRewardStates.OnChangedEvent -= SubmitEventInitialized;
 			// The last step; CheckStartFlowStateCommand waits on this flag before showing contest

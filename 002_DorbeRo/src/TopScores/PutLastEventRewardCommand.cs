@@ -24,7 +24,7 @@ namespace TopScores
             });
         }
         
-        private void OnRewardAvailabilityChangedCallback(bool obj)
+        private void OnRewardAvailabilityChangedCallback(bool isRewardsAvailable)
         {
             Model.IsRewardsAvailable.OnChangedEvent -= OnRewardAvailabilityChangedCallback;
             // Reloads the scene only once rewards availability has been recomputed.

@@ -30,7 +30,7 @@ namespace TopScores
             EventBus.Raise(new InitEvent());
         }
         
-        private void OnModelReloadedCallback(bool obj)
+        private void OnModelReloadedCallback(bool isEventInitialized)
         {
             Model.IsEventInitialized.OnChangedEvent -= OnModelReloadedCallback;
             if (_isLoggedIn == false)

@@ -64,7 +64,7 @@ namespace TopScores
             }
         }
 
-        private void OnLeagueUpdatedCallback(League obj)
+        private void OnLeagueUpdatedCallback(League league)
         {
             Model.League.OnChangedEvent -= OnLeagueUpdatedCallback;
             EventBus.Raise(new ShowPopUpEvent(_stateToShow, _priorityToShow, 

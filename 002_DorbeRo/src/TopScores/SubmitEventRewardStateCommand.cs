@@ -36,7 +36,7 @@ namespace TopScores
 			});
 		}
 
-		void OnRewardAvailabilityChangedCallback(bool obj)
+		void OnRewardAvailabilityChangedCallback(bool isRewardsAvailable)
 		{
 			Model.IsRewardsAvailable.OnChangedEvent -= OnRewardAvailabilityChangedCallback;
 			// Runs the start-flow check again as if a scene had just loaded.

@@ -26,7 +26,7 @@ namespace TopScores
 			}
 		}
 
-		void OnRewardAvailabilityChangedCallback(bool obj)
+		void OnRewardAvailabilityChangedCallback(bool isRewardsAvailable)
 		{
 			Model.IsRewardsAvailable.OnChangedEvent -= OnRewardAvailabilityChangedCallback;
 			UpdateLeagues();

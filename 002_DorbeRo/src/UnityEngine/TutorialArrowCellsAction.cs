@@ -69,12 +69,12 @@ namespace UnityEngine
             _tick.TICK -= OnTick;
         }
 
-        private void OnArrowLoadComplete(PrefabResult obj)
+        private void OnArrowLoadComplete(PrefabResult result)
         {
             // An empty target list places no arrows but still completes.
             foreach (Vector2 target in _targets)
             {
-                GameObject arrow = obj.Instantiate();
+                GameObject arrow = result.Instantiate();
                 var layer = _uiLayers.GetLayer(UILayer.TUTORIAL);
                 layer.Add(arrow);
 

@@ -40,9 +40,9 @@ namespace UnityEngine
             return false;
         }
 
-        protected virtual void OnPointerLoadComplete(PrefabResult obj)
+        protected virtual void OnPointerLoadComplete(PrefabResult result)
         {
-            GameObject pointer = obj.Instantiate();
+            GameObject pointer = result.Instantiate();
             var layer = _uiLayers.GetLayer(UILayer.TUTORIAL);
             layer.Add(pointer);
 
@@ -53,7 +53,7 @@ namespace UnityEngine
             pointer.transform.position = Match2Events.GetLocalPositionByMatrix((int)_pointPosition.x, (int)_pointPosition.y) + _offset;
 
             CanvasGroup canvasGroup = pointer.AddComponent<CanvasGroup>();
-            var tween0 = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
+            var fadeIn = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
 
             // An ease-in-out curve with an extra key of 1.3 at 0.6, so the hand overshoots to 130%
             // scale and settles at 100%.
@@ -63,12 +63,12 @@ namespace UnityEngine
             // Scale is set to zero after the earlier one-assignment so the pop-in starts from
             // nothing.
             pointer.transform.localScale = Vector3.zero;
-            var tween1 = pointer.transform.DOScale(Vector3.one, 0.4f).SetEase(curve);
+            var scaleIn = pointer.transform.DOScale(Vector3.one, 0.4f).SetEase(curve);
 
             // The object and both tweens are registered so a later cleanup removes them together.
             _cleanup.AddForCleanup(pointer);
-            _cleanup.AddForCleanup(tween0);
-            _cleanup.AddForCleanup(tween1);
+            _cleanup.AddForCleanup(fadeIn);
+            _cleanup.AddForCleanup(scaleIn);
 
             Complete();
         }

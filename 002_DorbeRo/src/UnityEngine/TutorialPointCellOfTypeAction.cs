@@ -39,9 +39,9 @@ namespace UnityEngine
         /// Replaces the base placement; the loaded prefab is kept so it can be instantiated later,
         /// once a target exists.
         /// </summary>
-        protected override void OnPointerLoadComplete(PrefabResult obj)
+        protected override void OnPointerLoadComplete(PrefabResult result)
         {
-            _pointerPrefab = obj;
+            _pointerPrefab = result;
             // If the power-up is already present, completes without subscribing to ticks.
             if (TryToComplete())
             {
@@ -81,13 +81,13 @@ namespace UnityEngine
 
                 // Overrides the earlier scale of one so the overshoot curve animates from zero.
                 pointerGo.transform.localScale = Vector3.zero;
-                var tween1 = pointerGo.transform.DOScale(Vector3.one, 0.4f).SetEase(curve);
+                var scaleIn = pointerGo.transform.DOScale(Vector3.one, 0.4f).SetEase(curve);
 
-                var tween0 = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
+                var fadeIn = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
 
                 _cleanup.AddForCleanup(pointerGo);
-                _cleanup.AddForCleanup(tween0);
-                _cleanup.AddForCleanup(tween1);
+                _cleanup.AddForCleanup(fadeIn);
+                _cleanup.AddForCleanup(scaleIn);
 
                 return true;
             }

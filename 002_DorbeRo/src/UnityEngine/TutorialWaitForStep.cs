@@ -24,7 +24,7 @@ namespace UnityEngine
             return false;
         }
 
-        private void OnClick(Vector2 obj)
+        private void OnClick(Vector2 position)
         {
             // Unsubscribes first so a second click cannot queue the children twice.
             Match2Events.OnClikPosition -= OnClick;

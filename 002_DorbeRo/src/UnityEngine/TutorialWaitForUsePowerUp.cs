@@ -23,16 +23,16 @@ namespace UnityEngine
             return false;
         }
 
-        private void OnClick(Vector2 obj)
+        private void OnClick(Vector2 position)
         {
             // A null result would throw here.
             List<Vector2> items = Match2Events.GetAllMatrixPositionPowerUpByType(_powerUp);
 
             for (int i = 0; i < items.Count; i++)
             {
-                if (items[i].x == obj.x)
+                if (items[i].x == position.x)
                 {
-                    if (items[i].y == obj.y)
+                    if (items[i].y == position.y)
                     {
                         Match2Events.OnClikPosition -= OnClick;
                         // The loop keeps running after completion; a duplicate position would

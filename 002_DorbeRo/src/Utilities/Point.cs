@@ -76,8 +76,8 @@ namespace Utilities
 			if (!(obj is Point))
 				return false;
 
-			var a = (Point)obj;
-			return X.Equals(a.X) && Y.Equals(a.Y);
+			var other = (Point)obj;
+			return X.Equals(other.X) && Y.Equals(other.Y);
 		}
 
 		public override int GetHashCode()

@@ -142,9 +142,9 @@ namespace Base.Managers
 			// initialization.
 			base.Initialize();
 
-			foreach (object obj2 in _context.InitializeAsync())
+			foreach (object step in _context.InitializeAsync())
 			{
-				yield return obj2;
+				yield return step;
 			}
 
 			PostInitialize();
@@ -301,13 +301,13 @@ namespace Base.Managers
 
 		private void OnPopupHide(WindowId id)
 		{
-			WindowLayerController layerControlletByType = GetLayerControlletByType(WindowType.POPUP);
-			WindowLayerController layerControlletByType2 = GetLayerControlletByType(WindowType.WINDOW);
+			WindowLayerController popupLayer = GetLayerControlletByType(WindowType.POPUP);
+			WindowLayerController windowLayer = GetLayerControlletByType(WindowType.WINDOW);
 			// Runs at hide start. The window is shown again only when the popup queue is empty, so
 			// stacked popups keep it hidden.
-			if (layerControlletByType2.CurrentWindow != null && layerControlletByType.Queue.Count == 0)
+			if (windowLayer.CurrentWindow != null && popupLayer.Queue.Count == 0)
 			{
-				layerControlletByType2.CurrentWindow.ShowView();
+				windowLayer.CurrentWindow.ShowView();
 			}
 		}
 	}

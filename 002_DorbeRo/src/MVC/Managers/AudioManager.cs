@@ -105,11 +105,11 @@ namespace MVC.Managers
 
         public static string GetFullSystemPath(SoundTrackInfo info, AudioFormatType formatType)
         {
-            string cachePath2 = Path.Combine(Application.dataPath, "Resources");
-            cachePath2 = Path.Combine(cachePath2, AudioSystemPath);
-            cachePath2 = Path.Combine(cachePath2, info.ID + "." + formatType);
+            string fullPath = Path.Combine(Application.dataPath, "Resources");
+            fullPath = Path.Combine(fullPath, AudioSystemPath);
+            fullPath = Path.Combine(fullPath, info.ID + "." + formatType);
 
-            return cachePath2;
+            return fullPath;
         }
 
         public event Action<bool> MUTE_MUSIC_CHANGE

@@ -43,12 +43,12 @@ namespace Traveling.HillClimb
 		/// Nothing in this class requests the footer prefab, so _friendsTopScoresMediator stays
 		/// null unless this is called from elsewhere.
 		/// </summary>
-		private void FooterLoadComplete(PrefabResult obj) {
-			_friendsTopScoresMediator = _loadPrefabHelpManager.InitView<FriendsTopScoresMediator, FriendsTopScoresView>(obj, Target.AddFooter);
+		private void FooterLoadComplete(PrefabResult result) {
+			_friendsTopScoresMediator = _loadPrefabHelpManager.InitView<FriendsTopScoresMediator, FriendsTopScoresView>(result, Target.AddFooter);
 		}
 
-		private void HillClimbDecorLoaded(PrefabResult obj) {
-			var go = obj.Instantiate();
+		private void HillClimbDecorLoaded(PrefabResult result) {
+			var go = result.Instantiate();
 			// Passing false keeps the prefab's local layout instead of preserving its world
 			// position under the new parent.
 			go.transform.SetParent(Target.DecorContainer, false);

@@ -96,7 +96,7 @@ namespace Traveling.HillClimb
 			_characterManager.PlayAnimation(CharacterAnimationType.LevelStart);
 		}
 
-		private void HeadLoadComplete(PrefabResult obj) {
+		private void HeadLoadComplete(PrefabResult result) {
 			var vo = new LevelTargetsVO();
 			foreach (var item in _match2Bridge.GoalsLevel) {
 				var targetElementData = new TargetElementDataVO() {
@@ -114,7 +114,7 @@ namespace Traveling.HillClimb
 			// Match2SelectedIndex is zero-based, so index 4 is displayed as level 5.
 			vo.Level = _match2Bridge.Match2SelectedIndex + 1;
 			
-			_levelTargetsMediator = _loadPrefabHelpManager.InitView<HillClimbLevelTargetsMediator, HillClimbLevelTargetsView, LevelTargetsVO>(obj, Target.AddHead,
+			_levelTargetsMediator = _loadPrefabHelpManager.InitView<HillClimbLevelTargetsMediator, HillClimbLevelTargetsView, LevelTargetsVO>(result, Target.AddHead,
 				Target.SetHead, vo);
 			// The head arrives asynchronously, so the lives text is set here once; SetLivesText
 			// ignores calls made before the head exists.
@@ -125,8 +125,8 @@ namespace Traveling.HillClimb
 			Target.SetLivesText(_hillClimbLivesManager.LivesCount.ToString());
 		}
 
-		private void FooterLoadComplete(PrefabResult obj) {
-			_friendsTopScoresMediator = _loadPrefabHelpManager.InitView<FriendsTopScoresMediator, FriendsTopScoresView>(obj, Target.AddFooter);
+		private void FooterLoadComplete(PrefabResult result) {
+			_friendsTopScoresMediator = _loadPrefabHelpManager.InitView<FriendsTopScoresMediator, FriendsTopScoresView>(result, Target.AddFooter);
 		}
 
 		private void BoosterBuyClick(GeneralItemId item) {

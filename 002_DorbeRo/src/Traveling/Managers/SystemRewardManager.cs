@@ -66,18 +66,18 @@ namespace Traveling.Managers
             get { return _currentReward; }
         }
 
-        private void OnRequestFinished(ExtendedResponseData obj)
+        private void OnRequestFinished(ExtendedResponseData responseData)
         {
             // Responses with status 408 are ignored, leaving no reward pending.
-            if (obj.StatusCode != 408)
+            if (responseData.StatusCode != 408)
             {
-                ParseResetReward(obj);
+                ParseResetReward(responseData);
             }
         }
 
-        private void ParseResetReward(ExtendedResponseData obj)
+        private void ParseResetReward(ExtendedResponseData responseData)
         {
-            ResetRewardVO vo = _localDataManager.Deserialize<ResetRewardVO>(obj.Json);
+            ResetRewardVO vo = _localDataManager.Deserialize<ResetRewardVO>(responseData.Json);
             // The general reward is the default; a matching per-player entry below overrides it,
             // and the last match wins.
             _currentReward = vo.Rewards[0];
@@ -101,9 +101,9 @@ namespace Traveling.Managers
             _manageableTaskScheduler.ExecuteImmediately(task);
         }
 
-        private void OnCollectRequestComplete(ITask obj)
+        private void OnCollectRequestComplete(ITask task)
         {
-            obj.Complete -= OnCollectRequestComplete;
+            task.Complete -= OnCollectRequestComplete;
             List<RewardItem> rewardItems = new List<RewardItem>();
             // Booster keys are item ids stored as ints and cast back to GeneralItemId.
             foreach (KeyValuePair<int, int> booster in _currentReward.Boosters)

@@ -107,14 +107,14 @@ namespace Traveling.StarsProgress
 				
 				for (var i = 0; i < _starsVos.Count; i++)
 				{
-					var t = _starsVos[i];
+					var star = _starsVos[i];
 					// Each star fires its sound and activation once per level, marked complete on
 					// first reach.
-					if (t.score <= score && !t.isComplete)
+					if (star.score <= score && !star.isComplete)
 					{
 						_soundManager.Play(AudioNames.StarCollectedSound);
 						Target.ActivateStar(i);
-						t.isComplete = true;
+						star.isComplete = true;
 					}
 				}
 			}

@@ -26,9 +26,9 @@ namespace Base.UI.Components
 					return true;
 				}
 
-				foreach(var item1 in item.fallbackFontAssets)
+				foreach(var fallbackFont in item.fallbackFontAssets)
 				{
-					if(item1.HasCharacter(c))
+					if(fallbackFont.HasCharacter(c))
 					{
 						return true;
 					}

@@ -54,10 +54,10 @@ namespace Traveling.Actions.States
             return false;
         }
 
-        private void OnFocus(bool obj)
+        private void OnFocus(bool hasFocus)
         {
             // Only focus gains restart the countdown; focus loss is ignored.
-            if (obj)
+            if (hasFocus)
             {
                 ticksCount = 0;
                 _tick.TICK += OnTick;

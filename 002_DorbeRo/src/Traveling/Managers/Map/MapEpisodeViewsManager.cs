@@ -62,8 +62,8 @@ namespace Traveling.Managers.Map
         {
             result.COMPLETE -= OnPrefabLoadedCallback;
 
-            GameObject obj = result.Instantiate();
-            MapEpisodeView episodeView = obj.GetComponent<MapEpisodeView>();
+            GameObject episodeObject = result.Instantiate();
+            MapEpisodeView episodeView = episodeObject.GetComponent<MapEpisodeView>();
             ResetNodeView(episodeView);
 
             // Add throws if the same asset id is loaded twice without unloading.

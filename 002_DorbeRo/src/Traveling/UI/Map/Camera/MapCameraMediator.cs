@@ -60,9 +60,9 @@ namespace Traveling.UI.Map.Camera
             _gameManager.OnMatch2PendingToStart += OnMatch2PendingToStartCallback;
         }
 
-        private void OnTrunkChangedCallback(Vector3 obj)
+        private void OnTrunkChangedCallback(Vector3 episodesTrunk)
         {
-            _view.SetTopLimit(obj);
+            _view.SetTopLimit(episodesTrunk);
         }
 
         public void UnMediate()

@@ -57,11 +57,11 @@ namespace Traveling.UI.Windows.SystemReward
         /// One item is created for each booster entry: the key is used as a GeneralItemId and the
         /// value is shown as the count.
         /// </summary>
-        private void OnConfirmationWithTextLoadComplete(PrefabResult obj)
+        private void OnConfirmationWithTextLoadComplete(PrefabResult result)
         {
             foreach (var reward in _systemRewardManager.CurrentReward.Boosters)
             {
-                var item = obj.Instantiate().GetComponent<ConfirmationItemWithText>();
+                var item = result.Instantiate().GetComponent<ConfirmationItemWithText>();
                 item.Icon.AsyncSprite = _iconService.GetGeneralItemIconOutline((GeneralItemId)reward.Key);
                 item.CountText.text =  reward.Value.ToString();
                 item.transform.SetParent(Target.RewardContainer,false);
