@@ -116,13 +116,13 @@ namespace Traveling.Tasks
                             new MapAnimatePlayerPositionChangeTask(
                                 _injector,
                                 level, level + 1,
-                                0.6f));
+                                DorbeRo.Constants.MapConsts.DefaultPlayerAnimationDuration));
 
                         levelPassedTasks.Add(
                             new MapAnimatePointStateChangeTask(
                                 _injector,
                                 level + 1, MapPointStates.Opened,
-                                1f));
+                                DorbeRo.Constants.MapConsts.DefaultMapPointStateChangeAnimationDuration));
 
                         // Walking on to the next level and opening it run in order, but alongside
                         // the star award.

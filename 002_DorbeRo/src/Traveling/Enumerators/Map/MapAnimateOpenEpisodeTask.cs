@@ -90,12 +90,12 @@ namespace Traveling.Enumerators.Map {
                     _injector,
                     nextLevelIndex - 1,
                     nextLevelIndex,
-                    0.6f),
+                    DorbeRo.Constants.MapConsts.DefaultPlayerAnimationDuration),
                 new MapAnimatePointStateChangeTask(
                     _injector,
                     nextLevelIndex,
                     MapPointStates.Opened,
-                    1),
+                    DorbeRo.Constants.MapConsts.DefaultMapPointStateChangeAnimationDuration),
             };
             var taskQueue = new TaskQueue(tasksSequentialArray);
             taskQueue.Complete += OnQueueCompletedCallback;

@@ -31,7 +31,7 @@ namespace Traveling.Tasks.Map
             var progress = _mapProgressManager.GetPoint(_levelIndex);
             // A level already holding three stars is left unchanged. Counts between one and two
             // are not clamped, so the total can go past three.
-            if (progress.StarsCount == 3)
+            if (progress.StarsCount == DorbeRo.Constants.MapConsts.MAX_POINT_STARS_COUNT)
             {
                 IsCompleted = true;
                 return;

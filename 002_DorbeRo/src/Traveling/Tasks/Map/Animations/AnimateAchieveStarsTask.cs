@@ -103,7 +103,7 @@ namespace Traveling.Tasks.Map.Animations
             var node = _nodeManager.FindPoint(_levelIndex);
             var point = (MapPoint) node.Model;
             // A full level gets no animation and no extra stars.
-            if (point.Progress.StarsCount == 3)
+            if (point.Progress.StarsCount == MapConsts.MAX_POINT_STARS_COUNT)
             {
                 base.TaskCompletedCallback();
                 IsCompleted = true;
@@ -128,7 +128,7 @@ namespace Traveling.Tasks.Map.Animations
             AnimateMapPointStarsAchieve(node);
             // Sparkles start switched off. The tiny delay keeps the queue steps in order without
             // any visible pause.
-            AnimateHighlightStars(_stars, 0.001f, false);
+            AnimateHighlightStars(_stars, MapConsts.MinAnimationDelay, false);
             for (int i = 0; i < _stars.Count; i++)
             {
                 var spriteView = _stars[i].GetComponent<SpriteView>();
@@ -151,7 +151,7 @@ namespace Traveling.Tasks.Map.Animations
             AnimateRewardItems(_stars, initialTransitionStates, _preferences.FinalAnimationDuration, starPlus, 
                 _preferences.FinalAnimationPositionCurve, _preferences.FinalAnimationScaleCurve);
             // Sparkles are turned off again so pooled stars come back in a clean state.
-            AnimateHighlightStars(_stars, 0.001f, false);
+            AnimateHighlightStars(_stars, MapConsts.MinAnimationDelay, false);
             RunTask();
         }
 

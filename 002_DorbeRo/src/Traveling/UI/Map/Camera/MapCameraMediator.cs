@@ -174,7 +174,7 @@ namespace Traveling.UI.Map.Camera
             Sequence sequence = DOTween.Sequence();
             // Input is turned off during the move and then set again from the animation manager's
             // state, not simply turned back on.
-            sequence.Append(DOVirtual.DelayedCall(0.001f, () => _view.Interactable = false));
+            sequence.Append(DOVirtual.DelayedCall(DorbeRo.Constants.MapConsts.MinAnimationDelay, () => _view.Interactable = false));
             sequence.Append(DOTween.To(
                     value => _view.UpdatePosition(new Vector3(_view.Position.x, value, _view.Position.z)),
                     _view.Position.y,
@@ -183,7 +183,7 @@ namespace Traveling.UI.Map.Camera
                 )
             );
             sequence.Append(
-                DOVirtual.DelayedCall(0.001f, () => _view.Interactable = !_mapAnimationManager.IsAnimating));
+                DOVirtual.DelayedCall(DorbeRo.Constants.MapConsts.MinAnimationDelay, () => _view.Interactable = !_mapAnimationManager.IsAnimating));
             _tween = sequence.Play();
         }
     }

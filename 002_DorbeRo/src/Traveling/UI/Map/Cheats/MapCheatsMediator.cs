@@ -116,7 +116,7 @@ namespace Traveling.UI.Map.Cheats
                 foreach (MapPointProgress point in oldEpisode.Points)
                 {
                     point.State = MapPointStates.Passed;
-                    point.StarsCount = 3;
+                    point.StarsCount = DorbeRo.Constants.MapConsts.MAX_POINT_STARS_COUNT;
                     _mapProgressManager.ReportPoint(point);
                 }
             }
@@ -150,7 +150,7 @@ namespace Traveling.UI.Map.Cheats
             foreach (var point in pointsPassed)
             {
                 point.State = MapPointStates.Passed;
-                point.StarsCount = 3;
+                point.StarsCount = DorbeRo.Constants.MapConsts.MAX_POINT_STARS_COUNT;
                 _mapProgressManager.ReportPoint(point);
             }
 
@@ -177,7 +177,7 @@ namespace Traveling.UI.Map.Cheats
 
             if (progress.State == MapPointStates.Passed)
             {
-                progress.StarsCount = 3;
+                progress.StarsCount = DorbeRo.Constants.MapConsts.MAX_POINT_STARS_COUNT;
             }
             
             _mapProgressManager.ReportPoint(progress);
