@@ -55,7 +55,7 @@ namespace DorbeRo.Managers
 		public long ExpireTimeStamp { get; private set; }
 
 		public IEnumerable<RewardItem> BoostersToSpawn =>
-			CurrentLevel > 0 && CurrentLevel <= MAX_EVENT_LEVEL ? _config.AllLevels[CurrentLevel - 1].Rewards : new List<RewardItem>();
+			CurrentLevel > BASIC_EVENT_LEVEL && CurrentLevel <= MAX_EVENT_LEVEL ? _config.AllLevels[CurrentLevel - 1].Rewards : new List<RewardItem>();
 
 		private int         WeekNumber { get; set; }
 		private List<int>   WeekDaysRange { get; set; }
@@ -106,7 +106,7 @@ namespace DorbeRo.Managers
 			}
 			else
 			{
-				if (CurrentLevel > 0) ResetLevel();
+				if (CurrentLevel > BASIC_EVENT_LEVEL) ResetLevel();
 				_gameManager.RemoveEventAvailability(Locations.CrownRush);
 			}
 
@@ -139,7 +139,7 @@ namespace DorbeRo.Managers
 			if (_hillClimbManager.IsHillClimbGame) return;
 			if (!IsActive) return;
 			PreviousLevel = CurrentLevel;
-			CurrentLevel = 0;
+			CurrentLevel = BASIC_EVENT_LEVEL;
 
 			RaiseOnChange();
 			ReportProgressToServer();

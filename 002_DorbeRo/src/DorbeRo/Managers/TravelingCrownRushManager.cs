@@ -52,7 +52,7 @@ namespace DorbeRo.Managers
         private bool IsAvailableByLevel => _playerManager.Level >= Config.StartLevel;
         
         public IEnumerable<RewardItem> BoostersToSpawn =>
-            CurrentLevel > 0 && CurrentLevel <= MAX_EVENT_LEVEL ? Config.AllLevels[CurrentLevel - 1].Rewards : new List<RewardItem>();
+            CurrentLevel > BASIC_EVENT_LEVEL && CurrentLevel <= MAX_EVENT_LEVEL ? Config.AllLevels[CurrentLevel - 1].Rewards : new List<RewardItem>();
 
         private int       WeekNumber    { get; set; }
         private List<int> WeekDaysRange { get; set; }
@@ -87,7 +87,7 @@ namespace DorbeRo.Managers
             if (_hillClimbManager.IsHillClimbGame) return;
             if (!IsActive) return;
             PreviousLevel = CurrentLevel;
-            CurrentLevel = 0;
+            CurrentLevel = BASIC_EVENT_LEVEL;
 
 
             base.ReportLose();
