@@ -55,7 +55,7 @@ namespace DorbeRo.Managers
         
         public int Level { get; set; }
         
-        public int LevelFromOne => Level + 1;
+        public int LevelFromOne => Level + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL;
 
         public int Layer { get; set; }
 

@@ -148,7 +148,7 @@ namespace DorbeRo.Managers
             Reset();
 
             // The selected index is zero-based, so index 0 is shown as level 1.
-            SelectedVisibleLevel = _match2Bridge.Match2SelectedIndex + 1;
+            SelectedVisibleLevel = _match2Bridge.Match2SelectedIndex + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL;
             MovesLeft = Match2Events.CountMove;
             StartMoves = Match2Events.MaxCountMove;
             var goals = Match2Events.LevelGoal;

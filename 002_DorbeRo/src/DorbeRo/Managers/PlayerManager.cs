@@ -85,7 +85,7 @@ namespace DorbeRo.Managers
         /// </summary>
         public int VisibleLevel
         {
-            get { return _level + 1; }
+            get { return _level + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL; }
         }
 
         public string PlayerId

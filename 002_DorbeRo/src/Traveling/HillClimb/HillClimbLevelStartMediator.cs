@@ -112,7 +112,7 @@ namespace Traveling.HillClimb
 			}
 
 			// Match2SelectedIndex is zero-based, so index 4 is displayed as level 5.
-			vo.Level = _match2Bridge.Match2SelectedIndex + 1;
+			vo.Level = _match2Bridge.Match2SelectedIndex + DorbeRo.Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL;
 			
 			_levelTargetsMediator = _loadPrefabHelpManager.InitView<HillClimbLevelTargetsMediator, HillClimbLevelTargetsView, LevelTargetsVO>(result, Target.AddHead,
 				Target.SetHead, vo);

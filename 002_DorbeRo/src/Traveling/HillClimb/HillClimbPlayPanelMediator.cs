@@ -57,7 +57,7 @@ namespace Traveling.HillClimb
         private void UpdateView()
 		{
 			// Level is zero-based, so level 0 is shown as "1".
-			Target.SetLevelText((_hillClimbManager.Level + 1).ToString());
+			Target.SetLevelText((_hillClimbManager.Level + DorbeRo.Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL).ToString());
 		}    
 
 		private void OnPlayPanelClick()

@@ -82,7 +82,7 @@ namespace DorbeRo.UI.HUD
 
             var levelIndex = maxOpenedPoint?.LevelIndex ?? 0;
             // The index is zero-based, so index 4 shows "5". Index 0 and negative values show "1".
-            Target.SetLevelText(levelIndex > 0 ? (levelIndex + 1).ToString() : "1");
+            Target.SetLevelText(levelIndex > 0 ? (levelIndex + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL).ToString() : "1");
         }
 
         private void OnPlayPanelClick()

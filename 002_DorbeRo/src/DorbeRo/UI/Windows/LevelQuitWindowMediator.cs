@@ -51,7 +51,7 @@ namespace DorbeRo.UI.Windows
             LevelTargetsVO data = new LevelTargetsVO();
             // The selected index is zero-based; the header shows it one-based, so index 0 shows
             // level 1.
-            data.Level = _match2Bridge.Match2SelectedIndex + 1;
+            data.Level = _match2Bridge.Match2SelectedIndex + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL;
             foreach (var goal in _match2Bridge.GoalsLevel)
             {
                 var targetElementDataVO = new TargetElementDataVO();

@@ -113,7 +113,7 @@ namespace DorbeRo.UI.Windows
         {
             LevelTargetsVO data = new LevelTargetsVO();
             // Zero-based index shown one-based in the header.
-            data.Level = _match2Bridge.Match2SelectedIndex + 1;
+            data.Level = _match2Bridge.Match2SelectedIndex + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL;
             foreach (LevelGoalInfo element in _match2Bridge.GoalsLevel)
             {
                 TargetElementDataVO vo = new TargetElementDataVO();

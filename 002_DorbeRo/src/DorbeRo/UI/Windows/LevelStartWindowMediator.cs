@@ -133,7 +133,7 @@ namespace DorbeRo.UI.Windows
             }
             // Selected index is zero-based; the displayed level is one-based, so index 0 shows as
             // level 1.
-            targetVO.Level = _match2Bridge.Match2SelectedIndex + 1;
+            targetVO.Level = _match2Bridge.Match2SelectedIndex + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL;
             _levelTargetsMediator = new LevelTargetsMediator();
             _injector.Inject(_levelTargetsMediator);
             var target = Target.Head;

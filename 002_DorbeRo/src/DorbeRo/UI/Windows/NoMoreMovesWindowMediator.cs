@@ -97,7 +97,7 @@ namespace DorbeRo.UI.Windows
             // Level shown to the player is one-based; selected index 0 shows as level 1.
             var levelTargetsVo = new LevelTargetsVO
             {
-                Level = _match2Bridge.Match2SelectedIndex + 1
+                Level = _match2Bridge.Match2SelectedIndex + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL
             };
             foreach (var goalsLevel in _match2Bridge.GoalsLevel)
             {

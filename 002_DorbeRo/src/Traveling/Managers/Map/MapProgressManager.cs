@@ -147,7 +147,7 @@ namespace Traveling.Managers.Map
                     State = MapPointStates.Closed,
                     LevelIndex = ++prevLevelIndex,
                     LevelNumber = pointLevelNumber++,
-                    LevelVisibleNumber = prevLevelIndex + 1
+                    LevelVisibleNumber = prevLevelIndex + DorbeRo.Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL
                 };
                 newEpisode.AddPoint(newPoint);
 
@@ -337,7 +337,7 @@ namespace Traveling.Managers.Map
                     {
                         LevelIndex = ++prevLevelIndex,
                         LevelNumber = pointLevelNumber++,
-                        LevelVisibleNumber = prevLevelIndex + 1
+                        LevelVisibleNumber = prevLevelIndex + DorbeRo.Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL
                     };
                     if (completedLevel != null)
                     {
@@ -420,7 +420,7 @@ namespace Traveling.Managers.Map
                     State = MapPointStates.Passed,
                     LevelIndex = prevLevelIndex,
                     LevelNumber = pointLevelNumber++,
-                    LevelVisibleNumber = prevLevelIndex + 1,
+                    LevelVisibleNumber = prevLevelIndex + DorbeRo.Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL,
                     Attempts = oldLevelProgress.Attempts,
                     FirstCompletionAttempts = oldLevelProgress.FirstCompletionAttempts,
                     Score = oldLevelProgress.BestScore,
@@ -514,7 +514,7 @@ namespace Traveling.Managers.Map
                                 : MapPointStates.Closed,
                             LevelIndex = levelIndex,
                             LevelNumber = levelMetaData.LevelNumber,
-                            LevelVisibleNumber = levelIndex + 1
+                            LevelVisibleNumber = levelIndex + DorbeRo.Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL
                         };
                         episodeProgress.AddPoint(pointProgress);
                     }

@@ -44,7 +44,7 @@ namespace DorbeRo.Traveling.HillClimb.Windows
 		
 		private void HeadLoadComplete(PrefabResult result) {
 			var vo = new LevelTargetsVO() {
-				Level = _match2Bridge.Match2SelectedIndex + 1
+				Level = _match2Bridge.Match2SelectedIndex + Constants.CommonConstants.CURRENT_LEVEL_TO_VISIBLE_LEVEL
 			};
 			
 			foreach (var item in _match2Bridge.GoalsLevel) {
