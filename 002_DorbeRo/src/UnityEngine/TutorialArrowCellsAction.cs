@@ -87,7 +87,7 @@ namespace UnityEngine
 
                 var canvasGroup = arrow.AddComponent<CanvasGroup>();
                 // Fades the arrow in over 0.4 seconds; this tween is not registered for cleanup.
-                DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
+                DOVirtual.Float(0f, 1f, DorbeRo.Constants.CommonConstants.TutorialElementsFadeInTime, value => { canvasGroup.alpha = value; });
 
                 _cleanup.AddForCleanup(arrow);
             }

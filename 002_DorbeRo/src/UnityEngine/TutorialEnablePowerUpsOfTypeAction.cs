@@ -54,7 +54,7 @@ namespace UnityEngine
         private void OnTick()
         {
             // Polls every 0.1 seconds; the timer restarts after each miss.
-            if (Time.time - _startTime >= 0.1f)
+            if (Time.time - _startTime >= DorbeRo.Constants.CommonConstants.TutorialRepeatActionDelay)
             {
                 if (TryToComplete())
                 {

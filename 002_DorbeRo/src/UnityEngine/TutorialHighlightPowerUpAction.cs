@@ -53,7 +53,7 @@ namespace UnityEngine
         private void OnTick()
         {
             // Polls every 0.1 seconds until a power-up appears.
-            if (Time.time - _startTime >= 0.1f)
+            if (Time.time - _startTime >= DorbeRo.Constants.CommonConstants.TutorialRepeatActionDelay)
             {
                 if (TryToComplete())
                 {

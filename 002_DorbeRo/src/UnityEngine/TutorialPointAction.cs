@@ -53,7 +53,7 @@ namespace UnityEngine
             pointer.transform.position = Match2Events.GetLocalPositionByMatrix((int)_pointPosition.x, (int)_pointPosition.y) + _offset;
 
             CanvasGroup canvasGroup = pointer.AddComponent<CanvasGroup>();
-            var fadeIn = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
+            var fadeIn = DOVirtual.Float(0f, 1f, DorbeRo.Constants.CommonConstants.TutorialElementsFadeInTime, value => { canvasGroup.alpha = value; });
 
             // An ease-in-out curve with an extra key of 1.3 at 0.6, so the hand overshoots to 130%
             // scale and settles at 100%.

@@ -26,7 +26,7 @@ namespace UnityEngine
         
         private PrefabResult _pointerPrefab;
 
-        private float _delay = 0.1f;
+        private float _delay = DorbeRo.Constants.CommonConstants.TutorialRepeatActionDelay;
 
         public TutorialPointCellOfTypeAction(Match2.PowerUp powerUp, Vector2 offset = default, Vector3 rotation = default) : base(offset, rotation, Vector2.zero)
         {
@@ -83,7 +83,7 @@ namespace UnityEngine
                 pointerGo.transform.localScale = Vector3.zero;
                 var scaleIn = pointerGo.transform.DOScale(Vector3.one, 0.4f).SetEase(curve);
 
-                var fadeIn = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
+                var fadeIn = DOVirtual.Float(0f, 1f, DorbeRo.Constants.CommonConstants.TutorialElementsFadeInTime, value => { canvasGroup.alpha = value; });
 
                 _cleanup.AddForCleanup(pointerGo);
                 _cleanup.AddForCleanup(fadeIn);

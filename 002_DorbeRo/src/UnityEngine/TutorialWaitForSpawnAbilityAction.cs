@@ -28,7 +28,7 @@ namespace UnityEngine
 
         private void OnTick()
         {
-            if ( (Time.time - _startTime) >= 1.5f )
+            if ( (Time.time - _startTime) >= DorbeRo.Constants.CommonConstants.TutorialLevelAbilitySpawnTIme )
             {
                 _tick.TICK -= OnTick;
                 Complete();

@@ -69,7 +69,7 @@ namespace DorbeRo.Tutorial
                     CanvasGroup canvasGroup = arrow.AddComponent<CanvasGroup>();
                     // Starts at zero alpha so the arrow does not flash before the 0.4-second fade.
                     canvasGroup.alpha = 0;
-                    var fadeIn = DOVirtual.Float(0f, 1f, 0.4f, value => { canvasGroup.alpha = value; });
+                    var fadeIn = DOVirtual.Float(0f, 1f, Constants.CommonConstants.TutorialElementsFadeInTime, value => { canvasGroup.alpha = value; });
 
                     _cleanup.AddForCleanup(arrow);
                     _cleanup.AddForCleanup(fadeIn);

@@ -109,7 +109,7 @@ namespace DorbeRo.Tutorial
             
             // The step completes only when this 0.4 s fade finishes, so later steps start after
             // the popup is fully visible.
-            var fadeTween = DOVirtual.Float(0, 1, 0.4f, value =>
+            var fadeTween = DOVirtual.Float(0, 1, Constants.CommonConstants.TutorialElementsFadeInTime, value =>
             {
                 canvasGroup.alpha = value;
             }).OnComplete(() => Complete(true)); ;

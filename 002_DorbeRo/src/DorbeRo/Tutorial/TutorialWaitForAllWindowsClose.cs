@@ -46,7 +46,7 @@ namespace DorbeRo.Tutorial
         {
             // Checks at most once per 0.1 s; after a failed check the timer restarts so the next
             // check comes another 0.1 s later.
-            if (Time.time - _startTime >= .1f)
+            if (Time.time - _startTime >= Constants.CommonConstants.TutorialRepeatActionDelay)
             {
                 if (TryToComplete())
                 {
