@@ -50,7 +50,7 @@ namespace DorbeRo.Managers
         {
             string nameConfig;
             int configId = selectedLevel;
-            if (selectedLevel >= 380)
+            if (selectedLevel >= ProjectSettingsConstants.LEVELS_COUNT_INGAME)
             {
                 configId = 379;
             }

@@ -296,15 +296,15 @@ namespace Match2.Managers
         private void CheckOpenCombinations()
         {
             var listDisabledCombinations = new List<PowerUp>();
-            if (_playerManager.Level < 1)
+            if (_playerManager.Level < DorbeRo.Constants.ProjectSettingsConstants.ROCKET_OPEN)
             {
                 listDisabledCombinations.Add(PowerUp.LinePowerUp);
             }
-            if (_playerManager.Level < 2)
+            if (_playerManager.Level < DorbeRo.Constants.ProjectSettingsConstants.BOMB_OPEN)
             {
                 listDisabledCombinations.Add(PowerUp.RadialBomb);
             }
-            if (_playerManager.Level < 3)
+            if (_playerManager.Level < DorbeRo.Constants.ProjectSettingsConstants.COMPAS_OPEN)
             {
                 listDisabledCombinations.Add(PowerUp.ColorCompass);
             }
