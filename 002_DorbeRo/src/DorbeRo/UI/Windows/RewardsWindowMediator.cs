@@ -179,7 +179,7 @@ namespace DorbeRo.UI.Windows
             }
 
             // Chest types with a value above 5 are treated as boxes and go into the box container.
-            bool isBox = (int)Data.Type > 5;
+            bool isBox = (int)Data.Type > (int)ChestType.Star;
 
             Transform chestTransform = _chestView.transform;
             // false keeps the prefab's local values so the position and scale set next are

@@ -215,7 +215,7 @@ namespace Traveling.Managers.Purchasing.Common
             if (left.Price < right.Price)
                 return -1;
 
-            return (Math.Abs(left.Price - right.Price) < 0.00001f) ? 0 : 1;
+            return (Math.Abs(left.Price - right.Price) < DorbeRo.Constants.CommonConstants.FLOAT_TOLERANCE) ? 0 : 1;
         }
 
         /// <summary>
