@@ -52,7 +52,7 @@ public static class BoardWaits
 
     /// <summary>A cell of the first pair on the board, row by row, whose colour the filter takes.</summary>
     public static GameEntity Pair(System.Func<GameEntity, bool> colour) =>
-        (from y in Enumerable.Range(0, Config.Rows) from x in Enumerable.Range(0, 9) let e = At(x, y)
+        (from y in Enumerable.Range(0, Config.Rows) from x in Enumerable.Range(0, Config.Columns) let e = At(x, y)
          where e != null && e.hasColor && colour(e) && (Same(e, At(x + 1, y)) || Same(e, At(x, y + 1))) select e).FirstOrDefault();
 
     /// <summary>Taps at the screen point of the piece's cell once the board has settled, until the board takes it as a move (it

@@ -111,7 +111,7 @@ public class LevelFlowTests : BoardLevel
         StartLevel(5, own: 5);
         Transform[] Arrows() => Object.FindObjectsOfType<Transform>().Where(t => t.name == "TutorialArrowView(Clone)").ToArray();
         RunUntil(() => Arrows().Length == 3);
-        var cactuses = Enumerable.Range(0, 9).Where(x => At(x, 0).elementType.Value == global::Match2.Data.ElementTypes.DropElement);
+        var cactuses = Enumerable.Range(0, Config.Columns).Where(x => At(x, 0).elementType.Value == global::Match2.Data.ElementTypes.DropElement);
         CollectionAssert.AreEquivalent(cactuses.Select(x => Mathf.Round(BoardWaits.Cell(new Vector2Int(x, 0)).x * 100)), Arrows().Select(a => Mathf.Round(a.position.x * 100)));
         RunUntil(() =>
         {

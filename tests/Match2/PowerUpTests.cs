@@ -11,7 +11,7 @@ namespace Tests.Match2Board
 /// <summary>Power-ups on the board: made from a group as big as MatchConfig says, fired by a tap, merged when they touch.</summary>
 public class PowerUpTests : BoardLevel
 {
-    private static readonly List<(int x, int y)> Board = (from x in Enumerable.Range(0, 9) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
+    private static readonly List<(int x, int y)> Board = (from x in Enumerable.Range(0, Config.Columns) from y in Enumerable.Range(0, Config.Rows) select (x, y)).ToList();
 
     /// <summary>Runs the action; names the cells whose elements left the board meanwhile (lost their board position; their entity may come back from its pool as a new one).</summary>
     internal static List<(int x, int y)> Cleared(System.Action action)
