@@ -1,22 +1,16 @@
-using System.Collections.Generic;
 using Entitas;
 using Entitas.CodeGeneration.Attributes;
+using UnityEngine;
 
 /// <summary>
-/// Unique, and the Self event notifies listeners on the owning entity when it is replaced.
+/// Unique, so the generated context holds at most one entity with this component.
 /// </summary>
-[Event(EventTarget.Self), Unique]
-public class EntitiAtGameBoardComponent : IComponent {
-    public List<GameEntity> Item;
-    public List<Cell> Cell;
-}
-
-public class PositionCell {
-    public int X;
-    public int Y;
-}
-
-public class Cell {
-    public PositionCell Position;
-    public TypeCell TypeCell{ get; set; }
+[Unique]
+public class GameBoardComponent : IComponent {
+    public int Columns;
+    public int Rows;
+    public float WidthItem;
+    public float HeightItem;
+    public Vector2 LeftUpPosField;
+    public Vector2 RightDownPosField;
 }

@@ -1,44 +1,26 @@
 using System;
-using System.Collections.Generic;
-using Tasks;
+using System.Collections;
 
 namespace Match2.Tasks
 {
-    public class Task<T> : Task, ITask<T>
+    /// <summary>
+    /// The framework's task under the board's scheduler and thread choice; a failing listener is
+    /// logged in every build.
+    /// </summary>
+    public class Task : global::Tasks.TaskBase<TaskScheduler, TaskThreadExecute>
     {
-        private readonly OneListener<ITask<T>> _completeListener = new OneListener<ITask<T>>();
-
         public Task()
         {
         }
 
-        public event Action<ITask<T>> Complete
+        public Task(IEnumerator enumerator, TaskThreadExecute execute = TaskThreadExecute.Main)
+            : base(enumerator, execute)
         {
-            add { _completeListener.Add(value); }
-            remove { _completeListener.Remove(value); }
         }
 
-        public T Result { get; set; }
-
-
-        /// <summary>
-        /// Listeners fire once. An exception from them is logged instead of propagated, and all
-        /// listeners are removed even after a failure.
-        /// </summary>
-        internal override void OnComplete()
+        internal override void LogListenerException(Exception exception)
         {
-            try
-            {
-                _completeListener.Invoke(this);
-            }
-            catch (Exception exception)
-            {
-                MVC.Log.Exception(exception);
-            }
-            finally
-            {
-                _completeListener.RemoveAll();
-            }
+            MVC.Log.Exception(exception);
         }
     }
 }
