@@ -118,8 +118,8 @@ public class PooledScroll : ScrollRect
     }
 
     /// <summary>
-    /// Resizes content for the new item count, resets position and scrollbars, and stops any
-    /// inertia left over.
+    /// Resizes content for the new item count, resets child order, position and scrollbars, and
+    /// stops any inertia left over.
     /// </summary>
     public void ReInitializePool(int itemCountInData)
     {
@@ -150,9 +150,11 @@ public class PooledScroll : ScrollRect
             int dif = _poolObjects.Count - itemCountInData;
 
             // Walks from the end so the surplus hidden children are the last ones; child 0 is
-            // never touched here.
+            // never touched here. Each child goes back to its own sibling index, undoing the
+            // rotation left by recycles, so child 0 ends first.
             for (int i = _poolObjects.Count - 1; i > 0; i--)
             {
+                _poolObjects[i].Transform.SetSiblingIndex(i);
                 if (dif > 0)
                 {
                     dif--;
@@ -189,6 +191,7 @@ public class PooledScroll : ScrollRect
 
             for (int i = 0; i < _poolObjects.Count; i++)
             {
+                _poolObjects[i].Transform.SetSiblingIndex(i);
                 _poolObjects[i].ThisGameObject.SetActive(true);
             }
 
@@ -252,6 +255,11 @@ public class PooledScroll : ScrollRect
         if (horizontalScrollbarPool != null)
         {
             horizontalScrollbarPool.SetImagesActive(true);
+        }
+
+        if (verticalScrollbarPool != null)
+        {
+            verticalScrollbarPool.SetImagesActive(true);
         }
     }
 
@@ -347,6 +355,8 @@ public class PooledScroll : ScrollRect
         StartCoroutine(CheckPoolWhileInertiaMovement(eventData));
         if (horizontalScrollbarPool != null)
             StartCoroutine(horizontalScrollbarPool.WaitForDisable());
+        if (verticalScrollbarPool != null)
+            StartCoroutine(verticalScrollbarPool.WaitForDisable());
     }
 
     /// <summary>
@@ -448,8 +458,8 @@ public class PooledScroll : ScrollRect
                 {
                     if (OnNeedChangeItem != null)
                     {
-                        res = OnNeedChangeItem((_currentObjectIndex + 1) % content.childCount,
-                            _currentObjectIndex + 1);
+                        res = OnNeedChangeItem((_currentObjectIndex - _poolObjects.Count) % content.childCount,
+                            _currentObjectIndex - _poolObjects.Count);
                     }
 
                     if (res)
@@ -458,9 +468,10 @@ public class PooledScroll : ScrollRect
                             content.anchoredPosition3D.y + ObjectHeight,
                             content.anchoredPosition3D.z);
                         // For the vertical axis the sibling moves run the opposite way to the
-                        // horizontal ones.
+                        // horizontal ones, and so do the data indices: the last child moves to
+                        // the top for the earlier item.
                         content.GetChild(content.childCount - 1).SetAsFirstSibling();
-                        _currentObjectIndex++;
+                        _currentObjectIndex--;
                         return true;
                     }
                 }
@@ -472,8 +483,8 @@ public class PooledScroll : ScrollRect
                 {
                     if (OnNeedChangeItem != null)
                     {
-                        res = OnNeedChangeItem((_currentObjectIndex - _poolObjects.Count) % content.childCount,
-                            _currentObjectIndex - _poolObjects.Count);
+                        res = OnNeedChangeItem((_currentObjectIndex + 1) % content.childCount,
+                            _currentObjectIndex + 1);
                     }
 
                     if (res)
@@ -482,7 +493,7 @@ public class PooledScroll : ScrollRect
                             content.anchoredPosition3D.y - ObjectHeight,
                             content.anchoredPosition3D.z);
                         content.GetChild(0).SetAsLastSibling();
-                        _currentObjectIndex--;
+                        _currentObjectIndex++;
                         return true;
                     }
                 }
