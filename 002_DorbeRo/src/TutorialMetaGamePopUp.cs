@@ -72,6 +72,8 @@ public class TutorialMetaGamePopUp : MonoBehaviour, IPointerClickHandler
 
     private Hint _currentHint;
 
+    private bool _arrowLockedInteraction;
+
     public class TutorialMetaGameFade
     {
         public GameObject currentFade;
@@ -98,7 +100,13 @@ public class TutorialMetaGamePopUp : MonoBehaviour, IPointerClickHandler
         // the overlays are reset. Otherwise a pending coroutine could re-show the old step after
         // the new one is set up. _lastCoroutine is not cleared here, so a later tap can still
         // overwrite the new text with the old tutorial's message until a new typing run starts.
+        // An arrow coroutine stopped in its delays leaves its lock on input, so it is lifted here.
         StopAllCoroutines();
+        if (_arrowLockedInteraction)
+        {
+            _arrowLockedInteraction = false;
+            InteractionLocker.EnableInteraction();
+        }
         EnableSkipHint(false);
         EnableTap(false);
         EnableContinue(false);
@@ -206,6 +214,7 @@ public class TutorialMetaGamePopUp : MonoBehaviour, IPointerClickHandler
         _arrow.back.gameObject.SetActive(false);
         _cloud.back.gameObject.SetActive(false);
         _clanPageInfo.back.gameObject.SetActive(false);
+        _clanContinue.back.gameObject.SetActive(false);
 
         // Each active fade tweens its alpha to 0 over 0.8 s. Every tween calls DisableFade on
         // completion, which deactivates all fades, so the first tween to finish hides them all.
@@ -722,10 +731,10 @@ public class TutorialMetaGamePopUp : MonoBehaviour, IPointerClickHandler
 
         if (enable && tutorial != null)
         {
-            // Interaction stays locked through the delays and the hand setup. It is unlocked only
-            // at the end, so if this coroutine is stopped midway, EnableInteraction is never
-            // called.
+            // Interaction stays locked through the delays and the hand setup. It is unlocked at
+            // the end, or by EnablePopUp if that stops this coroutine midway.
             InteractionLocker.DisableInteraction();
+            _arrowLockedInteraction = true;
 
             // The arrow step waits twice, before showing the back and again before the hands. With
             // time 0.5 from EnablePopUp and the extra 0.5 s text delay, the hands appear about 1.5
@@ -841,6 +850,7 @@ public class TutorialMetaGamePopUp : MonoBehaviour, IPointerClickHandler
             // ArrowToolTipEnded.
             yield return new WaitForSeconds(0.25f);
 
+            _arrowLockedInteraction = false;
             InteractionLocker.EnableInteraction();
 
             if (ArrowToolTipEnded != null)
@@ -932,6 +942,9 @@ public class TutorialMetaGamePopUp : MonoBehaviour, IPointerClickHandler
                     // float.MaxValue is passed as the hint's time argument. The back's posY is
                     // passed as well, so tutorial.back must be set for hint steps.
                     _currentHint = _hintTrigger.SpawnHint(true, float.MaxValue, tutorial.back.posY, HintType.DialogBig, isSkip, true);
+                    // A hint only queued behind another one comes back null.
+                    if (_currentHint != null)
+                        _currentHint.HintDisable += OnHintDisable;
                 }
             }
 
