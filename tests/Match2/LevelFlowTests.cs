@@ -222,6 +222,17 @@ public class LevelFlowTests : BoardLevel
     }
 
     [Test]
+    public void TheHammerOnAColouredEggFreesItsCellForThePieceAbove()
+    {
+        // Level 5's blue egg at (5, 8); the yellow cell above it falls into its cell.
+        var footer = StartLevelWithHud(5, DorbeRo.Enums.GeneralItemId.Eraser);
+        var above = At(5, 7);
+        UseBooster(footer, DorbeRo.Enums.GeneralItemId.Eraser,
+            e => e.hasElementType && e.elementType.Value == global::Match2.Data.ElementTypes.ColoredBall2);
+        Assert.AreEqual(above, At(5, 8));
+    }
+
+    [Test]
     public void TheColorMagnetCollectsEveryPieceOfTheTappedColour()
     {
         var footer = StartLevelWithHud(0, DorbeRo.Enums.GeneralItemId.ColorMagnet);

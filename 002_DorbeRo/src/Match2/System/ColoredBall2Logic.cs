@@ -40,9 +40,8 @@ namespace Match2.System
                 _services.LevelController.AddCountStars(TypeStar.Bomb, ElementTypes.Ball);
             }
 
-            // The cell type and position must be read before RemoveAllComponents wipes them.
-            entity.gameBoardElement.TypeCell = TypeCell.empty;
             entity.RemoveAllComponents();
+            entity.ReplaceGameBoardElement(TypeCell.empty);
             view.Animation = "Destroy"; 
 
             _services.LevelController.AddCountStars(TypeStar.Bomb, ElementTypes.ColoredBall2);
@@ -69,8 +68,8 @@ namespace Match2.System
             ColoredBall2View view = _services.ItemViews.Pool.Get(entity) as ColoredBall2View;
             view.Sprite = null;
 
-            entity.gameBoardElement.TypeCell = TypeCell.empty;
             entity.RemoveAllComponents();
+            entity.ReplaceGameBoardElement(TypeCell.empty);
             view.Animation = "Destroy";
 
             _services.LevelController.AddCountStars(TypeStar.Bomb, ElementTypes.ColoredBall2);
