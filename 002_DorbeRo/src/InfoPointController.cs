@@ -241,7 +241,7 @@ public class InfoPointController : MonoBehaviour
         var infoPointProgress = new InfoPointProgress()
         {
             guid = infoPoint.GUID,
-            discoveredTimeInMillis = DateTime.UtcNow.ToFileTimeUtc()
+            discoveredTimeInMillis = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
         };
 
         PostcardModel.SetNewPostcardOpened(false);

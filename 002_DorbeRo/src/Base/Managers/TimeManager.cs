@@ -29,12 +29,11 @@ namespace Base.Managers
 		}
 		
 		/// <summary>
-		/// Process start as milliseconds since 0001-01-01; that value is far beyond the int range,
-		/// so the cast does not hold it.
+		/// Process start as milliseconds since 0001-01-01.
 		/// </summary>
-		public int ApplicationStartTime
+		public long ApplicationStartTime
 		{
-			get { return (int)TimeSpan.FromTicks(_appStartTime.Ticks).TotalMilliseconds; }
+			get { return (long)TimeSpan.FromTicks(_appStartTime.Ticks).TotalMilliseconds; }
 		}
 
 		/// <summary>

@@ -160,10 +160,7 @@ namespace MVC.Unity
                     {
                         Log.Warning(Base.Channel.Error, "Could not load from " + assetBundleResult.Path);
                         assetBundleResult.IsError = true;
-                        // Both the error callback and the loaded callback run, and Complete is
-                        // called twice.
                         UnloadBundle(assetBundleResult);
-                        OnLoadFinished(assetBundleResult);
                         yield break;
                     }
                 }

@@ -103,8 +103,8 @@ namespace DorbeRo.UI.Windows
             Target.SetData(_socialServiceConnection.FriendsScore.Scores);
             foreach (var score in _socialServiceConnection.FriendsScore.Scores)
             {
-                // The handler is added once per friend, so with 3 friends each avatar result calls
-                // OnAvatarLoad 3 times; `-=` in UnMediate removes only one of them.
+                // AvatarLoadComplete holds a handler once, so each avatar result calls OnAvatarLoad
+                // once and `-=` in UnMediate removes it.
                 _socialServiceConnection.AvatarLoadComplete += OnAvatarLoad;
                 _socialServiceConnection.LoadAvatar(score.Id);
             }

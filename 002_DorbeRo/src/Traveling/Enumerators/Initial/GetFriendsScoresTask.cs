@@ -44,7 +44,7 @@ namespace Traveling.Enumerators.Initial
         protected override void Execute()
         {
             base.Execute();
-            // With no friends data nothing is requested and IsCompleted is never set.
+            // With no friends data nothing is requested and the task completes at once.
             if (_socialServiceConnection.FriendsData != null)
             {
                 var friendIDs = new List<string>();
@@ -60,6 +60,10 @@ namespace Traveling.Enumerators.Initial
                 var requestData = new GetFriendsScoresRequest(_identityManager.PlayerId, _identityManager.DeviceId, _match2Bridge.Match2SelectedIndex, friendIDs);
 
                 _requestManager.HandleRequest<GetFriendsScoresRequest, GetFriendsScoresResponse>(ServerConstants.GET_FRIENDS_SCORES, "POST", requestData, OnSuccessCallback, OnErrorCallback);
+            }
+            else
+            {
+                IsCompleted = true;
             }
         }
 
