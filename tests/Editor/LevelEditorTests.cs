@@ -142,11 +142,19 @@ namespace Tests.Editor
             var target = field.transform.Find("[3_4]").gameObject;
             target.GetComponent<UseItem>().OnPointerClick(null);
             ((InputField)typeof(DataLevelConfig).GetField("_steps", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data)).text = "25";
+            // The horizontal line's share typed in; leaving the field ends its edit.
+            var horShare = _root.transform.Find("PowerUp/horPowerUp").GetComponent<InputField>();
+            horShare.text = "30";
+            horShare.onEndEdit.Invoke(horShare.text);
             data.SaveData();
 
             levels[0].SetActive();
             FrameLoop.Run(1);
             Assert.AreEqual(0, field.transform.Find("[3_4]").GetComponent<ItemCell>().preferences.Count);
+            // A level with no shares of its own shows 50/50 and saves what it shows.
+            Assert.AreEqual("50", horShare.text);
+            data.SaveData();
+            CollectionAssert.AreEqual(new[] { 50, 50 }, EditorDataConvert.Deserialize<LevelConfig>(EditorDataConvert.LoadData("Episode_1_0")).powerUp.Select(p => p.percent));
             levels[1].SetActive();
             FrameLoop.Run(1);
 

@@ -56,12 +56,14 @@ namespace DorbeRo.Match2Editor
     }
 
     /// <summary>
-    /// Without saved data the fields show 50/50; the counters keep their current values.
+    /// Without saved data the shares are 50/50.
     /// </summary>
     public void SetSettings(List<global::PowerUp> powerUp)
     {
       if (powerUp == null)
       {
+        countHor = 50;
+        countVert = 50;
         _horPowerUp.text = "50";
         _vertPowerUp.text = "50";
         return;

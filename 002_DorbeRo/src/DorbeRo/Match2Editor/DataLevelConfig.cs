@@ -117,7 +117,7 @@ namespace DorbeRo.Match2Editor
             _colorOption.SetColor(config.colorOption);
             _colorConfig.SetConfigColor(config.colorConfig ?? new List<ColorConfigOld>());
             _colorConditions.SetConditionsColor(config.colorConditions ?? new List<ModelJsonField.ColorCondition>());
-            _powerUp.SetSettings(config.powerUp ?? new List<PowerUp>());
+            _powerUp.SetSettings(config.powerUp);
             _obstacleSettings.SetSettings(config.obstacleSettings ?? new List<SettingsElements>());
             if (config.FileChangeData != null)
             {

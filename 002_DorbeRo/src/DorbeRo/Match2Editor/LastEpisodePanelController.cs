@@ -204,7 +204,7 @@ namespace DorbeRo.Match2Editor
             {
                 _levelConfigField.text = level.config;
             }
-            OnLoadLevelLE?.Invoke(-1, level.config);
+            OnLoadLevelLE?.Invoke(-1, level?.config);
         }
 
         private List<GameObject> CreateItems(int count, Transform parent)
