@@ -166,6 +166,7 @@ public class LevelFlowTests : BoardLevel
         var windows = Get<IWindowsManager>();
         bool Shown(WindowId id) => windows.CurrentPopupId == id && !windows.PopupController.IsAnimationPlay;
         RunUntil(() => Shown(WindowId.NO_MORE_MOVES));
+        Assert.AreEqual("+5", Tests.Windows.WindowsTests.Find(GameObject.Find("WINDOW - NOMOREMOVES(Clone)"), "movesCount").GetComponent<TMPro.TMP_Text>().text);
         DorbeRo.UI.Windows.BankWindowData bank = null;
         windows.OPEN += (id, data) => bank = id == WindowId.BANK ? (DorbeRo.UI.Windows.BankWindowData)data : bank;
         const string playOn = "WINDOW - NOMOREMOVES(Clone)/bodyContainer/NoMoreMoves - Body(Clone)/button";

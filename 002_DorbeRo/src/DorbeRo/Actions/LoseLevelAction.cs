@@ -51,7 +51,7 @@ namespace DorbeRo.Actions
                     _livesManager.AddLives(-1);
                 }
                 _crownRushManager.ReportLose();
-                _treasureChestManager.ReportWin();
+                _treasureChestManager.ReportLose();
                 _promoPackManager.ReportGameLose();
                 _analyticManager.LevelAttempt();
                 _analyticManager.LevelEnd(_result);

@@ -104,7 +104,7 @@ namespace DorbeRo.Managers
 
         public void PlayAnimation(CharacterAnimationType type)
         {
-            var animatable = _configuration.Get(type);
+            var animatable = _configuration.Get(type) ?? new List<CharacterAnimationEntity>();
 
             var exit = animatable.FirstOrDefault(x =>
                 x.Action == CharacterActionType.Exit);

@@ -17,7 +17,7 @@ namespace DorbeRo.Managers
         /// </summary>
         public bool IsLastLevelOfInitialFlow
         {
-            get { return _playerManager.Level > 0; }
+            get { return _playerManager.Level == 1; }
         }
     }
 }

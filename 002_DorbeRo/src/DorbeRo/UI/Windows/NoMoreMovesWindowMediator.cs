@@ -166,9 +166,6 @@ namespace DorbeRo.UI.Windows
             base.UpdateLocales();
             Target.SetBodyText(_tbLocalizationManager.Localize("LevelPreLosePopUpMessage"));
             Target.SetMovesText("+5");
-            // This overwrites the "+5" set just before, so the moves label ends up with the body
-            // message.
-            Target.SetMovesText(_tbLocalizationManager.Localize("LevelPreLosePopUpMessage"));
             Target.SetButtonTExt(_tbLocalizationManager.Localize("LevelExitPopUpButtonPlayOn"));
             Target.SetPriceText(_coinsShopManager.GetShopItem(GeneralItemId.Steps5).cost.ToString());
         }
