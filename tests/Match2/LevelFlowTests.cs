@@ -274,6 +274,8 @@ public class LevelFlowTests : BoardLevel
     public void AWonLevelsCompleteWindowShowsItsScoreAndItsNextButtonGoesBackToTheMapBehindTheLoadingScreenWhereTheNextLevelOpens()
     {
         // Level 2, the player's own (past the initial flow): its tutorial's bomb made from the group at (4, 5) and fired, then its goal met by taps.
+        // The board's random refill seeded, so these taps win past the first star's score (unseeded, such wins scored 80 to 250).
+        UnityEngine.Random.InitState(3);
         StartLevel(2, own: 2);
         BoardWaits.Tap(At(4, 5));
         BoardWaits.Tap(Board().First(e => e.hasBomb));
